@@ -1,0 +1,48 @@
+namespace DalveTra.MeteoStation.Utility.Geometry
+{
+    internal static class Volume
+    {
+        /// <summary>
+        /// If fillHight set, it should be less than common height. If topArea with bottomArea not set (zero) - fill height could be 0m3
+        /// </summary>
+        public static decimal? ForFrustrum(decimal? topArea, decimal? bottomArea, decimal? height, decimal? fillHeight = null)
+        {
+            // Any missing dimension gives null; zero height or zero fill height gives 0.
+            if (topArea.HasValue && bottomArea.HasValue && height.HasValue)
+            {
+                if (height == 0 || fillHeight == 0)
+                {
+                    return 0;
+                }
+
+                if (fillHeight.HasValue)
+                {
+                    // Scales the top area to the fill level: the linear size grows in proportion
+                    // to height. For example, bottom 1, top 4 and half fill give a top of
+                    // 1*(1+1*0.5)^2 = 2.25.
+                    if (topArea != 0 && bottomArea != 0)
+                    {
+                        var fillRatio = fillHeight / height;
+                        var diameterRate = Math.Sqrt((double)topArea.Value / (double)bottomArea.Value) - 1;
+                        topArea = bottomArea * (decimal)Math.Pow(1 + diameterRate * (double)fillRatio.Value, 2);
+                    }
+
+                    height = fillHeight;
+                }
+
+                // Frustum volume h/3*(A1 + A2 + sqrt(A1*A2)); bottom 1, top 4, height 3 gives
+                // 1*(5+2) = 7.
+                var temp = height / 3;
+                var first = topArea + bottomArea;
+                var second = topArea * bottomArea;
+                var third = (decimal)Math.Sqrt((double)second.Value);
+                var forth = first + third;
+
+                var result = temp * forth;
+                return result;
+            }
+
+            return null;
+        }
+    }
+}

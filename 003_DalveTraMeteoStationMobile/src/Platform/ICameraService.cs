@@ -1,0 +1,10 @@
+namespace DalveTra.MeteoStation.Mobile.Platform
+{
+    public interface ICameraService
+    {
+        /// <summary>
+        /// Returns the camera's width-to-height aspect ratio.
+        /// </summary>
+        double GetAspectRatio();
+    }
+}

@@ -1,0 +1,10 @@
+namespace DalveTra.MeteoStation.Mobile.Platform
+{
+    /// <summary>
+    /// Diagnostic output sink for the platform layer.
+    /// </summary>
+    public interface ITrace
+    {
+        void WriteLine(string message);
+    }
+}

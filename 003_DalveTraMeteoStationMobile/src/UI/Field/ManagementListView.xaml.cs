@@ -1,0 +1,15 @@
+using DalveTra.MeteoStation.Web.Models;
+
+namespace DalveTra.MeteoStation.Mobile.UI.Field;
+
+public partial class ManagementListView : ListView
+{
+    public Command DeleteItemCommand { get; set; }
+    public Command ShowItemCommand { get; set; }
+    public Command ShowGroupCommand { get; set; }
+
+    public ManagementListView() : base(App.ListViewElementCachingStrategy)
+    {
+        InitializeComponent();  
+    }
+}

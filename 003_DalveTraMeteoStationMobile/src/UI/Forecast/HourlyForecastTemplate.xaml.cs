@@ -1,0 +1,13 @@
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Controls.Xaml;
+
+namespace DalveTra.MeteoStation.Mobile.UI.Forecast;
+
+[XamlCompilation(XamlCompilationOptions.Compile)]
+public partial class HourlyForecastTemplate : ViewCell
+{
+    public HourlyForecastTemplate()
+    {
+        InitializeComponent();
+    }
+}

@@ -1,0 +1,9 @@
+namespace DalveTra.MeteoStation.Mobile.UI.Grant;
+
+public partial class DeviceListItemOwnerTemplate : ViewCell
+{
+    public DeviceListItemOwnerTemplate()
+    {
+        InitializeComponent();
+    }
+}

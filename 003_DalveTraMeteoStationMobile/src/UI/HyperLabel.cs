@@ -1,0 +1,14 @@
+using Xamarin.Forms;
+
+namespace DalveTra.MeteoStation.Mobile.UI
+{
+    /// <summary>
+    /// Label with no added behaviour beyond the base Label.
+    /// </summary>
+    public class HyperLabel : Label
+    {
+        public HyperLabel()
+        {
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using DalveTra.MeteoStation.Mobile.Domain.ViewModel;
+
+namespace DalveTra.MeteoStation.Mobile.UI.Measurement;
+
+[XamlCompilation(XamlCompilationOptions.Compile)]
+public partial class EventItemTemplate	
+{
+	public EventItemTemplate()
+	{
+        InitializeComponent();
+        Initialize();
+    }
+}

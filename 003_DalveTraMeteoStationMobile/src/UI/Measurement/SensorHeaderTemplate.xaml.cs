@@ -1,0 +1,9 @@
+namespace DalveTra.MeteoStation.Mobile.UI.Measurement;
+
+public partial class SensorHeaderTemplate : SensorHeader
+{
+	public SensorHeaderTemplate()
+	{
+        InitializeComponent();
+    }
+}

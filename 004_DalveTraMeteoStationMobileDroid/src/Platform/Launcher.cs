@@ -1,0 +1,47 @@
+using Android.App;
+using Android.Content;
+using DalveTra.MeteoStation.Mobile.Platform;
+using System;
+using System.Collections.Generic;
+
+namespace DalveTra.MeteoStation.Mobile.Droid.Platform
+{
+    public class Launcher : ILauncher
+    {
+        public Launcher()
+        {
+        }
+
+        /// <summary>
+        /// Maps each supported settings screen to its Android intent action. A value missing from
+        /// this map throws in Launch.
+        /// </summary>
+        private static Dictionary<Mobile.Models.SystemUri, string> uris = new Dictionary<Mobile.Models.SystemUri, string>()
+        {
+            { Mobile.Models.SystemUri.AndroidWifi, "android.settings.WIFI_SETTINGS" },
+            { Mobile.Models.SystemUri.AndroidBluetooth, "android.settings.BLUETOOTH_SETTINGS" },
+            { Mobile.Models.SystemUri.AndroidLocation, "android.settings.LOCATION_SOURCE_SETTINGS" }
+        };
+
+        public void Launch(string url)
+        {
+            var intent = new Intent();
+            intent.SetData(Android.Net.Uri.Parse(url));
+            // NewTask is required because the activity is started from the application context
+            // rather than an activity.
+            intent.AddFlags(ActivityFlags.NewTask);
+
+            Application.Context.StartActivity(intent);
+        }
+
+        public void Launch(Mobile.Models.SystemUri uri)
+        {
+            var intentUri = uris[uri];
+
+            var intent = new Intent(intentUri);
+            intent.AddFlags(ActivityFlags.NewTask);
+
+            Application.Context.StartActivity(intent);
+        }
+    }
+}

@@ -1,0 +1,39 @@
+using System;
+using System.Globalization;
+using Xamarin.Forms;
+
+namespace DalveTra.MeteoStation.Mobile.Converters
+{
+    public class DelayColorConverter : IValueConverter
+    {
+        /// <summary>
+        /// Delay colour: none gives medium, over 10 s gives critical, over 3 s gives warning,
+        /// otherwise good. Exactly 3 s counts as good.
+        /// </summary>
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            var delay = (TimeSpan?)value;
+
+            if (!delay.HasValue)
+            {
+                return (Color)Xamarin.Forms.Application.Current.Resources["colorMedium"];
+            }
+            if (delay.Value.TotalSeconds > 10)
+            {
+                return (Color)Xamarin.Forms.Application.Current.Resources["colorAttentionCritical"];
+            }
+
+            if (delay.Value.TotalSeconds > 3)
+            {
+                return (Color)Xamarin.Forms.Application.Current.Resources["colorAttentionWarning"];
+            }
+
+            return (Color)Xamarin.Forms.Application.Current.Resources["colorAttentionGood"];
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            throw new NotImplementedException();
+        }
+    }
+}

@@ -1,0 +1,85 @@
+using DalveTra.MeteoStation.Mobile.Extensions;
+using DalveTra.MeteoStation.Mobile.Models;
+using DalveTra.MeteoStation.Web.Models;
+using DalveTra.MeteoStation.Web.Models.Settings;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+
+namespace DalveTra.MeteoStation.Mobile.Services
+{
+    internal class DeviceService : BaseService
+    {
+        UserPreferences prefs;
+        /// <summary>
+        /// The token is put on the shared client on construction.
+        /// </summary>
+        public DeviceService(string token) :base (token)
+        {
+            prefs = UserPreferencesService.Instance.UserPreferences;
+        }
+
+        private static void PostProcess(StatusModel<DevicesModel> result)
+        {
+            if (result?.Data?.Items != null)
+            {
+                // Device items are converted after every fetch, whether from cache or network,
+                // before callers see them.
+                result.Data.Items.Convert();
+            }
+        }
+
+        public async Task<DevicesModel> GetDevices(DeviceIndexQuery query = null)
+        {
+            // Device lists are cached with no expiration, so a cached list wins in GetDevices
+            // until overwritten.
+            cacheExpiration = System.TimeSpan.MaxValue;
+            var result = query == null
+                ? await GetAsync<DevicesModel>(Urls.Device_Index)
+                : await PostAsync<DevicesModel>(Urls.Device_Index, query);
+            PostProcess(result);
+            return result?.Data;
+        }
+
+        public IEnumerable<Task<StatusModel<DevicesModel>>> GetDevicesWithUpdate()
+        {
+            cacheExpiration = System.TimeSpan.MaxValue;
+            // ToArray starts both the cache and network tasks at once; the returned tasks finish
+            // in whatever order they complete.
+            return GetAsyncWithUpdate<DevicesModel>(Urls.Device_Index)
+                .ToArray()
+                .Select(task => task.ContinueWith(async (Task<StatusModel<DevicesModel>> t) =>
+                {
+                    var result = await t;
+                    PostProcess(result);
+                    return result;
+                }).Unwrap())
+                .ToArray();
+        }
+        public IEnumerable<Task<StatusModel<DevicesModel>>> GetDevicesWithUpdate(DeviceIndexQuery query)
+        {
+            cacheExpiration = System.TimeSpan.MaxValue;
+            // Both tasks start here. The filtered POST result is cached under the same URL as the
+            // unfiltered list, replacing it.
+            var all = new[]
+            {
+                GetAsyncFromCache<DevicesModel>(Urls.Device_Index),
+                PostAsync<DevicesModel>(Urls.Device_Index, query)
+            };
+
+            return all
+                .Select((task, i) => task.ContinueWith(async (Task<StatusModel<DevicesModel>> t) =>
+                {
+                    var result = await t;
+                    // Index 0 is the cache read; only the network result is stored back.
+                    if (i > 0) //The results that are not cached 
+                    {
+                        await PersistResult(Urls.Device_Index, result);
+                    }
+                    PostProcess(result);
+                    return result;
+                }).Unwrap())
+                .ToArray();
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using Xamarin.Forms;
+
+namespace DalveTra.MeteoStation.Mobile.UI
+{
+    /// <summary>
+    /// Behaves exactly as Grid; the constructor adds nothing.
+    /// </summary>
+    public class GridView : Grid
+    {
+        public GridView()
+        {
+        }
+    }
+}

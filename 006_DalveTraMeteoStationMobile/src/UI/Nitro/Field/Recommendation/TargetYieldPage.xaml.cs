@@ -1,0 +1,23 @@
+using DalveTra.MeteoStation.Mobile.ViewModels.Recommendation;
+using DalveTra.MeteoStation.Mobile.ViewModels.Recommendation.Data;
+using DalveTra.MeteoStation.Web.Models;
+
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace DalveTra.MeteoStation.Mobile.UI.Nitro.Field.Recommendation
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class TargetYieldPage : StepPage
+    {
+        /// <summary>
+        /// The page passes two flags to StepPage; whether Next is enabled comes from the XAML
+        /// binding to Yield.IsValid.
+        /// </summary>
+        public TargetYieldPage() : base(true, true)
+        {
+            // Must run first so the compiled XAML sets up the bindings before the page is shown.
+            InitializeComponent();
+        }
+    }
+}

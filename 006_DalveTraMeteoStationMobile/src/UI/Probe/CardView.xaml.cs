@@ -1,0 +1,78 @@
+using System;
+
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+using System.Threading.Tasks;
+
+using DalveTra.MeteoStation.Mobile.Extensions;
+
+namespace DalveTra.MeteoStation.Mobile.UI.Probe
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class CardView : ContentView
+    {
+        public event EventHandler Dismissed;
+        public event EventHandler Tapped;
+
+        public CardView()
+        {
+            InitializeComponent();
+
+            // Card tap
+            var tapGestureRecognizer = new TapGestureRecognizer();
+            tapGestureRecognizer.Tapped += this.Card_Tap;
+            this.cardTapSink.GestureRecognizers.Add(tapGestureRecognizer);
+
+            // Card cross tap
+            var tapGestureRecognizer2 = new TapGestureRecognizer();
+            // crossTapSink comes after cardTapSink in the XAML, so it lies on top and takes taps
+            // on the cross.
+            tapGestureRecognizer2.Tapped += this.CardCross_Tap;
+            this.crossTapSink.GestureRecognizers.Add(tapGestureRecognizer2);
+        }
+
+        private async void CardCross_Tap(object sender, EventArgs e)
+        {
+            await Hide(true);
+        }
+
+        private void Card_Tap(object sender, EventArgs e)
+        {
+            if (Tapped != null)
+            {
+                Tapped(this, EventArgs.Empty);
+            }
+        }
+
+        public void Show()
+        {
+            var wasHidden = !IsVisible;
+
+            // Made visible before fading in, because a hidden view would animate unseen.
+            IsVisible = true;
+            this.FadeIn(toOpacity: 1, isForcedFade: false, fadeTimeInMilliseconds: 250, animationDelayForUIUpdatesInMilliseconds: 16, doNotAnimateIfAlreadyVisible: wasHidden);
+        }
+
+        public async Task Hide(bool dismissed = false)
+        {
+            // Drives both the fade and the wait below, keeping them equal.
+            uint fadeTimeInMilliseconds = 250;
+
+            this.FadeOut(isForcedFade: false, animationDelayForUIUpdatesInMilliseconds: 16, fadeTimeInMilliseconds: fadeTimeInMilliseconds, doNotAnimateIfAlreadyHidden: true);
+
+            // Waits out the fade before collapsing, so the card stays in the layout until it is
+            // fully transparent; Dismissed fires only after this.
+            await Task.Delay((int)fadeTimeInMilliseconds);
+            IsVisible = false;
+
+            if (dismissed)
+            {
+                if (Dismissed != null)
+                {
+                    Dismissed(this, EventArgs.Empty);
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,19 @@
+using DalveTra.MeteoStation.Mobile.Resources;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace DalveTra.MeteoStation.Mobile.UI.Probe
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class ProbeDataListItemTemplate : ViewCell
+    {
+        /// <summary>
+        /// Row cell for one probe; layout and bindings are declared in the matching XAML.
+        /// </summary>
+        public ProbeDataListItemTemplate()
+        {
+            // Builds the XAML-defined grid.
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using Xamarin.Forms;
+
+namespace DalveTra.MeteoStation.Mobile.UI
+{
+    /// <summary>
+    /// Adds no members or setup beyond what TextEditor provides.
+    /// </summary>
+    public class ReadOnlyTextEditor : TextEditor
+    {
+        public ReadOnlyTextEditor()
+        {
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace DalveTra.MeteoStation.Web.Models
+{
+	public class MeasureInfoModel : BaseInfoModel
+	{
+		public DeviceCalibration Calibration { get; set; }
+	}
+}
