@@ -166,7 +166,7 @@ namespace DalveTra.MeteoStation.Web.Models
             return null;
         }
 
-        public SensorMeasureModel GetSensorMeasureModel(MeasureType measureType, int port)
+        public SensorMeasureModel GetSensorMeasureModel(MeasureType measureType, int port = 0)
         {
             if (this.Measures != null && this.Measures.ContainsKey(measureType))
             {

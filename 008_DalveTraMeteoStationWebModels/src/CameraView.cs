@@ -31,7 +31,7 @@ namespace DalveTra.MeteoStation.Web.Models
 
         public CameraView()
         {
-            this.Center = new Location(0, 0);
+            this.Center = new Location(0m, 0m);
         }
 
         public CameraView(Location center)

@@ -665,8 +665,8 @@ namespace DalveTra.MeteoStation.Web.Models
             var convertedValue = originalValue;
             switch (unit)
             {
-                case VolumetricContentUnit.CentimetreCubic:
-                case VolumetricContentUnit.DecimetreCubic:
+                case VolumetricContentUnit.LitersPerMeterSquared:
+                case VolumetricContentUnit.MilimetersPerMeterSquared:
                     if (height != null)
                     {
                         // The content is scaled by soil height relative to 10. For example, 25
@@ -743,7 +743,7 @@ namespace DalveTra.MeteoStation.Web.Models
             return SensorMeasureModel.RoundValue(
                 convertedValue,
                 MeasureType.HydrostaticLevel,
-                precision: (int)unit
+                unit: (int)unit
            ).Value;
         }
 

@@ -56,6 +56,7 @@ namespace DalveTra.MeteoStation.Web.Models.Enum
 		SunshineDuration = 1 << 28,
 		RadiantTemperature = 1 << 29,
 		HeatIndex = 1 << 30,
+		WindChill = 1ul << 31,
 	}
 
 	public enum ChlorophyllDeviceManufacturer

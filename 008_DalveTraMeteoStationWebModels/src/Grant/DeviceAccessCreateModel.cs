@@ -1,5 +1,4 @@
 using System.ComponentModel.DataAnnotations;
-using DalveTra.MeteoStation.Web.Models.Auth;
 using DalveTra.MeteoStation.Web.Models.Enum;
 
 namespace DalveTra.MeteoStation.Web.Models.Grant
