@@ -1,23 +1,13 @@
 using CommunityToolkit.Mvvm.Messaging;
 using Microsoft.Maui.Controls.PlatformConfiguration.iOSSpecific;
+using Application = Microsoft.Maui.Controls.Application;
+using Page = Microsoft.Maui.Controls.Page;
 using Microsoft.Maui.Controls.Xaml;
 using DalveTra.MeteoStation.Mobile.Models.Messages;
 using DalveTra.MeteoStation.Mobile.Platform;
 using DalveTra.MeteoStation.Mobile.Services;
 using DalveTra.MeteoStation.Mobile.UI;
-using DalveTra.MeteoStation.Mobile.UI.CentralData;
-using DalveTra.MeteoStation.Mobile.UI.ControlCenter;
-using DalveTra.MeteoStation.Mobile.UI.Demo;
-using DalveTra.MeteoStation.Mobile.UI.Import;
 using DalveTra.MeteoStation.Mobile.UI.Measurement;
-using DalveTra.MeteoStation.Mobile.UI.MeteoAlarms;
-using DalveTra.MeteoStation.Mobile.UI.OperationalParameters;
-using DalveTra.MeteoStation.Mobile.UI.Plants;
-using DalveTra.MeteoStation.Mobile.UI.Register;
-using DalveTra.MeteoStation.Mobile.UI.Reports;
-using DalveTra.MeteoStation.Mobile.UI.Warranty;
-using DalveTra.MeteoStation.Mobile.UI.Widget;
-using DalveTra.MeteoStation.Web.Models.HMI;
 
 namespace DalveTra.MeteoStation.Mobile
 {

@@ -91,7 +91,7 @@ namespace DalveTra.MeteoStation.Mobile
             var localStorage = DependencyService.Get<ILocalStorage>();
             // The save is not awaited, so the server sync below can start before the local write
             // completes.
-            _ = localStorage.SaveAsync(KEY_LOCALE, lang.Culture);
+            localStorage.SaveAsync(KEY_LOCALE, lang.Culture);
 
             if (syncWithServer)
             {

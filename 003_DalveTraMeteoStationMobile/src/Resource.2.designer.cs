@@ -3,7 +3,7 @@
 namespace DalveTra.MeteoStation.Mobile {
 	
 	
-	public partial class Resource {
+	internal partial class Resource {
 	}
 }
 #pragma warning restore 1591

@@ -1,6 +1,6 @@
 namespace DalveTra.MeteoStation.Mobile
 {
-    public class Resource : _Microsoft.Android.Resource.Designer.Resource
+    internal partial class Resource : _Microsoft.Android.Resource.Designer.Resource
     {
     }
 }

@@ -5,8 +5,12 @@ namespace DalveTra.MeteoStation.Mobile
         /// <summary>
         /// Every endpoint below is built from this base. It ends with a slash, so controller
         /// segments are appended directly.
+        /// When METEOBOT_SERVICE_BASE is set (e.g. http://127.0.0.1:5080/api/, ending with a slash),
+        /// it replaces the address.
         /// </summary>
-        internal const string ServiceBase = "https://api.weather-station.example/v2930/api/";
+        internal static readonly string ServiceBase = System.Environment.GetEnvironmentVariable("METEOBOT_SERVICE_BASE") is { Length: > 0 } serviceBase
+            ? serviceBase
+            : "https://api.weather-station.example/v2930/api/";
 
         // AccountController
         internal static readonly string AccountController = $"{ServiceBase}Account/";
@@ -196,6 +200,16 @@ namespace DalveTra.MeteoStation.Mobile
         internal static readonly string NitroCatalog_Farm = $"{NitroCatalogController}Farm";
         internal static readonly string NitroCatalog_Location = $"{NitroCatalogController}Location";
         internal static readonly string NitroCatalog_Variety = $"{NitroCatalogController}Variety";
+
+        // NitroProbeController (part 006's names)
+        internal static readonly string NitroProbeController = $"{ServiceBase}Nitro/Probe/";
+        internal static readonly string NitroProbe_Index = $"{NitroProbeController}Index";
+        internal static readonly string NitroProbe_Get = $"{NitroProbeController}Get";
+        internal static readonly string NitroProbe_Create = $"{NitroProbeController}Create";
+        internal static readonly string NitroProbe_Edit = $"{NitroProbeController}Edit";
+        internal static readonly string NitroProbe_Nearest = $"{NitroProbeController}Nearest";
+        internal static readonly string NitroProbe_Stage = $"{NitroProbeController}Stage";
+        internal static readonly string NitroProbe_Query = $"{NitroProbeController}Query";
 
         // WidgetCurrentController
         internal static readonly string WidgetCurrentController = $"{ServiceBase}Widget/Current/";

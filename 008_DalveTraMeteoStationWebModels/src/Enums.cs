@@ -7,6 +7,8 @@ namespace DalveTra.MeteoStation.Web.Models
 	/// </summary>
 	public enum Feature
 	{
+		None = 0,
+
 		Fields = 1,
 		Devices = 2,
 		MapDeviceMeasurementSelector = 3,
@@ -15,13 +17,17 @@ namespace DalveTra.MeteoStation.Web.Models
 		DeviceAccessGrants = 6,
 		Alarms = 7,
 		ImportFieldsShape = 8,
+		FieldAccess = 9,
 
+		NitrogenUptakeObservationWithoutFertilizing = 97,
 		NitrogenUptakeObservations = 98,
 		NitrogenUptakeConditions = 99,
 		NitrogenRecommendation = 101,
 		NitrogenRecommendationNegative = 102,
 		NitrogenRecommendationYield = 103,
 		NitrogenRecommendationAccess = 104,
+		NitrogenRecommendationDemo = 105,
+		NitrogenRecommendationSupervision = 106,
 
 		ChlorophyllSourceOther = 110,
 		SpadUnitAccess = 111,
@@ -38,6 +44,7 @@ namespace DalveTra.MeteoStation.Web.Models
 	public enum SubscriptionLevel
 	{
 		None = 0,
+		Demo = 10,
 		Subscriber = 20,
 		Owner = 40,
 		Distributor = 60,
@@ -57,7 +64,8 @@ namespace DalveTra.MeteoStation.Web.Models
 		CL2 = 7,
 		NH3 = 8,
 		H2S = 9,
-		HF = 10
+		HF = 10,
+		PH = 11
 	}
 
 	public enum DimensionlessConcentration	// Adimensional
@@ -94,7 +102,8 @@ namespace DalveTra.MeteoStation.Web.Models
 	{
 		Unspecified = 0,
 		Sun = 1,
-		Shade = 2
+		Shade = 2,
+		Temperature = 3
 	}
 }
 
@@ -110,14 +119,17 @@ namespace DalveTra.MeteoStation.Web.Models.Enum
 	{
 		LitersPerMeterSquared = 1,
 		MilimetersPerMeterSquared = 2,
-		Percent = 3
+		Percent = 3,
+		RatioWithPrecipitation = 4,
+		MilimeterOverHectare = 5
 	}
 
 	public enum WindDirectionUnit
 	{
 		CardinalArrow = 1,
 		Cardinal = 2,
-		Degrees = 3
+		Degrees = 3,
+		Vectorq = 4
 	}
 
 	public enum SpeedUnit
@@ -132,7 +144,9 @@ namespace DalveTra.MeteoStation.Web.Models.Enum
 		HeightDecimetre = 2,
 		HeightCentimetre = 3,
 		HeightMillimetre = 4,
-		VolumeMetreCubic = 5
+		VolumeMetreCubic = 5,
+		NN = 6,
+		BuildingColumn = 7
 	}
 
 	public enum AreaUnit
@@ -153,7 +167,9 @@ namespace DalveTra.MeteoStation.Web.Models.Enum
 	{
 		Second = 1,
 		Minute = 2,
-		Hour = 3
+		Hour = 3,
+		IdleTime = 4,
+		Consecutive = 5
 	}
 
 	/// <summary>
@@ -165,7 +181,8 @@ namespace DalveTra.MeteoStation.Web.Models.Enum
 	{
 		Cellular = 1,
 		WiFi = 2,
-		Bluetooth = 4
+		Bluetooth = 4,
+		Ethernet = 8
 	}
 
 	public enum TimeZoneOption
@@ -189,6 +206,7 @@ namespace DalveTra.MeteoStation.Web.Models.Enum
 	[Flags]
 	public enum GrantRight : uint
 	{
+        None = 0,
         List = 2,
         Export = 4,
         ExactLocation = 8,
@@ -205,6 +223,8 @@ namespace DalveTra.MeteoStation.Web.Models.Enum
 		Shared = 2,
 		Demo = 3,
 		Supervision = 4,
-		Gratis = 5
+		Gratis = 5,
+		LimitedRead = 6,
+		Administrate = 7
 	}
 }

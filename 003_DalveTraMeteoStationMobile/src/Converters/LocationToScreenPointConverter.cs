@@ -46,7 +46,7 @@ namespace DalveTra.MeteoStation.Mobile.Converters
                     var heightFactor = (float)rect.Height * OverlayStyle.ScalingFactor;
                     float xOffset = 0;
                     float yOffset = 0;
-                    var correctionFactor = GetCorrectionFactor(bounds.Center.Latitude);
+                    var correctionFactor = GetCorrectionFactor((double)bounds.Center.Latitude);
                     // Width-to-height ratio of the area in distance terms. It is compared with the
                     // drawing ratio to choose which side shrinks.
                     var latlng_r = latlng_dX / latlng_dY * correctionFactor;

@@ -48,7 +48,7 @@ namespace DalveTra.MeteoStation.Mobile.Converters
                 {
                     return measureModel.ValueStyle;
                 }
-                if (measureModel != null && measureModel.MeasureType == MeasureType.WIND_DIR)
+                if (measureModel != null && measureModel.MeasureType == MeasureType.WindDirection)
                 {
                     var measureUnit = MeasureUnits.GetMeasureUnitValue(measureModel.MeasureType, UserPreferencesService.Instance.UserPreferences);
                     if (measureUnit != MeasureUnit.CLOCK && measureUnit != MeasureUnit.DEGREES)

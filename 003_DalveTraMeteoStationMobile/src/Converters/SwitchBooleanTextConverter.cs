@@ -1,3 +1,4 @@
+using Text = DalveTra.MeteoStation.Localization.Text;
 using System;
 using System.Globalization;
 using Microsoft.Maui.Controls;
@@ -26,7 +27,7 @@ namespace DalveTra.MeteoStation.Mobile.Converters
             {
                 key += "Not";
             }
-            return Common.ResourceManager.GetString(key);
+            return Text.Common.ResourceManager.GetString(key);
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) => throw new NotImplementedException();

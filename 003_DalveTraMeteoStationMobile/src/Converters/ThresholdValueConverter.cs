@@ -43,7 +43,7 @@ namespace DalveTra.MeteoStation.Mobile.Converters
             var decimalValue = (decimal?)value;
             if (decimalValue.HasValue)
             {
-                var measureModel = new MeasureModel(decimalValue.Value, MeasureType, MeasureUnit);
+                var measureModel = new MeasureModel(decimalValue.Value, MeasureType, MeasureUnit, null, null, null, null);
                 var measureValue = measureModel.DisplayValue;
                 if (!string.IsNullOrWhiteSpace(StringFormat))
                 {

@@ -1,3 +1,4 @@
+using Text = DalveTra.MeteoStation.Localization.Text;
 using System;
 using System.Globalization;
 using Microsoft.Maui.Controls;
@@ -36,19 +37,19 @@ namespace DalveTra.MeteoStation.Mobile.Converters
             {
                 if (days < -1)
                 {
-                    return string.Format(Common.TimeSpanFutureDay, Math.Abs(days));
+                    return string.Format(Text.Common.TimeSpanFutureDay, Math.Abs(days));
                 }
-                return Common.Tomorrow?.ToLower();
+                return Text.Common.Tomorrow?.ToLower();
             }
             if (days > 0)
             {
                 if (days > 1)
                 {
-                    return string.Format(Common.TimeSpanPastDay, days);
+                    return string.Format(Text.Common.TimeSpanPastDay, days);
                 }
-                return Common.Yesterday?.ToLower();
+                return Text.Common.Yesterday?.ToLower();
             }
-            return Common.Today?.ToLower();
+            return Text.Common.Today?.ToLower();
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) => throw new NotImplementedException();

@@ -15,7 +15,7 @@ public static class EINavigation
         TelemetryServiceHelper.Navigation(navigation.NavigationStack.Count, page, NavigationCommand.Push);
         return navigation.PushAsync(page);
     }
-    public static Task TPopAsync(this INavigation navigation)
+    public static Task<Page> TPopAsync(this INavigation navigation)
     {
         // Pop telemetry carries no page; the depth is taken before the pop.
         TelemetryServiceHelper.Navigation(navigation.NavigationStack.Count, null, NavigationCommand.Pop);

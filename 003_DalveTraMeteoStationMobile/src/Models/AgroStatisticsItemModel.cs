@@ -1,8 +1,8 @@
+using Text = DalveTra.MeteoStation.Localization.Text;
 using Microsoft.Maui.Controls;
 using DalveTra.MeteoStation.Localization.Text;
 using DalveTra.MeteoStation.Mobile.Converters;
 using DalveTra.MeteoStation.Mobile.Extensions;
-using DalveTra.MeteoStation.Mobile.Features;
 using DalveTra.MeteoStation.Mobile.Models.Measurement;
 using DalveTra.MeteoStation.Mobile.Services;
 using DalveTra.MeteoStation.Mobile.Utility;
@@ -243,7 +243,7 @@ namespace DalveTra.MeteoStation.Mobile.Models
         public static IEnumerable<AgroStatisticsGroupModel> CreateGroup(AgroStatistics model, DateTimeRange? range = null)
         {
             var precipitationUnit = UserPreferencesService.Instance.GetMeasureUnit(MeasureType.Precipitation);
-            var temperatureUnit = UserPreferencesService.Instance.GetMeasureUnit(MeasureType.Temperature);
+            var temperatureUnit = UserPreferencesService.Instance.GetMeasureUnit(MeasureType.AirTemperature);
             var groups = new List<AgroStatisticsGroupModel>();
 
             // -[ Summary (+ range.)
@@ -354,7 +354,7 @@ namespace DalveTra.MeteoStation.Mobile.Models
         public static IEnumerable<IMeasureModel> CreateForField(AgroStatistics model)
         {
             var precipitationUnit = UserPreferencesService.Instance.GetMeasureUnit(MeasureType.Precipitation);
-            var temperatureUnit = UserPreferencesService.Instance.GetMeasureUnit(MeasureType.Temperature);
+            var temperatureUnit = UserPreferencesService.Instance.GetMeasureUnit(MeasureType.AirTemperature);
             var items = new List<IMeasureModel>
             {
                 GetPrecipitationSinceStartOfYear(model, precipitationUnit),
@@ -435,7 +435,7 @@ namespace DalveTra.MeteoStation.Mobile.Models
                 ValueText = Convert.ToString(item.Value),
                 MeasureUnit = precipitationUnit,
                 MeasureType = MeasureType.Precipitation,
-                AggregationInterval = AggregationInterval.Monthly,
+                AggregationInterval = Web.Models.Enum.AggregationInterval.Month,
                 DateFormat = "a"
             }) ?? Enumerable.Empty<AgroStatisticsItemModel>();
         }
@@ -451,7 +451,7 @@ namespace DalveTra.MeteoStation.Mobile.Models
                 Description = Text.Measurement.AirTemperatureSum,
                 ValueText = Convert.ToString(model?.Temperature?.SumSinceVegetation),
                 MeasureUnit = temperatureUnit,
-                MeasureType = MeasureType.Temperature,
+                MeasureType = MeasureType.AirTemperature,
                 HasHelp = true,
                 HelpDescription = string.Format(Text.Help.AirTemperatureSum, MeasureModel.GetValueText(model.Temperature.TemperatureThreshold) + temperatureUnit)
             };
@@ -464,8 +464,8 @@ namespace DalveTra.MeteoStation.Mobile.Models
                 Description = Text.Measurement.AirTemperatureSum,
                 ValueText = Convert.ToString(item.Value),
                 MeasureUnit = temperatureUnit,
-                MeasureType = MeasureType.Temperature,
-                AggregationInterval = AggregationInterval.Monthly,
+                MeasureType = MeasureType.AirTemperature,
+                AggregationInterval = Web.Models.Enum.AggregationInterval.Month,
                 DateFormat = "a",
                 HasHelp = true,
                 HelpDescription = string.Format(Text.Help.AirTemperatureSum, MeasureModel.GetValueText(model.Temperature.TemperatureThreshold) + temperatureUnit)
@@ -483,8 +483,8 @@ namespace DalveTra.MeteoStation.Mobile.Models
                 Description = Text.Measurement.GrowingDegreeDays,
                 ValueText = Convert.ToString(item.Value),
                 MeasureUnit = temperatureUnit,
-                MeasureType = MeasureType.Temperature,
-                AggregationInterval = AggregationInterval.Monthly,
+                MeasureType = MeasureType.AirTemperature,
+                AggregationInterval = Web.Models.Enum.AggregationInterval.Month,
                 DateFormat = "a",
                 HasHelp = true,
                 HelpDescription = string.Format(Text.Help.GrowingDegreeDays, MeasureModel.GetValueText(model.Temperature.TemperatureThreshold) + temperatureUnit)
@@ -499,8 +499,8 @@ namespace DalveTra.MeteoStation.Mobile.Models
                 Image = GetImageResourceName("AirTemperatureSum"),
                 Description = Text.Measurement.ChillHours,
                 ValueText = Convert.ToString(item.Value),
-                MeasureType = MeasureType.Temperature,
-                AggregationInterval = AggregationInterval.Monthly,
+                MeasureType = MeasureType.AirTemperature,
+                AggregationInterval = Web.Models.Enum.AggregationInterval.Month,
                 DateFormat = "a",
                 HasHelp = true,
                 HelpDescription = string.Format(Text.Help.ChillHours, MeasureModel.GetValueText(model.Temperature.ChillThreshold) + temperatureUnit)
@@ -588,7 +588,7 @@ namespace DalveTra.MeteoStation.Mobile.Models
             {
                 Image = GetImageResourceName("DroughtnessSeasonal"),
                 Description = Text.Measurement.DroughtnessSeasonal,
-                MeasureType = MeasureType.Temperature,
+                MeasureType = MeasureType.AirTemperature,
                 ChartProfile = "Walter",
                 HasHelp = true,
                 HelpDescription = Text.Help.DroughtnessSeasonal,

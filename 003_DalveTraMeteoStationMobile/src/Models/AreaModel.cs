@@ -1,11 +1,10 @@
+using Text = DalveTra.MeteoStation.Localization.Text;
 using DalveTra.MeteoStation.Localization.Text;
 using Microsoft.Maui.Controls;
 using DalveTra.MeteoStation.Mobile.Extensions;
 using DalveTra.MeteoStation.Mobile.Services;
-using DalveTra.MeteoStation.Mobile.ViewModels;
 using DalveTra.MeteoStation.Web.Models;
 using DalveTra.MeteoStation.Web.Models.Enum;
-using DalveTra.MeteoStation.Web.Models.Recommendation;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -131,7 +130,7 @@ namespace DalveTra.MeteoStation.Mobile.Models
         static readonly IReadOnlyDictionary<AreaUnit, double> convertable = new ReadOnlyDictionary<AreaUnit, double>(new Dictionary<AreaUnit, double>()
         {
             { AreaUnit.SquareMeter, 1 },
-            { AreaUnit.Ar, 100 },
+            { AreaUnit.Are, 100 },
             { AreaUnit.Decare, 1000 },
             { AreaUnit.Hectare, 10000 }
         });

@@ -1,3 +1,4 @@
+using Text = DalveTra.MeteoStation.Localization.Text;
 using DalveTra.MeteoStation.Localization.Text;
 using DalveTra.MeteoStation.Mobile.Converters;
 using DalveTra.MeteoStation.Mobile.Extensions;

@@ -26,9 +26,9 @@ namespace DalveTra.MeteoStation.Mobile.Models
             {
                 switch (item.GrantType)
                 {
-                    case GrantType.ReadFarmBuilding:
+                    case GrantType.Subscription:
                         return AppResources.DeviceGroupSubscription;
-                    case GrantType.ReadPosition:
+                    case GrantType.Shared:
                         return AppResources.DeviceGroupShared;
                 }
             }
@@ -78,13 +78,13 @@ namespace DalveTra.MeteoStation.Mobile.Models
                     continue;
                 }
                 // shared
-                if (item.GrantType == GrantType.ReadPosition || item.GrantType == GrantType.Administrate)
+                if (item.GrantType == GrantType.Shared || item.GrantType == GrantType.Administrate)
                 {
                     shared.Add(item);
                     continue;
                 }
                 // subscription
-                if (item.GrantType == GrantType.ReadFarmBuilding)
+                if (item.GrantType == GrantType.Subscription)
                 {
                     subscription.Add(item);
                     continue;

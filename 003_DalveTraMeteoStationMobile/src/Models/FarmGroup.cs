@@ -1,5 +1,4 @@
 using Microsoft.Maui.Controls;
-using DalveTra.MeteoStation.Utility.Mathematic;
 using DalveTra.MeteoStation.Web.Models;
 using System;
 using System.Collections.Generic;

@@ -1,7 +1,8 @@
 using DalveTra.MeteoStation.Web.Models;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using static DalveTra.MeteoStation.Web.Models.Widget;
+using DalveTra.MeteoStation.Web.Models.Widget;
+using DeviceModel = DalveTra.MeteoStation.Web.Models.DeviceModel;
 
 namespace DalveTra.MeteoStation.Mobile.Platform
 {

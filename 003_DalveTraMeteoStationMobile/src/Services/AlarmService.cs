@@ -4,6 +4,7 @@ using DalveTra.MeteoStation.Mobile.Services.Cache;
 using DalveTra.MeteoStation.Web.Models;
 using DalveTra.MeteoStation.Web.Models.Alarm;
 using DalveTra.MeteoStation.Web.Models.Enum;
+using Settings = DalveTra.MeteoStation.Web.Models.Alarm.Settings;
 
 namespace DalveTra.MeteoStation.Mobile.Services;
 
@@ -20,7 +21,7 @@ class AlarmService : BaseService
         [Urls.Alarm_Pending] = TimeSpan.FromSeconds(5)
     };
 
-    public AlarmService(string token, int? deviceID) : base(token)
+    public AlarmService(string token, int? deviceID = null) : base(token)
     {
         DeviceID = deviceID;
     }
@@ -29,12 +30,12 @@ class AlarmService : BaseService
     {
         // Returns the whole status model rather than only Data, so callers can tell a failed
         // request from an empty alarm list.
-        return await GetAsync<IEnumerable<DeviceAlarm>>(GetIndexUrl(DeviceID), useCache: true);
+        return await GetAsync<IEnumerable<DeviceAlarm>>(GetIndexUrl(DeviceID), allowCache: true);
     }
 
     public async Task<Settings> Get(int triggerID)
     {
-        var response = await GetAsync<Settings>(GetAlarmUrl(triggerID), useCache: true);
+        var response = await GetAsync<Settings>(GetAlarmUrl(triggerID), allowCache: true);
         // Null when the response itself is null, as well as when it carries no data.
         return response?.Data;
     }
@@ -66,19 +67,19 @@ class AlarmService : BaseService
 
     public async Task<IEnumerable<DeviceModel>> IndexDevices()
     {
-        var response = await GetAsync<IEnumerable<DeviceModel>>(Urls.Alarm_Devices, useCache: true);
+        var response = await GetAsync<IEnumerable<DeviceModel>>(Urls.Alarm_Devices, allowCache: true);
         return response?.Data;
     }
 
     public async Task<IEnumerable<Settings>> IndexTemplates()
     {
-        var response = await GetAsync<IEnumerable<Settings>>(Urls.Alarm_Templates, useCache: true);
+        var response = await GetAsync<IEnumerable<Settings>>(Urls.Alarm_Templates, allowCache: true);
         return response?.Data;
     }
 
     public async Task<EventFilterOptions> IndexFilterOptions()
     {
-        var response = await GetAsync<EventFilterOptions>(Urls.Alarm_FilterOptions, useCache: true);
+        var response = await GetAsync<EventFilterOptions>(Urls.Alarm_FilterOptions, allowCache: true);
         return response?.Data;
     }
 
@@ -141,7 +142,7 @@ class AlarmService : BaseService
     {
         // Cached for only 5 seconds via TTLs, so a badge polling this sees new alarms quickly
         // without a request on every call.
-        var response = await GetAsync<int?>(Urls.Alarm_Pending, useCache: true);
+        var response = await GetAsync<int?>(Urls.Alarm_Pending, allowCache: true);
         return response?.Data;
     }
 
@@ -232,7 +233,7 @@ class AlarmService : BaseService
                 Timestamp = DateTime.Now.AddDays(-1),
                 MeasureUnit = _temperatureUnit,
                 MeasureType = MeasureType.AirTemperature,
-                AlertLevel = AlertLevel.Low,
+                AlertLevel = AlertLevel.Normal,
                 IsActive = true
             },
             new GroupItemModel
@@ -252,7 +253,7 @@ class AlarmService : BaseService
                 Timestamp = DateTime.Now.AddDays(-12),
                 MeasureUnit = _precipitationUnit,
                 MeasureType = MeasureType.Precipitation,
-                AlertLevel = AlertLevel.Medium
+                AlertLevel = AlertLevel.Warning
             },
             new GroupItemModel
             {
@@ -261,7 +262,7 @@ class AlarmService : BaseService
                 Timestamp = DateTime.Now.AddDays(-200),
                 MeasureUnit = _temperatureUnit,
                 MeasureType = MeasureType.AirTemperature,
-                AlertLevel = AlertLevel.Medium,
+                AlertLevel = AlertLevel.Warning,
                 IsActive = true
             },
             new GroupItemModel
@@ -271,7 +272,7 @@ class AlarmService : BaseService
                 Timestamp = DateTime.Now.AddDays(-2),
                 MeasureUnit = _temperatureUnit,
                 MeasureType = MeasureType.AirTemperature,
-                AlertLevel = AlertLevel.High,
+                AlertLevel = AlertLevel.Critical,
                 IsActive = true
             }
         };

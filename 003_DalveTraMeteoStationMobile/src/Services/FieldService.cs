@@ -6,6 +6,7 @@ namespace DalveTra.MeteoStation.Mobile.Services;
 
 using DalveTra.MeteoStation.Mobile.Extensions;
 using DalveTra.MeteoStation.Web.Models;
+using EField = DalveTra.MeteoStation.Mobile.Extensions.EField;
 
 internal class FieldService : BaseService
 {
@@ -32,7 +33,7 @@ internal class FieldService : BaseService
         cacheExpiration = TimeSpan.MaxValue;
 
         string url = withStatistics ? Urls.Field_IndexStatistics : Urls.Field_Index;
-        var tasks = GetAsyncWithUpdate<ObservableCollection<Field>>(url, allowCache).ToArray();
+        var tasks = (allowCache ? GetAsyncWithUpdate<ObservableCollection<Field>>(url) : new[] { GetAsyncFromService<ObservableCollection<Field>>(url) }).ToArray();
         // Each task gets a continuation so every result, cached or fresh, is converted and gets
         // its hidden flag before the caller sees it. ToArray starts the continuations once instead
         // of on every enumeration.

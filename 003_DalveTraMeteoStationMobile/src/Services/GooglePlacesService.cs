@@ -43,6 +43,21 @@ internal class GooglePlacesService : BaseService, IPlaceService
         return null;
     }
 
+    /// <summary>
+    /// The first name the server's reverse geocoding gives for the location fills every text of the
+    /// place; null when it gives none.
+    /// </summary>
+    public async Task<PlaceModel> GetPlace(Location location)
+    {
+        var statusModel = await PostAsync<IEnumerable<string>>(Urls.Geocoding_ReverseGeocode, location);
+        var name = statusModel.Success ? statusModel.Data?.FirstOrDefault() : null;
+        if (name == null)
+        {
+            return null;
+        }
+        return new PlaceModel { Text = name, FullText = name, PrimaryText = name, SecondaryText = name };
+    }
+
     public async Task<IEnumerable<IDataObject>> Query(string term)
     {
         var searchPath = term + "?session=" + sessionToken;

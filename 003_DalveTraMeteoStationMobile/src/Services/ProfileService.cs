@@ -34,12 +34,12 @@ namespace DalveTra.MeteoStation.Mobile.Services
             // from the server rather than the stale copy.
             await cache.Invalidate(Urls.ClientUser_Profile);
 
-            return await PostAsync(Urls.ClientUser_Profile, model);
+            return await PostAsync<ContactPreferenceModel?>(Urls.ClientUser_Profile, model);
         }
 
         public async Task<StatusModel> Delete()
         {
-            return await PostAsync(Urls.Account_Delete);
+            return await PostAsync(Urls.Account_Delete, (object)null);
         }
 
         /// <summary>
@@ -144,12 +144,12 @@ namespace DalveTra.MeteoStation.Mobile.Services
             await EnsureReadyAsync(millisecondsTimeout);
             // Levels are compared by order; with no level given, Basic or higher counts. A null
             // result is not cached as true or false by callers that use == true.
-            return subscriptions?.Any(x => x.Feature == feature && x.Level >= (level ?? SubscriptionLevel.Basic));
+            return subscriptions?.Any(x => x.Feature == feature && x.Level >= (level ?? SubscriptionLevel.Subscriber));
         }
 
         public static bool? IsFeatureAllowed(Subscription[]? subscriptions, Feature feature, SubscriptionLevel? level = null)
         {
-            return subscriptions?.Any(x => x.Feature == feature && x.Level >= (level ?? SubscriptionLevel.Basic));
+            return subscriptions?.Any(x => x.Feature == feature && x.Level >= (level ?? SubscriptionLevel.Subscriber));
         }
 
         public async Task<bool> IsFieldFeatureAllowed()
@@ -162,7 +162,7 @@ namespace DalveTra.MeteoStation.Mobile.Services
             {
                 // A null result is stored as null, so the next call asks again; only a definite
                 // answer is memoised.
-                return (isFieldFeatureAllowed = await IsFeatureAllowed(Feature.Field)) == true;
+                return (isFieldFeatureAllowed = await IsFeatureAllowed(Feature.Fields)) == true;
             }
         }
 
@@ -227,7 +227,7 @@ namespace DalveTra.MeteoStation.Mobile.Services
             }
             else
             {
-                return (isShareFeatureAllowed = await IsFeatureAllowed(Feature.Share)) == true;
+                return (isShareFeatureAllowed = await IsFeatureAllowed(Feature.DeviceAccessGrants)) == true;
             }
         }
         public async Task<bool> IsAlarmsFeatureAllowed()
@@ -260,7 +260,7 @@ namespace DalveTra.MeteoStation.Mobile.Services
             }
             else
             {
-                return (isNitrogenUptakeAllowed = await IsFeatureAllowed(Feature.NitrogenUptake)) == true;
+                return (isNitrogenUptakeAllowed = await IsFeatureAllowed(Feature.NitrogenUptakeObservations)) == true;
             }
         }
         public async Task<bool> IsNitrogenUptakeObservationWithoutFertilizingAllowed()
@@ -295,7 +295,7 @@ namespace DalveTra.MeteoStation.Mobile.Services
                     // Only the first matching entry is used here, so with duplicates this can
                     // differ from the Any test above.
                     var one = subscriptions?.FirstOrDefault(x => x.Feature == Feature.NitrogenRecommendationDemo);
-                    return (isNitrogenRecommendationDemoAllowed = one?.Level >= SubscriptionLevel.Basic) == true;
+                    return (isNitrogenRecommendationDemoAllowed = one?.Level >= SubscriptionLevel.Subscriber) == true;
                 }
                 else
                 {
@@ -318,7 +318,7 @@ namespace DalveTra.MeteoStation.Mobile.Services
                 if (value == true)
                 {
                     var one = subscriptions?.FirstOrDefault(x => x.Feature == Feature.NitrogenRecommendationSupervision);
-                    return (isNitrogenRecommendationSupervisionAllowed = one?.Level >= SubscriptionLevel.Basic) == true;
+                    return (isNitrogenRecommendationSupervisionAllowed = one?.Level >= SubscriptionLevel.Subscriber) == true;
                 }
                 else
                 {
@@ -337,7 +337,7 @@ namespace DalveTra.MeteoStation.Mobile.Services
             {
                 // Waits at most one second for the lock; on timeout the result may be null and is
                 // then rechecked next time.
-                return (isChlorophyllSourceOtherSelectionFeatureAllowed = await IsFeatureAllowed(Feature.ChlorophyllSourceOtherSelection, millisecondsTimeout: 1000)) == true;
+                return (isChlorophyllSourceOtherSelectionFeatureAllowed = await IsFeatureAllowed(Feature.ChlorophyllSourceOther, millisecondsTimeout: 1000)) == true;
             }
         }
         public async Task<bool> IsFertilizingFeatureAllowed(int millisecondsTimeout = -1, bool fallbackValue = false)
@@ -362,7 +362,7 @@ namespace DalveTra.MeteoStation.Mobile.Services
             }
             else
             {
-                return (isSpadUnitAllowed = await IsFeatureAllowed(Feature.SpadatwMetrics, millisecondsTimeout: millisecondsTimeout)) ?? fallbackValue;
+                return (isSpadUnitAllowed = await IsFeatureAllowed(Feature.SpadUnitAccess, millisecondsTimeout: millisecondsTimeout)) ?? fallbackValue;
             }
         }
 

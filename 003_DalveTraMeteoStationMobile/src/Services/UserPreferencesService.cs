@@ -95,7 +95,7 @@ namespace DalveTra.MeteoStation.Mobile.Services
         {
             // The cache write is awaited before the in-memory copy changes, so if it throws,
             // UserPreferences and updateTime keep their old values.
-            _ = await LocalCache.GetInstance().SetObject(KEY_PREFERENCES, userPreferences);
+            await LocalCache.GetInstance().SetObject(KEY_PREFERENCES, userPreferences);
             UserPreferences = userPreferences;
             NotifyUpdated();
         }
@@ -205,21 +205,21 @@ namespace DalveTra.MeteoStation.Mobile.Services
             switch (measureType)
             {
                 case MeasureType.AirTemperature:
-                case MeasureType.MinTemperature:
-                case MeasureType.MaxTemperature:
-                case MeasureType.SoilTemperature:
+                case MeasureType.MinimumAirTemperature:
+                case MeasureType.MaximumAirTemperature:
+                case MeasureType.EarthTemperature:
                 case MeasureType.DewPoint:
-                case MeasureType.WetBulbTemperature:
+                case MeasureType.WetBulb:
                     // All temperature types share the single TemperatureUnit setting.
                     TemperatureUnit TMTUnit = measureUnitSettings.TemperatureUnit;
                     return GetUnitOrDefault(MeasureUnits.Instance.TemperatureUnits, TMTUnit, UserPreferences.DefaultTemperatureUnit);
-                case MeasureType.RelativeHumidity:
+                case MeasureType.AirHumidity:
                 case MeasureType.RelativeHumidityMin:
                 case MeasureType.RelativeHumidityMax:
                     // Units with no user setting are read straight from Units; a type missing from
                     // that dictionary throws KeyNotFoundException.
                     return MeasureUnits.Instance.Units[measureType];
-                case MeasureType.SunRadiation:
+                case MeasureType.SolarRadiation:
                     return MeasureUnits.Instance.Units[measureType];
                 case MeasureType.Precipitation:
                 case MeasureType.Irrigation:
@@ -229,13 +229,13 @@ namespace DalveTra.MeteoStation.Mobile.Services
                     return MeasureUnits.Instance.Units[measureType];
                 case MeasureType.FlowRate:
                     return MeasureUnits.Instance.Units[measureType];
-                case MeasureType.WindUV:
+                case MeasureType.WindSpeed:
                     return GetUnitOrDefault(MeasureUnits.Instance.SpeedUnits, measureUnitSettings.WindSpeedUnit, UserPreferences.DefaultWindSpeedUnit);
                 case MeasureType.WindDirection:
                     return GetUnitOrDefault(MeasureUnits.Instance.WindDirectionUnits, measureUnitSettings.WindDirectionUnit, UserPreferences.DefaultWindDirectionUnit);
                 case MeasureType.Flow:
                     return MeasureUnits.Instance.Units[measureType];
-                case MeasureType.SoilVolumeatWaterContent:
+                case MeasureType.SoilWaterContent:
                     return GetUnitOrDefault(MeasureUnits.Instance.VolumetricContentUnits, measureUnitSettings.VolumetricContentUnit, UserPreferences.DefaultVolumetricContentUnit);
                 case MeasureType.HydrostaticLevel:
                     return GetUnitOrDefault(MeasureUnits.Instance.HydrostaticLevelUnits, measureUnitSettings.HydrostaticLevelUnit, UserPreferences.DefaultHydrostaticLevelUnit);

@@ -6,6 +6,11 @@ namespace DalveTra.MeteoStation.Mobile.Services
 {
     internal class UserRoamingPreferencesService : BaseService
     {
+        /// <summary>
+        /// Tokens that already read the preferences (across instances of the service).
+        /// </summary>
+        private static readonly HashSet<string> tokensUsed = new();
+
         public UserRoamingPreferencesService(string token) : base(token)
         {
         }
@@ -13,7 +18,8 @@ namespace DalveTra.MeteoStation.Mobile.Services
         public async Task<StatusModel<GrowingDegreeDayWithDefaults>> GetGDD()
         {
             // Skips the cache on the first request made with a given token.
-            return await GetAsync<GrowingDegreeDayWithDefaults>(Urls.Preference_GDD, skipCacheIfFirstTimeTokenUsage: true);
+            var isFirstTimeTokenUsage = tokensUsed.Add(BearerToken ?? string.Empty);
+            return await GetAsync<GrowingDegreeDayWithDefaults>(Urls.Preference_GDD, allowCache: !isFirstTimeTokenUsage);
         }
 
         public async Task<StatusModel<GrowingDegreeDayWithDefaults>> Save(GrowingDegreeDay model)

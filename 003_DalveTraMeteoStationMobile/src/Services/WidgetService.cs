@@ -515,7 +515,7 @@ public class WidgetService
         else
         {
             // Precipitation is read as its total; other types use the undefined aggregation.
-            var method = measureType == MeasureType.Precipitation ? AggregationMethod.Total : AggregationMethod.Undefined;
+            var method = measureType == MeasureType.Precipitation ? AggregationMethod.Sum : AggregationMethod.None;
 
             return model.LatestData?.GetSensorMeasureModel(measureType, method);
         }

@@ -1,3 +1,4 @@
+using Text = DalveTra.MeteoStation.Localization.Text;
 using Microsoft.Maui.ApplicationModel;
 using DalveTra.MeteoStation.Localization.Text;
 using System.Reflection;
@@ -6,7 +7,7 @@ namespace DalveTra.MeteoStation.Mobile.UI
 {
     public partial class About : CommonContentPage
     {
-        public string ProductName => Common.ProductName;
+        public string ProductName => Text.Common.ProductName;
 
         public About()
 		{
@@ -23,11 +24,11 @@ namespace DalveTra.MeteoStation.Mobile.UI
 
         protected void btnTerms_Clicked(object sender, EventArgs e)
         {
-            Launcher.OpenAsync(new Uri(Common.TermsAndConditionsUrl));
+            Launcher.OpenAsync(new Uri(Text.Common.TermsAndConditionsUrl));
         }
         protected void btnPrivacy_Clicked(object sender, EventArgs e)
         {
-            Launcher.OpenAsync(new Uri(Common.PrivacyPolicyUrl));
+            Launcher.OpenAsync(new Uri(Text.Common.PrivacyPolicyUrl));
         }
 
         public string AppCopyright

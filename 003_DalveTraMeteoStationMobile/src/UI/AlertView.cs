@@ -84,7 +84,7 @@ public class AlertView : Label
 
             switch (alertLevel)
             {
-                case AlertLevel.Good:
+                case AlertLevel.Normal:
                     alertView.TextColor = colorAttentionGood;
                     break;
                 case AlertLevel.Warning:
@@ -108,7 +108,7 @@ public class AlertView : Label
 
                 switch (alertLevel)
                 {
-                    case AlertLevel.Good:
+                    case AlertLevel.Normal:
                         alertView.Opacity = 1;
                         break;
                     case AlertLevel.Warning:

@@ -1,14 +1,15 @@
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Controls.Xaml;
-using DalveTra.MeteoStation.Mobile.UI.Resources.Languages;
-using DalveTra.MeteoStation.Mobile.ViewModels;
 
 
 namespace DalveTra.MeteoStation.Mobile.UI;
 
 public partial class MainMenu : BaseContentPage
 {
+	public static readonly BindableProperty PendingAlarmsCountProperty = BindableProperty.Create(nameof(PendingAlarmsCount), typeof(int?), typeof(MainMenu), null);
+	public static readonly BindableProperty FlagIconFileNameProperty = BindableProperty.Create(nameof(FlagIconFileName), typeof(string), typeof(MainMenu), null);
+
 	private VerticalStackLayout mainSection;
 	private ListItemView MenuNewField;
 	private ListItemView MenuMyFields;
@@ -18,11 +19,6 @@ public partial class MainMenu : BaseContentPage
 	private ListItemView MenuAlarms;
 	private ListItemView MenuSettings;
 	private ListItemView MenuAbout;
-
-	public MainMenu()
-	{
-		InitializeComponent();
-	}
 
 	private void InitializeComponent()
 	{
@@ -114,6 +110,25 @@ public partial class MainMenu : BaseContentPage
 		if (Application.Current != null && Application.Current.Resources.TryGetValue(key, out value))
 			return value;
 		return null;
+	}
+
+	/// <summary>
+	/// The alarms entry's badge: the count of pending alarms, hidden while there are none.
+	/// </summary>
+	private object LoadAlarmsBadgeTemplate()
+	{
+		var badge = new Badge { HorizontalOptions = LayoutOptions.Center, VerticalOptions = LayoutOptions.Center };
+		badge.SetBinding(Badge.TextProperty, new Binding(nameof(PendingAlarmsCount), source: this));
+		badge.SetBinding(VisualElement.IsVisibleProperty, new Binding(nameof(PendingAlarmsCount), source: this, converter: new Converters.IsGreaterThanZeroConverter()));
+		return badge;
+	}
+
+	/// <summary>
+	/// The language entry's badge: the flag of the current language.
+	/// </summary>
+	private object LoadLanguageBadgeTemplate()
+	{
+		return CreateFlagIconTemplate().CreateContent();
 	}
 
 	private static object Translate(string key)

@@ -43,10 +43,10 @@ public partial class MainMenu : BaseContentPage
         // added here as well as in OnAppearing.
         this.menuItemsByFeature = new()
         {
-            { Feature.Alarm, new[] { MenuAlarms } },
-            { Feature.GrantReport, new[] { MenuNewShare, MenuMyShares } },
-            { Feature.UnitExport, new[] { MenuExport } },
-            { Feature.Field, new[] { MenuNewField, MenuMyFields } },
+            { Feature.Alarms, new[] { MenuAlarms } },
+            { Feature.DeviceAccessGrants, new[] { MenuNewShare, MenuMyShares } },
+            { Feature.ExportDeviceMeasurements, new[] { MenuExport } },
+            { Feature.Fields, new[] { MenuNewField, MenuMyFields } },
         };
         Title = AppResources.Menu;
     }
@@ -213,7 +213,7 @@ public partial class MainMenu : BaseContentPage
     public Command NewFieldCommand => new Command(async () =>
     {
         // The wizard opens at the last saved map camera position.
-        MeteoMapSettingsManager meteoMapSettingsSaqManager = new MeteoMapPageSettingsManager();
+        MeteoMapPageSettingsManager meteoMapSettingsSaqManager = new MeteoMapPageSettingsManager();
         var cameraView = meteoMapSettingsSaqManager.GetLastSavedCamera();
         var page = new DesignWizardPage()
         {
@@ -265,7 +265,7 @@ public partial class MainMenu : BaseContentPage
         MySharesCommand.Execute(null);
     }
 
-    public Command ExportCommand => new Command(async () => { await MainPage.ContentNavigation.TPushAsync(new DeviceList()); });
+    public Command ExportCommand => new Command(async () => { await MainPage.ContentNavigation.TPushAsync(new Export.DeviceList()); });
 
     void MenuExport_Tapped(System.Object sender, System.EventArgs e)
     {

@@ -154,7 +154,7 @@ namespace DalveTra.MeteoStation.Mobile.UI
         {
             // The stack count is read before base handling pops a page. The null-forgiving
             // operator assumes MainPage is set.
-            TelemetryServiceHelper.Navigation(ContentNavigation!.NavigationStack.Count, null, NavigationCommand.Back);
+            TelemetryServiceHelper.Navigation(ContentNavigation!.NavigationStack.Count, null, NavigationCommand.Pop);
             return base.OnBackButtonPressed();
         }
 

@@ -1,6 +1,8 @@
 using System.Windows.Input;
 using DalveTra.MeteoStation.Mobile.Converters;
 using DalveTra.MeteoStation.Mobile.Events;
+using DalveTra.MeteoStation.Mobile.Extensions;
+using PointerEventArgs = DalveTra.MeteoStation.Mobile.Events.PointerEventArgs;
 using SkiaSharp;
 using SkiaSharp.Views.Maui;
 

@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using DalveTra.MeteoStation.Mobile.Events;
+using DalveTra.MeteoStation.Mobile.Extensions;
+using PointerEventArgs = DalveTra.MeteoStation.Mobile.Events.PointerEventArgs;
 using SkiaSharp;
 
 namespace DalveTra.MeteoStation.Mobile.UI

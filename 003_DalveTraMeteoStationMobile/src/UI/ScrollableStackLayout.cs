@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using Xamarin.Forms;
+using Microsoft.Maui.Controls;
 
 namespace DalveTra.MeteoStation.Mobile.UI
 {
@@ -85,8 +85,8 @@ namespace DalveTra.MeteoStation.Mobile.UI
         /// <summary>
         /// Children added here go into the inner stack; the base list holds only the wrapper.
         /// </summary>
-        public new IList<View> Children => stack.Children;
-        protected IList<View> BaseChildren => base.Children;
+        public new IList<IView> Children => stack.Children;
+        protected IList<IView> BaseChildren => base.Children;
         private CondensedStackLayout stack;
         private ScrollView scroll;
         public bool IsScrollAllowed { get; }

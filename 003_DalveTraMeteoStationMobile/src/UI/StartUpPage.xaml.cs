@@ -1,5 +1,4 @@
 using Microsoft.Maui.Controls.Xaml;
-using DalveTra.MeteoStation.Mobile.Network;
 using DalveTra.MeteoStation.Mobile.Resources;
 using DalveTra.MeteoStation.Mobile.Services;
 

@@ -2,21 +2,11 @@ using Microsoft.Maui;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Controls.Xaml;
 using Microsoft.Maui.Graphics;
-using DalveTra.MeteoStation.Mobile.Resources.Strings;
 
 namespace DalveTra.MeteoStation.Mobile.UI;
 
-[XamlCompilation(XamlCompilationOptions.Compile)]
 public partial class StepPageLayout : Grid
 {
-    /// <summary>
-    /// Inicializa una nueva instancia.
-    /// </summary>
-    public StepPageLayout()
-    {
-        this.InitializeComponent();
-    }
-
     /// <summary>
     /// Builds a template whose every instance is a transparent ScrollView wrapping a ContentView
     /// wrapping a ContentPresenter, so templated content scrolls while its look comes from a shared

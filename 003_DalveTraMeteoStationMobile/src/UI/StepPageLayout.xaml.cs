@@ -9,6 +9,7 @@ public partial class StepPageLayout : Grid
     public StepPageLayout ()
     {
         InitializeComponent();
+        Children.Add(CreateStepContent());
     }
 
     #region TEMPLATE
@@ -156,26 +157,31 @@ public partial class StepPageLayout : Grid
     }
 
 /// <summary>
-/// Presses are forwarded only when the direct parent is a Step; otherwise they are ignored.
+/// Presses are forwarded only when the direct parent is a step (a StepView, or a StepPage whose
+/// template this is); otherwise they are ignored.
 /// </summary>
 private void BtnBack_Clicked (object sender, EventArgs e)
    {
-       (Parent as Step)?.OnBackButtonClick(sender, e);
+       (Parent as StepView)?.OnBackButtonClick(sender, e);
+       (Parent as StepPage)?.InvokeBack();
    }
 
    private void BtnNext_Clicked (object sender, EventArgs e)
    {
-       (Parent as Step)?.OnNextButtonClick(sender, e);
+       (Parent as StepView)?.OnNextButtonClick(sender, e);
+       (Parent as StepPage)?.InvokeNext();
    }
 
    private void BtnSkip_Clicked (object sender, EventArgs e)
    {
-       (Parent as Step)?.OnSkipButtonClick(sender, e);
+       (Parent as StepView)?.OnSkipButtonClick(sender, e);
+       (Parent as StepPage)?.InvokeSkip();
    }
 
    private void BtnFinish_Clicked (object sender, EventArgs e)
    {
-       (Parent as Step)?.OnFinishButtonClick(sender, e);
+       (Parent as StepView)?.OnFinishButtonClick(sender, e);
+       (Parent as StepPage)?.InvokeFinish();
    }
 
    #endregion

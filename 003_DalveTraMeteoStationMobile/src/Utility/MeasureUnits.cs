@@ -1,3 +1,4 @@
+using Text = DalveTra.MeteoStation.Localization.Text;
 using System.Globalization;
 using DalveTra.MeteoStation.Localization.Text;
 using DalveTra.MeteoStation.Web.Models.Enum;
@@ -58,7 +59,7 @@ namespace DalveTra.MeteoStation.Mobile.Utility
             // A null CultureInfo means the labels follow CultureInfo.CurrentUICulture, read each
             // time Refresh runs.
             var cultureInfo = CultureInfo ?? CultureInfo.CurrentUICulture;
-            return Measurement.ResourceManager.GetString(key, cultureInfo);
+            return Text.Measurement.ResourceManager.GetString(key, cultureInfo);
         }
 
         /// <summary>
@@ -70,81 +71,81 @@ namespace DalveTra.MeteoStation.Mobile.Utility
         {
             TemperatureUnits = new Dictionary<TemperatureUnit, string>
             {
-                { TemperatureUnit.Celsius, GetString(nameof(Measurement.TemperatureUnitCelsius)) },
-                { TemperatureUnit.Fahrenheit, GetString(nameof(Measurement.TemperatureUnitFahrenheit)) }
+                { TemperatureUnit.Celsius, GetString(nameof(Text.Measurement.TemperatureUnitCelsius)) },
+                { TemperatureUnit.Fahrenheit, GetString(nameof(Text.Measurement.TemperatureUnitFahrenheit)) }
             };
             PrecipitationUnits = new Dictionary<PrecipitationUnit, string>
             {
-                { PrecipitationUnit.LitresPerSquareMetre, GetString(nameof(Measurement.PrecipitationUnitLitersPerMeterSquared)) },
-                { PrecipitationUnit.MillimetersPerSquareMetre, GetString(nameof(Measurement.PrecipitationUnitMilimetersPerMeterSquared)) }
+                { PrecipitationUnit.LitersPerMeterSquared, GetString(nameof(Text.Measurement.PrecipitationUnitLitersPerMeterSquared)) },
+                { PrecipitationUnit.MilimetersPerMeterSquared, GetString(nameof(Text.Measurement.PrecipitationUnitMilimetersPerMeterSquared)) }
             };
             SpeedUnits = new Dictionary<SpeedUnit, string>
             {
-                { SpeedUnit.KilometersPerHour, GetString(nameof(Measurement.SpeedUnitKilometersPerHour)) },
-                { SpeedUnit.MetersPerSecond, GetString(nameof(Measurement.SpeedUnitMetersPerSecond)) }
+                { SpeedUnit.KilometersPerHour, GetString(nameof(Text.Measurement.SpeedUnitKilometersPerHour)) },
+                { SpeedUnit.MetersPerSecond, GetString(nameof(Text.Measurement.SpeedUnitMetersPerSecond)) }
             };
             // Arrow and Cardinal have empty unit labels because the direction is drawn or spelled
             // out without a suffix; only Degrees carries a symbol. The display names are kept
             // separately in WindDirectionUnitNames.
             WindDirectionUnits = new Dictionary<WindDirectionUnit, string>
             {
-                { WindDirectionUnit.Arrow, string.Empty },
+                { WindDirectionUnit.CardinalArrow, string.Empty },
                 { WindDirectionUnit.Cardinal, string.Empty },
-                { WindDirectionUnit.Degrees, GetString(nameof(Measurement.WindDirectionUnitDegrees)) }
+                { WindDirectionUnit.Degrees, GetString(nameof(Text.Measurement.WindDirectionUnitDegrees)) }
             };
             WindDirectionUnitNames = new Dictionary<WindDirectionUnit, string>
             {
-                { WindDirectionUnit.Arrow, GetString(nameof(Measurement.WindDirectionUnitCardinalArrowName)) },
-                { WindDirectionUnit.Cardinal, GetString(nameof(Measurement.WindDirectionUnitCardinalName)) },
-                { WindDirectionUnit.Degrees, GetString(nameof(Measurement.WindDirectionUnitDegreesName)) }
+                { WindDirectionUnit.CardinalArrow, GetString(nameof(Text.Measurement.WindDirectionUnitCardinalArrowName)) },
+                { WindDirectionUnit.Cardinal, GetString(nameof(Text.Measurement.WindDirectionUnitCardinalName)) },
+                { WindDirectionUnit.Degrees, GetString(nameof(Text.Measurement.WindDirectionUnitDegreesName)) }
             };
             // The litre and millimetre entries reuse the precipitation resource keys, so both
             // tables show the same text for those units.
             VolumetricContentUnits = new Dictionary<VolumetricContentUnit, string>
             {
-                { VolumetricContentUnit.LitresPerSquareMetre, GetString(nameof(Measurement.PrecipitationUnitLitersPerMeterSquared)) },
-                { VolumetricContentUnit.MillimetersPerSquareMetre, GetString(nameof(Measurement.PrecipitationUnitMilimetersPerMeterSquared)) },
-                { VolumetricContentUnit.Percents, GetString(nameof(Measurement.MeasureUnitPercents)) }
+                { VolumetricContentUnit.LitersPerMeterSquared, GetString(nameof(Text.Measurement.PrecipitationUnitLitersPerMeterSquared)) },
+                { VolumetricContentUnit.MilimetersPerMeterSquared, GetString(nameof(Text.Measurement.PrecipitationUnitMilimetersPerMeterSquared)) },
+                { VolumetricContentUnit.Percent, GetString(nameof(Text.Measurement.MeasureUnitPercents)) }
             };
             HydrostaticLevelUnits = new Dictionary<HydrostaticLevelUnit, string>
             {
-                { HydrostaticLevelUnit.Metre, GetString(nameof(Measurement.MeasureUnitLengthMetre)) },
-                { HydrostaticLevelUnit.Decimetre, GetString(nameof(Measurement.MeasureUnitLengthDecimetre)) },
-                { HydrostaticLevelUnit.Centimetre, GetString(nameof(Measurement.MeasureUnitLengthCentimetre)) },
-                { HydrostaticLevelUnit.Millimetre, GetString(nameof(Measurement.MeasureUnitLengthMillimetre)) },
-                { HydrostaticLevelUnit.MetreCubic, GetString(nameof(Measurement.MeasureUnitVolumeMetreCubic)) }
+                { HydrostaticLevelUnit.HeightMetre, GetString(nameof(Text.Measurement.MeasureUnitLengthMetre)) },
+                { HydrostaticLevelUnit.HeightDecimetre, GetString(nameof(Text.Measurement.MeasureUnitLengthDecimetre)) },
+                { HydrostaticLevelUnit.HeightCentimetre, GetString(nameof(Text.Measurement.MeasureUnitLengthCentimetre)) },
+                { HydrostaticLevelUnit.HeightMillimetre, GetString(nameof(Text.Measurement.MeasureUnitLengthMillimetre)) },
+                { HydrostaticLevelUnit.VolumeMetreCubic, GetString(nameof(Text.Measurement.MeasureUnitVolumeMetreCubic)) }
             };
             // Several measure types share one resource. For example, four percentage types all map
             // to MeasureUnitPercents. The keys here must match the fixed-unit case lists in
             // GetMeasureUnitForValue and GetMeasureUnit.
             Units = new Dictionary<MeasureType, string>
             {
-                { MeasureType.BatteryVoltage, GetString(nameof(Measurement.MeasureUnitVoltage)) },
-                { MeasureType.SupplyValue, GetString(nameof(Measurement.MeasureUnitVoltage)) },
-                { MeasureType.SolarPanelPower, GetString(nameof(Measurement.MeasurePowerPerArea)) },
-                { MeasureType.HumidityPercents, GetString(nameof(Measurement.MeasureUnitPercents)) },
-                { MeasureType.SoilMoisturePercent, GetString(nameof(Measurement.MeasureUnitPercents)) },
-                { MeasureType.LeafWetnessIndexPercents, GetString(nameof(Measurement.MeasureUnitPercents)) },
-                { MeasureType.PressureHectopascals, GetString(nameof(Measurement.MeasureUnitHectopascal)) },
-                { MeasureType.Illumination, GetString(nameof(Measurement.MeasureUnitLux)) },
-                { MeasureType.SolarRadiationPower, GetString(nameof(Measurement.MeasureUnitEnergyPerArea)) },
-                { MeasureType.VolumetricIonConcentration, GetString(nameof(Measurement.MeasureUnitVolumetricIonContent)) },
-                { MeasureType.Duration, GetString(nameof(Measurement.MeasureUnitDurationHour)) },
-                { MeasureType.ParticulateParticleDiameter, GetString(nameof(Measurement.MeasureUnitLengthMicrometre)) },
-                { MeasureType.ParticulateConcentrationMass, GetString(nameof(Measurement.MeasureUnitParticulatesConcentrationMass)) },
-                { MeasureType.DimensionlessConcentration, GetString(nameof(Measurement.MeasureUnitDimensionlessConcentrationPartsPerMillion)) },
-                { MeasureType.CloudCoverPercents, GetString(nameof(Measurement.MeasureUnitPercents)) }
+                { MeasureType.BatteryVoltage, GetString(nameof(Text.Measurement.MeasureUnitVoltage)) },
+                { MeasureType.SupplyValue, GetString(nameof(Text.Measurement.MeasureUnitVoltage)) },
+                { MeasureType.SolarPanelPower, GetString(nameof(Text.Measurement.MeasurePowerPerArea)) },
+                { MeasureType.AirHumidity, GetString(nameof(Text.Measurement.MeasureUnitPercents)) },
+                { MeasureType.EarthHumidity, GetString(nameof(Text.Measurement.MeasureUnitPercents)) },
+                { MeasureType.LeafWetness, GetString(nameof(Text.Measurement.MeasureUnitPercents)) },
+                { MeasureType.AirPressure, GetString(nameof(Text.Measurement.MeasureUnitHectopascal)) },
+                { MeasureType.Lightness, GetString(nameof(Text.Measurement.MeasureUnitLux)) },
+                { MeasureType.SolarRadiation, GetString(nameof(Text.Measurement.MeasureUnitEnergyPerArea)) },
+                { MeasureType.SoilSalinity, GetString(nameof(Text.Measurement.MeasureUnitVolumetricIonContent)) },
+                { MeasureType.Duration, GetString(nameof(Text.Measurement.MeasureUnitDurationHour)) },
+                { MeasureType.ParticulateMatterSize, GetString(nameof(Text.Measurement.MeasureUnitLengthMicrometre)) },
+                { MeasureType.ParticulateMatterConcentration, GetString(nameof(Text.Measurement.MeasureUnitParticulatesConcentrationMass)) },
+                { MeasureType.ChemicalSubstranceConcentration, GetString(nameof(Text.Measurement.MeasureUnitDimensionlessConcentrationPartsPerMillion)) },
+                { MeasureType.CloudCoverPercents, GetString(nameof(Text.Measurement.MeasureUnitPercents)) }
             };
             AreaUnits = new Dictionary<AreaUnit, string>
             {
-                { AreaUnit.Decare, GetString(nameof(Measurement.MeasureUnitAreaDecare)) },
-                { AreaUnit.Hectare, GetString(nameof(Measurement.MeasureUnitAreaHectare)) }
+                { AreaUnit.Decare, GetString(nameof(Text.Measurement.MeasureUnitAreaDecare)) },
+                { AreaUnit.Hectare, GetString(nameof(Text.Measurement.MeasureUnitAreaHectare)) }
             };
             DurationUnits = new Dictionary<DurationUnit, string>
             {
-                { DurationUnit.Second, GetString(nameof(Measurement.MeasureUnitDurationSecond)) },
-                { DurationUnit.Minute, GetString(nameof(Measurement.MeasureUnitDurationMinute)) },
-                { DurationUnit.Hour, GetString(nameof(Measurement.MeasureUnitDurationHour)) }
+                { DurationUnit.Second, GetString(nameof(Text.Measurement.MeasureUnitDurationSecond)) },
+                { DurationUnit.Minute, GetString(nameof(Text.Measurement.MeasureUnitDurationMinute)) },
+                { DurationUnit.Hour, GetString(nameof(Text.Measurement.MeasureUnitDurationHour)) }
             };
         }
 
@@ -162,16 +163,16 @@ namespace DalveTra.MeteoStation.Mobile.Utility
                 case MeasureType.BatteryVoltage:
                 case MeasureType.SupplyValue:
                 case MeasureType.SolarPanelPower:
-                case MeasureType.HumidityPercents:
-                case MeasureType.SoilMoisturePercent:
-                case MeasureType.LeafWetnessIndexPercents:
-                case MeasureType.PressureHectopascals:
-                case MeasureType.Illumination:
-                case MeasureType.SolarRadiationPower:
-                case MeasureType.VolumetricIonConcentration:
-                case MeasureType.DimensionlessConcentration:
-                case MeasureType.ParticulateParticleDiameter:
-                case MeasureType.ParticulateConcentrationMass:
+                case MeasureType.AirHumidity:
+                case MeasureType.EarthHumidity:
+                case MeasureType.LeafWetness:
+                case MeasureType.AirPressure:
+                case MeasureType.Lightness:
+                case MeasureType.SolarRadiation:
+                case MeasureType.SoilSalinity:
+                case MeasureType.ChemicalSubstranceConcentration:
+                case MeasureType.ParticulateMatterSize:
+                case MeasureType.ParticulateMatterConcentration:
                 case MeasureType.CloudCoverPercents:
                     // These types have one fixed unit each, so the value argument is ignored. Each
                     // type listed here must also have an entry in Units, or the indexer throws.
@@ -181,26 +182,26 @@ namespace DalveTra.MeteoStation.Mobile.Utility
                     // with no entry in the dictionary, for example 99, makes the indexer throw
                     // KeyNotFoundException instead of falling back to the default.
                     return Instance.DurationUnits[(DurationUnit?)intValue ?? UserPreferences.DefaultDurationUnit];
-                case MeasureType.HydrostaticLevelDivisions:
+                case MeasureType.HydrostaticLevel:
                     return Instance.HydrostaticLevelUnits[(HydrostaticLevelUnit?)intValue ?? UserPreferences.DefaultHydrostaticLevelUnit];
-                case MeasureType.VolumetricWaterContent:
+                case MeasureType.SoilWaterContent:
                     return Instance.VolumetricContentUnits[(VolumetricContentUnit?)intValue ?? UserPreferences.DefaultVolumetricContentUnit];
                 case MeasureType.AirTemperature:
                 case MeasureType.DewPoint:
-                case MeasureType.SoilTemperature:
+                case MeasureType.EarthTemperature:
                 case MeasureType.LeafTemperature:
                 case MeasureType.WaterTemperature:
                 case MeasureType.MinimumAirTemperature:
                 case MeasureType.MaximumAirTemperature:
-                case MeasureType.WetBulbTemperature:
+                case MeasureType.WetBulb:
                     return Instance.TemperatureUnits[(TemperatureUnit?)intValue ?? UserPreferences.DefaultTemperatureUnit];
                 case MeasureType.Precipitation:
                 case MeasureType.PrecipitationIntensity:
                 case MeasureType.Evapotranspiration:
                     return Instance.PrecipitationUnits[(PrecipitationUnit?)intValue ?? UserPreferences.DefaultPrecipitationUnit];
-                case MeasureType.WindAverage:
+                case MeasureType.WindSpeed:
                     return Instance.SpeedUnits[(SpeedUnit?)intValue ?? UserPreferences.DefaultWindSpeedUnit];
-                case MeasureType.WindVector:
+                case MeasureType.WindDirection:
                     return Instance.WindDirectionUnits[(WindDirectionUnit?)intValue ?? UserPreferences.DefaultWindDirectionUnit];
             }
             // Measure types with no case here, including any newly added enum member, get an empty
@@ -222,16 +223,16 @@ namespace DalveTra.MeteoStation.Mobile.Utility
                 case MeasureType.BatteryVoltage:
                 case MeasureType.SupplyValue:
                 case MeasureType.SolarPanelPower:
-                case MeasureType.HumidityPercents:
-                case MeasureType.SoilMoisturePercent:
-                case MeasureType.LeafWetnessIndexPercents:
-                case MeasureType.PressureHectopascals:
-                case MeasureType.Illumination:
-                case MeasureType.SolarRadiationPower:
-                case MeasureType.VolumetricIonConcentration:
-                case MeasureType.DimensionlessConcentration:
-                case MeasureType.ParticulateParticleDiameter:
-                case MeasureType.ParticulateConcentrationMass:
+                case MeasureType.AirHumidity:
+                case MeasureType.EarthHumidity:
+                case MeasureType.LeafWetness:
+                case MeasureType.AirPressure:
+                case MeasureType.Lightness:
+                case MeasureType.SolarRadiation:
+                case MeasureType.SoilSalinity:
+                case MeasureType.ChemicalSubstranceConcentration:
+                case MeasureType.ParticulateMatterSize:
+                case MeasureType.ParticulateMatterConcentration:
                 case MeasureType.CloudCoverPercents:
                     return instance.Units[measureType];
                 case MeasureType.Duration:
@@ -239,20 +240,20 @@ namespace DalveTra.MeteoStation.Mobile.Utility
                     // GetMeasureUnitValue returns the same default, so the label and the stored
                     // code stay in step.
                     return instance.DurationUnits[UserPreferences.DefaultDurationUnit];
-                case MeasureType.HydrostaticLevelDivisions:
+                case MeasureType.HydrostaticLevel:
                     return instance.HydrostaticLevelUnits[
                         settings?.HydrostaticLevelUnit ?? UserPreferences.DefaultHydrostaticLevelUnit];
-                case MeasureType.VolumetricWaterContent:
+                case MeasureType.SoilWaterContent:
                     return instance.VolumetricContentUnits[
                         settings?.VolumetricContentUnit ?? UserPreferences.DefaultVolumetricContentUnit];
                 case MeasureType.AirTemperature:
                 case MeasureType.DewPoint:
-                case MeasureType.SoilTemperature:
+                case MeasureType.EarthTemperature:
                 case MeasureType.LeafTemperature:
                 case MeasureType.WaterTemperature:
                 case MeasureType.MinimumAirTemperature:
                 case MeasureType.MaximumAirTemperature:
-                case MeasureType.WetBulbTemperature:
+                case MeasureType.WetBulb:
                     return instance.TemperatureUnits[
                         settings?.TemperatureUnit ?? UserPreferences.DefaultTemperatureUnit];
                 case MeasureType.Precipitation:
@@ -260,10 +261,10 @@ namespace DalveTra.MeteoStation.Mobile.Utility
                 case MeasureType.Evapotranspiration:
                     return instance.PrecipitationUnits[
                         settings?.PrecipitationUnit ?? UserPreferences.DefaultPrecipitationUnit];
-                case MeasureType.WindAverage:
+                case MeasureType.WindSpeed:
                     return instance.SpeedUnits[
                         settings?.WindSpeedUnit ?? UserPreferences.DefaultWindSpeedUnit];
-                case MeasureType.WindVector:
+                case MeasureType.WindDirection:
                     return instance.WindDirectionUnits[
                         settings?.WindDirectionUnit ?? UserPreferences.DefaultWindDirectionUnit];
             }
@@ -326,42 +327,42 @@ namespace DalveTra.MeteoStation.Mobile.Utility
                 case MeasureType.BatteryVoltage:
                 case MeasureType.SupplyValue:
                 case MeasureType.SolarPanelPower:
-                case MeasureType.HumidityPercents:
-                case MeasureType.SoilMoisturePercent:
-                case MeasureType.LeafWetnessIndexPercents:
-                case MeasureType.PressureHectopascals:
-                case MeasureType.Illumination:
-                case MeasureType.SolarRadiationPower:
-                case MeasureType.VolumetricIonConcentration:
-                case MeasureType.DimensionlessConcentration:
-                case MeasureType.ParticulateParticleDiameter:
-                case MeasureType.ParticulateConcentrationMass:
+                case MeasureType.AirHumidity:
+                case MeasureType.EarthHumidity:
+                case MeasureType.LeafWetness:
+                case MeasureType.AirPressure:
+                case MeasureType.Lightness:
+                case MeasureType.SolarRadiation:
+                case MeasureType.SoilSalinity:
+                case MeasureType.ChemicalSubstranceConcentration:
+                case MeasureType.ParticulateMatterSize:
+                case MeasureType.ParticulateMatterConcentration:
                 case MeasureType.CloudCoverPercents:
                     return null;
                 case MeasureType.Duration:
                     return (int)UserPreferences.DefaultDurationUnit;
-                case MeasureType.HydrostaticLevelDivisions:
+                case MeasureType.HydrostaticLevel:
                     return (int)(measureUnitSettings?.HydrostaticLevelUnit ??
                                  UserPreferences.DefaultHydrostaticLevelUnit);
-                case MeasureType.VolumetricWaterContent:
+                case MeasureType.SoilWaterContent:
                     return (int)(measureUnitSettings?.VolumetricContentUnit ??
                                  UserPreferences.DefaultVolumetricContentUnit);
                 case MeasureType.AirTemperature:
                 case MeasureType.DewPoint:
-                case MeasureType.SoilTemperature:
+                case MeasureType.EarthTemperature:
                 case MeasureType.LeafTemperature:
                 case MeasureType.WaterTemperature:
                 case MeasureType.MinimumAirTemperature:
                 case MeasureType.MaximumAirTemperature:
-                case MeasureType.WetBulbTemperature:
+                case MeasureType.WetBulb:
                     return (int)(measureUnitSettings?.TemperatureUnit ?? UserPreferences.DefaultTemperatureUnit);
                 case MeasureType.Precipitation:
                 case MeasureType.PrecipitationIntensity:
                 case MeasureType.Evapotranspiration:
                     return (int)(measureUnitSettings?.PrecipitationUnit ?? UserPreferences.DefaultPrecipitationUnit);
-                case MeasureType.WindAverage:
+                case MeasureType.WindSpeed:
                     return (int)(measureUnitSettings?.WindSpeedUnit ?? UserPreferences.DefaultWindSpeedUnit);
-                case MeasureType.WindVector:
+                case MeasureType.WindDirection:
                     return (int)(measureUnitSettings?.WindDirectionUnit ?? UserPreferences.DefaultWindDirectionUnit);
             }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
-using Xamarin.Forms;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Graphics;
 
 namespace DalveTra.MeteoStation.Mobile.Converters
 {
@@ -16,19 +17,19 @@ namespace DalveTra.MeteoStation.Mobile.Converters
 
             if (!delay.HasValue)
             {
-                return (Color)Xamarin.Forms.Application.Current.Resources["colorMedium"];
+                return (Color)Microsoft.Maui.Controls.Application.Current.Resources["colorMedium"];
             }
             if (delay.Value.TotalSeconds > 10)
             {
-                return (Color)Xamarin.Forms.Application.Current.Resources["colorAttentionCritical"];
+                return (Color)Microsoft.Maui.Controls.Application.Current.Resources["colorAttentionCritical"];
             }
 
             if (delay.Value.TotalSeconds > 3)
             {
-                return (Color)Xamarin.Forms.Application.Current.Resources["colorAttentionWarning"];
+                return (Color)Microsoft.Maui.Controls.Application.Current.Resources["colorAttentionWarning"];
             }
 
-            return (Color)Xamarin.Forms.Application.Current.Resources["colorAttentionGood"];
+            return (Color)Microsoft.Maui.Controls.Application.Current.Resources["colorAttentionGood"];
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)

@@ -1,12 +1,14 @@
 using System;
 using System.ComponentModel;
-using Xamarin.Forms;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Graphics;
 using DalveTra.MeteoStation.Localization.Text;
 using DalveTra.MeteoStation.Mobile.Models.Measurement;
 using DalveTra.MeteoStation.Web.Models.Enum;
 
 namespace DalveTra.MeteoStation.Mobile.Models
 {
+    using Nitro = DalveTra.MeteoStation.Localization.Text.Nitro;
     public class GenericConditionModel : IMeasureModel, INotifyPropertyChanged
     {
         #region Properties

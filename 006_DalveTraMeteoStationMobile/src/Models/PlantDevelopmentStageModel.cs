@@ -6,6 +6,7 @@ using System.Linq;
 
 namespace DalveTra.MeteoStation.Mobile.Models
 {
+    using Nitro = DalveTra.MeteoStation.Localization.Text.Nitro;
     public class PlantDevelopmentStageModel
     {
         private string title;

@@ -1,7 +1,9 @@
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
-using Xamarin.Essentials;
+using Microsoft.Maui.ApplicationModel;
+using Microsoft.Maui.Devices;
+using Microsoft.Maui.Storage;
 
 namespace DalveTra.MeteoStation.Mobile.Platform
 {
@@ -10,7 +12,7 @@ namespace DalveTra.MeteoStation.Mobile.Platform
         private async Task<bool> RequestPermission()
         {
             // Asks only for storage read access, the permission checked before picking.
-            var status = await Permissions.CheckStatusAsync<Permissions.StorageRead>();
+            var status = await Microsoft.Maui.ApplicationModel.Permissions.CheckStatusAsync<Microsoft.Maui.ApplicationModel.Permissions.StorageRead>();
 
             if (status == PermissionStatus.Granted)
                 return true;
@@ -20,9 +22,9 @@ namespace DalveTra.MeteoStation.Mobile.Platform
             if (status == PermissionStatus.Denied && DeviceInfo.Platform == DevicePlatform.iOS)
                 return false;
 
-            Permissions.ShouldShowRationale<Permissions.StorageRead>();
+            Microsoft.Maui.ApplicationModel.Permissions.ShouldShowRationale<Microsoft.Maui.ApplicationModel.Permissions.StorageRead>();
 
-            status = await Permissions.RequestAsync<Permissions.StorageRead>();
+            status = await Microsoft.Maui.ApplicationModel.Permissions.RequestAsync<Microsoft.Maui.ApplicationModel.Permissions.StorageRead>();
 
             return status == PermissionStatus.Granted;
         }
@@ -36,7 +38,7 @@ namespace DalveTra.MeteoStation.Mobile.Platform
             if (!await RequestPermission())
                 return null;
 
-            var result = await Xamarin.Essentials.FilePicker.PickAsync(new PickOptions
+            var result = await Microsoft.Maui.Storage.FilePicker.PickAsync(new PickOptions
             {
                 FileTypes = new FilePickerFileType(
                     new System.Collections.Generic.Dictionary<DevicePlatform, System.Collections.Generic.IEnumerable<string>>

@@ -16,13 +16,13 @@ namespace DalveTra.MeteoStation.Mobile.Platform
         {
             IReadOnlyDictionary<string, IEnumerable<string>> dict;
 
-            switch (Xamarin.Forms.Device.RuntimePlatform)
+            switch (Microsoft.Maui.Controls.Device.RuntimePlatform)
             {
-                case Xamarin.Forms.Device.Android:
+                case Microsoft.Maui.Controls.Device.Android:
                     dict = ByPlatform.Android;
                     break;
 
-                case Xamarin.Forms.Device.iOS:
+                case Microsoft.Maui.Controls.Device.iOS:
                     dict = ByPlatform.iOS;
                     break;
 

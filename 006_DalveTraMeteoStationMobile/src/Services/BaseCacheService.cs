@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Threading.Tasks;
-using Xamarin.Essentials;
+using Microsoft.Maui.Networking;
 
 namespace DalveTra.MeteoStation.Mobile.Services
 {
@@ -122,7 +122,7 @@ namespace DalveTra.MeteoStation.Mobile.Services
 
             if (!skipCache && cacheResult.Success && cacheResult.IsCached)
             {
-                var expiration = BaseCacheService.GetExpiration(url);
+                var expiration = GetExpiration(url);
 
                 // Valid while younger than the URL's expiration, e.g. a 10-minute window accepts
                 // entries stamped after now minus 10 minutes.
@@ -164,7 +164,7 @@ namespace DalveTra.MeteoStation.Mobile.Services
             {
                 // A list fetch replaces the whole set for this type, removing entries the server
                 // no longer returns.
-                var serviceResult = await this.GetAsyncFromService<IEnumerable<T>>(url, skipCache: false);
+                var serviceResult = await this.GetAsyncFromService<IEnumerable<T>>(url, persistResult: true);
                 if (serviceResult.Success)
                 {
                     await this.OverWriteCacheAsync(serviceResult);
@@ -174,7 +174,7 @@ namespace DalveTra.MeteoStation.Mobile.Services
             }
             else
             {
-                var serviceResult = await this.GetAsyncFromService<T>(url, skipCache: false);
+                var serviceResult = await this.GetAsyncFromService<T>(url, persistResult: true);
                 if (serviceResult.Success)
                 {
                     // Null data is not cached so a fallback is never overwritten with nothing.

@@ -15,7 +15,8 @@ using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Text;
 using System.Threading.Tasks;
-using Xamarin.Forms;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Graphics;
 
 namespace DalveTra.MeteoStation.Mobile.Services
 {
@@ -222,7 +223,7 @@ namespace DalveTra.MeteoStation.Mobile.Services
                     else
                     {
                         found = false;
-                        result = new StatusModel<T>(default)
+                        result = new StatusModel<T>(default(T))
                         {
                             TimeStamp = DateTimeOffset.UtcNow
                         };
@@ -232,7 +233,7 @@ namespace DalveTra.MeteoStation.Mobile.Services
             catch (Exception)
             {
                 found = false;
-                result = new StatusModel<T>(default)
+                result = new StatusModel<T>(default(T))
                 {
                     TimeStamp = DateTimeOffset.UtcNow
                 };
@@ -459,7 +460,7 @@ namespace DalveTra.MeteoStation.Mobile.Services
                                 try
                                 {
                                     //Case for specific api calls
-                                    if(response.RequestMessage.RequestUri.AbsoluteUri == MeteoStation.Urls.Token)
+                                    if(response.RequestMessage.RequestUri.AbsoluteUri == Urls.Token)
                                     {
                                         
                                         result.Data = JsonConvert.DeserializeObject<T>(content);

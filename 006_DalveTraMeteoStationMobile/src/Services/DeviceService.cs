@@ -19,7 +19,7 @@ namespace DalveTra.MeteoStation.Mobile.Services
             prefs = UserPreferencesService.Instance.UserPreferences;
         }
 
-        private static void PostProcess(StatusModel<DevicesModel> result)
+        internal static void PostProcess(StatusModel<DevicesModel> result)
         {
             if (result?.Data?.Items != null)
             {

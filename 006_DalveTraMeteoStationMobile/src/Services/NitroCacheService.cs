@@ -2,9 +2,8 @@ using Akavache;
 using Newtonsoft.Json;
 using DalveTra.MeteoStation.Localization;
 using DalveTra.MeteoStation.Mobile.Models;
-using DalveTra.MeteoStation.Mobile.Views.Nitro;
-using DalveTra.MeteoStation.Mobile.Views.Nitro.SelectField;
 using DalveTra.MeteoStation.Web.Models;
+using Location = DalveTra.MeteoStation.Web.Models.Location;
 using DalveTra.MeteoStation.Web.Models.Nitro;
 using System;
 using System.Collections;
@@ -13,7 +12,10 @@ using System.Linq;
 using System.Net.Http;
 using System.Reactive.Linq;
 using System.Threading.Tasks;
-using Xamarin.Forms;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Graphics;
+using CommunityToolkit.Mvvm.Messaging;
+using DalveTra.MeteoStation.Mobile.Models.Messages;
 
 namespace DalveTra.MeteoStation.Mobile.Services
 {
@@ -47,7 +49,7 @@ namespace DalveTra.MeteoStation.Mobile.Services
             }
             // The title bar info indicator is hidden even when nothing was deleted. Save is what
             // turns it back on.
-            MessagingCenter.Send<object, bool>(new object(), "TitleBar.InfoVisible", false);
+            WeakReferenceMessenger.Default.Send(new InfoVisibleMessage(false));
             return count;
         }
         public async Task<IEnumerable<StatusModel<NitrogenRecommendation>>> SendPending()
@@ -123,7 +125,7 @@ namespace DalveTra.MeteoStation.Mobile.Services
                     cacheOrDefault.TimeStamp
                     );
             }
-            return new CacheModel<NitrogenRecommendation>(null);
+            return new CacheModel<NitrogenRecommendation>((NitrogenRecommendation)null);
         }
         public async Task<StatusModel<FieldProbeSummary>> GetProbe(string probeID)
         {
@@ -191,7 +193,7 @@ namespace DalveTra.MeteoStation.Mobile.Services
         public async Task<CacheModel<NitrogenRecommendationRequest>> Save(NitrogenRecommendationRequest request)
         {
 	        var result = await WriteCacheAsync(request);
-		    MessagingCenter.Send<object, bool>(new object(), "TitleBar.InfoVisible", true);
+		    WeakReferenceMessenger.Default.Send(new InfoVisibleMessage(true));
 		    return result;
         }
         public async Task<StatusModel> CreateOrSave(NitrogenRecommendationRequest request)

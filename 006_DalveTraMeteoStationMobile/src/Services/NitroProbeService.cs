@@ -33,7 +33,7 @@ namespace DalveTra.MeteoStation.Mobile.Services
 						CropVariety = new Web.Models.CropVarietyDefinition()
 						{
 							Type = Web.Models.Enum.CropType.GRASS,
-							Variety = Web.Models.Enum.CropVariety.AVENUE,
+							Variety = Web.Models.Enum.CropVariety.Avenue,
 							InternationalName = "Avenue",
 							LocalizedName = "Avenue"
 						}

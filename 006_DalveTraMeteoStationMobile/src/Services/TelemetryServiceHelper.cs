@@ -3,7 +3,8 @@ using DalveTra.MeteoStation.Web.Models.Telemetry;
 using System;
 using System.Globalization;
 using System.Threading.Tasks;
-using Xamarin.Forms;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Graphics;
 
 namespace DalveTra.MeteoStation.Mobile.Services
 {

@@ -1,4 +1,5 @@
 using DalveTra.MeteoStation.Mobile.Models;
+using DalveTra.MeteoStation.Mobile.Platform;
 using System.Collections.Generic;
 using System.Net.Http;
 using System.Threading.Tasks;

@@ -2,7 +2,8 @@ using DalveTra.MeteoStation.Mobile.Extensions;
 using DalveTra.MeteoStation.Mobile.Models;
 using System;
 using System.Threading.Tasks;
-using Xamarin.Forms;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Graphics;
 
 namespace DalveTra.MeteoStation.Mobile.Services
 {
@@ -26,8 +27,28 @@ namespace DalveTra.MeteoStation.Mobile.Services
         /// Indicates if an invalid installationTokenManaged has been detected.
         /// This is considered an extreme scenario that should happend only on programming failures and it means all install-tied info has been wiped out.
         /// </summary>
-        public static bool HasSessionTokenRejected { get; private set; }
+        public static bool HasInstallationTokenRejected { get; private set; }
 
+
+        private static readonly object refreshSyncRoot = new object();
+        private static Task<StatusModel<TokenModel>> refreshTask;
+
+        /// <summary>
+        /// Callers that ask while a refresh is running share that refresh instead of logging in
+        /// again; a finished refresh is not reused.
+        /// </summary>
+        public static Task<StatusModel<TokenModel>> RefreshSessionTokenSingleton()
+        {
+            lock (refreshSyncRoot)
+            {
+                if (refreshTask == null || refreshTask.IsCompleted)
+                {
+                    refreshTask = RefreshSessionTokenInternal();
+                }
+
+                return refreshTask;
+            }
+        }
 
         //Moved from TokenService so the timer is not included during the service disposing.
         public static async Task<StatusModel> RefreshSessionToken()
@@ -58,7 +79,7 @@ namespace DalveTra.MeteoStation.Mobile.Services
                 {
                     // Set only when the server flags the installation token as invalid. It is
                     // never cleared here.
-                    HasSessionTokenRejected = true;
+                    HasInstallationTokenRejected = true;
                 }
 
                 return result;

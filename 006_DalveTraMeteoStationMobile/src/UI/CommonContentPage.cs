@@ -1,9 +1,12 @@
 using System;
 using System.Threading.Tasks;
-using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Graphics;
+using Microsoft.Maui.Controls.Xaml;
+using CommunityToolkit.Mvvm.Messaging;
 using DalveTra.MeteoStation.Web.Models;
 using DalveTra.MeteoStation.Localization;
+using Text = DalveTra.MeteoStation.Localization.Text;
 using DalveTra.MeteoStation.Mobile.Events;
 using DalveTra.MeteoStation.Mobile.Models;
 using DalveTra.MeteoStation.Mobile.Services;
@@ -39,10 +42,173 @@ namespace DalveTra.MeteoStation.Mobile.UI
         }
         public static readonly BindableProperty ShowTitleBarProperty =
             BindableProperty.Create("ShowTitleBar", typeof(bool), typeof(CommonContentPage), true, propertyChanged: null);
+
+        /// <summary>
+        /// The title bar offers the main menu (bound by CommonContentPageLayout).
+        /// </summary>
+        public bool MenuCommandIsVisible
+        {
+            get { return (bool)GetValue(MenuCommandIsVisibleProperty); }
+            set { SetValue(MenuCommandIsVisibleProperty, value); }
+        }
+        public static readonly BindableProperty MenuCommandIsVisibleProperty =
+            BindableProperty.Create("MenuCommandIsVisible", typeof(bool), typeof(CommonContentPage), true, propertyChanged: null);
+
+        /// <summary>
+        /// The page shows its title bar (bound by CommonContentPageLayout).
+        /// </summary>
+        public bool TitleBarIsVisible
+        {
+            get { return (bool)GetValue(TitleBarIsVisibleProperty); }
+            set { SetValue(TitleBarIsVisibleProperty, value); }
+        }
+        public static readonly BindableProperty TitleBarIsVisibleProperty =
+            BindableProperty.Create("TitleBarIsVisible", typeof(bool), typeof(CommonContentPage), true, propertyChanged: null);
+
+        /// <summary>
+        /// The title bar offers going back.
+        /// </summary>
+        public bool BackCommandIsVisible
+        {
+            get { return (bool)GetValue(BackCommandIsVisibleProperty); }
+            set { SetValue(BackCommandIsVisibleProperty, value); }
+        }
+        public static readonly BindableProperty BackCommandIsVisibleProperty =
+            BindableProperty.Create("BackCommandIsVisible", typeof(bool), typeof(CommonContentPage), false, propertyChanged: null);
+
+        /// <summary>
+        /// The title bar offers going to the start page.
+        /// </summary>
+        public bool HomeCommandIsVisible
+        {
+            get { return (bool)GetValue(HomeCommandIsVisibleProperty); }
+            set { SetValue(HomeCommandIsVisibleProperty, value); }
+        }
+        public static readonly BindableProperty HomeCommandIsVisibleProperty =
+            BindableProperty.Create("HomeCommandIsVisible", typeof(bool), typeof(CommonContentPage), false, propertyChanged: null);
+
+        /// <summary>
+        /// Going to the start page is allowed from this page.
+        /// </summary>
+        public bool HomeCommandIsAllowed
+        {
+            get { return (bool)GetValue(HomeCommandIsAllowedProperty); }
+            set { SetValue(HomeCommandIsAllowedProperty, value); }
+        }
+        public static readonly BindableProperty HomeCommandIsAllowedProperty =
+            BindableProperty.Create("HomeCommandIsAllowed", typeof(bool), typeof(CommonContentPage), false, propertyChanged: null);
+
+        /// <summary>
+        /// The title bar shows the info button (with InfoCommand).
+        /// </summary>
+        public bool InfoCommandIsVisible
+        {
+            get { return (bool)GetValue(InfoCommandIsVisibleProperty); }
+            set { SetValue(InfoCommandIsVisibleProperty, value); }
+        }
+        public static readonly BindableProperty InfoCommandIsVisibleProperty =
+            BindableProperty.Create("InfoCommandIsVisible", typeof(bool), typeof(CommonContentPage), false, propertyChanged: null);
+
+        /// <summary>
+        /// The title bar shows the refresh button (with RefreshCommand).
+        /// </summary>
+        public bool RefreshCommandIsVisible
+        {
+            get { return (bool)GetValue(RefreshCommandIsVisibleProperty); }
+            set { SetValue(RefreshCommandIsVisibleProperty, value); }
+        }
+        public static readonly BindableProperty RefreshCommandIsVisibleProperty =
+            BindableProperty.Create("RefreshCommandIsVisible", typeof(bool), typeof(CommonContentPage), false, propertyChanged: null);
+
+        /// <summary>
+        /// Data loads in the background: the title bar shows a small busy indicator.
+        /// </summary>
+        public bool IsBusyBackground
+        {
+            get { return (bool)GetValue(IsBusyBackgroundProperty); }
+            set { SetValue(IsBusyBackgroundProperty, value); }
+        }
+        public static readonly BindableProperty IsBusyBackgroundProperty =
+            BindableProperty.Create("IsBusyBackground", typeof(bool), typeof(CommonContentPage), false, propertyChanged: null);
+
+        /// <summary>
+        /// The page waits for data: the page shows its busy state (IsBusy).
+        /// </summary>
+        public bool IsBusyForeground
+        {
+            get { return (bool)GetValue(IsBusyForegroundProperty); }
+            set { SetValue(IsBusyForegroundProperty, value); }
+        }
+        public static readonly BindableProperty IsBusyForegroundProperty =
+            BindableProperty.Create("IsBusyForeground", typeof(bool), typeof(CommonContentPage), false, propertyChanged: (b, o, n) => ((CommonContentPage)b).IsBusy = (bool)n);
+
+        /// <summary>
+        /// A view at the end of the title bar, before the corner view.
+        /// </summary>
+        public View EndLogoView
+        {
+            get { return (View)GetValue(EndLogoViewProperty); }
+            set { SetValue(EndLogoViewProperty, value); }
+        }
+        public static readonly BindableProperty EndLogoViewProperty =
+            BindableProperty.Create("EndLogoView", typeof(View), typeof(CommonContentPage), null, propertyChanged: null);
+
+        /// <summary>
+        /// A view in the end corner of the title bar (for example a page command).
+        /// </summary>
+        public View EndCornerView
+        {
+            get { return (View)GetValue(EndCornerViewProperty); }
+            set { SetValue(EndCornerViewProperty, value); }
+        }
+        public static readonly BindableProperty EndCornerViewProperty =
+            BindableProperty.Create("EndCornerView", typeof(View), typeof(CommonContentPage), null, propertyChanged: null);
+
+        /// <summary>
+        /// The page shows the header made from HeaderControlTemplate.
+        /// </summary>
+        public bool ShowHeader
+        {
+            get { return (bool)GetValue(ShowHeaderProperty); }
+            set { SetValue(ShowHeaderProperty, value); }
+        }
+        public static readonly BindableProperty ShowHeaderProperty =
+            BindableProperty.Create("ShowHeader", typeof(bool), typeof(CommonContentPage), false, propertyChanged: null);
+
+        /// <summary>
+        /// The height of the header.
+        /// </summary>
+        public double HeaderHeight
+        {
+            get { return (double)GetValue(HeaderHeightProperty); }
+            set { SetValue(HeaderHeightProperty, value); }
+        }
+        public static readonly BindableProperty HeaderHeightProperty =
+            BindableProperty.Create("HeaderHeight", typeof(double), typeof(CommonContentPage), 160d, propertyChanged: null);
+
+        /// <summary>
+        /// The template of the page header, shown under the title bar.
+        /// </summary>
+        public ControlTemplate HeaderControlTemplate
+        {
+            get { return (ControlTemplate)GetValue(HeaderControlTemplateProperty); }
+            set { SetValue(HeaderControlTemplateProperty, value); }
+        }
+        public static readonly BindableProperty HeaderControlTemplateProperty =
+            BindableProperty.Create("HeaderControlTemplate", typeof(ControlTemplate), typeof(CommonContentPage), null, propertyChanged: null);
         #endregion
         public CommonContentPage()
         {
             ControlTemplate = new ControlTemplate(typeof(CommonContentPageLayout));
+            Closed += (sender, e) => CleanUp();
+        }
+
+        /// <summary>
+        /// Runs once the page has left the navigation (Closed); derived pages release their list
+        /// handlers and views here.
+        /// </summary>
+        protected virtual void CleanUp()
+        {
         }
         #region Contracts
 
@@ -59,15 +225,15 @@ namespace DalveTra.MeteoStation.Mobile.UI
         {
             base.OnAppearing();
             // Subscribing only while visible, and unsubscribing in OnDisappearing, keeps hidden
-            // pages from receiving notifications and keeps MessagingCenter from holding a stale
+            // pages from receiving notifications and keeps the messenger from holding a stale
             // subscription after the page leaves the screen.
-            MessagingCenter.Subscribe<App, Notification>(this, "MainPage.Notification", ShowNotification);
+            WeakReferenceMessenger.Default.Register<CommonContentPage, Notification>(this, (r, n) => r.ShowNotification((App)Application.Current, n));
         }
 
         protected override void OnDisappearing()
         {
             base.OnDisappearing();
-            MessagingCenter.Unsubscribe<App, Notification>(this, "MainPage.Notification");
+            WeakReferenceMessenger.Default.Unregister<Notification>(this);
         }
 
         private void ShowNotification(App sender, Notification notification)
@@ -143,13 +309,13 @@ namespace DalveTra.MeteoStation.Mobile.UI
                     }
                     else if (action == Text.Common.ActionRequestNow)
                     {
-                        MainPage.CurrentMainPage.InvokeSendPending();
+                        await service.SendPending();
                     }                    
                 }
                 else
                 {
                     // With nothing pending, info falls back to showing the last update time.
-                    await DisplayAlert(null, model.LastUpdateText, AppResources.OK);
+                    await DisplayAlert(null, string.Join(Environment.NewLine, Text.Common.LastUpdated, model.TimeStamp.ToLocalTime().ToString("g")), AppResources.OK);
                 }
             }
         }

@@ -2,9 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using DalveTra.MeteoStation.Mobile.Events;
+using PointerEventArgs = DalveTra.MeteoStation.Mobile.Events.PointerEventArgs;
 using DalveTra.MeteoStation.Mobile.Extensions;
 using SkiaSharp;
-using Xamarin.Forms;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Graphics;
 
 namespace DalveTra.MeteoStation.Mobile.UI
 {
@@ -47,9 +49,9 @@ namespace DalveTra.MeteoStation.Mobile.UI
         /// </summary>
         public Dictionary<double, Color> Sectors { get; set; } = new Dictionary<double, Color> 
         { 
-            { 0.33, (Color)Xamarin.Forms.Application.Current.Resources["colorAttentionCritical"] }, 
-            { 0.67, (Color)Xamarin.Forms.Application.Current.Resources["colorAttentionWarning"] }, 
-            { 1d, (Color)Xamarin.Forms.Application.Current.Resources["colorAttentionGood"] } 
+            { 0.33, (Color)Microsoft.Maui.Controls.Application.Current.Resources["colorAttentionCritical"] }, 
+            { 0.67, (Color)Microsoft.Maui.Controls.Application.Current.Resources["colorAttentionWarning"] }, 
+            { 1d, (Color)Microsoft.Maui.Controls.Application.Current.Resources["colorAttentionGood"] } 
         };
 
         #region Bindable Props.
@@ -60,11 +62,11 @@ namespace DalveTra.MeteoStation.Mobile.UI
         /// </summary>
         public static BindableProperty AssumePercentageMetricsProperty = BindableProperty.Create(nameof(AssumePercentageMetrics), typeof(bool), typeof(Gauge), false, propertyChanged: OnAssumePercentageMetricsPropertyChanged);
         public static BindableProperty DensityProperty = BindableProperty.Create(nameof(Density), typeof(double), typeof(Gauge), 1d, propertyChanged: OnDensityPropertyChanged);
-        public static BindableProperty ArrowColorProperty = BindableProperty.Create(nameof(ArrowColor), typeof(Color), typeof(Gauge), Color.Gray, propertyChanged: OnArrowColorPropertyChanged);
+        public static BindableProperty ArrowColorProperty = BindableProperty.Create(nameof(ArrowColor), typeof(Color), typeof(Gauge), Colors.Gray, propertyChanged: OnArrowColorPropertyChanged);
         public static BindableProperty ArrowWidthProperty = BindableProperty.Create(nameof(ArrowWidth), typeof(float), typeof(Gauge), 2f, propertyChanged: OnArrowWidthPropertyChanged);
-        public static BindableProperty BorderColorProperty = BindableProperty.Create(nameof(BorderColor), typeof(Color), typeof(Gauge), Color.White, propertyChanged: OnBorderColorPropertyChanged);
+        public static BindableProperty BorderColorProperty = BindableProperty.Create(nameof(BorderColor), typeof(Color), typeof(Gauge), Colors.White, propertyChanged: OnBorderColorPropertyChanged);
         public static BindableProperty BorderWidthProperty = BindableProperty.Create(nameof(BorderWidth), typeof(float), typeof(Gauge), 1f, propertyChanged: OnBorderWidthPropertyChanged);
-        public static BindableProperty EmptyColorProperty = BindableProperty.Create(nameof(EmptyColor), typeof(Color), typeof(Gauge), Color.Black, propertyChanged: OnEmptyColorPropertyChanged);
+        public static BindableProperty EmptyColorProperty = BindableProperty.Create(nameof(EmptyColor), typeof(Color), typeof(Gauge), Colors.Black, propertyChanged: OnEmptyColorPropertyChanged);
         public static BindableProperty InnerBorderWidthProperty = BindableProperty.Create(nameof(InnerBorderWidth), typeof(float), typeof(Gauge), 5f, propertyChanged: OnBorderWidthPropertyChanged);
         public static BindableProperty InnerCircleDiameterProperty = BindableProperty.Create(nameof(InnerCircleDiameter), typeof(float), typeof(Gauge), 14f, propertyChanged: OnInnerCircleDiameterPropertyChanged);
         /// <summary>

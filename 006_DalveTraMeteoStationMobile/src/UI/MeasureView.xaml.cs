@@ -1,7 +1,9 @@
-using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
-using Xamarin.Essentials;
-using Xamarin.Forms.Internals;
+using Microsoft.Maui;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Graphics;
+using Microsoft.Maui.Controls.Xaml;
+using Microsoft.Maui.ApplicationModel;
+using Microsoft.Maui.Controls.Internals;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 

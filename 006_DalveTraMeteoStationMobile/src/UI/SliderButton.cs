@@ -2,9 +2,11 @@ using System;
 using System.Runtime.CompilerServices;
 using SkiaSharp;
 using DalveTra.MeteoStation.Mobile.Events;
-using Xamarin.Forms;
+using PointerEventArgs = DalveTra.MeteoStation.Mobile.Events.PointerEventArgs;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Graphics;
 using DalveTra.MeteoStation.Mobile.Extensions;
-using Command = Xamarin.Forms.Command;
+using Command = Microsoft.Maui.Controls.Command;
 using System.Diagnostics;
 
 namespace DalveTra.MeteoStation.Mobile.UI
@@ -211,9 +213,9 @@ namespace DalveTra.MeteoStation.Mobile.UI
 		public static BindableProperty BorderColorProperty =
 			BindableProperty.Create(
 				propertyName: nameof(BorderColor),
-				returnType: typeof(Xamarin.Forms.Color),
+				returnType: typeof(Microsoft.Maui.Graphics.Color),
 				declaringType: typeof(SliderButton),
-				defaultValue: Xamarin.Forms.Color.White,
+				defaultValue: Colors.White,
 				propertyChanged: OnBorderColorPropertyChanged);
 
 		public Color BorderColor {
@@ -224,6 +226,7 @@ namespace DalveTra.MeteoStation.Mobile.UI
 		SKColor BorderColorSK;
 		SKPaint BorderColorPaint;
 		SKPaint TextPaint;
+		SKFont TextFont;
 		internal static readonly SKTypeface DefaultTypeface = DefaultTypeface ?? GetDefaultTypeface();
 
 		void CacheBorderColor(Color color)
@@ -246,10 +249,9 @@ namespace DalveTra.MeteoStation.Mobile.UI
 			TextPaint = new SKPaint
 			{
 				Color = BorderColorSK,
-				TextSize = (float)fontSize * (float)Density,
-				Typeface = DefaultTypeface,
 				IsAntialias = true,
 			};
+			TextFont = new SKFont(DefaultTypeface, (float)fontSize * (float)Density);
 		}
 
 		#endregion
@@ -259,9 +261,9 @@ namespace DalveTra.MeteoStation.Mobile.UI
 		public static BindableProperty ConfirmColorProperty =
 			BindableProperty.Create(
 				propertyName: nameof(ConfirmColor),
-				returnType: typeof(Xamarin.Forms.Color),
+				returnType: typeof(Microsoft.Maui.Graphics.Color),
 				declaringType: typeof(SliderButton),
-				defaultValue: Xamarin.Forms.Color.Green,
+				defaultValue: Colors.Green,
 				propertyChanged: OnConfirmColorPropertyChanged);
 
 		public Color ConfirmColor {
@@ -291,9 +293,9 @@ namespace DalveTra.MeteoStation.Mobile.UI
 		public static BindableProperty FillColorProperty =
 			BindableProperty.Create(
 				propertyName: nameof(FillColor),
-				returnType: typeof(Xamarin.Forms.Color),
+				returnType: typeof(Microsoft.Maui.Graphics.Color),
 				declaringType: typeof(SliderButton),
-				defaultValue: Xamarin.Forms.Color.Black,
+				defaultValue: Colors.Black,
 				propertyChanged: OnFillColorPropertyChanged);
 
 		public Color FillColor {
@@ -323,9 +325,9 @@ namespace DalveTra.MeteoStation.Mobile.UI
 		public static BindableProperty HandleColorProperty =
 			BindableProperty.Create(
 				propertyName: nameof(HandleColor),
-				returnType: typeof(Xamarin.Forms.Color),
+				returnType: typeof(Microsoft.Maui.Graphics.Color),
 				declaringType: typeof(SliderButton),
-				defaultValue: Xamarin.Forms.Color.White,
+				defaultValue: Colors.White,
 				propertyChanged: OnHandleColorPropertyChanged);
 
 		public Color HandleColor {
@@ -355,9 +357,9 @@ namespace DalveTra.MeteoStation.Mobile.UI
 		public static BindableProperty ProgressColorProperty =
 			BindableProperty.Create(
 				propertyName: nameof(ProgressColor),
-				returnType: typeof(Xamarin.Forms.Color),
+				returnType: typeof(Microsoft.Maui.Graphics.Color),
 				declaringType: typeof(SliderButton),
-				defaultValue: Xamarin.Forms.Color.Red,
+				defaultValue: Colors.Red,
 				propertyChanged: OnProgressColorPropertyChanged);
 
 		public Color ProgressColor {
@@ -869,7 +871,7 @@ namespace DalveTra.MeteoStation.Mobile.UI
 				(float)(0 * Density + 1),
 				(float)(width * Density - 1),
 				(float)(height * Density - 1));
-			mainClip.AddRoundedRect(rect,
+			mainClip.AddRoundRect(rect,
 									(float)(borderRadius * Density),
 									(float)(borderRadius * Density),
 									SKPathDirection.CounterClockwise);
@@ -892,7 +894,7 @@ namespace DalveTra.MeteoStation.Mobile.UI
 					ApplyClip(surface);
 
 					var point = GetTextLocation(Text, handleOffset, TextPaint, IsDirectionInverted);
-					surface.Canvas.DrawText(Text, point, TextPaint);
+					surface.Canvas.DrawText(Text, point.X, point.Y, TextFont, TextPaint);
 
 					UnapplyClip();
 
@@ -945,7 +947,7 @@ namespace DalveTra.MeteoStation.Mobile.UI
 		private SKPoint GetTextLocation(string text, float handleOffset, SKPaint textPaint, bool isDirectionInverted = false)
 		{
 			var textBounds = new SKRect();
-			textPaint.MeasureText(text, ref textBounds);
+			TextFont.MeasureText(text, out textBounds);
 
 			// Text starts one handle diameter plus one font size past the handle. When inverted it
 			// ends one font size before it. Text bounds are measured in pixels and divided by
@@ -980,12 +982,12 @@ namespace DalveTra.MeteoStation.Mobile.UI
 			if (fontSize > 0) {
 				if (!string.IsNullOrEmpty(ConfirmText)) {
 					var textBounds = new SKRect();
-					TextPaint.MeasureText(ConfirmText, ref textBounds);
+					TextFont.MeasureText(ConfirmText, out textBounds);
 					var textPoint = new SKPoint(
 						((float)(width * Density) - textBounds.Width) / 2.0f,
 						((float)(height * Density) + textBounds.Height) / 2.0f);
 
-					surface.Canvas.DrawText(ConfirmText, textPoint, TextPaint);
+					surface.Canvas.DrawText(ConfirmText, textPoint.X, textPoint.Y, TextFont, TextPaint);
 				}
 			}
 		}
@@ -1041,7 +1043,7 @@ namespace DalveTra.MeteoStation.Mobile.UI
 					// Placed using a fixed sample string, so the text does not shift as the digit
 					// widths change.
 					var textPoint = GetTextLocation("0:00.0", progressOffset, TextPaint, IsDirectionInverted);
-					surface.Canvas.DrawText(confirmationText, textPoint, TextPaint);
+					surface.Canvas.DrawText(confirmationText, textPoint.X, textPoint.Y, TextFont, TextPaint);
 
 					UnapplyClip();
 				}

@@ -1,6 +1,7 @@
 using System;
-using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Graphics;
+using Microsoft.Maui.Controls.Xaml;
 
 namespace DalveTra.MeteoStation.Mobile.UI
 {
@@ -119,6 +120,25 @@ namespace DalveTra.MeteoStation.Mobile.UI
             }
 
             TextChanged?.Invoke(this, e);
+        }
+
+        /// <summary>
+        /// The same clamping for an entry outside this view: when the typed number lies outside
+        /// low..high, fixedString is the nearest bound to write back and the result is true;
+        /// otherwise fixedString is the typed text.
+        /// </summary>
+        public static bool NeedsFix(object sender, TextChangedEventArgs e, decimal low, decimal high, out string fixedString)
+        {
+            fixedString = e.NewTextValue;
+
+            if (e.NewTextValue != e.OldTextValue &&
+                decimal.TryParse(e.NewTextValue, out var value))
+            {
+                if (value < low) fixedString = low.ToString();
+                if (value > high) fixedString = high.ToString();
+            }
+
+            return fixedString != e.NewTextValue;
         }
 
         #endregion

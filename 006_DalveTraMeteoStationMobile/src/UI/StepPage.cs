@@ -2,10 +2,13 @@ using DalveTra.MeteoStation.Localization.Text;
 using DalveTra.MeteoStation.Mobile.Extensions;
 using System;
 using System.Threading.Tasks;
-using Xamarin.Forms;
+using Microsoft.Maui;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Graphics;
 
 namespace DalveTra.MeteoStation.Mobile.UI
 {
+    using Common = DalveTra.MeteoStation.Localization.Text.Common;
     /// <summary>
     /// A wizard step page. It offers back, next, skip and finish actions, each as a command or an
     /// event. It can also show a busy state, a message and a slide-to-confirm prompt before leaving
@@ -546,7 +549,7 @@ namespace DalveTra.MeteoStation.Mobile.UI
             // Takes the slider's own default confirmation time, so the prompt uses the same
             // duration unless PromptDuration is set.
             PromptDuration = (TimeSpan)SliderButton.ConfirmationDurationProperty.DefaultValue;
-            PromptSliderText = Resources.AppResources.SlideThenHoldPrompt;
+            PromptSliderText = Mobile.Resources.AppResources.SlideThenHoldPrompt;
             PromptText = Common.AskAreYouSure;
         }
 

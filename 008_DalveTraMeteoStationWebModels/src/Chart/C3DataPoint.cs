@@ -73,7 +73,7 @@ namespace DalveTra.MeteoStation.Web.Models.Chart {
                 string sensorTrait = null) {
             // The numeric enum value is the key, so renaming a MeasureType member keeps codes
             // stable but renumbering it changes them.
-            return GetPropertyCode(((uint)webMeasureType).ToString(),
+            return GetPropertyCode(((ulong)webMeasureType).ToString(),
                 aggregationMethod, sensorPort, sensorTrait);
         }
 

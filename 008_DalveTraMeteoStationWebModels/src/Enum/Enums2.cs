@@ -57,6 +57,61 @@ namespace DalveTra.MeteoStation.Web.Models.Enum
 		RadiantTemperature = 1 << 29,
 		HeatIndex = 1 << 30,
 		WindChill = 1ul << 31,
+
+		/// <summary>
+		/// Bits 0 - 31 are taken above, so the members below live in the high half and never touch a
+		/// low bit; masks such as Wind stay what they were. Measures that a station reports in its
+		/// mask (and HasFlag tests) get one bit each, 32 - 59; bits 60 - 62 are free. Derived, combined
+		/// and forecast-only types are not mask bits: they set bit 63, which no mask member uses,
+		/// plus an ordinal from bit 32 up, so each value is distinct and no mask HasFlag()s them.
+		/// </summary>
+		AlarmState = 1ul << 32,
+		EnvironmentTemperature = 1ul << 33,
+		EnvironmentHumidity = 1ul << 34,
+		Duration = 1ul << 35,
+		DrainageLevel = 1ul << 36,
+		IrrigationSystem = 1ul << 37,
+		WaterSalinity = 1ul << 38,
+		FirmwareUpdate = 1ul << 39,
+		ObservationText = 1ul << 40,
+		OED = 1ul << 41,
+		DropSpectrumPlot = 1ul << 42,
+		SupplyValue = 1ul << 43,
+		SolarPanelPower = 1ul << 44,
+		LeafTemperature = 1ul << 45,
+		Irrigation = 1ul << 46,
+		FlowRate = 1ul << 47,
+		Flow = 1ul << 48,
+		SoilMedSuction = 1ul << 49,
+		WaterContent = 1ul << 50,
+		SoilConductivity = 1ul << 51,
+		UvIndex = 1ul << 52,
+		Rilevo_CO2 = 1ul << 53,
+		Rilevo_Temperatura_Profondita_Aria = 1ul << 54,
+		Rilevo_Umidita_Profondita_Aria = 1ul << 55,
+		XNitroGranarTemperature = 1ul << 56,
+		CTDValue = 1ul << 57,
+		ChlorophyllValue = 1ul << 58,
+		NDVIValue = 1ul << 59,
+
+		PredictionCode = (1ul << 63) | (1ul << 32),
+		PredictionDayCode = (1ul << 63) | (2ul << 32),
+		PredictionNightCode = (1ul << 63) | (3ul << 32),
+		ForecastTemperatura_2m = (1ul << 63) | (4ul << 32),
+		ForecastRugiada_2m = (1ul << 63) | (5ul << 32),
+		RainfallRate = (1ul << 63) | (6ul << 32),
+		SoilPercipitation = (1ul << 63) | (7ul << 32),
+		MinimumAirTemperature = (1ul << 63) | (8ul << 32),
+		MaximumAirTemperature = (1ul << 63) | (9ul << 32),
+		RelativeHumidityMin = (1ul << 63) | (10ul << 32),
+		RelativeHumidityMax = (1ul << 63) | (11ul << 32),
+		TemperatureMixed = (1ul << 63) | (12ul << 32),
+		SoilTemperatureMixed = (1ul << 63) | (13ul << 32),
+		CloudCoverPercents = (1ul << 63) | (14ul << 32),
+		// Map marker categories (with Wind): compared by equality, never part of a mask.
+		Air = (1ul << 63) | (15ul << 32),
+		Rain = (1ul << 63) | (16ul << 32),
+		Soil = (1ul << 63) | (17ul << 32),
 	}
 
 	public enum ChlorophyllDeviceManufacturer
@@ -64,6 +119,7 @@ namespace DalveTra.MeteoStation.Web.Models.Enum
 		Meteobot = 1,
 		Yara = 2,
 		SpadReference = 3,
+		Dualex = 4,
 	}
 
 	/// <summary>
@@ -125,6 +181,8 @@ namespace DalveTra.MeteoStation.Web.Models.Enum
 		Blackberries = 32,
 
 		Citrus = 33,
+
+		GRASS = 34,
 	}
 
 	/// <summary>
@@ -175,6 +233,7 @@ namespace DalveTra.MeteoStation.Web.Models.Enum
 		Rocinante,
 		Sobbel,
 		Sosthene,
+		Custom,
 	}
 
 	public enum NitrogenObservationSource
@@ -204,6 +263,13 @@ namespace DalveTra.MeteoStation.Web.Models.Enum
 		Max = 2,
 		Sum = 3,
 		Average = 4,
+
+		CardinalWindDirection = 5,
+		ChangeMaximum = 6,
+		ChangeMaximumMedian = 7,
+		EtoHour = 8,
+		EtoTotal = 9,
+		LastValue = 10,
 	}
 
 	/// <summary>
@@ -217,7 +283,9 @@ namespace DalveTra.MeteoStation.Web.Models.Enum
 		Day,
 		Week,
 		Month,
-		ThirtyMinutes
+		ThirtyMinutes,
+		Auto,
+		Quarter
 	}
 
 	public enum AggregationTimeSpan
@@ -248,7 +316,9 @@ namespace DalveTra.MeteoStation.Web.Models.Enum
 		Continue = 32,
 		Ignore = Continue,
 		Retry = 64,
-		Abort = 128
+		Abort = 128,
+		Error = 256,
+		All = Ok | Cancel | Yes | No | Wait | Continue | Retry | Abort | Error
 	}
 
 	/// <summary>

@@ -26,7 +26,12 @@ namespace DalveTra.MeteoStation.Web.Models.Nitro
             New = 0,
             Nearest = 1,
             Around = 2,
-            Other = 3
+            Other = 3,
+            Distance = 4,
+            Variety = 5,
+            CropType = 6,
+            Management = 7,
+            All = 8
         }
     }
 }

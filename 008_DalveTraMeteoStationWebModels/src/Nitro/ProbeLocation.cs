@@ -93,6 +93,17 @@ namespace DalveTra.MeteoStation.Web.Models.Nitro
             return this.Applications.Where(x => x.Date <= date);
         }
 
+        public IEnumerable<NitrogenRecommendation> RecommendationsAsOf(DateTime date)
+        {
+            if (this.Recommendations == null)
+            {
+                return System.Linq.Enumerable.Empty<NitrogenRecommendation>();
+            }
+
+            // Includes recommendations made exactly at the date; the DateTime is read in local time.
+            return this.Recommendations.Where(x => x.Timestamp <= date);
+        }
+
         public bool HasRecentActivity(DateTime sinceDate)
         {
             // A recommendation's date wins over the application date even when the application is

@@ -16,8 +16,8 @@ namespace DalveTra.MeteoStation.Mobile.Models.Alarm
         public string Sign
             => Code switch
             {
-                AlertLevel.Low => "\xF058",
-                AlertLevel.Medium => "\xF05E",
+                AlertLevel.Normal => "\xF058",
+                AlertLevel.Warning => "\xF05E",
                 _ => string.Empty
             };
 
@@ -42,10 +42,10 @@ namespace DalveTra.MeteoStation.Mobile.Models.Alarm
         /// </summary>
         public void InvertCode()
         {
-            if (Code == AlertLevel.Low)
-                Code = AlertLevel.Medium;
-            else if (Code == AlertLevel.Medium)
-                Code = AlertLevel.Low;
+            if (Code == AlertLevel.Normal)
+                Code = AlertLevel.Warning;
+            else if (Code == AlertLevel.Warning)
+                Code = AlertLevel.Normal;
         }
 
         public string Text { get; set; }

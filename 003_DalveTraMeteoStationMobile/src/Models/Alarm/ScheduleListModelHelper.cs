@@ -1,3 +1,4 @@
+using Text = DalveTra.MeteoStation.Localization.Text;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -20,8 +21,8 @@ namespace DalveTra.MeteoStation.Mobile.Models.Alarm
         {
             var timesArray = new Dictionary<TimeSpan, AlertLevel>()
             {
-                { TimeSpan.FromHours(06), AlertLevel.Low },
-                { TimeSpan.FromHours(18), AlertLevel.Medium }
+                { TimeSpan.FromHours(06), AlertLevel.Normal },
+                { TimeSpan.FromHours(18), AlertLevel.Warning }
             };
 
             return new ScheduleListModel<TimeSpan>(timesArray
@@ -49,24 +50,24 @@ namespace DalveTra.MeteoStation.Mobile.Models.Alarm
             }
 
             return new ScheduleListModel<DayOfWeek>(days
-                .Select(x => new ScheduleListItemModel<DayOfWeek>(x, AlertLevel.Low, GetText(x))));
+                .Select(x => new ScheduleListItemModel<DayOfWeek>(x, AlertLevel.Normal, GetText(x))));
         }
 
         public static string GetText(TimeSpan key, AlertLevel code)
         {
             // The timeOfDayConverter application resource must exist and be an IValueConverter, or
             // this throws.
-            var obj = (Resources.Current.Resources["timeOfDayConverter"] as IValueConverter)
+            var obj = (Application.Current.Resources["timeOfDayConverter"] as IValueConverter)
                 .Convert(key, typeof(string), null, System.Globalization.CultureInfo.CurrentCulture);
             
-            if (code == AlertLevel.Low)
+            if (code == AlertLevel.Normal)
             {
-                return string.Format(Common.TimeAllowAfterTemplate, obj);
+                return string.Format(Text.Common.TimeAllowAfterTemplate, obj);
             }
 
-            if (code == AlertLevel.Medium)
+            if (code == AlertLevel.Warning)
             {
-                return string.Format(Common.TimeDenyAfterTemplate, obj);
+                return string.Format(Text.Common.TimeDenyAfterTemplate, obj);
             }
 
             // Levels other than Low and Medium have no text.

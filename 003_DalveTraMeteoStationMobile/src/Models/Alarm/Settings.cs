@@ -3,7 +3,6 @@ using System.Collections.ObjectModel;
 using DalveTra.MeteoStation.Mobile.Platform;
 using DalveTra.MeteoStation.Web.Models.Alarm;
 using DalveTra.MeteoStation.Web.Models;
-using DalveTra.MeteoStation.Web.Models.Messaging.Specialized;
 using DalveTra.MeteoStation.Web.Models.Enum;
 
 namespace DalveTra.MeteoStation.Mobile.Models.Alarm;

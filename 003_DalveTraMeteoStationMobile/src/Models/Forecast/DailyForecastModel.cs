@@ -16,7 +16,7 @@ namespace DalveTra.MeteoStation.Mobile.Models.Forecast
 		public string Day => Time.ToString("ddd", AppResources.Culture);
         public string Date => Time.Date.ToString("d", AppResources.Culture);
         public MeasureModel[] Measures { get; set; }
-        public string ImageSource => Measures.FirstOrDefault(m => m.MeasureType == MeasureType.FORECAST_WEATHER_ICON)?.ImageSource;
+        public string ImageSource => Measures.FirstOrDefault(m => m.MeasureType == MeasureType.WeatherCondition)?.ImageSource;
 
         /// <summary>
         /// Blank parts are skipped. With no rainfall and no probability, the result is an empty
@@ -24,7 +24,7 @@ namespace DalveTra.MeteoStation.Mobile.Models.Forecast
         /// </summary>
         public string PrecipitationWithProbability => string.Join(Environment.NewLine, new[] { Precipitation, PrecipitationProbabilityRange }.Where(x => !string.IsNullOrWhiteSpace(x)).ToArray());
 
-        public string Precipitation => Measures.FirstOrDefault(m => m.MeasureType == MeasureType.FORECAST_RAINFALL)?.DisplayValueInForecast;
+        public string Precipitation => Measures.FirstOrDefault(m => m.MeasureType == MeasureType.Precipitation)?.DisplayValueInForecast;
 
         public string PrecipitationProbabilityRange
         {
@@ -45,16 +45,16 @@ namespace DalveTra.MeteoStation.Mobile.Models.Forecast
             }
         }
 
-        public MeasureModel PrecipitationProbabilityMax => Measures.Where(m => m.MeasureType == MeasureType.FORECAST_RAINFALL_PROBABILITY_MAX).OrderByDescending(m => m.Value).FirstOrDefault();
+        public MeasureModel PrecipitationProbabilityMax => Measures.Where(m => m.MeasureType == MeasureType.PrecipitationProbability).OrderByDescending(m => m.Value).FirstOrDefault();
 
-        public MeasureModel PrecipitationProbabilityMin => Measures.Where(m => m.MeasureType == MeasureType.FORECAST_RAINFALL_PROBABILITY_MAX).OrderBy(m => m.Value).FirstOrDefault();
+        public MeasureModel PrecipitationProbabilityMin => Measures.Where(m => m.MeasureType == MeasureType.PrecipitationProbability).OrderBy(m => m.Value).FirstOrDefault();
 
-        public string WindSpeed => Measures.FirstOrDefault(m => m.MeasureType == MeasureType.FORECAST_WIND_SPEED_MAX)?.DisplayValueInForecast;
+        public string WindSpeed => Measures.FirstOrDefault(m => m.MeasureType == MeasureType.WindSpeed)?.DisplayValueInForecast;
         /// <summary>
         /// Returns null when the day has no air temperature readings.
         /// </summary>
-        public string AirTemperatureMax => Measures.Where(m => m.MeasureType == MeasureType.FORECAST_AIR_TEMPERATURE).OrderByDescending(m => m.Value).Select(m => m.DisplayValueInForecast).FirstOrDefault();
-        public string AirTemperatureMin => Measures.Where(m => m.MeasureType == MeasureType.FORECAST_AIR_TEMPERATURE).OrderBy(m => m.Value).Select(m => m.DisplayValueInForecast).FirstOrDefault();
+        public string AirTemperatureMax => Measures.Where(m => m.MeasureType == MeasureType.AirTemperature).OrderByDescending(m => m.Value).Select(m => m.DisplayValueInForecast).FirstOrDefault();
+        public string AirTemperatureMin => Measures.Where(m => m.MeasureType == MeasureType.AirTemperature).OrderBy(m => m.Value).Select(m => m.DisplayValueInForecast).FirstOrDefault();
 
     }
 }

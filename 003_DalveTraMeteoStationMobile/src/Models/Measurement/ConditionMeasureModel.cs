@@ -119,11 +119,11 @@ namespace DalveTra.MeteoStation.Mobile.Models.Measurement
 
             switch (value.Value)
             {
-                case AlertLevel.Red:
+                case AlertLevel.Critical:
                     return .83;
-                case AlertLevel.Yellow:
+                case AlertLevel.Warning:
                     return .5;
-                case AlertLevel.Green:
+                case AlertLevel.Normal:
                     return .17;
             }
 

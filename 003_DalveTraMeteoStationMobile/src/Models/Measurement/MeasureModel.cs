@@ -1,3 +1,4 @@
+using Text = DalveTra.MeteoStation.Localization.Text;
 using System.ComponentModel;
 using Microsoft.Maui.Graphics;
 using Newtonsoft.Json;
@@ -8,6 +9,7 @@ using DalveTra.MeteoStation.Web.Models.Settings;
 using DalveTra.MeteoStation.Web.Models.Widget;
 using DalveTra.MeteoStation.Localization.Text;
 using DalveTra.MeteoStation.Mobile.Services;
+using DeviceModel = DalveTra.MeteoStation.Web.Models.DeviceModel;
 
 namespace DalveTra.MeteoStation.Mobile.Models.Measurement
 {
@@ -40,8 +42,8 @@ namespace DalveTra.MeteoStation.Mobile.Models.Measurement
         public bool ShowChevron { get; set; } = true;
 
         public MeasureModel(decimal value, MeasureType measureType, string measureUnit,
-            AggregationTimeSpan? aggregation, AggregationMethod? aggregationMethod, int? port,
-            string trait, DeviceCalibration? calibration, string? description = null,
+            AggregationTimeSpan? aggregation = null, AggregationMethod? aggregationMethod = null, int? port = null,
+            string trait = null, DeviceCalibration? calibration = null, string? description = null,
             bool isPlaceholder = false)
         {
             Value = SensorMeasureModel.RoundValue(
@@ -51,9 +53,9 @@ namespace DalveTra.MeteoStation.Mobile.Models.Measurement
             {
                 Value = null;
             }
-            else if (measureType is MeasureType.SoilMoisture &&
+            else if (measureType is MeasureType.EarthHumidity &&
                 !port.HasValue && value == 0m &&
-                aggregationMethod is AggregationMethod.CardinalWindDirection)
+                aggregationMethod is Web.Models.Enum.AggregationMethod.CardinalWindDirection)
             {
                 Value = null;
             }
@@ -119,7 +121,7 @@ namespace DalveTra.MeteoStation.Mobile.Models.Measurement
                             DalveTra.MeteoStation.Mobile.Utility.MeasureUnits.GetMeasureUnitValue(
                                 this.MeasureType, UserPreferencesService.Instance.UserPreferences.MeasureUnitSettings);
 
-                        if (windMeasureUnits != (int)WindDirectionUnit.DecimalDegree)
+                        if (windMeasureUnits != (int)WindDirectionUnit.Degrees)
                         {
                             var cardinal = windMeasureUnits == (int)WindDirectionUnit.Cardinal;
                             var numberOfSegments = cardinal ? 16 : 8;
@@ -182,9 +184,9 @@ namespace DalveTra.MeteoStation.Mobile.Models.Measurement
             {
                 switch (Aggregation)
                 {
-                    case AggregationTimeSpan.LastSixtyMinutes:
+                    case AggregationTimeSpan.LastHour:
                         return Localization.Text.Common.LastHour;
-                    case AggregationTimeSpan.LastThreeHours:
+                    case AggregationTimeSpan.Last3Hours:
                         return Localization.Text.Common.Last3Hours;
                     case AggregationTimeSpan.Today:
                         return Localization.Text.Common.Today;
@@ -199,7 +201,7 @@ namespace DalveTra.MeteoStation.Mobile.Models.Measurement
             {
                 const int defaultDepth = 5;
 
-                if (MeasureType == MeasureType.FineParticles &&
+                if (MeasureType == MeasureType.ParticulateMatterConcentration &&
                     !string.IsNullOrWhiteSpace(Trait))
                 {
                     return $"{Trait}µ";
@@ -223,10 +225,10 @@ namespace DalveTra.MeteoStation.Mobile.Models.Measurement
                     {
                         switch (MeasureType)
                         {
-                            case MeasureType.SoilMoisture when SensorPort.HasValue:
+                            case MeasureType.EarthHumidity when SensorPort.HasValue:
                                 calibration.SoilMoistureDepths?.TryGetValue(SensorPort.Value, out soilArea);
                                 break;
-                            case MeasureType.SoilTemperature when SensorPort.HasValue:
+                            case MeasureType.EarthTemperature when SensorPort.HasValue:
                                 calibration.SoilTemperatureDepths?.TryGetValue(SensorPort.Value, out soilArea);
                                 break;
                             case MeasureType.SoilSalinity when SensorPort.HasValue:
@@ -246,7 +248,7 @@ namespace DalveTra.MeteoStation.Mobile.Models.Measurement
                                 soilArea.Value,
                                 MidpointRounding.AwayFromZero);
 
-                            return $"{soilArea.Value} {Common.DepthMeasureUnit}";
+                            return $"{soilArea.Value} {Text.Common.DepthMeasureUnit}";
                         }
                     }
                     else
@@ -256,10 +258,10 @@ namespace DalveTra.MeteoStation.Mobile.Models.Measurement
 
                         switch (MeasureType)
                         {
-                            case MeasureType.SoilMoisture:
+                            case MeasureType.EarthHumidity:
                                 dictionary = calibration.SoilMoistureDepths;
                                 break;
-                            case MeasureType.SoilTemperature:
+                            case MeasureType.EarthTemperature:
                                 dictionary = calibration.SoilTemperatureDepths;
                                 break;
                             case MeasureType.SoilSalinity:
@@ -311,7 +313,7 @@ namespace DalveTra.MeteoStation.Mobile.Models.Measurement
                                     soilArea.Value,
                                     MidpointRounding.AwayFromZero);
 
-                                return $"0-{soilArea.Value} {Common.DepthMeasureUnit}";
+                                return $"0-{soilArea.Value} {Text.Common.DepthMeasureUnit}";
                             }
                         }
                     }
@@ -492,11 +494,11 @@ namespace DalveTra.MeteoStation.Mobile.Models.Measurement
                     case MeasureType.AlarmState:
                     case MeasureType.EnvironmentTemperature:
                     case MeasureType.EnvironmentHumidity:
-                    case MeasureType.SoilMoisture:
-                    case MeasureType.SoilTemperature:
+                    case MeasureType.EarthHumidity:
+                    case MeasureType.EarthTemperature:
                     case MeasureType.WaterTemperature:
                     case MeasureType.WindChill:
-                    case MeasureType.Weather:
+                    case MeasureType.HeatIndex:
                         return strValue + MeasureUnit;
 
                     default:
@@ -511,7 +513,7 @@ namespace DalveTra.MeteoStation.Mobile.Models.Measurement
         {
             if (measureModel.MeasureType is MeasureType.Duration)
             {
-                var durationUnit = measureModel.AggregationMethod != AggregationMethod.Maximum &&
+                var durationUnit = measureModel.AggregationMethod != Web.Models.Enum.AggregationMethod.Max &&
                     !(measureModel.Aggregation > 0)
                     ? DurationUnit.IdleTime
                     : DurationUnit.Consecutive;
@@ -590,7 +592,7 @@ namespace DalveTra.MeteoStation.Mobile.Models.Measurement
 
         public static string TranslateMeasureTypeName(MeasureType measureType, string? trait = default)
         {
-            if (measureType is MeasureType.ChemicalSubstrate)
+            if (measureType is MeasureType.ChemicalSubstranceConcentration)
             {
                 if (Enum.TryParse(trait, out ChemicalSubstrance result))
                 {
@@ -602,7 +604,7 @@ namespace DalveTra.MeteoStation.Mobile.Models.Measurement
             {
                 var measureTypeName = measureType.ToString();
 
-                if (measureType == MeasureType.Weather &&
+                if (measureType == MeasureType.HeatIndex &&
                     !string.IsNullOrEmpty(trait))
                 {
                     const string separator = "Name";
@@ -636,17 +638,17 @@ namespace DalveTra.MeteoStation.Mobile.Models.Measurement
         {
             var trait = default(string);
 
-            if (measurementType is MeasureType.Weather)
+            if (measurementType is MeasureType.HeatIndex)
             {
                 trait = EnvironmentType.Temperature.ToString();
             }
 
-            if (measurementType is MeasureType.FineParticles)
+            if (measurementType is MeasureType.ParticulateMatterConcentration)
             {
                 trait = "2.5";
             }
 
-            if (measurementType is MeasureType.ChemicalSubstrate)
+            if (measurementType is MeasureType.ChemicalSubstranceConcentration)
             {
                 trait = ChemicalSubstrance.PH.ToString();
             }
@@ -668,7 +670,7 @@ namespace DalveTra.MeteoStation.Mobile.Models.Measurement
 
                 return null;
             }
-            else if (measureType is MeasureType.FineParticles)
+            else if (measureType is MeasureType.ParticulateMatterConcentration)
             {
                 if (!string.IsNullOrWhiteSpace(trait))
                 {
@@ -679,7 +681,7 @@ namespace DalveTra.MeteoStation.Mobile.Models.Measurement
                     return measureType.ToString();
                 }
             }
-            else if (measureType is MeasureType.Weather or MeasureType.ChemicalSubstrate)
+            else if (measureType is MeasureType.HeatIndex or MeasureType.ChemicalSubstranceConcentration)
             {
                 if (!string.IsNullOrWhiteSpace(trait))
                 {
@@ -747,7 +749,7 @@ namespace DalveTra.MeteoStation.Mobile.Models.Measurement
             if (this.MeasureType == MeasureType.WindDirection)
             {
                 if (settings!.WindDirectionUnit == WindDirectionUnit.Cardinal ||
-                    settings!.WindDirectionUnit == WindDirectionUnit.DecimalDegree)
+                    settings!.WindDirectionUnit == WindDirectionUnit.Degrees)
                 {
                     sensor.Value = this.Value;
                 }
@@ -765,7 +767,7 @@ namespace DalveTra.MeteoStation.Mobile.Models.Measurement
         }
 
         public bool HasHelp => MeasureType is
-            MeasureType.LeafWetness or MeasureType.Weather or MeasureType.WindChill
+            MeasureType.LeafWetness or MeasureType.HeatIndex or MeasureType.WindChill
             or MeasureType.DrainageLevel or MeasureType.IrrigationSystem
             or MeasureType.Duration or MeasureType.WaterSalinity;
 

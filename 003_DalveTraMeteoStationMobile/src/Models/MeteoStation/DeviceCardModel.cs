@@ -1,3 +1,4 @@
+using Text = DalveTra.MeteoStation.Localization.Text;
 using DalveTra.MeteoStation.Mobile.Extensions;
 using DalveTra.MeteoStation.Mobile.Models.Measurement;
 using DalveTra.MeteoStation.Mobile.Resources;
@@ -41,7 +42,7 @@ public class DeviceCardModel
         {
             var items = MeasureModel.FromMeasureInfoModel(latest);
 
-            device.Precipitation = items.FirstOrDefault(x => x.MeasureType == MeasureType.Rainfall && x.Aggregation == AggregationTimeSpan.Day);
+            device.Precipitation = items.FirstOrDefault(x => x.MeasureType == MeasureType.Precipitation && x.Aggregation == AggregationTimeSpan.Today);
             device.WindSpeed = items.FirstOrDefault(x => x.MeasureType == MeasureType.WindSpeed);
             device.AirTemperature = items.FirstOrDefault(x => x.MeasureType == MeasureType.AirTemperature);
         }
@@ -68,7 +69,7 @@ public class DeviceCardModel
                 // group may be null, in which case null phone and email are passed on.
                 device.TapCommand = new(async () => await page.DisplayContactSheet(group?.Phone, group?.Email, device.LocationName, AppResources.DeviceSubscriptionExpiredOwnerMessage));
             }
-            else if (model.GrantType == GrantType.Recipient)
+            else if (model.GrantType == GrantType.Shared)
             {
                 device.Message = AppResources.DeviceSubscriptionExpiredRecipientMessage;
             }
@@ -80,8 +81,8 @@ public class DeviceCardModel
         {
             // Phone and email fall back to the office defaults independently. The format string
             // takes the phone as {0} and the email as {1}.
-            var phoneNumber = group?.Phone ?? Common.ContactOfficePhoneNumber;
-            var email = group?.Email ?? Common.ContactOfficeEmail;
+            var phoneNumber = group?.Phone ?? Text.Common.ContactOfficePhoneNumber;
+            var email = group?.Email ?? Text.Common.ContactOfficeEmail;
 
             device.Message = string.Format(AppResources.DeviceSubscriptionRequiredMessage, phoneNumber, email);
         }

@@ -1,10 +1,10 @@
+using Text = DalveTra.MeteoStation.Localization.Text;
 using CommunityToolkit.Mvvm.Messaging;
 using DalveTra.MeteoStation.Localization.Text;
 using DalveTra.MeteoStation.Mobile.Extensions;
 using DalveTra.MeteoStation.Mobile.Models;
 using DalveTra.MeteoStation.Mobile.Platform;
 using DalveTra.MeteoStation.Mobile.Services;
-using DalveTra.MeteoStation.Mobile.ViewModels;
 using DalveTra.MeteoStation.Web.Models;
 using DalveTra.MeteoStation.Web.Models.Account;
 
@@ -76,11 +76,11 @@ public partial class RegisterWizardPage : BaseContentPage
             // Email confirmation 
             if (isSuccess && service.IsSecondaryContactNeeded)
             {
-                pageConfirm.LabelText = Common.ConfirmAccountPhoneLabel;
+                pageConfirm.LabelText = Text.Common.ConfirmAccountPhoneLabel;
             }
             else
             {
-                pageConfirm.LabelText = Common.ConfirmAccountEmailLabel;
+                pageConfirm.LabelText = Text.Common.ConfirmAccountEmailLabel;
                 nextPage = pageConfirm;
             }
 

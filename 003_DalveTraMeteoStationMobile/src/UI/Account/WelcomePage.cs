@@ -1,3 +1,4 @@
+using Text = DalveTra.MeteoStation.Localization.Text;
 using DalveTra.MeteoStation.Localization.Text;
 
 namespace DalveTra.MeteoStation.Mobile.UI.Account;
@@ -18,6 +19,6 @@ public partial class WelcomePage : StepView
     private void OnTermsAndConditionsClick()
     {
         // The terms address comes from localized text, so it can differ per language.
-        Launcher.OpenAsync(new Uri(Common.TermsAndConditionsUrl));
+        Launcher.OpenAsync(new Uri(Text.Common.TermsAndConditionsUrl));
     }
 }

@@ -1,3 +1,4 @@
+using Text = DalveTra.MeteoStation.Localization.Text;
 using DalveTra.MeteoStation.Mobile.Extensions;
 using DalveTra.MeteoStation.Mobile.Events;
 using DalveTra.MeteoStation.Mobile.Models.Alarm;
@@ -50,7 +51,7 @@ namespace DalveTra.MeteoStation.Mobile.UI.Alarm
         private void UpdateHeader(string image, string description)
         {
             header.Description = description;
-            header.ImageSource = Settings.GetImage(image);
+            header.ImageSource = Models.Alarm.Settings.GetImage(image);
         }
 
         private void UpdateModel(bool isActive, bool isMuted, string image, string description)
@@ -59,7 +60,7 @@ namespace DalveTra.MeteoStation.Mobile.UI.Alarm
             groupItem.IsActive = isActive;
             // The group item stores the resolved image, and UpdateHeader resolves the raw value
             // again for the header.
-            groupItem.Image = Settings.GetImage(image);
+            groupItem.Image = Models.Alarm.Settings.GetImage(image);
             groupItem.Description = description;
             UpdateHeader(image, description);
         }
@@ -83,12 +84,12 @@ namespace DalveTra.MeteoStation.Mobile.UI.Alarm
             var isMuted = GroupItem.IsMuted;
             // The newline and state description belong only to the mute prompt. The conditional
             // operator binds looser than the concatenation.
-            var message = isMuted ? Common.AlarmUnmuteImmediatelyPrompt :
-                                    Common.AlarmMuteUntilTomorrowPrompt +
+            var message = isMuted ? Text.Common.AlarmUnmuteImmediatelyPrompt :
+                                    Text.Common.AlarmMuteUntilTomorrowPrompt +
                                     Environment.NewLine +
-                                    Common.AlarmStateMuteDescription + ".";
+                                    Text.Common.AlarmStateMuteDescription + ".";
 
-            if (await DisplayAlert(string.Empty, message, Common.Yes, Common.No))
+            if (await DisplayAlert(string.Empty, message, Text.Common.Yes, Text.Common.No))
             {
                 // Disabled while the request is in flight, so a second tap cannot send a second
                 // mute or unmute.
@@ -179,7 +180,7 @@ namespace DalveTra.MeteoStation.Mobile.UI.Alarm
                         {
                             SkipFirstItem = true,
                         };
-                        listView.UseFooter(AppResources.AlarmNoEventsRecorded, index: 1);
+                        listView.UseFooter(AppResources.AlarmNoEventsRecorded, headerItemsCount: 1);
                         listView.ItemTemplate = new EventItemTemplateSelector();
                         // Both lookups hold a single entry, because this page shows one trigger of
                         // one device.
@@ -222,7 +223,7 @@ namespace DalveTra.MeteoStation.Mobile.UI.Alarm
             RunSettingsTask(task);
         }
 
-        private void SaveSettings(Settings settings)
+        private void SaveSettings(Models.Alarm.Settings settings)
         {
             Func<Task<Web.Models.Alarm.Settings>> task = async () =>
             {
@@ -276,7 +277,7 @@ namespace DalveTra.MeteoStation.Mobile.UI.Alarm
             {
                 RemoveSubView();
 
-                var vm = new Settings(settings);
+                var vm = new Models.Alarm.Settings(settings);
 
                 // Missing dates default to a range from today to the same day one year later, so
                 // the editor always has both ends.
@@ -307,8 +308,8 @@ namespace DalveTra.MeteoStation.Mobile.UI.Alarm
         {
             if (await DisplayAlert(AppResources.ResetSettings,
                                    AppResources.AlarmResetPrompt + Environment.NewLine + AppResources.GenericConfirmPrompt,
-                                    Common.Yes,
-                                    Common.No))
+                                    Text.Common.Yes,
+                                    Text.Common.No))
             {
                 ResetSettings();
             }

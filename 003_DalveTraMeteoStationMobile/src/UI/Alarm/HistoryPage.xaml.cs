@@ -1,3 +1,4 @@
+using Text = DalveTra.MeteoStation.Localization.Text;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,7 +12,7 @@ using DalveTra.MeteoStation.Mobile.Models.Alarm;
 using DalveTra.MeteoStation.Mobile.Resources;
 using DalveTra.MeteoStation.Mobile.Services;
 
-using static DalveTra.MeteoStation.Localization.Text;
+using DalveTra.MeteoStation.Localization.Text;
 
 using EventItemModel = DalveTra.MeteoStation.Mobile.Models.Alarm.EventItemModel;
 
@@ -41,7 +42,7 @@ public partial class HistoryPage : CommonContentPage, IPendingActionPage
     public HistoryPage()
     {
         this.InitializeComponent();
-        this.header.Text = $"{AppResources.MenuAlarms}: {Common.History}";
+        this.header.Text = $"{AppResources.MenuAlarms}: {Text.Common.History}";
     }
 
     public HistoryPage(int startUpWithTriggerID) : this()
@@ -107,7 +108,7 @@ public partial class HistoryPage : CommonContentPage, IPendingActionPage
         // Values in the NN level unit are converted and shown in meters instead.
         if (measureUnitSettings.HydrostaticLevelUnit == Web.Models.Enum.HydrostaticLevelUnit.NN)
         {
-            measureUnitSettings.HydrostaticLevelUnit = Web.Models.Enum.HydrostaticLevelUnit.Meters;
+            measureUnitSettings.HydrostaticLevelUnit = Web.Models.Enum.HydrostaticLevelUnit.HeightMetre;
         }
 
         ETask.Run(async () =>
@@ -203,7 +204,7 @@ public partial class HistoryPage : CommonContentPage, IPendingActionPage
                     var list = new CustomObservableCollection<DropDownListItem>();
 
                     // The "any" entry is added before the sorted items so it always stays first.
-                    list.Add(new DropDownListItem { Name = Common.AnyItem });
+                    list.Add(new DropDownListItem { Name = Text.Common.AnyItem });
 
                     list.AddRange(
                         src.Devices.Select(x => new DropDownListItem
@@ -222,7 +223,7 @@ public partial class HistoryPage : CommonContentPage, IPendingActionPage
 
                     var list = new CustomObservableCollection<DropDownListItem>();
 
-                    list.Add(new DropDownListItem { Name = Common.AnyItem });
+                    list.Add(new DropDownListItem { Name = Text.Common.AnyItem });
 
                     // Alarms sharing a template collapse into one entry; otherwise they group by
                     // name, then by ID.

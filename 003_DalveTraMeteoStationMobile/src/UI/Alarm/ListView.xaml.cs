@@ -188,7 +188,7 @@ public partial class ListView : Microsoft.Maui.Controls.ListView
     /// <summary>
     /// Uses footer for no items view if needed
     /// </summary>
-    public void UseFooter(string footerText, int headerItemsCount)
+    public void UseFooter(string footerText, int headerItemsCount = 0)
     {
         var footer = new Label
         {

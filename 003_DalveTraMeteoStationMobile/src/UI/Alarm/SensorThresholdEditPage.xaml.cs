@@ -3,12 +3,10 @@ using System.Collections.Generic;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Controls.Xaml;
 using Microsoft.Maui.Graphics;
-using DalveTra.MeteoStation.Localization.L10n;
 using DalveTra.MeteoStation.Mobile.Converters;
 using DalveTra.MeteoStation.Mobile.Extensions;
 using DalveTra.MeteoStation.Mobile.Platform;
 using DalveTra.MeteoStation.Mobile.UI.Map;
-using DalveTra.MeteoStation.Web.Models.Messaging;
 
 namespace DalveTra.MeteoStation.Mobile.UI.Alarm
 {
@@ -68,10 +66,10 @@ namespace DalveTra.MeteoStation.Mobile.UI.Alarm
             {
                 bindings = new Dictionary<Guid, Binding>
                 {
-                    { txtCriticalLow.Id, SetBinding(txtCriticalLow, nameof(SensorThresholdRow.CriticalLow)) },
-                    { txtWarningLow.Id,  SetBinding(txtWarningLow,  nameof(SensorThresholdRow.WarningLow))  },
-                    { txtWarningHigh.Id, SetBinding(txtWarningHigh, nameof(SensorThresholdRow.WarningHigh)) },
-                    { txtCriticalHigh.Id, SetBinding(txtCriticalHigh, nameof(SensorThresholdRow.CriticalHigh)) }
+                    { txtCriticalLow.Id, SetBinding(txtCriticalLow, nameof(Models.Alarm.ThresholdScale.CriticalLow)) },
+                    { txtWarningLow.Id,  SetBinding(txtWarningLow,  nameof(Models.Alarm.ThresholdScale.WarningLow))  },
+                    { txtWarningHigh.Id, SetBinding(txtWarningHigh, nameof(Models.Alarm.ThresholdScale.WarningHigh)) },
+                    { txtCriticalHigh.Id, SetBinding(txtCriticalHigh, nameof(Models.Alarm.ThresholdScale.CriticalHigh)) }
                 };
             }
         }

@@ -54,12 +54,12 @@ namespace DalveTra.MeteoStation.Mobile.UI.Alarm
                 new DropDownListItem
                 {
                     Name = DalveTra.MeteoStation.Localization.Text.Common.ExportAggregationHourly,
-                    Value = AggregationInterval.Hourly.ToString()
+                    Value = AggregationInterval.Hour.ToString()
                 },
                 new DropDownListItem
                 {
                     Name = DalveTra.MeteoStation.Localization.Text.Common.ExportAggregationDaily,
-                    Value = AggregationInterval.Daily.ToString()
+                    Value = AggregationInterval.Day.ToString()
                 }
             };
 
@@ -77,12 +77,12 @@ namespace DalveTra.MeteoStation.Mobile.UI.Alarm
                 new DropDownListItem
                 {
                     Name = DalveTra.MeteoStation.Localization.Text.Common.RepeatIntervalHourly,
-                    Value = AggregationInterval.Hourly.ToString()
+                    Value = AggregationInterval.Hour.ToString()
                 },
                 new DropDownListItem
                 {
                     Name = DalveTra.MeteoStation.Localization.Text.Common.RepeatIntervalDaily,
-                    Value = AggregationInterval.Daily.ToString()
+                    Value = AggregationInterval.Day.ToString()
                 }
             };
 

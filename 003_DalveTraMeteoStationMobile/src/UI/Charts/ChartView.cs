@@ -1,3 +1,4 @@
+using Text = DalveTra.MeteoStation.Localization.Text;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using Microsoft.Maui.Controls;
@@ -145,7 +146,7 @@ namespace DalveTra.MeteoStation.Mobile.UI.Charts
             foreach (MeasureType measureType in Enum.GetValues(typeof(MeasureType)))
                 foreach (var soilMeta in (measureType == MeasureType.Rilevo_CO2 ? new string[] { ChartOptions.PrimarySensor?.Meta ?? "CO2" } : new string[] { null }))
                 {
-                    string metaSuffix = (measureType == MeasureType.Rilevo_Temperatura_Profondita_Aria || measureType == MeasureType.Rilevo_Umidita_Profondita_Aria) ? $" {Common.DepthMeasureUnit}" : string.Empty;
+                    string metaSuffix = (measureType == MeasureType.Rilevo_Temperatura_Profondita_Aria || measureType == MeasureType.Rilevo_Umidita_Profondita_Aria) ? $" {Text.Common.DepthMeasureUnit}" : string.Empty;
                     // Translated names are escaped for single quotes because each one lands inside
                     // a single-quoted JavaScript string. A missing unit value is written as the
                     // literal null.

@@ -1,3 +1,4 @@
+using Text = DalveTra.MeteoStation.Localization.Text;
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;
@@ -8,12 +9,9 @@ using Microsoft.Maui.Controls.Xaml;
 using Microsoft.Maui.Media;
 using Microsoft.Maui.Networking;
 using DalveTra.MeteoStation.Localization.Text;
-using DalveTra.MeteoStation.Mobile.D2Controls;
-using DalveTra.MeteoStation.Mobile.Exceptions;
 using DalveTra.MeteoStation.Mobile.Extensions;
 using DalveTra.MeteoStation.Mobile.Models;
 using DalveTra.MeteoStation.Mobile.Services;
-using DalveTra.MeteoStation.Mobile.UI.Translations;
 using DalveTra.MeteoStation.Web.Models.ClientUserRequest;
 using DalveTra.MeteoStation.Web.Models.Enum;
 using DalveTra.MeteoStation.Web.Models.Settings;
@@ -34,7 +32,7 @@ namespace DalveTra.MeteoStation.Mobile.UI.Export
         /// <summary>
         /// The defined export aggregations.
         /// </summary>
-        private DropDownListItem[] items = new DropDownListItem[] { new DropDownListItem() { Name = Text.Common.ExportAggregationDaily, Value = ((int)AggregationInterval.DailyData).ToString() }, new DropDownListItem() { Name = Text.Common.ExportAggregationHourly, Value = ((int)AggregationInterval.HourlyData).ToString() }, new DropDownListItem() { Name = Text.Common.ExportAggregationNone, Value = ((int)AggregationInterval.NoAggregation).ToString() } };
+        private DropDownListItem[] items = new DropDownListItem[] { new DropDownListItem() { Name = Text.Common.ExportAggregationDaily, Value = ((int)AggregationInterval.Day).ToString() }, new DropDownListItem() { Name = Text.Common.ExportAggregationHourly, Value = ((int)AggregationInterval.Hour).ToString() }, new DropDownListItem() { Name = Text.Common.ExportAggregationNone, Value = ((int)AggregationInterval.None).ToString() } };
         /// <summary>
         /// Indicates whether the page controls have been initialized.
         /// </summary>

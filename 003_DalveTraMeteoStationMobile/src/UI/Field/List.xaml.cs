@@ -108,7 +108,7 @@ namespace DalveTra.MeteoStation.Mobile.UI.Field {
             using(FieldService service = new FieldService(TokenServiceHelper.SessionToken)) {
                 // Yields several tasks, from cache and then from the server; each completed result
                 // replaces the list in turn.
-                IEnumerable<Task<StatusModel<ObservableCollection<Field>>>> tasks = service.IndexWithUpdate(copyAsReadOnly: true, groupBy: true);
+                IEnumerable<Task<StatusModel<ObservableCollection<Field>>>> tasks = service.IndexWithUpdate();
 
                 foreach(Task<StatusModel<ObservableCollection<Field>>> task in tasks) {
                     try {
@@ -137,7 +137,7 @@ namespace DalveTra.MeteoStation.Mobile.UI.Field {
         }
 
         async void btnMap_Clicked(object sender, EventArgs e) {
-            Map.MeteoMapPage page = new Map.MeteoMapPage(includeSensors: false);
+            Map.MeteoMapPage page = new Map.MeteoMapPage(showsMeteobots: false);
             await this.ReplaceWith(page);
         }
 	}

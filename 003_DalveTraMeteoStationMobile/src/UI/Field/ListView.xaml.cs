@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Controls.Xaml;
+using DalveTra.MeteoStation.Mobile.Extensions;
 using DalveTra.MeteoStation.Mobile.Models;
 using DalveTra.MeteoStation.Mobile.Services;
 using DalveTra.MeteoStation.Web.Models;
@@ -21,11 +22,11 @@ namespace DalveTra.MeteoStation.Mobile.UI.Field
             InitializeComponent();
         }
 
-        public void Populate(IEnumerable<MeteoStation.Web.Models.Field> fields)
+        public void Populate(IEnumerable<global::DalveTra.MeteoStation.Web.Models.Field> fields)
         {
             // Units are read once per populate and copied into every item, so changing a
             // preference has no effect on rows until they are rebuilt.
-            var temperatureUnit = UserPreferencesService.Instance.GetMeasureUnit(MeasureType.Temperature);
+            var temperatureUnit = UserPreferencesService.Instance.GetMeasureUnit(MeasureType.AirTemperature);
             var precipitationUnit = UserPreferencesService.Instance.GetMeasureUnit(MeasureType.Precipitation);
 
             // The whole collection is replaced rather than cleared, so any earlier reference to
@@ -37,9 +38,9 @@ namespace DalveTra.MeteoStation.Mobile.UI.Field
         /// <summary>
         /// Updates field measures
         /// </summary>
-        public void Update(MeteoStation.Web.Models.Field field)
+        public void Update(global::DalveTra.MeteoStation.Web.Models.Field field)
         {
-            var temperatureUnit = UserPreferencesService.Instance.GetMeasureUnit(MeasureType.Temperature);
+            var temperatureUnit = UserPreferencesService.Instance.GetMeasureUnit(MeasureType.AirTemperature);
             var precipitationUnit = UserPreferencesService.Instance.GetMeasureUnit(MeasureType.Precipitation);
 
             // FromFields returns exactly one item for a one-element input, so First cannot fail
@@ -51,7 +52,7 @@ namespace DalveTra.MeteoStation.Mobile.UI.Field
             grouped.UpdateItem(updatedItem, FarmListGroup.ItemKeySelector, FarmListGroup.ItemGroupSelector);
         }
 
-        public void Remove(MeteoStation.Web.Models.Field field)
+        public void Remove(global::DalveTra.MeteoStation.Web.Models.Field field)
         {
             // Only the field ID is used, so a stale Field instance still removes the right row.
             // Update and Remove rely on Populate having been called first, because the group
@@ -86,7 +87,7 @@ namespace DalveTra.MeteoStation.Mobile.UI.Field
             /// </summary>
             /// <param name="fields">List of fields to group</param>
             /// <returns>Collection of fields grouped by farm</returns>
-            public static IEnumerable<FarmListGroup> FromFields(IEnumerable<MeteoStation.Web.Models.Field> fields, string precipitationUnit, string temperatureUnit)
+            public static IEnumerable<FarmListGroup> FromFields(IEnumerable<global::DalveTra.MeteoStation.Web.Models.Field> fields, string precipitationUnit, string temperatureUnit)
             {
                 // Groups appear in the order each farm name first occurs in the input, and fields
                 // keep their input order within a farm. Fields whose FarmName is null form one
@@ -116,7 +117,7 @@ namespace DalveTra.MeteoStation.Mobile.UI.Field
             /// <summary>
             /// Field this field item represents
             /// </summary>
-            public MeteoStation.Web.Models.Field Field { get; private set;}
+            public global::DalveTra.MeteoStation.Web.Models.Field Field { get; private set;}
 
             /// <summary>
             /// Field name
@@ -159,7 +160,7 @@ namespace DalveTra.MeteoStation.Mobile.UI.Field
             /// Returns collection of field list items from field list
             /// </summary>
             /// <param name="fields">List of fields to convert</param>
-            public static FieldListItem[] FromFields(IEnumerable<MeteoStation.Web.Models.Field> fields, string precipitationUnit, string temperatureUnit)
+            public static FieldListItem[] FromFields(IEnumerable<global::DalveTra.MeteoStation.Web.Models.Field> fields, string precipitationUnit, string temperatureUnit)
             {
                 // ToArray builds the items immediately, so a later change to the source sequence
                 // is not picked up by these items.

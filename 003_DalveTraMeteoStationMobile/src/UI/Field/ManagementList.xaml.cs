@@ -29,7 +29,7 @@ namespace DalveTra.MeteoStation.Mobile.UI.Field
         protected override void CleanUp()
         {
             base.CleanUp();
-            EListView.CleanUp(list, itemTappedEventHandler: list_ItemTapped);
+            EListView.CleanUp(list, itemTapped: list_ItemTapped);
         }
 
         private async void list_ItemTapped(object sender, ItemTappedEventArgs e)

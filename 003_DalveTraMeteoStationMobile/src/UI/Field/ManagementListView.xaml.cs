@@ -2,7 +2,7 @@ using DalveTra.MeteoStation.Web.Models;
 
 namespace DalveTra.MeteoStation.Mobile.UI.Field;
 
-public partial class ManagementListView : ListView
+public partial class ManagementListView : Microsoft.Maui.Controls.ListView
 {
     public Command DeleteItemCommand { get; set; }
     public Command ShowItemCommand { get; set; }

@@ -316,11 +316,8 @@ public partial class SummaryPage : CommonContentPage
             // order; it is null when no year qualifies.
             var lastKey = availableBusinessYears?.Any() is true ? availableBusinessYears.Last().Key : null;
 
-            var page = new NitrogenUptakeConditionChartPage(condition: item, conditionssessionbyYear: availableBusinessYears)
-            {
-                FieldID = this.Model!.ID.ToString(),
-                FieldStateID = lastKey
-            };
+            // The seasons are the page's tabs; the latest one is shown first.
+            var page = new NitrogenUptakeConditionChartPage(device: null, measure: item, tabBarItems: availableBusinessYears, selectedTab: lastKey);
             page.Description += Environment.NewLine + FieldDetailsModel.GetFieldTitle(this.Model);
 
             await this.Navigation.TPushAsync(page);

@@ -88,17 +88,17 @@ public partial class AttributionFooter : VerticalStackLayout
                         .ThenBy(x => scaling - x.Scale)
                         .FirstOrDefault();
 
-                    // Only File and Uri sources produce an image. Any other type is skipped
+                    // Only Local and Remote sources produce an image. Any other type is skipped
                     // silently.
                     if (!string.IsNullOrWhiteSpace(src.Source))
                     {
                         ImageSource? imageSource = null;
                         switch (src.Type)
                         {
-                            case DalveTra.MeteoStation.Web.Models.ImageResource.SourceType.File:
+                            case DalveTra.MeteoStation.Web.Models.ImageResource.SourceType.Local:
                                 imageSource = ImageSource.FromFile(src.Source);
                                 break;
-                            case DalveTra.MeteoStation.Web.Models.ImageResource.SourceType.Uri:
+                            case DalveTra.MeteoStation.Web.Models.ImageResource.SourceType.Remote:
                                 // new Uri throws on a string that is not an absolute URI, which
                                 // would abort the whole footer population.
                                 imageSource = ImageSource.FromUri(new Uri(src.Source));

@@ -1,3 +1,4 @@
+using Text = DalveTra.MeteoStation.Localization.Text;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -55,7 +56,7 @@ public partial class HourlyForecastPage : CommonContentPage
         (lblDay.Text, lblDate.Text) = (forecast.Day, forecast.Date);
 
         if (!string.IsNullOrWhiteSpace(ProviderName))
-            lblProvider.Text = string.Join(" | ", Common.Forecast, ProviderName).ToUpper();
+            lblProvider.Text = string.Join(" | ", Text.Common.Forecast, ProviderName).ToUpper();
 
         lblTitle.Text = device.LastPosition?.Name;
 

@@ -1,7 +1,6 @@
 using DalveTra.MeteoStation.Mobile.Extensions;
 using DalveTra.MeteoStation.Mobile.Models;
 using DalveTra.MeteoStation.Mobile.Services;
-using DalveTra.MeteoStation.Mobile.UI.Controls;
 using DalveTra.MeteoStation.Web.Models.Enum;
 using DalveTra.MeteoStation.Web.Models.Grant;
 
@@ -55,7 +54,7 @@ public partial class EditSingleWizardPage : CommonContentPage
                     recipientInputPage.Notes = model.Notes;
                     // Each right is one flag of GrantRight, so each checkbox is read from its own
                     // bit.
-                    recipientInputPage.Alarms = model.GrantRights.HasFlag(GrantRight.Alarms);
+                    recipientInputPage.Alarms = model.GrantRights.HasFlag(GrantRight.Alarm);
                     recipientInputPage.Export = model.GrantRights.HasFlag(GrantRight.Export);
                     recipientInputPage.ExactLocation = model.GrantRights.HasFlag(GrantRight.ExactLocation);
 
@@ -65,7 +64,7 @@ public partial class EditSingleWizardPage : CommonContentPage
         }
     }
 
-    async void EditSingleWizardPage_FinishRequested(object sender, System.ComponentModel.CancelEventArgs e)
+    async void EditSingleWizardPage_FinishRequested(object sender, CancelEventArgs e)
     {
         StepView stepPage = stepper.CurrentStep;
 

@@ -1,7 +1,6 @@
 using DalveTra.MeteoStation.Mobile.Extensions;
 using DalveTra.MeteoStation.Mobile.Models;
 using DalveTra.MeteoStation.Mobile.Services;
-using DalveTra.MeteoStation.Mobile.UI.Controls;
 using DalveTra.MeteoStation.Web.Models.Grant;
 
 namespace DalveTra.MeteoStation.Mobile.UI.Grant;
@@ -41,7 +40,7 @@ public partial class EditWizardPage : CommonContentPage
         stepper.FinishRequested -= EditWizardPage_FinishRequested;
     }
 
-    async void EditWizardPage_FinishRequested(object sender, System.ComponentModel.CancelEventArgs e)
+    async void EditWizardPage_FinishRequested(object sender, CancelEventArgs e)
     {
         StepView stepPage = stepper.CurrentStep;
 

@@ -3,7 +3,6 @@ using DalveTra.MeteoStation.Mobile.Extensions;
 using DalveTra.MeteoStation.Mobile.Models;
 using DalveTra.MeteoStation.Mobile.Resources;
 using DalveTra.MeteoStation.Mobile.Services;
-using DalveTra.MeteoStation.Mobile.UI.Common;
 using DalveTra.MeteoStation.Web.Models.Enum;
 using DalveTra.MeteoStation.Web.Models.Grant;
 
@@ -77,7 +76,7 @@ public partial class NewWizardPage : CommonContentPage
         {
             // The finish page's Back button reads "Yes" (share again), so the selection is reset
             // before returning to the first step. The reset is not awaited.
-            _ = deviceListPage.Reset();
+            deviceListPage.Reset();
             stepper.TransitionBackwards(deviceListPage);
         }
     }

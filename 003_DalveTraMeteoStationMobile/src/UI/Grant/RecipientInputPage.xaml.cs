@@ -57,9 +57,9 @@ public partial class RecipientInputPage : StepView
             var rights = GrantRight.None;
             // Always added, so with every switch off the grant still allows viewing this one
             // station. ViewAllStations is never set.
-            rights |= GrantRight.ViewOneStation;
-            if (Alarms) rights |= GrantRight.SeeAlarms;
-            if (Export) rights |= GrantRight.ExportData;
+            rights |= GrantRight.List;
+            if (Alarms) rights |= GrantRight.Alarm;
+            if (Export) rights |= GrantRight.Export;
             if (ExactLocation) rights |= GrantRight.ExactLocation;
             return rights;
         }

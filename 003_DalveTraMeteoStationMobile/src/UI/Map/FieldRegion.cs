@@ -8,39 +8,39 @@ namespace DalveTra.MeteoStation.Mobile.UI.Map;
 /// Wraps a field as a map region; the first measure in the dictionary becomes the initial label
 /// key.
 /// </summary>
-public class FieldRegion(Field field, Dictionary<string, IMeasureModel>? measures) : IMapRegion
+public class FieldRegion(Web.Models.Field field, Dictionary<string, IMeasureModel>? measures) : IMapRegion
 {
-    public FieldRegion(Field field) : this(field, null)
+    public FieldRegion(Web.Models.Field field) : this(field, null)
     {
     }
 
-    public Field Field
+    public Web.Models.Field Field
     {
-        get { return field; }
+        get { return @field; }
     }
 
     public string? TemporaryID { get; set; }
 
     public int ID
     {
-        get { return field.ID; }
+        get { return @field.ID; }
     }
 
     public string Name
     {
-        get { return field.Name; }
+        get { return @field.Name; }
     }
 
     public Location[] Bounds
     {
-        get { return field.Bounds; }
+        get { return @field.Bounds; }
     }
 
     public Location[][]? Holes
     {
         // The first contour is treated as the outline, so only the rest are holes; null when the
         // field has no contours.
-        get { return field.Contours?.Skip(1)?.ToArray(); }
+        get { return @field.Contours?.Skip(1)?.ToArray(); }
     }
 
     /// <summary>

@@ -3,6 +3,7 @@ namespace DalveTra.MeteoStation.Mobile.UI.Map;
 using CommunityToolkit.Mvvm.Messaging;
 using DalveTra.MeteoStation.Mobile.Events;
 using DalveTra.MeteoStation.Mobile.Extensions;
+using DalveTra.MeteoStation.Mobile.Models;
 using DalveTra.MeteoStation.Mobile.Models.MeteoStation;
 using DalveTra.MeteoStation.Mobile.Models.Messages;
 using DalveTra.MeteoStation.Mobile.Platform;
@@ -201,13 +202,13 @@ public partial class MeteoMapPage : CommonContentPage
             var measureSelectorFeature = Feature.None;
             // MultiMeasure takes priority over Precipitation when both are granted; with neither,
             // the tab bars are hidden.
-            if (ProfileService.IsFeatureAllowed(m.Subscriptions, Feature.Meteobot_Map_WeatherStats_Measurement_Selection_MultiMeasure) ?? false)
+            if (ProfileService.IsFeatureAllowed(m.Subscriptions, Feature.MapDeviceMeasurementSelectorFull) ?? false)
             {
-                measureSelectorFeature = Feature.Meteobot_Map_WeatherStats_Measurement_Selection_MultiMeasure;
+                measureSelectorFeature = Feature.MapDeviceMeasurementSelectorFull;
             }
-            else if (ProfileService.IsFeatureAllowed(m.Subscriptions, Feature.Meteobot_Map_WeatherStats_Measurement_Selection_Precipitation) ?? false)
+            else if (ProfileService.IsFeatureAllowed(m.Subscriptions, Feature.MapDeviceMeasurementSelector) ?? false)
             {
-                measureSelectorFeature = Feature.Meteobot_Map_WeatherStats_Measurement_Selection_Precipitation;
+                measureSelectorFeature = Feature.MapDeviceMeasurementSelector;
             }
 
             this.SyncFeatureSetTabBar(this.showsMeteobots, measureSelectorFeature);
@@ -397,7 +398,7 @@ public partial class MeteoMapPage : CommonContentPage
         {
             using (var service = new DeviceService(TokenServiceHelper.SessionToken))
             {
-                foreach (var task in service.GetDevicesWithUpdate(allowCache))
+                foreach (var task in service.GetDevicesWithUpdate())
                 {
                     // FIXED: show busy for background reload
                     MainThread.BeginInvokeOnMainThread(() =>
@@ -694,13 +695,13 @@ public partial class MeteoMapPage : CommonContentPage
                 DateTime? precipitationExpectedDate = subject.Statistics?.Precipitation?.Expected?.Key;
                 decimal precipitationExpected = subject.Statistics?.Precipitation?.Expected?.Value ?? 0;
 
-                measurements.Add(nameof(Common.PrecipitationSinceYearStart), new MeasureModel(precipitationSinceYearStart, MeasureType.Precipitation, precipitationUnit, AggregationTimeSpan.SinceStartOfYear));
+                measurements.Add(nameof(Common.PrecipitationSinceYearStart), new MeasureModel(precipitationSinceYearStart, MeasureType.Precipitation, precipitationUnit, AggregationTimeSpan.SinceYearStart));
                 measurements.Add(nameof(Common.PrecipitationSinceSowing), new MeasureModel(precipitationSinceSowing, MeasureType.Precipitation, precipitationUnit, AggregationTimeSpan.SinceSeeding));
                 measurements.Add(nameof(Common.AirTemperatureSum), new MeasureModel(airTemperatureSum, MeasureType.AirTemperature, airTemperatureUnit));
                 // Last and expected rainfall keep their dates as Timestamp. They use the
                 // SinceStartOfYear aggregation as given here.
-                measurements.Add(nameof(Common.PrecipitationLastDate), new MeasureModel(precipitationLast, MeasureType.Precipitation, precipitationUnit, AggregationTimeSpan.SinceStartOfYear) { Timestamp = precipitationLastDate });
-                measurements.Add(nameof(Common.PrecipitationExpected), new MeasureModel(precipitationExpected, MeasureType.Precipitation, precipitationUnit, AggregationTimeSpan.SinceStartOfYear) { Timestamp = precipitationExpectedDate });
+                measurements.Add(nameof(Common.PrecipitationLastDate), new MeasureModel(precipitationLast, MeasureType.Precipitation, precipitationUnit, AggregationTimeSpan.SinceYearStart) { Timestamp = precipitationLastDate });
+                measurements.Add(nameof(Common.PrecipitationExpected), new MeasureModel(precipitationExpected, MeasureType.Precipitation, precipitationUnit, AggregationTimeSpan.SinceYearStart) { Timestamp = precipitationExpectedDate });
 
                 var region = new FieldRegion(subject, measurements)
                 {
@@ -787,7 +788,7 @@ public partial class MeteoMapPage : CommonContentPage
     /// </summary>
     private void SyncFeatureSetTabBar(bool toMeteobots, Feature measurementSelector)
     {
-        if (measurementSelector == Feature.Meteobot_Map_WeatherStats_Measurement_Selection_MultiMeasure || measurementSelector == Feature.Meteobot_Map_WeatherStats_Measurement_Selection_Precipitation)
+        if (measurementSelector == Feature.MapDeviceMeasurementSelectorFull || measurementSelector == Feature.MapDeviceMeasurementSelector)
         {
             if (toMeteobots)
             {
@@ -807,7 +808,7 @@ public partial class MeteoMapPage : CommonContentPage
                     Accent = (Color)Application.Current.Resources["colorWind"]
                 };
 
-                var showsMeteobotPrecipitationSelector = measurementSelector == Feature.Meteobot_Map_WeatherStats_Measurement_Selection_MultiMeasure;
+                var showsMeteobotPrecipitationSelector = measurementSelector == Feature.MapDeviceMeasurementSelectorFull;
                 // FIXED: change code, refresh TabBar content
                 this.tabBarMarkers.AddOrRemove(this.btnPrecipitation, showsMeteobotPrecipitationSelector);
                 this.tabBarMarkers.AddOrRemove(this.btnWindSpeed, showsMeteobotPrecipitationSelector);

@@ -183,6 +183,37 @@ namespace DalveTra.MeteoStation.Mobile.UI.Map
 			}
 		}
 
+		/// <summary>
+		/// Fits the camera to what the map shows: design points, fields and markers (but those of
+		/// type <paramref name="ignoredMarkers"/>), with the track when
+		/// <paramref name="adjustTrackAndCurrentLocation"/> (the current location marker counts only
+		/// then). With nothing to fit, the usual camera is taken.
+		/// </summary>
+		public void AutoAdjustCamera(bool adjustTrackAndCurrentLocation, Type ignoredMarkers = null)
+		{
+			var points = new List<Location>();
+			if (adjustTrackAndCurrentLocation)
+			{
+				points.AddRange(trackPoints.Select(x => x.Location));
+			}
+			points.AddRange(markers
+				.Where(x => (ignoredMarkers == null || x.GetType() != ignoredMarkers)
+					&& (adjustTrackAndCurrentLocation || x is not CurrentLocationMarker))
+				.Select(x => x.Location));
+			points.AddRange(regions.SelectMany(x => x.Bounds));
+			points.AddRange(designPoints.Select(x => x.Location));
+			points.RemoveAll(x => x == null);
+
+			if (points.Any())
+			{
+				AutoAdjustCameraInternal(LocationBounds.FromPointsOrDefault(points));
+			}
+			else
+			{
+				AutoAdjustCamera();
+			}
+		}
+
 		public void AutoAdjustCameraForMarkers()
 		{
 			if (markers.Any())

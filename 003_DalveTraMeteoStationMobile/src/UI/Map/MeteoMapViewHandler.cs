@@ -90,10 +90,10 @@ namespace DalveTra.MeteoStation.Mobile.UI.Map
 			// raised during setup reach this handler.
 			platformView.Initialize(VirtualView);
 
-			VirtualView.Markers.CollectionChanged += Markers_CollectionChanged;
-			VirtualView.Regions.CollectionChanged += Regions_CollectionChanged;
+			((INotifyCollectionChanged)VirtualView.Markers).CollectionChanged += Markers_CollectionChanged;
+			((INotifyCollectionChanged)VirtualView.Regions).CollectionChanged += Regions_CollectionChanged;
 			VirtualView.DesignPoints.CollectionChanged += DesignPoints_CollectionChanged;
-			VirtualView.TrackPoints.CollectionChanged += TrackPoints_CollectionChanged;
+			((INotifyCollectionChanged)VirtualView.TrackPoints).CollectionChanged += TrackPoints_CollectionChanged;
 		}
 
 
@@ -132,12 +132,12 @@ namespace DalveTra.MeteoStation.Mobile.UI.Map
 				platformView.CleanUp();
 			}
 
-			VirtualView.Markers.CollectionChanged -= Markers_CollectionChanged;
-			VirtualView.Regions.CollectionChanged -= Regions_CollectionChanged;
+			((INotifyCollectionChanged)VirtualView.Markers).CollectionChanged -= Markers_CollectionChanged;
+			((INotifyCollectionChanged)VirtualView.Regions).CollectionChanged -= Regions_CollectionChanged;
 
 			VirtualView.DesignPoints.CollectionChanged -= DesignPoints_CollectionChanged;
 
-			VirtualView.TrackPoints.CollectionChanged -= TrackPoints_CollectionChanged;
+			((INotifyCollectionChanged)VirtualView.TrackPoints).CollectionChanged -= TrackPoints_CollectionChanged;
 		}
 
 		private void ReleaseElement(MeteoMapView element)
@@ -529,7 +529,7 @@ namespace DalveTra.MeteoStation.Mobile.UI.Map
 					}
 					else
 					{
-						NativeMapView.RemoveDesignPoint(designPoint, withPath: false);
+						NativeMapView.RemoveDesignPoint(designPoint, alsoRemoveSecondary: false);
 						// Replace this with a new observed DesignPoint object
 						designPoint.DoObserve();
 						NativeMapView.AddDesignPoint(designPoint, designPointIndex);

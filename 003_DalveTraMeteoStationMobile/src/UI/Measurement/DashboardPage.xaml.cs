@@ -1,4 +1,6 @@
+using Text = DalveTra.MeteoStation.Localization.Text;
 using CommunityToolkit.Mvvm.Messaging;
+using Microsoft.Maui.Layouts;
 using DalveTra.MeteoStation.Localization.Text;
 using DalveTra.MeteoStation.Mobile.Converters;
 using DalveTra.MeteoStation.Mobile.Events;
@@ -119,8 +121,8 @@ public partial class DashboardPage : CommonContentPage
 
     DeviceModel device;
     StatusModel<DashboardModel> lastResult;
-    Command listItemTapCommand;
-    Command listItemHelpCommand;
+    Command<object> listItemTapCommand;
+    Command<object> listItemHelpCommand;
     readonly Dictionary<string, Command> tabBarCommands;
     readonly Dictionary<Type, Command> dataListItemTappedCommands;
     IList<Command<StatusModel<DashboardModel>>> sensorDataRefreshCommands;
@@ -391,7 +393,7 @@ public partial class DashboardPage : CommonContentPage
 
     async void Alarm_Activate(object sender, EventArgs e)
     {
-        if (await DisplayAlert(AppResources.ActivateAllAlarms, AppResources.GenericConfirmPrompt ?? "", Common.Yes, Common.No))
+        if (await DisplayAlert(AppResources.ActivateAllAlarms, AppResources.GenericConfirmPrompt ?? "", Text.Common.Yes, Text.Common.No))
         {
             container.IsActivityRunning = true;
             await ETask.Run(async () =>
@@ -409,7 +411,7 @@ public partial class DashboardPage : CommonContentPage
 
     async void Alarm_Deactivate(object sender, EventArgs e)
     {
-        if (await DisplayAlert(AppResources.DeactivateAllAlarms, AppResources.GenericConfirmPrompt ?? "", Common.Yes, Common.No))
+        if (await DisplayAlert(AppResources.DeactivateAllAlarms, AppResources.GenericConfirmPrompt ?? "", Text.Common.Yes, Text.Common.No))
         {
             container.IsActivityRunning = true;
             await ETask.Run(async () =>
@@ -427,7 +429,7 @@ public partial class DashboardPage : CommonContentPage
 
     async void Alarm_Reset(object sender, EventArgs e)
     {
-        if (await DisplayAlert(AppResources.ResetAllAlarms, AppResources.AlarmResetAllPrompt + Environment.NewLine + AppResources.GenericConfirmPrompt, Common.Yes, Common.No))
+        if (await DisplayAlert(AppResources.ResetAllAlarms, AppResources.AlarmResetAllPrompt + Environment.NewLine + AppResources.GenericConfirmPrompt, Text.Common.Yes, Text.Common.No))
         {
             container.IsActivityRunning = true;
             await ETask.Run(async () =>
@@ -704,7 +706,7 @@ public partial class DashboardPage : CommonContentPage
     {
         var items = dashboardModel.Measures.Cast<MeasureModel>().ToList();
         // Reorder result
-        var rainfallRates = items.Where(x => (long)x.MeasureType == (long)Web.Models.Enum.MeasureType.RainfallRate).ToArray();
+        var rainfallRates = items.Where(x => x.MeasureType == Web.Models.Enum.MeasureType.RainfallRate).ToArray();
         if (rainfallRates.Any())
         {
             bool calculateWithPrecipitation = UserPreferencesService.Instance.UserPreferences.MeasureUnitSettings.VolumetricContentUnit
@@ -721,7 +723,7 @@ public partial class DashboardPage : CommonContentPage
                 // removal falls back to appending.
                 var insertAt = items.IndexOf(rainfallRates.First());
 
-                items.RemoveAll(x => (long)x.MeasureType == (long)Web.Models.Enum.MeasureType.RainfallRate);
+                items.RemoveAll(x => x.MeasureType == Web.Models.Enum.MeasureType.RainfallRate);
                 List<MeasureModel> movings = new(2);
 
                 var measureUnit = MeasureUnits.GetMeasureUnit(Web.Models.Enum.MeasureType.RainfallRate, UserPreferencesService.Instance.UserPreferences);
@@ -729,9 +731,9 @@ public partial class DashboardPage : CommonContentPage
                     Web.Models.Enum.MeasureType.RainfallRate,
                     measureUnit,
                     aggregationMethod: aggregationMethod,
-                    sourceID: device.LastCalibration);
+                    calibration: device.LastCalibration);
                 movings.Add(m);
-                var combinedPercipitation = Common.SoilWaterContent + " + " + Common.Precipitation;
+                var combinedPercipitation = Text.Common.SoilWaterContent + " + " + Text.Common.Precipitation;
                 // The second entry has the same value but is labelled as soil water content plus
                 // precipitation, and it is linked to the soil precipitation sensor through
                 // CombineWithSensors.
@@ -1042,8 +1044,8 @@ public partial class DashboardPage : CommonContentPage
                 MainThread.BeginInvokeOnMainThread(() => tabBar.SwitchTo(tabBar.First() as View));
             });
 
-            var phone = device?.SupportPhone ?? Common.ContactOfficePhoneNumber;
-            var email = device?.SupportEmail ?? Common.ContactOfficeEmail;
+            var phone = device?.SupportPhone ?? Text.Common.ContactOfficePhoneNumber;
+            var email = device?.SupportEmail ?? Text.Common.ContactOfficeEmail;
             string message;
             // Owners, share recipients and all other users each get their own message. Only the
             // last message has the phone and e-mail filled in.
@@ -1051,7 +1053,7 @@ public partial class DashboardPage : CommonContentPage
             {
                 message = AppResources.DeviceSubscriptionExpiredOwnerMessage;
             }
-            else if (device.GrantType == GrantType.Share)
+            else if (device.GrantType == GrantType.Shared)
             {
                 message = AppResources.DeviceSubscriptionExpiredRecipientMessage;
             }
@@ -1108,7 +1110,7 @@ public partial class DashboardPage : CommonContentPage
         {
             var measureModel = new MeasureModel(decimal.Zero, item.MeasureType, item.MeasureUnit);
 
-            chart = new SensorDataChartPage(device, (IMeasureModel)measureModel, item.AggregationInterval, chartProfile: item.ChartProfile);
+            chart = new SensorDataChartPage(device, (IMeasureModel)measureModel, item.AggregationInterval, profile: item.ChartProfile);
         }
 
         chart.ForecastProvider = lastForecastProviderID;

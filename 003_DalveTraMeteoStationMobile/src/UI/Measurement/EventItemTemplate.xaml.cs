@@ -1,4 +1,3 @@
-using DalveTra.MeteoStation.Mobile.Domain.ViewModel;
 
 namespace DalveTra.MeteoStation.Mobile.UI.Measurement;
 

@@ -1,3 +1,4 @@
+using Text = DalveTra.MeteoStation.Localization.Text;
 using CommunityToolkit.Mvvm.Messaging;
 using Newtonsoft.Json;
 using DalveTra.MeteoStation.Localization;

@@ -1,3 +1,4 @@
+using Text = DalveTra.MeteoStation.Localization.Text;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,7 +11,6 @@ using DalveTra.MeteoStation.Localization.Text;
 using DalveTra.MeteoStation.Mobile.Events;
 using DalveTra.MeteoStation.Mobile.Extensions;
 using DalveTra.MeteoStation.Mobile.Models.Measurement;
-using DalveTra.MeteoStation.Mobile.Models.Visualization;
 using DalveTra.MeteoStation.Mobile.Services;
 using DalveTra.MeteoStation.Mobile.UI.Charts;
 using DalveTra.MeteoStation.Web.Models;
@@ -265,28 +265,28 @@ public partial class SensorDataChartPage : SensorDataPage
         SensorIdentifier[] secondarySensors = Array.Empty<SensorIdentifier>();
         // Wind uses vector data directly only when the user prefers that unit. Otherwise speed is
         // primary and direction is drawn as a secondary series.
-        if ((long)model.MeasureType == 256L || model.MeasureType == MeasureType.WindDirSpeed)
+        if ((long)model.MeasureType == 256L || model.MeasureType == MeasureType.Wind)
         {
             WindDirectionUnit windDirectionUnit = UserPreferencesService.Instance.UserPreferences.MeasureUnitSettings.WindDirectionUnit;
-            if (model.MeasureType == MeasureType.WindDirSpeed && windDirectionUnit == WindDirectionUnit.Vectorq)
+            if (model.MeasureType == MeasureType.Wind && windDirectionUnit == WindDirectionUnit.Vectorq)
             {
-                primarySensor = new SensorIdentifier(MeasureType.WindDirSpeed);
+                primarySensor = new SensorIdentifier(MeasureType.Wind);
             }
             else
             {
                 primarySensor = new SensorIdentifier(MeasureType.WindSpeed);
                 secondarySensors = new SensorIdentifier[1]
                 {
-                    new SensorIdentifier(MeasureType.WindDirSpeed)
+                    new SensorIdentifier(MeasureType.Wind)
                 };
             }
         }
         else if ((long)model.MeasureType == 128L || (long)model.MeasureType == 134217728L)
         {
-            primarySensor = new SensorIdentifier(MeasureType.PrecAmtRate);
+            primarySensor = new SensorIdentifier(MeasureType.PrecipitationIntensity);
             secondarySensors = new SensorIdentifier[1]
             {
-                new SensorIdentifier(MeasureType.PrecAmt)
+                new SensorIdentifier(MeasureType.Precipitation)
             };
         }
         else
@@ -295,7 +295,7 @@ public partial class SensorDataChartPage : SensorDataPage
             Web.Models.Enum.AggregationMethod aggregationMethod2;
             if ((long)model.MeasureType == 512L)
             {
-                primarySensor = new SensorIdentifier(MeasureType.PrecAmtRate);
+                primarySensor = new SensorIdentifier(MeasureType.PrecipitationIntensity);
                 aggregationMethod = MeasureModel.AggregationMethod;
                 aggregationMethod2 = Web.Models.Enum.AggregationMethod.None;
                 // Same test as in OnAppearing: only an explicit None charts the single
@@ -304,12 +304,12 @@ public partial class SensorDataChartPage : SensorDataPage
                 {
                     secondarySensors = new SensorIdentifier[1]
                     {
-                        new SensorIdentifier(MeasureType.GroundTemp, model.SensorPort)
+                        new SensorIdentifier(MeasureType.EarthTemperature, model.SensorPort)
                     };
                 }
                 else
                 {
-                    secondarySensors = Enumerable.Range(0, 3).Select((int i) => new SensorIdentifier(MeasureType.GroundTemp, i)).ToArray();
+                    secondarySensors = Enumerable.Range(0, 3).Select((int i) => new SensorIdentifier(MeasureType.EarthTemperature, i)).ToArray();
                 }
             }
             else if ((long)model.MeasureType == 131072L || (long)model.MeasureType == 65536L || (long)model.MeasureType == 67108864L || (long)model.MeasureType == 1024L)
@@ -327,7 +327,7 @@ public partial class SensorDataChartPage : SensorDataPage
                     // average view.
                     SensorIdentifier? sensorIdentifier = model.CombineWithSensors?.FirstOrDefault();
                     primarySensor = sensorIdentifier;
-                    if (model.MeasureType == MeasureType.VolumetricContent)
+                    if (model.MeasureType == MeasureType.SoilWaterContent)
                     {
                         if (primarySensor != null)
                         {
@@ -377,7 +377,7 @@ public partial class SensorDataChartPage : SensorDataPage
         PopupText = "\uF0D7";
         PopupOptions = new KeyValuePair<string, Command>[1]
         {
-            new KeyValuePair<string, Command>(measureModel.MeasureTypeText + " " + measureModel?.CalibrationSetting, new Command(delegate
+            new KeyValuePair<string, Command>(measureModel.MeasureTypeText + " " + measureModel?.CalibrationSetting, new Command(delegate ()
             {
                 // Switching to per-depth series, ports 0 to 11, then re-offers the opposite view,
                 // so the popup always toggles between the two.
@@ -390,12 +390,12 @@ public partial class SensorDataChartPage : SensorDataPage
 
     private static string GetSignageForUnit(VolumetricContentUnit unit)
     {
-        // Any unit other than Average shows the sum sign.
-        if (unit != VolumetricContentUnit.Average)
+        // Any unit other than Percent, which is averaged, shows the sum sign.
+        if (unit != VolumetricContentUnit.Percent)
         {
             return "∑";
         }
-        return Common.SoilWaterContentAverage;
+        return Text.Common.SoilWaterContentAverage;
     }
 
     private void OfferSoilWaterContentSumOrAverage()
@@ -406,7 +406,7 @@ public partial class SensorDataChartPage : SensorDataPage
         PopupText = "\uF0D7";
         PopupOptions = new KeyValuePair<string, Command>[1]
         {
-            new KeyValuePair<string, Command>(measureModel?.MeasureTypeText + " " + signageForUnit, new Command(delegate
+            new KeyValuePair<string, Command>(measureModel?.MeasureTypeText + " " + signageForUnit, new Command(delegate ()
             {
                 // Switching back to one combined series keeps the popup toggling in the other
                 // direction.
@@ -419,7 +419,7 @@ public partial class SensorDataChartPage : SensorDataPage
 
     private static SensorIdentifier[] GetSoilWaterContentSumOrAverage()
     {
-        if (UserPreferencesService.Instance.UserPreferences.MeasureUnitSettings.VolumetricContentUnit == VolumetricContentUnit.Average)
+        if (UserPreferencesService.Instance.UserPreferences.MeasureUnitSettings.VolumetricContentUnit == VolumetricContentUnit.Percent)
         {
             return GetSoilWaterContentAverage();
         }
@@ -428,14 +428,14 @@ public partial class SensorDataChartPage : SensorDataPage
 
     private static SensorIdentifier[] GetSoilWaterContentSeparate()
     {
-        return Enumerable.Range(0, 12).Select((int i) => new SensorIdentifier(MeasureType.VolumetricContent, i)).ToArray();
+        return Enumerable.Range(0, 12).Select((int i) => new SensorIdentifier(MeasureType.SoilWaterContent, i)).ToArray();
     }
 
     private static SensorIdentifier[] GetSoilWaterContentSum()
     {
         // One combined series. Meta carries the aggregation method name, here Sum, that the chart
         // uses for the volumetric series.
-        SensorIdentifier[] array = Enumerable.Repeat(new SensorIdentifier(MeasureType.VolumetricContent)
+        SensorIdentifier[] array = Enumerable.Repeat(new SensorIdentifier(MeasureType.SoilWaterContent)
         {
             Meta = Web.Models.Enum.AggregationMethod.Sum.ToString()
         }, 1).ToArray();
@@ -445,7 +445,7 @@ public partial class SensorDataChartPage : SensorDataPage
     private static SensorIdentifier[] GetSoilWaterContentAverage()
     {
         // Same single combined series, with Meta set to Average.
-        SensorIdentifier[] array = Enumerable.Repeat(new SensorIdentifier(MeasureType.VolumetricContent)
+        SensorIdentifier[] array = Enumerable.Repeat(new SensorIdentifier(MeasureType.SoilWaterContent)
         {
             Meta = Web.Models.Enum.AggregationMethod.Average.ToString()
         }, 1).ToArray();
@@ -570,19 +570,19 @@ public partial class SensorDataChartPage : SensorDataPage
         {
             {
                 "Hour",
-                Common.TabButtonDay
+                Text.Common.TabButtonDay
             },
             {
                 "Day",
-                Common.TabButtonWeek
+                Text.Common.TabButtonWeek
             },
             {
                 "Week",
-                Common.TabButtonMonth
+                Text.Common.TabButtonMonth
             },
             {
                 "Month",
-                Common.TabButtonYear
+                Text.Common.TabButtonYear
             }
         };
         PopulateTabBar(items);

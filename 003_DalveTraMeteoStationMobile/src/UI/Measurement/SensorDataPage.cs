@@ -1,14 +1,13 @@
+using Text = DalveTra.MeteoStation.Localization.Text;
 using Microsoft.Maui.Controls;
 
 using DalveTra.MeteoStation.Localization.Text;
 using DalveTra.MeteoStation.Mobile.Models.Measurement;
 using DalveTra.MeteoStation.Mobile.UI.Export;
 using DalveTra.MeteoStation.Mobile.Extensions;
-using DalveTra.MeteoStation.Mobile.UI.Chart;
 using DalveTra.MeteoStation.Web.Models;
 using DalveTra.MeteoStation.Web.Models.ClientUserRequest;
 using DalveTra.MeteoStation.Web.Models.Enum;
-using DalveTra.MeteoStation.Mobile.UI.Table;
 
 namespace DalveTra.MeteoStation.Mobile.UI.Measurement;
 
@@ -264,7 +263,7 @@ public class SensorDataPage : CommonContentPage
         // a calibration that has no Sentek depth; in every other case Mark and Notes stay null.
         if(measure.MeasureType == SensorMeasureType.IndividualMeasures)
         {
-            if(measure.MeasureUnit != Common.MeasureUnitPercents)
+            if(measure.MeasureUnit != Text.Common.MeasureUnitPercents)
             {
                 if(device?.LastCalibration != null)
                 {
@@ -279,7 +278,7 @@ public class SensorDataPage : CommonContentPage
                         if(areas?.Any() == true && tags?.Any() == true && areas.Count < tags.Count)
                         {
                             var builder = new System.Text.StringBuilder();
-                            builder.AppendLine(Common.SoilWaterContentNoticeNonNumericValue);
+                            builder.AppendLine(Text.Common.SoilWaterContentNoticeNonNumericValue);
                             // Each tag whose key is absent from the areas becomes one bullet line;
                             // with 2 areas keyed 1 and 2 and tags keyed 1, 2 and 3, only the tag
                             // text for key 3 is listed.
@@ -288,7 +287,7 @@ public class SensorDataPage : CommonContentPage
                                 builder.AppendLine($"• {tag}");
                             }
                             builder.AppendLine();
-                            builder.Append(Common.SoilWaterContentNoticeLayerHeightEstimation);
+                            builder.Append(Text.Common.SoilWaterContentNoticeLayerHeightEstimation);
 
                             Mark = "\uF06A";
                             Notes = builder.ToString();

@@ -294,7 +294,7 @@ public partial class ConfigurationPage : CommonContentPage
 
         // Only wireless stations get a network row; for any other connection type, or a null
         // Network, the row is left out.
-        if (model.Network?.ConnectionType == NetworkConnectionType.Wireless)
+        if (model.Network?.ConnectionType == NetworkConnectionType.WiFi)
         {
             var networkModel = new ReviewItemModel
             {
@@ -310,7 +310,7 @@ public partial class ConfigurationPage : CommonContentPage
                 // With no level the row stays complete; a level up to Medium also counts as
                 // complete, anything higher shows as a placeholder.
                 if (model.Network.Status.Level != null)
-                { networkModel.IsComplete = model.Network.Status.Level <= AlertLevel.Medium; }
+                { networkModel.IsComplete = model.Network.Status.Level <= AlertLevel.Warning; }
 
                 // An empty server message keeps the default prerequisites title.
                 if (!string.IsNullOrEmpty(model.Network.Status.Message))

@@ -1,4 +1,5 @@
 using System.Linq;
+using Microsoft.Maui.Layouts;
 using CommunityToolkit.Mvvm.Messaging;
 using DalveTra.MeteoStation.Mobile.Extensions;
 using DalveTra.MeteoStation.Mobile.Models;
@@ -99,12 +100,11 @@ public partial class List : CommonContentPage
             {
                 using (var service = new DeviceService(TokenServiceHelper.SessionToken))
                 {
-                    var statusModel = await service.GetDevices();
-                    this.deviceModelList = statusModel?.Data;
+                    this.deviceModelList = await service.GetDevices();
 
                     if (IsVisible)
                     {
-                        var temperatureUnit = UserPreferencesService.Instance.GetMeasureUnit(MeasureType.Temperature);
+                        var temperatureUnit = UserPreferencesService.Instance.GetMeasureUnit(MeasureType.AirTemperature);
                         var precipitationUnit = UserPreferencesService.Instance.GetMeasureUnit(MeasureType.Precipitation);
                         var windSpeedUnit = UserPreferencesService.Instance.GetMeasureUnit(MeasureType.WindSpeed);
 

@@ -84,7 +84,7 @@ public partial class CropThresholdListPage : CommonContentPage
 
         // adjust units
         unit = userPreferences.MeasureUnitSettings.TemperatureUnit;
-        string unitName = Utility.MeasureUnits.GetMeasureUnit(DalveTra.MeteoStation.Web.Models.Enum.MeasureType.Temperature, userPreferences);
+        string unitName = Utility.MeasureUnits.GetMeasureUnit(DalveTra.MeteoStation.Web.Models.Enum.MeasureType.AirTemperature, userPreferences);
         UseUnitName(unitName);
 
         // default data
@@ -224,9 +224,9 @@ public partial class CropThresholdListPage : CommonContentPage
     /// <returns>A RangeInUnitModel representing the item in the list.</returns>
 	private static RangeInUnitModel CreateListItem(Web.Models.Settings.GrowingDegreeDay defaults, Web.Models.Enum.CropType crop, Web.Models.Settings.GrowingDegreeDay.Range range, Enum unit, string unitName)
     {
-        // A missing crop default falls back to the CropType.Default range, one bound at a time. If
+        // A missing crop default falls back to the CropType.None range, one bound at a time. If
         // both the crop and the Default range lack a bound, .Value throws.
-        Web.Models.Settings.GrowingDegreeDay.Range local_defaults = defaults.Crop(Web.Models.Enum.CropType.Default);
+        Web.Models.Settings.GrowingDegreeDay.Range local_defaults = defaults.Crop(Web.Models.Enum.CropType.None);
         Web.Models.Settings.GrowingDegreeDay.Range crop_local_defaults = defaults.Crop(crop) ?? local_defaults;
         decimal max = (crop_local_defaults.Max ?? local_defaults.Max).Value;
         decimal min = (crop_local_defaults.Min ?? local_defaults.Min).Value;
@@ -240,7 +240,7 @@ public partial class CropThresholdListPage : CommonContentPage
         {
             Max = maxItem,
             Min = minItem,
-            Name = ((crop == Web.Models.Enum.CropType.Default) ? string.Join(": ", [global::DalveTra.MeteoStation.Localization.Text.Common.Crop, minItem.Name]) : minItem.Name),
+            Name = ((crop == Web.Models.Enum.CropType.None) ? string.Join(": ", [global::DalveTra.MeteoStation.Localization.Text.Common.Crop, minItem.Name]) : minItem.Name),
         };
     }
 

@@ -2,7 +2,6 @@ using Microsoft.Maui.Controls;
 using Microsoft.Maui.Controls.Xaml;
 using DalveTra.MeteoStation.Mobile.Models;
 using DalveTra.MeteoStation.Mobile.Utility;
-using DalveTra.MeteoStation.Models;
 using DalveTra.MeteoStation.Web.Models.Enum;
 using DalveTra.MeteoStation.Web.Models.Settings;
 using System;
@@ -38,12 +37,12 @@ namespace DalveTra.MeteoStation.Mobile.UI.Settings
 
             this.measureUnitSettings = measureUnitSettings;
 
-            LoadOptions(ddlTemperatureUnit, MeasureUnits.Instance.TemperatureUnits, (TemperatureUnit)MeasureUnits.GetMeasureUnitValue(MeasureType.TEMPERATURE, measureUnitSettings).Value);
-            LoadOptions(ddlPrecipitationUnit, MeasureUnits.Instance.PrecipitationUnits, (PrecipitationUnit)MeasureUnits.GetMeasureUnitValue(MeasureType.PRECIPITATION, measureUnitSettings).Value);
-            LoadOptions(ddlWindSpeedUnit, MeasureUnits.Instance.SpeedUnits, (SpeedUnit)MeasureUnits.GetMeasureUnitValue(MeasureType.SPEED, measureUnitSettings).Value);
-            LoadOptions(ddlWindDirectionUnit, MeasureUnits.Instance.WindDirectionUnitNames, (WindDirectionUnit)MeasureUnits.GetMeasureUnitValue(MeasureType.WINDDIRECTION, measureUnitSettings).Value);
-            LoadOptions(ddlVolumetricContentUnit, MeasureUnits.Instance.VolumetricContentUnits, (VolumetricContentUnit)MeasureUnits.GetMeasureUnitValue(MeasureType.VOLUMETRICCONTENT, measureUnitSettings).Value);
-            LoadOptions(ddlHydrostaticLevelUnit, MeasureUnits.Instance.HydrostaticLevelUnits, (HydrostaticLevelUnit)MeasureUnits.GetMeasureUnitValue(MeasureType.HYDROSTATICLEVEL, measureUnitSettings).Value);
+            LoadOptions(ddlTemperatureUnit, MeasureUnits.Instance.TemperatureUnits, (TemperatureUnit)MeasureUnits.GetMeasureUnitValue(MeasureType.AirTemperature, measureUnitSettings).Value);
+            LoadOptions(ddlPrecipitationUnit, MeasureUnits.Instance.PrecipitationUnits, (PrecipitationUnit)MeasureUnits.GetMeasureUnitValue(MeasureType.Precipitation, measureUnitSettings).Value);
+            LoadOptions(ddlWindSpeedUnit, MeasureUnits.Instance.SpeedUnits, (SpeedUnit)MeasureUnits.GetMeasureUnitValue(MeasureType.WindSpeed, measureUnitSettings).Value);
+            LoadOptions(ddlWindDirectionUnit, MeasureUnits.Instance.WindDirectionUnitNames, (WindDirectionUnit)MeasureUnits.GetMeasureUnitValue(MeasureType.WindDirection, measureUnitSettings).Value);
+            LoadOptions(ddlVolumetricContentUnit, MeasureUnits.Instance.VolumetricContentUnits, (VolumetricContentUnit)MeasureUnits.GetMeasureUnitValue(MeasureType.SoilWaterContent, measureUnitSettings).Value);
+            LoadOptions(ddlHydrostaticLevelUnit, MeasureUnits.Instance.HydrostaticLevelUnits, (HydrostaticLevelUnit)MeasureUnits.GetMeasureUnitValue(MeasureType.HydrostaticLevel, measureUnitSettings).Value);
             LoadOptions(ddlAreaUnit, MeasureUnits.Instance.AreaUnits, measureUnitSettings?.AreaUnit ?? UserPreferences.DefaultAreaUnit);
         }
 

@@ -1,3 +1,4 @@
+using Text = DalveTra.MeteoStation.Localization.Text;
 using System;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Controls.Xaml;
@@ -27,8 +28,8 @@ namespace DalveTra.MeteoStation.Mobile.UI.Transfer
             InitializeComponent();
             // The completion text and the finish-button hint are joined with a newline; the format
             // string takes the button's localized caption as its argument.
-            lblFinish.Text = Common.OwnershipTransferComplete + Environment.NewLine +
-                             string.Format(AppResources.OwnershipTransferCompleteAppend, Common.FinishButton);
+            lblFinish.Text = Text.Common.OwnershipTransferComplete + Environment.NewLine +
+                             string.Format(AppResources.OwnershipTransferCompleteAppend, Text.Common.FinishButton);
         }
     }
 }

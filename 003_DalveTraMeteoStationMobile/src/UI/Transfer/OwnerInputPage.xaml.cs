@@ -1,3 +1,4 @@
+using Text = DalveTra.MeteoStation.Localization.Text;
 using Microsoft.Maui.Controls.Xaml;
 using DalveTra.MeteoStation.Localization.Text;
 
@@ -14,7 +15,7 @@ public partial class OwnerInputPage : StepView
         {
             serialNumber = value;
             // Rebuilt on every set; a null serial number appears as empty text in the prompt.
-            lblPrompt.Text = string.Format(Common.OwnershipTransferPrompt, serialNumber);
+            lblPrompt.Text = string.Format(Text.Common.OwnershipTransferPrompt, serialNumber);
         }
     }
 

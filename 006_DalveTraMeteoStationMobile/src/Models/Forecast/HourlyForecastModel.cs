@@ -37,7 +37,7 @@ namespace DalveTra.MeteoStation.Mobile.Models.Forecast
                     return precipitation?.DisplayValue;
                 }
 
-                return DailyForecastModel.NoPrecipitationPlaceholder;
+                return MeasureModel.NoPrecipitationPlaceholder;
             }
         }
 

@@ -1,5 +1,6 @@
 using System;
 using DalveTra.MeteoStation.Web.Models;
+using Location = DalveTra.MeteoStation.Web.Models.Location;
 
 namespace DalveTra.MeteoStation.Mobile.Models.NitroTester
 {

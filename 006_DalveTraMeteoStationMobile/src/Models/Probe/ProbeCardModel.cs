@@ -1,7 +1,4 @@
 using DalveTra.MeteoStation.Mobile.UI.Nitro.Map;
-using DalveTra.MeteoStation.Mobile.UI.Nitro.MyProbes;
-using DalveTra.MeteoStation.Mobile.Utils;
-using DalveTra.MeteoStation.Web.Models.DTO;
 
 namespace DalveTra.MeteoStation.Mobile.Models.Probe
 {

@@ -3,11 +3,14 @@ using System.Threading.Tasks;
 using System.Runtime.CompilerServices;
 using System.ComponentModel;
 
-using Xamarin.Forms;
-using Xamarin.Essentials;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Graphics;
+using Microsoft.Maui.Networking;
+using CommunityToolkit.Mvvm.Messaging;
 using DalveTra.MeteoStation.Web.Models.Nitro;
 using DalveTra.MeteoStation.Mobile.Services;
 using DalveTra.MeteoStation.Localization;
+using Text = DalveTra.MeteoStation.Localization.Text;
 
 namespace DalveTra.MeteoStation.Mobile.Models.Probe
 {
@@ -466,7 +469,7 @@ namespace DalveTra.MeteoStation.Mobile.Models.Probe
                 // An offline failure keeps a recommendation with no value that carries a prompt.
                 // Demo users get only the offline line; others also get the save and later
                 // prompts. An online failure clears the recommendation.
-                if (Connectivity.NetworkAccess != Xamarin.Essentials.NetworkAccess.Internet)
+                if (Connectivity.NetworkAccess != NetworkAccess.Internet)
                 {
                     var message = IsDemo ? Text.Nitro.RecommendationQueryOfflinePrompt : string.Join(Environment.NewLine, new[]
                     {
@@ -497,7 +500,7 @@ namespace DalveTra.MeteoStation.Mobile.Models.Probe
                 Message = null;
                 // Success is broadcast under the "MessageShowProbe" key, with the save result as
                 // payload.
-                MessagingCenter.Send(this, "MessageShowProbe", task.Result);
+                WeakReferenceMessenger.Default.Send(task.Result, "MessageShowProbe");
             }
             else
             {

@@ -3,7 +3,8 @@ using System.ComponentModel;
 using System.Runtime.CompilerServices;
 
 using DalveTra.MeteoStation.Mobile.Services;
-using Xamarin.Forms;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Graphics;
 
 namespace DalveTra.MeteoStation.Mobile.Models.Probe
 {

@@ -1,5 +1,6 @@
 using SkiaSharp;
-using Xamarin.Forms;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Graphics;
 
 using DalveTra.MeteoStation.Mobile.UI.Map;
 
@@ -14,8 +15,8 @@ namespace DalveTra.MeteoStation.Mobile.UI.Field {
       set => SetValue(DrawingPointsProperty, value);
     }
 
-    public Rectangle Rectangle =>
-      new Rectangle(0, 0, width, height);
+    public Rect Rectangle =>
+      new Rect(0, 0, width, height);
 
     protected override void OnSizeAllocated(double width, double height) {
       base.OnSizeAllocated(width, height);

@@ -1,8 +1,9 @@
 using System;
 using System.Threading.Tasks;
 using DalveTra.MeteoStation.Mobile.Extensions;
-using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Graphics;
+using Microsoft.Maui.Controls.Xaml;
 
 namespace DalveTra.MeteoStation.Mobile.UI.Map
 {
@@ -12,7 +13,7 @@ namespace DalveTra.MeteoStation.Mobile.UI.Map
         /// <summary>
         /// Paints the outer border and both labels.
         /// </summary>
-        public static BindableProperty TextColorProperty = BindableProperty.Create("TextColor", typeof(Color), typeof(FloatingButton), Color.Default, BindingMode.TwoWay);
+        public static BindableProperty TextColorProperty = BindableProperty.Create("TextColor", typeof(Color), typeof(FloatingButton), null, BindingMode.TwoWay);
         public Color TextColor
         {
             get
@@ -28,7 +29,7 @@ namespace DalveTra.MeteoStation.Mobile.UI.Map
         /// <summary>
         /// Fills the inner panel and the tap flash, so the flash matches the panel.
         /// </summary>
-        public static BindableProperty ColorProperty = BindableProperty.Create("Color", typeof(Color), typeof(FloatingButton), Color.Default, BindingMode.TwoWay);
+        public static BindableProperty ColorProperty = BindableProperty.Create("Color", typeof(Color), typeof(FloatingButton), null, BindingMode.TwoWay);
         public Color Color
         {
             get

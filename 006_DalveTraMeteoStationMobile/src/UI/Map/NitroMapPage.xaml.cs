@@ -6,9 +6,9 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Timers;
 using DalveTra.MeteoStation.Localization;
+using Text = DalveTra.MeteoStation.Localization.Text;
 using DalveTra.MeteoStation.Mobile.Converters;
 using DalveTra.MeteoStation.Mobile.Extensions;
-using DalveTra.MeteoStation.Mobile.Managers;
 using DalveTra.MeteoStation.Mobile.Models;
 using DalveTra.MeteoStation.Mobile.Models.MeteoStation;
 using DalveTra.MeteoStation.Mobile.Models.Probe;
@@ -19,9 +19,12 @@ using DalveTra.MeteoStation.Mobile.UI.Probe;
 using DalveTra.MeteoStation.Web.Models;
 using DalveTra.MeteoStation.Web.Models.Enum;
 using DalveTra.MeteoStation.Web.Models.Nitro;
-using Xamarin.Essentials;
-using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
+using Microsoft.Maui.ApplicationModel;
+using Microsoft.Maui.Devices.Sensors;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Graphics;
+using Microsoft.Maui.Controls.Xaml;
+using CommunityToolkit.Mvvm.Messaging;
 using Location = DalveTra.MeteoStation.Web.Models.Location;
 
 namespace DalveTra.MeteoStation.Mobile.UI.Map
@@ -78,7 +81,7 @@ namespace DalveTra.MeteoStation.Mobile.UI.Map
         private bool hasStoredCamera = false;
 
         /// <summary>
-        /// MessagingCenter key. A TargetYieldRecommendationModel sender sends a StatusModel, and
+        /// Messenger token. A TargetYieldRecommendationModel sends a StatusModel, and
         /// the page refreshes with it as the target item.
         /// </summary>
         internal const string MessageShowProbe = nameof(MessageShowProbe);
@@ -101,7 +104,7 @@ namespace DalveTra.MeteoStation.Mobile.UI.Map
 
             // The subscription is never removed here, so the handler lives as long as the page
             // instance.
-            MessagingCenter.Subscribe<TargetYieldRecommendationModel, StatusModel>(this, MessageShowProbe, (sender, model) =>
+            WeakReferenceMessenger.Default.Register<NitroMapPage, StatusModel, string>(this, MessageShowProbe, (sender, model) =>
             {
                 Device.BeginInvokeOnMainThread(async () =>
                 {
@@ -234,7 +237,7 @@ namespace DalveTra.MeteoStation.Mobile.UI.Map
             // Bezpečné volat i když map je null.
             if (showsMeteobots)
             {
-                map?.AutoAdjustCameraForDevices();
+                map?.AutoAdjustCameraForMarkers();
             }
             else
             {
@@ -430,7 +433,7 @@ namespace DalveTra.MeteoStation.Mobile.UI.Map
                             // contour also serves as the field bounds.
                             if (probe.Field.Contours?.FirstOrDefault()?.Any() == true)
                             {
-                                var field = new Field
+                                var field = new Web.Models.Field
                                 {
                                     ID = probe.ID,
                                     Bounds = probe.Field.Contours?.First(),
@@ -715,7 +718,7 @@ namespace DalveTra.MeteoStation.Mobile.UI.Map
                     await Task.Delay(500);
                     Device.BeginInvokeOnMainThread(() =>
                     {
-                        this.tabBarProbeHistory.SwitchTo(selectedButton);
+                        this.tabBarProbeHistory.SwitchTo((View)selectedButton);
                     });
                 });
             }

@@ -1,4 +1,5 @@
-using Xamarin.Forms;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Graphics;
 using DalveTra.MeteoStation.Mobile.Models;
 
 namespace DalveTra.MeteoStation.Mobile.UI.Measurement
@@ -15,7 +16,7 @@ namespace DalveTra.MeteoStation.Mobile.UI.Measurement
         {
             if (item is AgroStatisticsItemModel aggregate)
             {
-                if (aggregate.Date.HasValue)
+                if (aggregate.Timestamp.HasValue)
                 {
                     // Each template is built on first use and then reused, so rows of the same
                     // kind share one DataTemplate instance.

@@ -1,11 +1,11 @@
 using DalveTra.MeteoStation.Mobile.UI.Measurement;
-using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Graphics;
+using Microsoft.Maui.Controls.Xaml;
 
 namespace DalveTra.MeteoStation.Mobile.UI.Measurement
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    [XamlFilePath("UI\\Measurement\\SensorHeader.xaml")]
     public partial class SensorHeader : Header
     {
         /// <summary>

@@ -1,13 +1,14 @@
 using System;
 using System.Threading.Tasks;
 using DalveTra.MeteoStation.Mobile.Extensions;
-using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Graphics;
+using Microsoft.Maui.Controls.Xaml;
 
 namespace DalveTra.MeteoStation.Mobile.UI.Probe
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class CardMessageView : Xamarin.Forms.ContentView
+    public partial class CardMessageView : Microsoft.Maui.Controls.ContentView
     {
         public event EventHandler Dismissed;
         public event EventHandler Tapped;

@@ -1,7 +1,8 @@
 using System;
 
-using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Graphics;
+using Microsoft.Maui.Controls.Xaml;
 
 using System.Threading.Tasks;
 
@@ -51,7 +52,7 @@ namespace DalveTra.MeteoStation.Mobile.UI.Probe
 
             // Made visible before fading in, because a hidden view would animate unseen.
             IsVisible = true;
-            this.FadeIn(toOpacity: 1, isForcedFade: false, fadeTimeInMilliseconds: 250, animationDelayForUIUpdatesInMilliseconds: 16, doNotAnimateIfAlreadyVisible: wasHidden);
+            this.FadeIn(onlyBackground: false, rate: 16, length: 250, slide: wasHidden, targetVisibility: 1);
         }
 
         public async Task Hide(bool dismissed = false)
@@ -59,7 +60,7 @@ namespace DalveTra.MeteoStation.Mobile.UI.Probe
             // Drives both the fade and the wait below, keeping them equal.
             uint fadeTimeInMilliseconds = 250;
 
-            this.FadeOut(isForcedFade: false, animationDelayForUIUpdatesInMilliseconds: 16, fadeTimeInMilliseconds: fadeTimeInMilliseconds, doNotAnimateIfAlreadyHidden: true);
+            this.FadeOut(onlyBackground: false, rate: 16, length: fadeTimeInMilliseconds, slide: true);
 
             // Waits out the fade before collapsing, so the card stays in the layout until it is
             // fully transparent; Dismissed fires only after this.

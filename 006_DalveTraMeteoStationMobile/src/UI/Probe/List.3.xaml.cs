@@ -1,21 +1,18 @@
 using DalveTra.MeteoStation.Mobile.Extensions;
 using DalveTra.MeteoStation.Mobile.Models;
 using DalveTra.MeteoStation.Mobile.Models.Probe;
-using DalveTra.MeteoStation.Mobile.ViewModels;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Graphics;
+using Microsoft.Maui.Controls.Xaml;
 
 namespace DalveTra.MeteoStation.Mobile.UI.Probe
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
 
     public partial class List : CommonContentPage
     {
-        List<RecommendationListItemModel> recommendationList;
-
         async Task UpdateDataAsync(StatusModel model)
         {
             if (IsVisible)

@@ -1,10 +1,10 @@
-using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
-using iOSCell = Xamarin.Forms.PlatformConfiguration.iOSSpecific.Cell;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Graphics;
+using Microsoft.Maui.Controls.Xaml;
+using iOSCell = Microsoft.Maui.Controls.PlatformConfiguration.iOSSpecific.Cell;
 
 namespace DalveTra.MeteoStation.Mobile.UI.Probe
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class List : CommonContentPage
     {
         private sealed class ProbeCellTemplate
@@ -29,7 +29,7 @@ namespace DalveTra.MeteoStation.Mobile.UI.Probe
                 // On iOS this clears the platform's default cell background. Without it, the
                 // grid's semi-transparent container colour would not show what lies behind the
                 // list.
-                cell.SetValue(iOSCell.DefaultBackgroundColorProperty, Color.Transparent);
+                cell.SetValue(iOSCell.DefaultBackgroundColorProperty, Colors.Transparent);
                 // Rows are 30+15+15+30 = 90 high. A span of two rows splits the cell into a
                 // 45-high top half (rows 0–1) and a 45-high bottom half (rows 2–3). Columns are 80
                 // fixed, the remaining width, 55 and 22. Padding of 5 per side and 3 column gaps

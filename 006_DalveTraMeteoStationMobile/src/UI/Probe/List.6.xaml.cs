@@ -1,23 +1,13 @@
 using System.Collections.Generic;
-using DalveTra.MeteoStation.Mobile.Business.Probe;
-using DalveTra.MeteoStation.Mobile.Business.Probe.Bluetooth;
 using DalveTra.MeteoStation.Mobile.Models.Probe;
-using DalveTra.MeteoStation.Mobile.UI.Meteo;
-using DalveTra.MeteoStation.Web.Models.Responses.Probe;
-using Xamarin.Essentials;
-using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
-using DalveTra.MeteoStation.Mobile.UI.Assets;
-using iOSCell = Xamarin.Forms.PlatformConfiguration.iOSSpecific.Cell;
+using Microsoft.Maui.ApplicationModel;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Graphics;
+using Microsoft.Maui.Controls.Xaml;
+using iOSCell = Microsoft.Maui.Controls.PlatformConfiguration.iOSSpecific.Cell;
 
 namespace DalveTra.MeteoStation.Mobile.UI.Probe {
-	[XamlCompilation (XamlCompilationOptions.Compile)]
     public partial class List : CommonContentPage {
-        public List ()
-        {
-            InitializeComponent ();
-        }
-
         /// <summary>
         /// Builds one list row in code as a 4×4 grid. The rows are 30, 15, 15 and 30 high, 90 in
         /// all, and the columns are 80 for date and time, a star column for the texts, 55 for the
@@ -28,7 +18,7 @@ namespace DalveTra.MeteoStation.Mobile.UI.Probe {
             var cell = new ViewCell ();
             // A transparent default background on the iOS cell lets the grid's semi-transparent
             // color show through.
-            cell.SetValue (iOSCell.DefaultBackgroundColorProperty, Color.Transparent);
+            cell.SetValue (iOSCell.DefaultBackgroundColorProperty, Colors.Transparent);
 
             var grid = new Grid {
                 ColumnSpacing = 3,

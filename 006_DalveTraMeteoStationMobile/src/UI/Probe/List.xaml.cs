@@ -9,12 +9,14 @@ using DalveTra.MeteoStation.Mobile.Models.Probe;
 using DalveTra.MeteoStation.Mobile.Services;
 using DalveTra.MeteoStation.Mobile.UI.Measurement;
 using DalveTra.MeteoStation.Web.Models.Nitro;
-using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Graphics;
+using Microsoft.Maui.Controls.Xaml;
 
 
 namespace DalveTra.MeteoStation.Mobile.UI.Probe
 {
+    using Common = DalveTra.MeteoStation.Localization.Text.Common;
 	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class List : CommonContentPage
     {
@@ -24,7 +26,7 @@ namespace DalveTra.MeteoStation.Mobile.UI.Probe
 
 
         public List()
-            : base(isScrollable: true)
+            : base(allowRefresh: true)
         {
             this.InitializeComponent();
             this.lblDateSince.Text = Common.SinceDateTemplate.Replace("{0}", String.Empty).Trim();
@@ -50,6 +52,8 @@ namespace DalveTra.MeteoStation.Mobile.UI.Probe
             if (UserPreferencesService.Instance.JustUpdated || !this.isInitialized)
                 this.RefreshCommand.Execute(null);
         }
+
+        protected override Task RefreshUI(StatusModel model, object parameter) => UpdateDataAsync(model);
 
         protected override async Task<StatusModel> QueryData(object parameter)
         {

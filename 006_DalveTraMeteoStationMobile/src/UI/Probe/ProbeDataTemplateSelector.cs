@@ -1,6 +1,7 @@
 using DalveTra.MeteoStation.Mobile.Models.Probe;
 using DalveTra.MeteoStation.Mobile.UI.Measurement;
-using Xamarin.Forms;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Graphics;
 
 namespace DalveTra.MeteoStation.Mobile.UI.Probe
 {

@@ -1,3 +1,4 @@
+using Text = DalveTra.MeteoStation.Localization.Text;
 using System.CodeDom.Compiler;
 using System.Diagnostics.CodeAnalysis;
 using Microsoft.Maui.Controls.Xaml;
@@ -5,7 +6,6 @@ using DalveTra.MeteoStation.Localization.Text;
 using DalveTra.MeteoStation.Mobile.Models;
 using DalveTra.MeteoStation.Mobile.Models.Measurement;
 using DalveTra.MeteoStation.Mobile.Resources;
-using DalveTra.MeteoStation.Mobile.UI.Sensors;
 using DalveTra.MeteoStation.Web.Models;
 using DalveTra.MeteoStation.Web.Models.Enum;
 
@@ -37,18 +37,18 @@ public partial class CalibrationPage : StepView
         {
             if (model.SentekDepth.HasValue)
             {
-                group.AddRange(CreateStaticDepthItem(MeasureType.MoistureAtFixedDepth, model.SentekDepth, model?.SoilWaterContentDepths));
-                group.AddRange(CreateStaticDepthItem(MeasureType.SoilTemperature, model.SentekDepth, model?.SoilTemperatureDepths));
-                group.AddRange(CreateStaticDepthItem(MeasureType.SoilSalinityAtFixedDepth, model.SentekDepth, model?.SoilSalinityDepths));
+                group.AddRange(CreateStaticDepthItem(MeasureType.SoilWaterContent, model.SentekDepth, model?.SoilWaterContentDepths));
+                group.AddRange(CreateStaticDepthItem(MeasureType.EarthTemperature, model.SentekDepth, model?.SoilTemperatureDepths));
+                group.AddRange(CreateStaticDepthItem(MeasureType.SoilSalinity, model.SentekDepth, model?.SoilSalinityDepths));
             }
             else
             {
-                group.AddRange(CreateGroup(MeasureType.MoistureAtFixedDepth, null, TagValueFormatter, model?.SoilWaterContentTags));
-                group.AddRange(CreateGroup(MeasureType.Moisture, Text.Common.DepthMeasureUnit, DepthValueFormatter, model?.SoilMoistureDepths));
-                group.AddRange(CreateGroup(MeasureType.SoilTemperature, Text.Common.DepthMeasureUnit, DepthValueFormatter, model?.SoilTemperatureDepths));
+                group.AddRange(CreateGroup(MeasureType.SoilWaterContent, null, TagValueFormatter, model?.SoilWaterContentTags));
+                group.AddRange(CreateGroup(MeasureType.EarthHumidity, Text.Common.DepthMeasureUnit, DepthValueFormatter, model?.SoilMoistureDepths));
+                group.AddRange(CreateGroup(MeasureType.EarthTemperature, Text.Common.DepthMeasureUnit, DepthValueFormatter, model?.SoilTemperatureDepths));
             }
-            volumeGroup.AddRange(CreateVolumeGroup(MeasureType.Weight, model?.HydrostaticLevels));
-            group.AddRange(CreateGroup(MeasureType.WaterSoilTemperature, Text.Common.DepthMeasureUnit, DepthValueFormatter, model?.WaterTemperatureDepths));
+            volumeGroup.AddRange(CreateVolumeGroup(MeasureType.HydrostaticLevel, model?.HydrostaticLevels));
+            group.AddRange(CreateGroup(MeasureType.WaterTemperature, Text.Common.DepthMeasureUnit, DepthValueFormatter, model?.WaterTemperatureDepths));
         }
 
         var isAnyValue = group.Any() || volumeGroup.Any();
@@ -176,7 +176,7 @@ public partial class CalibrationPage : StepView
                 TopArea = x.Value?.TopArea,
                 BottomArea = x.Value?.BottomArea,
                 Height = x.Value?.Height,
-                Offset = ConvertDataService.GetLength(x.Value?.Offset, Length.Meter, Length.Milimeter)
+                Offset = ConvertDataService.GetLength(x.Value?.Offset, Length.Metre, Length.Millimetre)
             })];
 
     }
@@ -203,29 +203,29 @@ public partial class CalibrationPage : StepView
         return new DeviceCalibration
         {
             SoilWaterContentTags = valueCells
-                .Where(x => MatchSensor(x.Key, MeasureType.MoistureAtFixedDepth))
+                .Where(x => MatchSensor(x.Key, MeasureType.SoilWaterContent))
                 .ToDictionary(x => x.Key.Port.Value, x => x.Value),
 
             SoilMoistureDepths = valueCells
-                .Where(x => MatchSensor(x.Key, MeasureType.Moisture))
+                .Where(x => MatchSensor(x.Key, MeasureType.EarthHumidity))
                 .ToDictionary(x => x.Key.Port.Value, x => ParseValue(x.Value)),
 
             SoilTemperatureDepths = valueCells
-                .Where(x => MatchSensor(x.Key, MeasureType.SoilTemperature))
+                .Where(x => MatchSensor(x.Key, MeasureType.EarthTemperature))
                 .ToDictionary(x => x.Key.Port.Value, x => ParseValue(x.Value)),
 
             WaterTemperatureDepths = valueCells
-                .Where(x => MatchSensor(x.Key, MeasureType.WaterSoilTemperature))
+                .Where(x => MatchSensor(x.Key, MeasureType.WaterTemperature))
                 .ToDictionary(x => x.Key.Port.Value, x => ParseValue(x.Value)),
 
             HydrostaticLevels = volumeCells
-                .Where(x => MatchSensor(x.Key, MeasureType.Weight))
+                .Where(x => MatchSensor(x.Key, MeasureType.HydrostaticLevel))
                 .ToDictionary(
                     x => x.Key.Port.Value,
                     x => new DeviceCalibration.HydrostaticLevelDescriptor
                     {
                         Tag = x.Tag,
-                        Offset = ConvertDataService.GetLength(x.Offset, Length.Milimeter, Length.Meter),
+                        Offset = ConvertDataService.GetLength(x.Offset, Length.Millimetre, Length.Metre),
                         Height = x.Height,
                         TopArea = x.TopArea,
                         BottomArea = x.BottomArea

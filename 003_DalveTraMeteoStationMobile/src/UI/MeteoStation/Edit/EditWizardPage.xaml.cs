@@ -4,7 +4,6 @@ using System.ComponentModel;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Controls.Xaml;
 using DalveTra.MeteoStation.Mobile.Extensions;
-using DalveTra.MeteoStation.Mobile.Messages;
 using DalveTra.MeteoStation.Mobile.Services;
 
 namespace DalveTra.MeteoStation.Mobile.UI.MeteoStation.Edit;

@@ -1,3 +1,4 @@
+using Text = DalveTra.MeteoStation.Localization.Text;
 using Microsoft.Maui.Controls.Xaml;
 using DalveTra.MeteoStation.Localization.Text;
 
@@ -20,7 +21,7 @@ namespace DalveTra.MeteoStation.Mobile.UI.MeteoStation.Network
         {
             InitializeComponent();
 
-            lblFinish.Text = Common.NetworkSetupAccessPointVerifyOk;
+            lblFinish.Text = Text.Common.NetworkSetupAccessPointVerifyOk;
         }
     }
 }

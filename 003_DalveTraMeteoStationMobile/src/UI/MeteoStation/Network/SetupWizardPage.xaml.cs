@@ -39,13 +39,13 @@ namespace DalveTra.MeteoStation.Mobile.UI.MeteoStation.Network
 
         private void SetupWizardPage_SkipPageRequested(object sender, CancelEventArgs e)
         {
-            _ = stepper.TransitionForwards();
+            stepper.TransitionForwards();
         }
 
         private void SetupWizardPage_PreviousPageRequested(object sender, CancelEventArgs e)
         {
             _ = stepper.CurrentStep;
-            _ = stepper.TransitionBackwards();
+            stepper.TransitionBackwards();
         }
 
         private async void SetupWizardPage_NextPageRequested(object sender, CancelEventArgs e)

@@ -154,7 +154,7 @@ public partial class PositionWizardPage : CommonContentPage
                     }
 
                     // Go to calibration
-                    var calibrationWizardPage = new CalibrationWizardPage(summary, isNewConfiguration: true);
+                    var calibrationWizardPage = new CalibrationWizardPage(summary, isInitialCalibration: true);
 
                     await this.ReplaceWith(calibrationWizardPage);
                 }

@@ -2,13 +2,11 @@ using CommunityToolkit.Maui.Views;
 using DalveTra.MeteoStation.Localization;
 using DalveTra.MeteoStation.Mobile.Extensions;
 using DalveTra.MeteoStation.Mobile.Services;
-using DalveTra.MeteoStation.Mobile.Services.Abstraction;
 using DalveTra.MeteoStation.Mobile.UI.MeteoStation.Position;
 using DalveTra.MeteoStation.Web.Models;
 
 namespace DalveTra.MeteoStation.Mobile.UI.MeteoStation.Register;
 
-using DalveTra.MeteoStation.Mobile.Services.Managers;
 
 public partial class RegisterWizardPage : CommonContentPage
 {
@@ -28,12 +26,12 @@ public partial class RegisterWizardPage : CommonContentPage
 		service = new DeviceRegisterWizardService(TokenServiceHelper.SessionToken);
 	}
 
-	private void RegisterWizardPage_SkipPageRequested(object sender, System.ComponentModel.CancelEventArgs e)
+	private void RegisterWizardPage_SkipPageRequested(object sender, CancelEventArgs e)
 	{
 		stepper.TransitionForwards();
 	}
 
-	private void RegisterWizardPage_PreviousPageRequested(object sender, System.ComponentModel.CancelEventArgs e)
+	private void RegisterWizardPage_PreviousPageRequested(object sender, CancelEventArgs e)
 	{
 		if (stepper.CurrentStep == nameInputPage)
 		{
@@ -46,7 +44,7 @@ public partial class RegisterWizardPage : CommonContentPage
 		}
 	}
 
-	private async void RegisterWizardPage_NextPageRequested(object sender, System.ComponentModel.CancelEventArgs e)
+	private async void RegisterWizardPage_NextPageRequested(object sender, CancelEventArgs e)
 	{
 		var stepPage = stepper.CurrentStep;
 		bool input_ok = true;

@@ -5,7 +5,6 @@ using DalveTra.MeteoStation.Mobile.Extensions;
 using DalveTra.MeteoStation.Mobile.Resources;
 using DalveTra.MeteoStation.Mobile.Services;
 using DalveTra.MeteoStation.Mobile.UI.Map;
-using DalveTra.MeteoStation.Mobile.Views;
 using DalveTra.MeteoStation.Web.Models;
 using System.Text;
 

@@ -9,8 +9,9 @@ using DalveTra.MeteoStation.Mobile.Resources;
 using DalveTra.MeteoStation.Mobile.Services;
 using DalveTra.MeteoStation.Web.Models.Nitro;
 using DalveTra.MeteoStation.Web.Models;
-using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Graphics;
+using Microsoft.Maui.Controls.Xaml;
 
 namespace DalveTra.MeteoStation.Mobile.UI.Nitro.Field
 {

@@ -3,6 +3,7 @@ using System.Linq;
 using System.ComponentModel;
 using System.Collections.Generic;
 using DalveTra.MeteoStation.Web.Models;
+using Location = DalveTra.MeteoStation.Web.Models.Location;
 using DalveTra.MeteoStation.Web.Models.Nitro;
 using DalveTra.MeteoStation.Mobile.Models.Probe;
 using static DalveTra.MeteoStation.Mobile.Models.Probe.ProbeMeasureModel;
@@ -131,6 +132,8 @@ namespace DalveTra.MeteoStation.Mobile.UI.Nitro.Map
 		public IEnumerable<string> FlagProperties => Enumerable.Empty<string>();
 
 		public bool AllowDrag => false;
+
+		public UI.Map.MarkerAnchor Anchor => UI.Map.MarkerAnchor.Default;
 
 		/// <summary>
 		/// Markers showing the same snippet share one cache entry.

@@ -1,10 +1,11 @@
 using DalveTra.MeteoStation.Mobile.Models.Probe;
 using DalveTra.MeteoStation.Nitro.Services.Nitro;
-using Xamarin.Essentials;
-using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
+using Microsoft.Maui.Devices;
+using Microsoft.Maui.Devices.Sensors;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Graphics;
+using Microsoft.Maui.Controls.Xaml;
 using DalveTra.MeteoStation.Web.Models.Enum;
-using DalveTra.MeteoStation.Mobile.Utils;
 using DalveTra.MeteoStation.Web.Models;
 using DalveTra.MeteoStation.Mobile.Models.NitroTester;
 using DalveTra.MeteoStation.Mobile.Services;
@@ -12,7 +13,6 @@ using DalveTra.MeteoStation.Mobile.Resources;
 using DalveTra.MeteoStation.Localization.Text;
 using System;
 using System.Linq;
-using DalveTra.MeteoStation.Mobile.Views.Web;
 
 namespace DalveTra.MeteoStation.Mobile.UI.Probe.Collection
 {

@@ -2,11 +2,13 @@ using DalveTra.MeteoStation.Localization.Text;
 using DalveTra.MeteoStation.Mobile.Extensions;
 using System;
 using System.Windows.Input;
-using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Graphics;
+using Microsoft.Maui.Controls.Xaml;
 
 namespace DalveTra.MeteoStation.Mobile.UI.Probe.Collection
 {
+    using Nitro = DalveTra.MeteoStation.Localization.Text.Nitro;
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ConnectionItem : Grid
     {
@@ -110,11 +112,9 @@ namespace DalveTra.MeteoStation.Mobile.UI.Probe.Collection
             switch (value)
             {
                 case StateIconIndicator.StateType.Checking:
-                case StateIconIndicator.StateType.NotLogged:
                 case StateIconIndicator.StateType.Disabled:
-                case StateIconIndicator.StateType.Failed:
-                    // The resource key joins class name, enum type name and state, e.g. Failed
-                    // looks up "ConnectionItemStateTypeFailed".
+                    // The resource key joins class name, enum type name and state, e.g. Disabled
+                    // looks up "ConnectionItemStateTypeDisabled".
                     item.Hint = Nitro.ResourceManager.GetString($"{nameof(ConnectionItem)}{nameof(StateIconIndicator.StateType)}{value}");
                     break;
             }

@@ -4,9 +4,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using Xamarin.Essentials;
-using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
+using Microsoft.Maui.ApplicationModel;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Graphics;
+using Microsoft.Maui.Controls.Xaml;
 
 namespace DalveTra.MeteoStation.Mobile.UI.Probe.Collection
 {
@@ -160,18 +161,18 @@ namespace DalveTra.MeteoStation.Mobile.UI.Probe.Collection
         private async Task Reader_StateChanged(IMeasurementReader reader, ConnectionItem view)
         {
             // Checks run in order: no permission (false or null) gives Denied, then a disabled
-            // service gives Disabled, then the connection state. A null IsConnected means
-            // Connecting.
+            // service gives Disabled, then the connection state (Ok, Warning when disconnected). A
+            // null IsConnected means Checking (connecting).
             var state =
                 reader.IsPermissionGranted == true ?
                 reader.IsServiceEnabled ?
-                reader.IsConnected == true ? StateIconIndicator.StateType.Connected :
-                reader.IsConnected == false ? StateIconIndicator.StateType.Disconnected : StateIconIndicator.StateType.Connecting :
+                reader.IsConnected == true ? StateIconIndicator.StateType.Ok :
+                reader.IsConnected == false ? StateIconIndicator.StateType.Warning : StateIconIndicator.StateType.Checking :
                 StateIconIndicator.StateType.Disabled :
                 StateIconIndicator.StateType.Denied;
 
             // bypass for iOS that does not support bluetooth
-            if (Device.RuntimePlatform == Xamarin.Forms.Device.iOS)
+            if (Device.RuntimePlatform == Microsoft.Maui.Controls.Device.iOS)
             {
                 if (state == StateIconIndicator.StateType.Denied || state == StateIconIndicator.StateType.Disabled)
                     state = StateIconIndicator.StateType.NotAvailable;
@@ -179,7 +180,7 @@ namespace DalveTra.MeteoStation.Mobile.UI.Probe.Collection
 
             view.State = state;
 
-            if (Device.RuntimePlatform == Xamarin.Forms.Device.iOS && state == StateIconIndicator.StateType.NotAvailable && reader is TesterReader)
+            if (Device.RuntimePlatform == Microsoft.Maui.Controls.Device.iOS && state == StateIconIndicator.StateType.NotAvailable && reader is TesterReader)
             {
                 view.Hint = Localization.Text.Nitro.ConnectionItemUsageBluetooth;
             }

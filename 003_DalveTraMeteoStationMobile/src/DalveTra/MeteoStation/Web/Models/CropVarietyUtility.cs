@@ -83,7 +83,7 @@ namespace DalveTra.MeteoStation.Web.Models
 
         public static CropVarietyDefinition GetUniversal()
         {
-            var type = CropType.Undefined;
+            var type = CropType.None;
             var variety = CropVariety.Custom;
             var isCalibrated = false;
             var definition = new CropVarietyDefinition
@@ -117,7 +117,7 @@ namespace DalveTra.MeteoStation.Web.Models
                 {
                     LocalizedName = varietyName,
                     InternationalName = varietyName,
-                    Type = CropType.Undefined,
+                    Type = CropType.None,
                     Variety = CropVariety.Custom,
                     IsCalibrated = false,
                 };

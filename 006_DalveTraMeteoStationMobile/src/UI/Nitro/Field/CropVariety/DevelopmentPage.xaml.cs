@@ -1,13 +1,12 @@
 using DalveTra.MeteoStation.Mobile.Models;
 using DalveTra.MeteoStation.Mobile.Models.Probe;
-using DalveTra.MeteoStation.Mobile.ViewModel;
-using DalveTra.MeteoStation.Mobile.ViewModel.Probe;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Graphics;
+using Microsoft.Maui.Controls.Xaml;
 
 namespace DalveTra.MeteoStation.Mobile.UI.Nitro.Field.CropVariety
 {
@@ -25,7 +24,7 @@ namespace DalveTra.MeteoStation.Mobile.UI.Nitro.Field.CropVariety
             var template = Resources["singleLineTemplate"] as DataTemplate;
             template.CreateContent();
 
-            var stagesPage = new ModalListPage(GetStages, false)
+            var stagesPage = new ModalListPage(GetStages, autoSwitchTemplate: false)
             {
                 ItemTemplate = template,
                 SelectedItemKey = (BindingContext as FieldVarietyModel)?.Stage?.Stage.ToString(),

@@ -2,8 +2,9 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using DalveTra.MeteoStation.Mobile.Models.Probe;
 using DalveTra.MeteoStation.Web.Models.Nitro;
-using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Graphics;
+using Microsoft.Maui.Controls.Xaml;
 using Text = DalveTra.MeteoStation.Localization.Text;
 
 namespace DalveTra.MeteoStation.Mobile.UI.Nitro.Field.Recommendation
@@ -19,16 +20,17 @@ namespace DalveTra.MeteoStation.Mobile.UI.Nitro.Field.Recommendation
         /// </summary>
         private static readonly FertilizerDefinition[] acceptedFertilizerDefinitions = new[]
         {
-            FertilizerDefinition.Saletra,
-            FertilizerDefinition.Mocznik,
-            FertilizerDefinition.Rsm20,
-            FertilizerDefinition.Rsm25,
-            FertilizerDefinition.Rsm30,
-            FertilizerDefinition.Rsm32,
-            FertilizerDefinition.Rsm36
+            FertilizerDefinition.Nitrogen,
+            FertilizerDefinition.AmmoniumNitrate,
+            FertilizerDefinition.AmmoniumSulphate,
+            FertilizerDefinition.CalciumAmmoniumNitrate,
+            FertilizerDefinition.Urea,
+            FertilizerDefinition.UreaAmmoniumNitrate,
+            FertilizerDefinition.UreaAmmoniumNitrateSulphur,
+            FertilizerDefinition.Other
         };
 
-        public TargetSelectionPage() : base(hasPrevButton: true, hasNextButton: true)
+        public TargetSelectionPage() : base(true, true)
         {
             InitializeComponent();
 

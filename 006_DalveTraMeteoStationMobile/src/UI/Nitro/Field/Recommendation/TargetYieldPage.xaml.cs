@@ -1,9 +1,8 @@
-using DalveTra.MeteoStation.Mobile.ViewModels.Recommendation;
-using DalveTra.MeteoStation.Mobile.ViewModels.Recommendation.Data;
 using DalveTra.MeteoStation.Web.Models;
 
-using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Graphics;
+using Microsoft.Maui.Controls.Xaml;
 
 namespace DalveTra.MeteoStation.Mobile.UI.Nitro.Field.Recommendation
 {

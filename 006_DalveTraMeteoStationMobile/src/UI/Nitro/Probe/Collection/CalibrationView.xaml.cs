@@ -1,10 +1,12 @@
 using System;
 using System.Linq;
 
-using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Graphics;
+using Microsoft.Maui.Controls.Xaml;
 
 using DalveTra.MeteoStation.Localization;
+using Text = DalveTra.MeteoStation.Localization.Text;
 using DalveTra.MeteoStation.Mobile.Models.Probe;
 
 namespace DalveTra.MeteoStation.Mobile.UI.Nitro.Probe.Collection

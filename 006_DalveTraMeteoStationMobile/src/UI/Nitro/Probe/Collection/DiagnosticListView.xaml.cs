@@ -1,15 +1,10 @@
 using Plugin.BluetoothLE;
 using DalveTra.MeteoStation.Mobile.Services;
-using DalveTra.MeteoStation.Mobile.Services.Hardware;
-using DalveTra.MeteoStation.Mobile.Services.Uploader.WeatherView;
-using DalveTra.MeteoStation.Mobile.Services.View;
-using DalveTra.MeteoStation.Mobile.Tools;
-using DalveTra.MeteoStation.Mobile.UI.Datagrid;
-using DalveTra.MeteoStation.Web.Dto;
-using Xamarin.Essentials;
-using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
-using Device = Xamarin.Forms.Device;
+using Microsoft.Maui.ApplicationModel;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Graphics;
+using Microsoft.Maui.Controls.Xaml;
+using Device = Microsoft.Maui.Controls.Device;
 
 namespace DalveTra.MeteoStation.Mobile.UI.Nitro.Probe.Collection
 {

@@ -2,8 +2,9 @@ using DalveTra.MeteoStation.Mobile.Extensions;
 using System;
 using System.Linq;
 using System.Threading.Tasks;
-using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Graphics;
+using Microsoft.Maui.Controls.Xaml;
 
 namespace DalveTra.MeteoStation.Mobile.UI.Nitro.Probe.Collection
 {

@@ -1,6 +1,8 @@
 using DalveTra.MeteoStation.Localization;
-using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
+using Text = DalveTra.MeteoStation.Localization.Text;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Graphics;
+using Microsoft.Maui.Controls.Xaml;
 
 namespace DalveTra.MeteoStation.Mobile.UI.Nitro.Probe.Collection
 {

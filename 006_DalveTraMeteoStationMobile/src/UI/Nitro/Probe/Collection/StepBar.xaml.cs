@@ -1,6 +1,7 @@
 using System;
-using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Graphics;
+using Microsoft.Maui.Controls.Xaml;
 
 namespace DalveTra.MeteoStation.Mobile.UI.Nitro.Probe.Collection
 {
@@ -181,9 +182,9 @@ namespace DalveTra.MeteoStation.Mobile.UI.Nitro.Probe.Collection
                 {
                     var normalizedX = Math.Abs(x - startValue) / Math.Abs(endValue - startValue);
                     // Alpha is not carried over, so the interpolated colour is opaque.
-                    var c = new Color(GetValueForFrame(start.R, end.R, normalizedX),
-                                      GetValueForFrame(start.G, end.G, normalizedX),
-                                      GetValueForFrame(start.B, end.B, normalizedX));
+                    var c = new Color((float)GetValueForFrame(start.Red, end.Red, normalizedX),
+                                      (float)GetValueForFrame(start.Green, end.Green, normalizedX),
+                                      (float)GetValueForFrame(start.Blue, end.Blue, normalizedX));
                     callback(c);
                 }, startValue, endValue, Easing.CubicOut);
         }

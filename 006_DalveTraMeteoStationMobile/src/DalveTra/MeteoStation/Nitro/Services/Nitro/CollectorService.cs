@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Reactive.Linq;
-using DalveTra.MeteoStation.Mobile.Contracts.Services;
-using DalveTra.MeteoStation.Mobile.Services.Exchange;
-using DalveTra.MeteoStation.Web.Contracts.Services;
 using DalveTra.MeteoStation.Web.Models;
 using DalveTra.MeteoStation.Web.Models.Enum;
 using Splat;

@@ -7,7 +7,8 @@ using System.Threading.Tasks;
 using Acr.Logging;
 using DalveTra.MeteoStation.Mobile.Services;
 using Plugin.BluetoothLE;
-using Xamarin.Forms;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Graphics;
 
 namespace DalveTra.MeteoStation.Nitro.Services.Wireless
 {

@@ -1,0 +1,26 @@
+using DalveTra.MeteoStation.Mobile.Models;
+using DalveTra.MeteoStation.Web.Models;
+
+namespace DalveTra.MeteoStation.Mobile.Services;
+
+/// <summary>
+/// The stations the user owns, and the configuration summary of one of them.
+/// </summary>
+internal class DeviceSetupService : BaseService
+{
+    public DeviceSetupService(string token) : base(token)
+    {
+    }
+
+    /// <summary>
+    /// Empty when the list could not be read.
+    /// </summary>
+    public async Task<IEnumerable<DeviceModel>> GetOwnDevices()
+    {
+        var result = await GetAsync<IEnumerable<DeviceModel>>(Urls.DeviceSetup_Index);
+        return result.Success && result.Data != null ? result.Data : Enumerable.Empty<DeviceModel>();
+    }
+
+    public async Task<StatusModel<DeviceConfigurationSummary>> GetConfigurationSummary(int deviceID)
+        => await GetAsync<DeviceConfigurationSummary>(Urls.DeviceSetup_Get, deviceID);
+}

@@ -1,0 +1,8 @@
+namespace DalveTra.MeteoStation.Mobile.UI;
+
+/// <summary>
+/// A list label: plain <see cref="Label"/> styled from XAML.
+/// </summary>
+public class CustomLabel : Label
+{
+}

@@ -1,0 +1,525 @@
+// Stand-in for Android.App (Activity, Application, Service, PendingIntent, notifications and the manifest attributes); ActivityHost does the system's part of starting activities and delivering broadcasts.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Android.Content;
+using Android.OS;
+using Android.Views;
+using Microsoft.Maui.Dispatching;
+
+namespace Android.App
+{
+    public enum Result
+    {
+        Canceled = 0,
+        Ok = -1,
+        FirstUser = 1,
+    }
+
+    public class Application : ContextWrapper
+    {
+        private static Context context;
+
+        public Application() { context = this; }
+        public Application(IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer) { context = this; }
+
+        /// <summary>The process's application context (the [Application] object once created).</summary>
+        public static Context Context => context ??= new Application();
+
+        public override Context ApplicationContext => this;
+
+        public virtual void OnCreate() { }
+        public virtual void OnTerminate() { }
+        public virtual void OnLowMemory() { }
+
+        public void RegisterActivityLifecycleCallbacks(IActivityLifecycleCallbacks callback) => ActivityHost.LifecycleCallbacks.Add(callback);
+        public void UnregisterActivityLifecycleCallbacks(IActivityLifecycleCallbacks callback) => ActivityHost.LifecycleCallbacks.Remove(callback);
+    }
+
+    public interface IActivityLifecycleCallbacks : Android.Runtime.IJavaObject
+    {
+        void OnActivityCreated(Activity activity, Bundle savedInstanceState);
+        void OnActivityDestroyed(Activity activity);
+        void OnActivityPaused(Activity activity);
+        void OnActivityResumed(Activity activity);
+        void OnActivitySaveInstanceState(Activity activity, Bundle outState);
+        void OnActivityStarted(Activity activity);
+        void OnActivityStopped(Activity activity);
+    }
+
+    public class Activity : Android.Views.ContextThemeWrapper
+    {
+        private View contentView;
+        private LayoutInflater layoutInflater;
+
+        public Activity() { }
+        protected Activity(IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer) { }
+
+        public virtual Intent Intent { get; set; } = new Intent(Intent.ActionMain);
+
+        public override Context ApplicationContext => Application.Context;
+
+        public Application Application => Application.Context as Application;
+
+        public LayoutInflater LayoutInflater => layoutInflater ??= new LayoutInflater(this);
+
+        public Window Window { get; } = new Window();
+
+        public IWindowManager WindowManager => (IWindowManager)GetSystemService(WindowService);
+
+        public bool IsFinishing { get; private set; }
+
+        public bool IsDestroyed { get; private set; }
+
+        public Result ResultCode { get; private set; } = Result.Canceled;
+
+        public Intent ResultData { get; private set; }
+
+        protected virtual void OnCreate(Bundle savedInstanceState)
+        {
+            foreach (var callback in ActivityHost.LifecycleCallbacks.ToArray())
+                callback.OnActivityCreated(this, savedInstanceState);
+        }
+
+        protected virtual void OnStart() { }
+        protected virtual void OnRestart() { }
+        protected virtual void OnResume() { }
+        protected virtual void OnPause() { }
+        protected virtual void OnStop() { }
+
+        protected virtual void OnDestroy()
+        {
+            IsDestroyed = true;
+            foreach (var callback in ActivityHost.LifecycleCallbacks.ToArray())
+                callback.OnActivityDestroyed(this);
+        }
+
+        protected virtual void OnNewIntent(Intent intent) { }
+        protected virtual void OnSaveInstanceState(Bundle outState) { }
+        protected virtual void OnActivityResult(int requestCode, Result resultCode, Intent data) { }
+        public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, [Android.Runtime.GeneratedEnum] Android.Content.PM.Permission[] grantResults) { }
+        public virtual void OnWindowFocusChanged(bool hasFocus) { }
+        public virtual void OnAttachedToWindow() { }
+        public virtual void OnBackPressed() => Finish();
+
+        /// <summary>Runs a lifecycle step as the system would (the host calls these).</summary>
+        internal void PerformCreate(Bundle state) => OnCreate(state);
+        internal void PerformNewIntent(Intent intent) => OnNewIntent(intent);
+        internal void PerformDestroy() => OnDestroy();
+        internal void PerformWindowFocusChanged(bool hasFocus) => OnWindowFocusChanged(hasFocus);
+
+        public bool RequestWindowFeature(WindowFeatures featureId) => true;
+
+        public void SetContentView(int layoutResID) => SetContentView(LayoutInflater.Inflate(layoutResID, null));
+
+        public virtual void SetContentView(View view)
+        {
+            contentView = view;
+            view?.DispatchAttachedToWindow();
+            OnAttachedToWindow();
+        }
+
+        public View FindViewById(int id)
+        {
+            if (id == Android.Resource.Id.Content)
+                return contentView;
+            return contentView?.FindViewById(id);
+        }
+
+        public T FindViewById<T>(int id) where T : View => (T)FindViewById(id);
+
+        public void RunOnUiThread(Action action)
+        {
+            if (UiLoop.IsMainThread)
+                action();
+            else
+                UiLoop.Post(action);
+        }
+
+        public void SetResult(Result resultCode) => SetResult(resultCode, null);
+
+        public void SetResult(Result resultCode, Intent data)
+        {
+            ResultCode = resultCode;
+            ResultData = data;
+        }
+
+        public virtual void Finish()
+        {
+            if (IsFinishing)
+                return;
+            IsFinishing = true;
+            ActivityHost.Finished(this);
+        }
+
+        public void RequestPermissions(string[] permissions, int requestCode) => ActivityHost.RequestPermissions(this, permissions, requestCode);
+
+        public bool ShouldShowRequestPermissionRationale(string permission) => false;
+    }
+
+    public class Service : ContextWrapper
+    {
+        public virtual void OnCreate() { }
+        public virtual void OnDestroy() { }
+        public virtual StartCommandResult OnStartCommand(Intent intent, StartCommandFlags flags, int startId) => StartCommandResult.Sticky;
+        public virtual IBinder OnBind(Intent intent) => null;
+        public void StopSelf() { }
+    }
+
+    public interface IBinder : Android.Runtime.IJavaObject { }
+
+    public enum StartCommandResult { StickyCompatibility = 0, Sticky = 1, NotSticky = 2, RedeliverIntent = 3 }
+
+    [Flags]
+    public enum StartCommandFlags { Redelivery = 1, Retry = 2 }
+
+    [Flags]
+    public enum PendingIntentFlags
+    {
+        OneShot = 1073741824,
+        NoCreate = 536870912,
+        CancelCurrent = 268435456,
+        UpdateCurrent = 134217728,
+        Immutable = 67108864,
+        Mutable = 33554432,
+    }
+
+    /// <summary>An intent to be sent later; Send delivers it as the system would.</summary>
+    public sealed class PendingIntent : Java.Lang.Object, IParcelable
+    {
+        private enum Kind { Activity, Broadcast, Service }
+
+        private readonly Kind kind;
+        private readonly Context context;
+
+        private PendingIntent(Kind kind, Context context, int requestCode, Intent intent, PendingIntentFlags flags)
+        {
+            this.kind = kind;
+            this.context = context;
+            RequestCode = requestCode;
+            Intent = intent;
+            Flags = flags;
+        }
+
+        public int RequestCode { get; }
+        public Intent Intent { get; }
+        public PendingIntentFlags Flags { get; }
+
+        public static PendingIntent GetActivity(Context context, int requestCode, Intent intent, PendingIntentFlags flags)
+            => new PendingIntent(Kind.Activity, context, requestCode, intent, flags);
+
+        public static PendingIntent GetBroadcast(Context context, int requestCode, Intent intent, PendingIntentFlags flags)
+            => new PendingIntent(Kind.Broadcast, context, requestCode, intent, flags);
+
+        public static PendingIntent GetService(Context context, int requestCode, Intent intent, PendingIntentFlags flags)
+            => new PendingIntent(Kind.Service, context, requestCode, intent, flags);
+
+        /// <summary>Sends the intent; a fill-in intent's extras are added when the pending one is mutable.</summary>
+        public void Send(Context context = null, Result code = Result.Ok, Intent fillIn = null)
+        {
+            var intent = new Intent(Intent);
+            if (fillIn != null && Flags.HasFlag(PendingIntentFlags.Mutable) || fillIn != null && !Flags.HasFlag(PendingIntentFlags.Immutable))
+            {
+                intent.PutExtras(fillIn);
+                if (intent.Action == null)
+                    intent.Action = fillIn.Action;
+            }
+            switch (kind)
+            {
+                case Kind.Activity:
+                    this.context.StartActivity(intent);
+                    break;
+                case Kind.Broadcast:
+                    this.context.SendBroadcast(intent);
+                    break;
+                default:
+                    this.context.StartService(intent);
+                    break;
+            }
+        }
+    }
+
+    public enum NotificationImportance
+    {
+        Unspecified = -1000,
+        None = 0,
+        Min = 1,
+        Low = 2,
+        Default = 3,
+        High = 4,
+        Max = 5,
+    }
+
+    public class NotificationChannel : Java.Lang.Object
+    {
+        public NotificationChannel(string id, string name, NotificationImportance importance)
+        {
+            Id = id;
+            Name = name;
+            Importance = importance;
+        }
+
+        public string Id { get; }
+        public string Name { get; }
+        public NotificationImportance Importance { get; }
+        public string Description { get; set; }
+        public Android.Net.Uri Sound { get; private set; }
+        public bool CanShowBadge { get; private set; }
+
+        public void SetSound(Android.Net.Uri sound, Android.Media.AudioAttributes audioAttributes) => Sound = sound;
+        public void SetShowBadge(bool showBadge) => CanShowBadge = showBadge;
+        public void EnableVibration(bool vibration) { }
+        public void EnableLights(bool lights) { }
+    }
+
+    public class Notification : Java.Lang.Object
+    {
+        public string ChannelId { get; internal set; }
+        public string ContentTitle { get; internal set; }
+        public string ContentText { get; internal set; }
+        public PendingIntent ContentIntent { get; internal set; }
+    }
+
+    /// <summary>Keeps the channels and the posted notifications (the phone's shade).</summary>
+    public class NotificationManager : Java.Lang.Object
+    {
+        private readonly Dictionary<string, NotificationChannel> channels = new Dictionary<string, NotificationChannel>();
+
+        public IDictionary<int, Notification> Posted { get; } = new Dictionary<int, Notification>();
+
+        public IList<NotificationChannel> NotificationChannels { get { lock (channels) return channels.Values.ToList(); } }
+
+        public void CreateNotificationChannel(NotificationChannel channel) { lock (channels) channels[channel.Id] = channel; }
+
+        public NotificationChannel GetNotificationChannel(string id) { lock (channels) return channels.TryGetValue(id, out var c) ? c : null; }
+
+        public void Notify(int id, Notification notification) { lock (Posted) Posted[id] = notification; }
+
+        public void Cancel(int id) { lock (Posted) Posted.Remove(id); }
+
+        public void CancelAll() { lock (Posted) Posted.Clear(); }
+    }
+
+    // ---- manifest attributes ----
+
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = false)]
+    public sealed class ActivityAttribute : Attribute
+    {
+        public string Label { get; set; }
+        public string Icon { get; set; }
+        public string RoundIcon { get; set; }
+        public string Name { get; set; }
+        public string Theme { get; set; }
+        public bool MainLauncher { get; set; }
+        public bool Exported { get; set; }
+        public bool NoHistory { get; set; }
+        public bool Enabled { get; set; } = true;
+        public bool ExcludeFromRecents { get; set; }
+        public string TaskAffinity { get; set; }
+        public Android.Content.PM.LaunchMode LaunchMode { get; set; }
+        public Android.Content.PM.ConfigChanges ConfigurationChanges { get; set; }
+        public Android.Content.PM.ScreenOrientation ScreenOrientation { get; set; }
+        public SoftInput WindowSoftInputMode { get; set; }
+    }
+
+    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Assembly, AllowMultiple = false)]
+    public sealed class ApplicationAttribute : Attribute
+    {
+        public string Label { get; set; }
+        public string Icon { get; set; }
+        public string RoundIcon { get; set; }
+        public string Name { get; set; }
+        public string Theme { get; set; }
+        public bool AllowBackup { get; set; } = true;
+        public bool Debuggable { get; set; }
+        public bool UsesCleartextTraffic { get; set; }
+        public bool SupportsRtl { get; set; }
+        public bool LargeHeap { get; set; }
+    }
+
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = false)]
+    public sealed class ServiceAttribute : Attribute
+    {
+        public string Label { get; set; }
+        public string Name { get; set; }
+        public string Permission { get; set; }
+        public bool Exported { get; set; }
+        public bool Enabled { get; set; } = true;
+        public string Process { get; set; }
+        public bool DirectBootAware { get; set; }
+    }
+
+    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Assembly, AllowMultiple = true)]
+    public sealed class IntentFilterAttribute : Attribute
+    {
+        public IntentFilterAttribute(string[] actions) { Actions = actions; }
+        public string[] Actions { get; }
+        public string[] Categories { get; set; }
+        public string[] DataSchemes { get; set; }
+        public string DataScheme { get; set; }
+        public string DataHost { get; set; }
+        public string DataPath { get; set; }
+        public string DataPathPrefix { get; set; }
+        public string[] DataMimeTypes { get; set; }
+        public string Label { get; set; }
+        public int Priority { get; set; }
+        public bool AutoVerify { get; set; }
+    }
+
+    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Assembly, AllowMultiple = true)]
+    public sealed class MetaDataAttribute : Attribute
+    {
+        public MetaDataAttribute(string name) { Name = name; }
+        public string Name { get; }
+        public string Resource { get; set; }
+        public string Value { get; set; }
+    }
+
+    [AttributeUsage(AttributeTargets.Assembly, AllowMultiple = true)]
+    public sealed class UsesPermissionAttribute : Attribute
+    {
+        public UsesPermissionAttribute(string name) { Name = name; }
+        public string Name { get; }
+    }
+
+    [Flags]
+    public enum SoftInput
+    {
+        StateUnspecified = 0,
+        AdjustResize = 16,
+        AdjustPan = 32,
+    }
+
+    /// <summary>
+    /// The system's part for activities and broadcasts: an intent naming an Activity type creates
+    /// it and runs OnCreate (or OnNewIntent on a running single-top one); an intent naming a
+    /// BroadcastReceiver type is delivered to a new receiver. Hosts may watch or take over starts.
+    /// </summary>
+    public static class ActivityHost
+    {
+        private static readonly List<Activity> running = new List<Activity>();
+
+        internal static readonly List<IActivityLifecycleCallbacks> LifecycleCallbacks = new List<IActivityLifecycleCallbacks>();
+
+        /// <summary>Called before an activity start; returning true means the host handled it.</summary>
+        public static Func<Context, Intent, bool> Starting { get; set; }
+
+        /// <summary>Told of every intent that no type of this process handles (links, settings screens, ...).</summary>
+        public static Action<Intent> ExternalIntent { get; set; } = intent => Console.WriteLine("(intent to another app) " + intent);
+
+        /// <summary>Told when a permission is asked for; the host answers through OnRequestPermissionsResult.</summary>
+        public static Action<Activity, string[], int> PermissionRequested { get; set; }
+
+        /// <summary>The activity in front, if any.</summary>
+        public static Activity Current { get { lock (running) return running.LastOrDefault(a => !a.IsFinishing); } }
+
+        public static IReadOnlyList<Activity> Running { get { lock (running) return running.ToList(); } }
+
+        /// <summary>The app's MainLauncher activity type, found by the host (or on first look-up).</summary>
+        public static Type LauncherActivityType { get; set; }
+
+        public static void StartActivity(Context from, Intent intent)
+        {
+            if (Starting?.Invoke(from, intent) == true)
+                return;
+
+            var type = intent?.Component?.Type;
+            if (type == null || !typeof(Activity).IsAssignableFrom(type))
+            {
+                ExternalIntent?.Invoke(intent);
+                return;
+            }
+
+            UiLoop.Post(() => Launch(type, intent));
+        }
+
+        /// <summary>Creates (or, single-top, re-uses) the activity and runs its start.</summary>
+        public static Activity Launch(Type type, Intent intent, Bundle savedInstanceState = null)
+        {
+            Activity existing;
+            lock (running)
+                existing = running.LastOrDefault(a => !a.IsFinishing && a.GetType() == type);
+            var singleTop = intent.Flags.HasFlag(ActivityFlags.SingleTop) || intent.Flags.HasFlag(ActivityFlags.ReorderToFront)
+                || type.GetCustomAttribute<ActivityAttribute>()?.LaunchMode == Android.Content.PM.LaunchMode.SingleTop;
+            if (existing != null && singleTop)
+            {
+                existing.Intent = intent;
+                existing.PerformNewIntent(intent);
+                return existing;
+            }
+
+            var activity = (Activity)Activator.CreateInstance(type);
+            Attach(activity, intent);
+            activity.PerformCreate(savedInstanceState);
+            return activity;
+        }
+
+        /// <summary>Records an activity that the host created itself.</summary>
+        public static void Attach(Activity activity, Intent intent)
+        {
+            activity.Intent = intent;
+            lock (running)
+                running.Add(activity);
+        }
+
+        internal static void Finished(Activity activity)
+        {
+            lock (running)
+                running.Remove(activity);
+            UiLoop.Post(activity.PerformDestroy);
+        }
+
+        public static void SendBroadcast(Context from, Intent intent)
+        {
+            var type = intent?.Component?.Type;
+            if (type == null || !typeof(BroadcastReceiver).IsAssignableFrom(type))
+                return;
+            UiLoop.Post(() =>
+            {
+                var receiver = (BroadcastReceiver)Activator.CreateInstance(type);
+                receiver.OnReceive(Application.Context, intent);
+            });
+        }
+
+        internal static void RequestPermissions(Activity activity, string[] permissions, int requestCode)
+        {
+            if (PermissionRequested != null)
+            {
+                PermissionRequested(activity, permissions, requestCode);
+                return;
+            }
+            // Without a host to ask, the stand-in phone grants what is asked for.
+            UiLoop.Post(() => activity.OnRequestPermissionsResult(requestCode, permissions,
+                permissions.Select(_ => Android.Content.PM.Permission.Granted).ToArray()));
+        }
+    }
+}
+
+namespace Android.Content
+{
+    [Flags]
+    public enum ActivityFlags
+    {
+        GrantReadUriPermission = 1,
+        GrantWriteUriPermission = 2,
+        NoHistory = 1073741824,
+        SingleTop = 536870912,
+        NewTask = 268435456,
+        MultipleTask = 134217728,
+        ClearTop = 67108864,
+        ForwardResult = 33554432,
+        PreviousIsTop = 16777216,
+        ExcludeFromRecents = 8388608,
+        BroughtToFront = 4194304,
+        ResetTaskIfNeeded = 2097152,
+        LaunchedFromHistory = 1048576,
+        ClearWhenTaskReset = 524288,
+        NewDocument = 524288,
+        NoUserAction = 262144,
+        ReorderToFront = 131072,
+        NoAnimation = 65536,
+        ClearTask = 32768,
+        TaskOnHome = 16384,
+    }
+}

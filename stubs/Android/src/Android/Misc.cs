@@ -1,0 +1,471 @@
+// Stand-in for the smaller Android namespaces: Appwidget (a widget host kept in memory), Locations, Text, Webkit, Animation, Media, Net (Uri), Hardware.Camera2.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using Android.App;
+using Android.Content;
+using Android.OS;
+using Android.Widget;
+
+namespace Android.Appwidget
+{
+    public class AppWidgetProvider : BroadcastReceiver
+    {
+        public override void OnReceive(Context context, Intent intent) { }
+        public virtual void OnUpdate(Context context, AppWidgetManager appWidgetManager, int[] appWidgetIds) { }
+        public virtual void OnAppWidgetOptionsChanged(Context context, AppWidgetManager appWidgetManager, int appWidgetId, Bundle newOptions) { }
+        public virtual void OnDeleted(Context context, int[] appWidgetIds) { }
+        public virtual void OnEnabled(Context context) { }
+        public virtual void OnDisabled(Context context) { }
+        public virtual void OnRestored(Context context, int[] oldWidgetIds, int[] newWidgetIds) { }
+    }
+
+    /// <summary>
+    /// The home screen's widget host: placed widgets are kept with their options and last views.
+    /// Nothing is placed until PlaceWidget (a host's or a test's "drop a widget") is called.
+    /// </summary>
+    public class AppWidgetManager : Java.Lang.Object
+    {
+        public const string ActionAppwidgetUpdate = "android.appwidget.action.APPWIDGET_UPDATE";
+        public const string ActionAppwidgetConfigure = "android.appwidget.action.APPWIDGET_CONFIGURE";
+        public const string ActionAppwidgetOptionsChanged = "android.appwidget.action.APPWIDGET_UPDATE_OPTIONS";
+        public const string ExtraAppwidgetId = "appWidgetId";
+        public const string ExtraAppwidgetIds = "appWidgetIds";
+        public const string ExtraAppwidgetOptions = "appWidgetOptions";
+        public const string ExtraAppwidgetPreview = "appWidgetPreview";
+        public const string OptionAppwidgetMinWidth = "appWidgetMinWidth";
+        public const string OptionAppwidgetMinHeight = "appWidgetMinHeight";
+        public const string OptionAppwidgetMaxWidth = "appWidgetMaxWidth";
+        public const string OptionAppwidgetMaxHeight = "appWidgetMaxHeight";
+        public const int InvalidAppwidgetId = 0;
+
+        private static readonly AppWidgetManager instance = new AppWidgetManager();
+        private readonly Dictionary<int, (ComponentName provider, Bundle options)> widgets = new Dictionary<int, (ComponentName, Bundle)>();
+        private int nextId = 1;
+
+        public static AppWidgetManager GetInstance(Context context) => instance;
+
+        /// <summary>Views last given to each widget.</summary>
+        public IDictionary<int, RemoteViews> Views { get; } = new Dictionary<int, RemoteViews>();
+
+        /// <summary>Data-set change notices (widget id, view id), newest last.</summary>
+        public IList<(int appWidgetId, int viewId)> DataChanges { get; } = new List<(int, int)>();
+
+        public bool IsRequestPinAppWidgetSupported => true;
+
+        /// <summary>Places a widget of the provider, 310 x 400 dp, and returns its id.</summary>
+        public int PlaceWidget(ComponentName provider, int minWidth = 310, int minHeight = 400)
+        {
+            lock (widgets)
+            {
+                var id = nextId++;
+                var options = new Bundle();
+                options.PutInt(OptionAppwidgetMinWidth, minWidth);
+                options.PutInt(OptionAppwidgetMinHeight, minHeight);
+                options.PutInt(OptionAppwidgetMaxWidth, minWidth);
+                options.PutInt(OptionAppwidgetMaxHeight, minHeight);
+                widgets[id] = (provider, options);
+                return id;
+            }
+        }
+
+        public int[] GetAppWidgetIds(ComponentName provider)
+        {
+            lock (widgets)
+                return widgets.Where(w => w.Value.provider.Equals(provider)).Select(w => w.Key).ToArray();
+        }
+
+        public Bundle GetAppWidgetOptions(int appWidgetId)
+        {
+            lock (widgets)
+                return widgets.TryGetValue(appWidgetId, out var w) ? new Bundle(w.options) : new Bundle();
+        }
+
+        public void UpdateAppWidget(int appWidgetId, RemoteViews views) { lock (Views) Views[appWidgetId] = views; }
+
+        public void UpdateAppWidget(int[] appWidgetIds, RemoteViews views) { foreach (var id in appWidgetIds) UpdateAppWidget(id, views); }
+
+        public void UpdateAppWidget(ComponentName provider, RemoteViews views) => UpdateAppWidget(GetAppWidgetIds(provider), views);
+
+        public void PartiallyUpdateAppWidget(int appWidgetId, RemoteViews views) { lock (Views) Views[appWidgetId] = views; }
+
+        public void NotifyAppWidgetViewDataChanged(int appWidgetId, int viewId) { lock (DataChanges) DataChanges.Add((appWidgetId, viewId)); }
+
+        public void NotifyAppWidgetViewDataChanged(int[] appWidgetIds, int viewId) { foreach (var id in appWidgetIds) NotifyAppWidgetViewDataChanged(id, viewId); }
+
+        /// <summary>The launcher accepts the pin at once: the widget is placed and the callback sent with its id.</summary>
+        public bool RequestPinAppWidget(ComponentName provider, Bundle extras, PendingIntent successCallback)
+        {
+            var id = PlaceWidget(provider);
+            var fillIn = new Intent();
+            fillIn.PutExtra(ExtraAppwidgetId, id);
+            successCallback?.Send(Application.Context, Result.Ok, fillIn);
+            return true;
+        }
+    }
+}
+
+namespace Android.Locations
+{
+    public enum Availability { OutOfService = 0, TemporarilyUnavailable = 1, Available = 2 }
+
+    public interface ILocationListener : Android.Runtime.IJavaObject
+    {
+        void OnLocationChanged(Location location);
+        void OnProviderDisabled(string provider);
+        void OnProviderEnabled(string provider);
+        void OnStatusChanged(string provider, [Android.Runtime.GeneratedEnum] Availability status, Bundle extras);
+    }
+
+    public class Location : Java.Lang.Object
+    {
+        public Location(string provider) { Provider = provider; }
+        public string Provider { get; set; }
+        public double Latitude { get; set; }
+        public double Longitude { get; set; }
+        public float Accuracy { get; set; }
+        public long Time { get; set; }
+        public bool IsFromMockProvider => true;
+    }
+
+    /// <summary>
+    /// The phone's location: one fix, from METEOBOT_LOCATION="lat,lng" (none when unset), offered
+    /// by the gps and network providers.
+    /// </summary>
+    public class LocationManager : Java.Lang.Object
+    {
+        public const string GpsProvider = "gps";
+        public const string NetworkProvider = "network";
+        public const string PassiveProvider = "passive";
+
+        private readonly List<ILocationListener> listeners = new List<ILocationListener>();
+
+        public bool IsLocationEnabled => true;
+
+        public IList<string> GetProviders(bool enabledOnly) => new List<string> { GpsProvider, NetworkProvider };
+
+        public bool IsProviderEnabled(string provider) => provider == GpsProvider || provider == NetworkProvider;
+
+        public Location GetLastKnownLocation(string provider)
+        {
+            var setting = System.Environment.GetEnvironmentVariable("METEOBOT_LOCATION");
+            if (string.IsNullOrWhiteSpace(setting))
+                return null;
+            var parts = setting.Split(',');
+            if (parts.Length != 2
+                || !double.TryParse(parts[0], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var lat)
+                || !double.TryParse(parts[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var lng))
+                return null;
+            return new Location(provider)
+            {
+                Latitude = lat,
+                Longitude = lng,
+                Accuracy = provider == GpsProvider ? 5f : 50f,
+                Time = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(),
+            };
+        }
+
+        public void RequestLocationUpdates(string provider, long minTime, float minDistance, ILocationListener listener)
+        {
+            lock (listeners)
+                listeners.Add(listener);
+        }
+
+        public void RemoveUpdates(ILocationListener listener)
+        {
+            lock (listeners)
+                listeners.RemoveAll(l => ReferenceEquals(l, listener));
+        }
+
+        /// <summary>Delivers a fix to the listeners (a host's or a test's "move the phone").</summary>
+        public void Deliver(Location location)
+        {
+            ILocationListener[] current;
+            lock (listeners)
+                current = listeners.ToArray();
+            foreach (var listener in current)
+                listener.OnLocationChanged(location);
+        }
+    }
+
+    public class Address : Java.Lang.Object
+    {
+        public string Locality { get; set; }
+        public string SubAdminArea { get; set; }
+        public string AdminArea { get; set; }
+        public string CountryCode { get; set; }
+        public string CountryName { get; set; }
+        public double Latitude { get; set; }
+        public double Longitude { get; set; }
+    }
+
+    /// <summary>No geocoding service here: every look-up finds no address.</summary>
+    public class Geocoder : Java.Lang.Object
+    {
+        public Geocoder(Context context) { }
+        public static bool IsPresent => false;
+        public Task<IList<Address>> GetFromLocationAsync(double latitude, double longitude, int maxResults)
+            => Task.FromResult<IList<Address>>(new List<Address>());
+    }
+}
+
+namespace Android.Text
+{
+    [Flags]
+    public enum InputTypes
+    {
+        Null = 0,
+        ClassText = 1,
+        ClassNumber = 2,
+        ClassPhone = 3,
+        ClassDatetime = 4,
+        NumberFlagDecimal = 8192,
+        NumberFlagSigned = 4096,
+        TextFlagNoSuggestions = 524288,
+        TextVariationPassword = 128,
+    }
+
+    public class TextChangedEventArgs : EventArgs
+    {
+        public TextChangedEventArgs(string text) { Text = text; }
+        public string Text { get; }
+    }
+
+    public class SpannableString : Java.Lang.Object, Java.Lang.ICharSequence
+    {
+        private readonly string text;
+        public SpannableString(string text) { this.text = text ?? string.Empty; }
+        public int Length() => text.Length;
+        public char CharAt(int index) => text[index];
+        public override string ToString() => text;
+    }
+}
+
+namespace Android.Text.Style
+{
+    public class CharacterStyle : Java.Lang.Object { }
+
+    public class StyleSpan : CharacterStyle
+    {
+        public StyleSpan(Android.Graphics.TypefaceStyle style) { Style = style; }
+        public Android.Graphics.TypefaceStyle Style { get; }
+    }
+}
+
+namespace Android.Webkit
+{
+    [AttributeUsage(AttributeTargets.Method)]
+    public sealed class JavascriptInterfaceAttribute : Attribute { }
+}
+
+namespace Android.Animation
+{
+    public interface ITimeInterpolator : Android.Runtime.IJavaObject
+    {
+        float GetInterpolation(float input);
+    }
+
+    /// <summary>Animators here jump to their end at once (there are no frames to show).</summary>
+    public abstract class Animator : Java.Lang.Object
+    {
+        public long Duration { get; private set; }
+        public bool IsRunning { get; protected set; }
+        public virtual Animator SetDuration(long duration) { Duration = duration; return this; }
+        public void SetInterpolator(ITimeInterpolator value) { }
+        public virtual void Start() { }
+        public virtual void Cancel() => IsRunning = false;
+        public virtual void End() => IsRunning = false;
+    }
+
+    public class ValueAnimator : Animator
+    {
+        private int[] values = new int[0];
+        private readonly List<IAnimatorUpdateListener> listeners = new List<IAnimatorUpdateListener>();
+
+        public Java.Lang.Object AnimatedValue { get; private set; }
+
+        public static ValueAnimator OfInt(params int[] values) => new ValueAnimator { values = values };
+
+        protected void SetValues(int[] values) => this.values = values;
+
+        public void AddUpdateListener(IAnimatorUpdateListener listener) => listeners.Add(listener);
+
+        public new ValueAnimator SetDuration(long duration) { base.SetDuration(duration); return this; }
+
+        public override void Start()
+        {
+            foreach (var value in values)
+            {
+                AnimatedValue = value;
+                Apply(value);
+                foreach (var l in listeners.ToArray())
+                    l.OnAnimationUpdate(this);
+            }
+        }
+
+        protected virtual void Apply(int value) { }
+
+        public interface IAnimatorUpdateListener : Android.Runtime.IJavaObject
+        {
+            void OnAnimationUpdate(ValueAnimator animation);
+        }
+    }
+
+    public sealed class ObjectAnimator : ValueAnimator
+    {
+        private object target;
+        private string propertyName;
+
+        public static ObjectAnimator OfInt(Java.Lang.Object target, string propertyName, params int[] values)
+        {
+            var animator = new ObjectAnimator { target = target, propertyName = propertyName };
+            animator.SetValues(values);
+            return animator;
+        }
+
+        public new ObjectAnimator SetDuration(long duration) { base.SetDuration(duration); return this; }
+
+        protected override void Apply(int value)
+        {
+            var property = target?.GetType().GetProperty(propertyName);
+            if (property != null && property.CanWrite)
+                property.SetValue(target, value);
+        }
+    }
+
+    public sealed class AnimatorSet : Animator
+    {
+        private Animator[] items = new Animator[0];
+        public void PlaySequentially(params Animator[] items) => this.items = items;
+        public void PlayTogether(params Animator[] items) => this.items = items;
+        public override void Start() { foreach (var a in items) a.Start(); }
+        public override void Cancel() { foreach (var a in items) a.Cancel(); }
+    }
+}
+
+namespace Android.Media
+{
+    public enum AudioContentType { Unknown = 0, Speech = 1, Music = 2, Movie = 3, Sonification = 4 }
+    public enum AudioUsageKind { Unknown = 0, Media = 1, Alarm = 4, Notification = 5 }
+
+    public class AudioAttributes : Java.Lang.Object
+    {
+        public AudioContentType ContentType { get; private set; }
+        public AudioUsageKind Usage { get; private set; }
+
+        public class Builder : Java.Lang.Object
+        {
+            private readonly AudioAttributes result = new AudioAttributes();
+            public Builder SetContentType(AudioContentType contentType) { result.ContentType = contentType; return this; }
+            public Builder SetUsage(AudioUsageKind usage) { result.Usage = usage; return this; }
+            public AudioAttributes Build() => result;
+        }
+    }
+}
+
+namespace Android.Net
+{
+    /// <summary>A URI as Android splits it: scheme, scheme-specific part, host, path.</summary>
+    public sealed class Uri : Java.Lang.Object
+    {
+        private readonly string text;
+
+        private Uri(string text, string scheme, string schemeSpecificPart, string fragment)
+        {
+            this.text = text;
+            Scheme = scheme;
+            SchemeSpecificPart = schemeSpecificPart;
+            Fragment = fragment;
+        }
+
+        public static Uri Parse(string uriString)
+        {
+            var text = uriString ?? string.Empty;
+            var fragmentAt = text.IndexOf('#');
+            var fragment = fragmentAt >= 0 ? text.Substring(fragmentAt + 1) : null;
+            var body = fragmentAt >= 0 ? text.Substring(0, fragmentAt) : text;
+            var colon = body.IndexOf(':');
+            var slash = body.IndexOf('/');
+            var scheme = colon > 0 && (slash < 0 || colon < slash) ? body.Substring(0, colon) : null;
+            var ssp = scheme == null ? body : body.Substring(colon + 1);
+            return new Uri(text, scheme, ssp, fragment);
+        }
+
+        public static Uri FromParts(string scheme, string ssp, string fragment)
+            => new Uri(scheme + ":" + ssp + (fragment == null ? string.Empty : "#" + fragment), scheme, ssp, fragment);
+
+        public string Scheme { get; }
+        public string SchemeSpecificPart { get; }
+        public string EncodedSchemeSpecificPart => SchemeSpecificPart;
+        public string Fragment { get; }
+
+        public string Host
+        {
+            get
+            {
+                if (SchemeSpecificPart == null || !SchemeSpecificPart.StartsWith("//"))
+                    return null;
+                var rest = SchemeSpecificPart.Substring(2);
+                var end = rest.IndexOfAny(new[] { '/', '?' });
+                return end < 0 ? rest : rest.Substring(0, end);
+            }
+        }
+
+        public string Path
+        {
+            get
+            {
+                if (SchemeSpecificPart == null)
+                    return null;
+                var rest = SchemeSpecificPart.StartsWith("//") ? SchemeSpecificPart.Substring(2 + (Host?.Length ?? 0)) : SchemeSpecificPart;
+                var q = rest.IndexOf('?');
+                return q < 0 ? rest : rest.Substring(0, q);
+            }
+        }
+
+        public override string ToString() => text;
+        public override bool Equals(object obj) => obj is Uri u && u.text == text;
+        public override int GetHashCode() => text.GetHashCode();
+    }
+}
+
+namespace Android.Hardware.Camera2
+{
+    public enum LensFacing { Front = 0, Back = 1, External = 2 }
+
+    public sealed class CameraCharacteristics : Java.Lang.Object
+    {
+        public sealed class Key : Java.Lang.Object
+        {
+            internal Key(string name) { Name = name; }
+            public string Name { get; }
+        }
+
+        public static Key LensFacing { get; } = new Key("android.lens.facing");
+        public static Key SensorInfoPixelArraySize { get; } = new Key("android.sensor.info.pixelArraySize");
+
+        private readonly Dictionary<string, Java.Lang.Object> values = new Dictionary<string, Java.Lang.Object>();
+
+        internal CameraCharacteristics(int facing, int width, int height)
+        {
+            values[LensFacing.Name] = facing;
+            values[SensorInfoPixelArraySize.Name] = new Android.Util.Size(width, height);
+        }
+
+        public Java.Lang.Object Get(Key key) => values.TryGetValue(key.Name, out var v) ? v : null;
+    }
+
+    /// <summary>The stand-in phone's cameras: a 4000 x 3000 back camera and a 3264 x 2448 front camera.</summary>
+    public class CameraManager : Java.Lang.Object
+    {
+        public string[] GetCameraIdList() => new[] { "0", "1" };
+
+        public CameraCharacteristics GetCameraCharacteristics(string cameraId) => cameraId switch
+        {
+            "0" => new CameraCharacteristics((int)Android.Hardware.Camera2.LensFacing.Back, 4000, 3000),
+            "1" => new CameraCharacteristics((int)Android.Hardware.Camera2.LensFacing.Front, 3264, 2448),
+            _ => throw new ArgumentException("No camera " + cameraId),
+        };
+    }
+}

@@ -1,0 +1,75 @@
+// Stand-in for Firebase Cloud Messaging: a token made once per install (kept in the data directory), topic subscriptions kept in memory, and messages a host can hand to the app's service.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Android.Content;
+
+namespace Firebase.Messaging
+{
+    public class FirebaseMessaging : Java.Lang.Object
+    {
+        public static FirebaseMessaging Instance { get; } = new FirebaseMessaging();
+
+        public ISet<string> Topics { get; } = new HashSet<string>();
+
+        private static string TokenPath => Path.Combine(Microsoft.Maui.PlatformStandIns.DataDirectory, "fcm_token");
+
+        /// <summary>This install's push token (made the first time it is asked for).</summary>
+        public Android.Gms.Tasks.Task GetToken()
+        {
+            string token;
+            lock (Topics)
+            {
+                token = File.Exists(TokenPath) ? File.ReadAllText(TokenPath).Trim() : null;
+                if (string.IsNullOrEmpty(token))
+                {
+                    token = "stand-in-" + Guid.NewGuid().ToString("N");
+                    File.WriteAllText(TokenPath, token);
+                }
+            }
+            return Android.Gms.Tasks.Task.FromResult(token);
+        }
+
+        public Android.Gms.Tasks.Task SubscribeToTopic(string topic) { lock (Topics) Topics.Add(topic); return Android.Gms.Tasks.Task.FromResult((Java.Lang.Object)null); }
+
+        public Android.Gms.Tasks.Task UnsubscribeFromTopic(string topic) { lock (Topics) Topics.Remove(topic); return Android.Gms.Tasks.Task.FromResult((Java.Lang.Object)null); }
+    }
+
+    public abstract class FirebaseMessagingService : Android.App.Service
+    {
+        public virtual void OnMessageReceived(RemoteMessage message) { }
+        public virtual void OnNewToken(string token) { }
+    }
+
+    public class RemoteMessage : Java.Lang.Object
+    {
+        private readonly Notification notification;
+
+        public RemoteMessage(IDictionary<string, string> data, Notification notification)
+        {
+            Data = data ?? new Dictionary<string, string>();
+            this.notification = notification;
+        }
+
+        public IDictionary<string, string> Data { get; }
+
+        public Notification GetNotification() => notification;
+
+        /// <summary>The message as the intent Firebase delivers it: data entries become extras.</summary>
+        public Intent ToIntent()
+        {
+            var intent = new Intent("com.google.android.c2dm.intent.RECEIVE");
+            foreach (var pair in Data)
+                intent.PutExtra(pair.Key, pair.Value);
+            return intent;
+        }
+
+        public class Notification : Java.Lang.Object
+        {
+            public Notification(string title, string body, string color = null) { Title = title; Body = body; Color = color; }
+            public string Title { get; }
+            public string Body { get; }
+            public string Color { get; }
+        }
+    }
+}

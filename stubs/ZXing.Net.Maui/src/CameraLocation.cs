@@ -1,0 +1,9 @@
+// Stand-in for ZXing.Net.Maui's CameraLocation.
+namespace ZXing.Net.Maui
+{
+    public enum CameraLocation
+    {
+        Rear,
+        Front
+    }
+}
