@@ -11,6 +11,8 @@ using Microsoft.Maui.Graphics;
 
 namespace DalveTra.MeteoStation.Mobile.Droid
 {
+    using Common = DalveTra.MeteoStation.Localization.Text.Common;
+
     class CurrentCollectionBuilder
     {
         #region Properties

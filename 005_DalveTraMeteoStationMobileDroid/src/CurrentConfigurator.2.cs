@@ -34,6 +34,8 @@ using Fragment = AndroidX.Fragment.App.Fragment;
 
 namespace DalveTra.MeteoStation.Mobile.Droid
 {
+    using Common = DalveTra.MeteoStation.Localization.Text.Common;
+
     /// <summary>
     /// One page of the widget setup: a searchable list of switchable items, capped at
     /// SelectedCountMax selections, that reacts only to model events carrying its own page index.
@@ -592,7 +594,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid
         async void PreviewContainer_Click(object sender, EventArgs e)
         {
             var service = new PermissionService();
-            if (service.Request(Permissions.Photos, Activity))
+            if (service.Request(Permissions.Storage, Activity))
             {
                 var bitmap = CaptureView(previewContainer);
 

@@ -25,7 +25,6 @@ using Activity = Android.App.Activity;
 using Fragment = AndroidX.Fragment.App.Fragment;
 using Toolbar = AndroidX.AppCompat.Widget.Toolbar;
 using DeviceModel = DalveTra.MeteoStation.Web.Models.Widget.DeviceModel;
-using DalveTra.MeteoStation.Mobile.Services.Data;
 using DalveTra.MeteoStation.Mobile.UI;
 using DalveTra.MeteoStation.Mobile.Platform;
 using DalveTra.MeteoStation.Mobile.Models;
@@ -84,7 +83,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid
                     // configured layout even when the station lacks some readings.
                     item.Sensors = measureTypeSet.Select(t => item.Sensors?.FirstOrDefault(x => x != null && MeasureModel.MatchesImageKey(t, x.Image)) ?? new SensorModel()
                     {
-                        Image = MeasureModel.GetImageKey(t),
+                        Image = MeasureModel.GetImageKey(t, null),
                         Symbol = "…"
                     }).ToArray();
                 }
@@ -141,8 +140,9 @@ namespace DalveTra.MeteoStation.Mobile.Droid
                 // The list is rebuilt from scratch, so selections made on the sensor page are
                 // replaced by the saved setting every time devices change.
                 Sensors = measureTypeList.Select(x => new MeasureModel(0, x, null, null, null, null, MeasureModel.GetDefaultTrait(x)))
-                    .Select(x => new SelectableListItem<MeasureModel>(x)
+                    .Select(x => new SelectableListItem<MeasureModel>
                     {
+                        Data = x,
                         IsSelected = lastSensorSelectionSetting.HasFlag(x.MeasureType)
                     }).ToList();
             }
@@ -221,7 +221,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid
             // Regrouping by the outer key yields exactly one grouping per group, wrapping each
             // device as a selectable item for the list adapter.
             Model.DevicesByGroup = DeviceListGroup.GetGroups(devices, culture)
-                .SelectMany(g => g.GroupBy(x => g.Key, e => new SelectableListItem<DeviceModel>(WidgetService.GetWidgetDeviceModel(e))))
+                .SelectMany(g => g.GroupBy(x => g.Key, e => new SelectableListItem<DeviceModel> { Data = WidgetService.GetWidgetDeviceModel(e) }))
                 .ToList();
 
             // Devices saved for this widget are pre-selected by ID. IDs that no longer appear in
@@ -272,7 +272,8 @@ namespace DalveTra.MeteoStation.Mobile.Droid
                 Resource.Layout.widget_current_configure_groupitem,
                 Resource.Layout.widget_current_configure_devices_listitem,
                 Model.DevicesByGroup.ToList(),
-                x => x.LocationName
+                x => x.LocationName,
+                null
             );
 
         // Sensors depend on the chosen devices, so the list is rebuilt and pushed into the
@@ -367,14 +368,14 @@ namespace DalveTra.MeteoStation.Mobile.Droid
             Sensors = WidgetService.GetMeasureTypeListOrDefault(default)
                 .Select(x => new DalveTra.MeteoStation.Web.Models.Widget.SensorModel
                 {
-                    Image = MeasureModel.GetImageKey(x),
+                    Image = MeasureModel.GetImageKey(x, null),
                 })
                 .ToArray(),
         };
 
         private Fragment GetStyleFragment()
         {
-            var fragment = new StyleFragment(indicatorCount: 2)
+            var fragment = new StyleFragment(index: 2)
             {
                 Model = Model,
             };

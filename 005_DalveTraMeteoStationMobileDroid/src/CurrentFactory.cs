@@ -12,7 +12,6 @@ using Android.Widget;
 using AndroidX.Core.Content;
 
 using DalveTra.MeteoStation.Mobile.Droid.Platform;
-using DalveTra.MeteoStation.Mobile.Droid.Receivers;
 using DalveTra.MeteoStation.Mobile.Platform;
 using DalveTra.MeteoStation.Mobile.Services;
 using DalveTra.MeteoStation.Web.Models;
@@ -172,7 +171,8 @@ namespace DalveTra.MeteoStation.Mobile.Droid
                 // The flag is read once, before the token setup runs, so any event logged after
                 // this point is handled on the next pass.
                 var isPendingRefreshOnline = IsPendingRefreshOnline;
-                TokenServiceHelper.Init(deviceInfoService);
+                if (!TokenServiceHelper.HasSessionTokenInitialized)
+                    TokenServiceHelper.RefreshSessionToken().GetAwaiter().GetResult();
                 if (isPendingRefreshOnline)
                     new WidgetService(TokenServiceHelper.SessionToken, localStorage).Refresh(setting).ConfigureAwait(false).GetAwaiter().GetResult();
             }

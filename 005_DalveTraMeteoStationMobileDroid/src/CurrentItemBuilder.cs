@@ -276,7 +276,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid
                             string value = string.Empty;
                             if (sensor.Value.HasValue)
                             {
-                                value = new MeasureModel(sensor.Value.Value, measurementType, sensor.Unit).ValueText;
+                                value = new MeasureModel(sensor.Value.Value, measurementType, sensor.Unit, null, null, null, null).ValueText;
                             }
                             views2.SetTextViewText(Resource.Id.lsensorValue, value);
                         }

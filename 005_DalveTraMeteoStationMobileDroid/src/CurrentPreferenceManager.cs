@@ -106,7 +106,7 @@ class CurrentPreferenceManager
     {
         var preferences = context.GetSharedPreferences(PreferenceName, FileCreationMode.Private);
         var setting = new CurrentSetting();
-        setting.MeasurementTypes = NullableSerializer.DeserializeUInt(preferences.GetString(PreferenceKeySensorsLast, null)) ?? WidgetService.GetDefaultMeasureTypeSet();
+        setting.MeasurementTypes = NullableSerializer.DeserializeUInt(preferences.GetString(PreferenceKeySensorsLast, null)) ?? (uint)WidgetService.GetDefaultMeasureTypeSet();
         setting.Style = new CurrentStyle
         {
             OptimizeScale = NullableSerializer.DeserializeBool(preferences.GetString(PreferenceKeyStyleOptimizeScaleLast, null)),

@@ -7,11 +7,8 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using AndroidX.Core.Content;
-using DalveTra.MeteoStation.Localization.Controllers;
-using DalveTra.MeteoStation.Mobile.Droid.Rendering.Converters;
 using DalveTra.MeteoStation.Mobile.Models;
 using DalveTra.MeteoStation.Mobile.Services;
-using DalveTra.MeteoStation.Mobile.Utilities;
 using DalveTra.MeteoStation.Web.Models;
 using static Android.Views.View;
 

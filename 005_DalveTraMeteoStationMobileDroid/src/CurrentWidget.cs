@@ -451,7 +451,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid
                 }
                 // The setting is saved before the rebuild, so BuildAndUpdateComplete can read the
                 // newly pinned device.
-                CurrentPreferenceManager.SavePreference(context, appWidgetId, setting, asPinned: true);
+                CurrentPreferenceManager.SavePreference(context, appWidgetId, setting, rememberAsLastUsed: true);
 
                 var appWidgetManager = AppWidgetManager.GetInstance(context);
                 var appWidgetOptions = appWidgetManager.GetAppWidgetOptions(appWidgetId);
@@ -544,7 +544,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid
 
        private static async Task<TokenState> GetTokenStateAsync()
            => new TokenState(
-               hasToken: await IdentityService.IsTokenPresentAsync(),
+               hasToken: await Mobile.Platform.IdentityService.IsTokenPresentAsync(),
                isTokenRejected: TokenServiceHelper.HasInstallationTokenRejected);
 
         #region App Widget event handling

@@ -14,7 +14,6 @@ using DalveTra.MeteoStation.Mobile.Platform;
 using DalveTra.MeteoStation.Mobile.Resources;
 using DalveTra.MeteoStation.Mobile.Services;
 using DalveTra.MeteoStation.Mobile.UI;
-using DalveTra.MeteoStation.Mobile.Utils;
 using DalveTra.MeteoStation.Mobile.Models.Messages;
 using static Android.OS.PowerManager;
 using System;
@@ -25,9 +24,12 @@ using System.Threading.Tasks;
 using DalveTra.MeteoStation.Mobile.Extensions;
 using ETask = DalveTra.MeteoStation.Mobile.Extensions.ETask;
 using CommunityToolkit.Mvvm.Messaging;
+using Permissions = DalveTra.MeteoStation.Mobile.Platform.Permissions;
 
 namespace DalveTra.MeteoStation.Mobile.Droid
 {
+    using Common = DalveTra.MeteoStation.Localization.Text.Common;
+
     [Register(AppPackageName + ".MainActivity")]
     [Activity(
         Label = Label,
@@ -220,18 +222,20 @@ namespace DalveTra.MeteoStation.Mobile.Droid
 
         public override void OnRequestPermissionsResult(int requestCode, string[] permissions, [GeneratedEnum] Android.Content.PM.Permission[] grantResults)
         {
+#if ANDROID
             Microsoft.Maui.ApplicationModel.Platform.OnRequestPermissionsResult(requestCode, permissions, grantResults);
+#endif
             // The permission is treated as granted when any entry in the results was granted.
             var granted = grantResults.Any(x => x == Android.Content.PM.Permission.Granted);
             switch (requestCode)
             {
-                // Request code 1 means the camera and 2 means location; the code used when asking
-                // for a permission must match these.
+                // Request code 1 means location and 2 means the camera, as PermissionService asks
+                // for them.
                 case 1:
-                    NotifyPermission(DalveTra.MeteoStation.Mobile.Platform.Permissions.Camera, granted);
+                    NotifyPermission(DalveTra.MeteoStation.Mobile.Platform.Permissions.Location, granted);
                     break;
                 case 2:
-                    NotifyPermission(DalveTra.MeteoStation.Mobile.Platform.Permissions.Location, granted);
+                    NotifyPermission(DalveTra.MeteoStation.Mobile.Platform.Permissions.Camera, granted);
                     break;
             }
         }

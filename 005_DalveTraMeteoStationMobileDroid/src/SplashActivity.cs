@@ -83,7 +83,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid
                     StartActivityWithExtras(typeof(MainActivity));
                 });
             }
-            else if (TokenServiceHelper.IsInstallationTokenRejectedOrMissing)
+            else if (TokenServiceHelper.HasInstallationTokenRejected || !hasInstallationToken)
             {
                 RunOnUiThread(() =>
                 {

@@ -1,6 +1,6 @@
 using System.Globalization;
 using System.Reflection;
-using DalveTra.MeteoStation.Localization.Text;
+using Text = DalveTra.MeteoStation.Localization.Text;
 
 namespace DalveTra.MeteoStation.Tests;
 
@@ -9,11 +9,11 @@ public class LocalizationTests
     [Fact]
     public void EachTextClassAnswersItsKeys()
     {
-        Assert.Equal("Abort", Common.Abort);
-        Assert.Equal("Air humidity", Measurement.AirHumidity);
-        Assert.Contains("{0}", Help.AirTemperatureSum);
+        Assert.Equal("Abort", Text.Common.Abort);
+        Assert.Equal("Air humidity", Text.Measurement.AirHumidity);
+        Assert.Contains("{0}", Text.Help.AirTemperatureSum);
 
-        var classes = typeof(Common).Assembly.GetTypes()
+        var classes = typeof(Text.Common).Assembly.GetTypes()
             .Where(t => t.Namespace == "DalveTra.MeteoStation.Localization.Text" && t.GetProperty("ResourceManager") != null)
             .ToList();
         Assert.Equal(8, classes.Count);

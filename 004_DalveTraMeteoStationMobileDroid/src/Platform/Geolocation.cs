@@ -46,7 +46,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid.Platform
                 providerSubscriptions.Add(provider);
                 // The registration is posted to the main thread so that it runs on a thread with a
                 // looper.
-                Xamarin.Essentials.MainThread.BeginInvokeOnMainThread(() => {
+                Microsoft.Maui.ApplicationModel.MainThread.BeginInvokeOnMainThread(() => {
                     // Zero minimum time and distance asks for every update the provider sends.
                     locationManager.RequestLocationUpdates(provider, 0, 0, this);
                 });

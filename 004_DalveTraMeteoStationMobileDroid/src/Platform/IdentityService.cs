@@ -1,6 +1,7 @@
 using Android.Content;
 using DalveTra.MeteoStation.Mobile.Platform;
 using System.Linq;
+using System.Threading.Tasks;
 using Xamarin.Auth;
 
 namespace DalveTra.MeteoStation.Mobile.Droid.Platform
@@ -55,6 +56,14 @@ namespace DalveTra.MeteoStation.Mobile.Droid.Platform
             {
                 AccountStore.Delete(account, "meteobot");
             }
+        }
+
+        /// <summary>
+        /// The account store is ready once created.
+        /// </summary>
+        public Task UntilReady()
+        {
+            return Task.CompletedTask;
         }
 
         public bool IsTokenPresent()

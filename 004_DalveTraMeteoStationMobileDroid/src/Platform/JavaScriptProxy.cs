@@ -3,7 +3,7 @@ using Java.Interop;
 using DalveTra.MeteoStation.Mobile.Events;
 using DalveTra.MeteoStation.Mobile.Platform;
 using System;
-using Xamarin.Forms;
+using Microsoft.Maui.ApplicationModel;
 
 namespace DalveTra.MeteoStation.Mobile.Droid.Platform
 {
@@ -26,7 +26,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid.Platform
         {
             // JavaScript calls arrive on a WebView background thread, so handlers are sent to the
             // main thread.
-            Device.BeginInvokeOnMainThread(() => {
+            MainThread.BeginInvokeOnMainThread(() => {
                 Loaded?.Invoke(this, EventArgs.Empty);
             });
         }
@@ -35,7 +35,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid.Platform
         [JavascriptInterface]
         public void OnLoading()
         {
-            Device.BeginInvokeOnMainThread(() => {
+            MainThread.BeginInvokeOnMainThread(() => {
                 Loading?.Invoke(this, EventArgs.Empty);
             });
         }
@@ -44,7 +44,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid.Platform
         [JavascriptInterface]
         public void OnEvent(string name)
         {
-            Device.BeginInvokeOnMainThread(() => {
+            MainThread.BeginInvokeOnMainThread(() => {
                 Event?.Invoke(this, new JavaScriptEventArgs(name));
             });
         }
@@ -53,7 +53,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid.Platform
         [JavascriptInterface]
         public void OnEvent(string name, string data)
         {
-            Device.BeginInvokeOnMainThread(() => {
+            MainThread.BeginInvokeOnMainThread(() => {
                 Event?.Invoke(this, new JavaScriptEventArgs(name, data));
             });
         }

@@ -3,6 +3,7 @@ using Android.Content;
 using DalveTra.MeteoStation.Mobile.Platform;
 using System;
 using System.Collections.Generic;
+using System.Threading.Tasks;
 
 namespace DalveTra.MeteoStation.Mobile.Droid.Platform
 {
@@ -18,12 +19,12 @@ namespace DalveTra.MeteoStation.Mobile.Droid.Platform
         /// </summary>
         private static Dictionary<Mobile.Models.SystemUri, string> uris = new Dictionary<Mobile.Models.SystemUri, string>()
         {
-            { Mobile.Models.SystemUri.AndroidWifi, "android.settings.WIFI_SETTINGS" },
-            { Mobile.Models.SystemUri.AndroidBluetooth, "android.settings.BLUETOOTH_SETTINGS" },
-            { Mobile.Models.SystemUri.AndroidLocation, "android.settings.LOCATION_SOURCE_SETTINGS" }
+            { Mobile.Models.SystemUri.SettingsWiFi, "android.settings.WIFI_SETTINGS" },
+            { Mobile.Models.SystemUri.SettingsBluetooth, "android.settings.BLUETOOTH_SETTINGS" },
+            { Mobile.Models.SystemUri.SettingsGPS, "android.settings.LOCATION_SOURCE_SETTINGS" }
         };
 
-        public void Launch(string url)
+        public Task Launch(string url)
         {
             var intent = new Intent();
             intent.SetData(Android.Net.Uri.Parse(url));
@@ -32,9 +33,10 @@ namespace DalveTra.MeteoStation.Mobile.Droid.Platform
             intent.AddFlags(ActivityFlags.NewTask);
 
             Application.Context.StartActivity(intent);
+            return Task.CompletedTask;
         }
 
-        public void Launch(Mobile.Models.SystemUri uri)
+        public Task Launch(Mobile.Models.SystemUri uri)
         {
             var intentUri = uris[uri];
 
@@ -42,6 +44,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid.Platform
             intent.AddFlags(ActivityFlags.NewTask);
 
             Application.Context.StartActivity(intent);
+            return Task.CompletedTask;
         }
     }
 }

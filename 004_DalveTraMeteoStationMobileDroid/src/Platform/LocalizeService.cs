@@ -7,6 +7,10 @@ using Java.Util;
 
 namespace DalveTra.MeteoStation.Mobile.Droid.Platform
 {
+    using Common = DalveTra.MeteoStation.Localization.Text.Common;
+    using Measurement = DalveTra.MeteoStation.Localization.Text.Measurement;
+    using Nitro = DalveTra.MeteoStation.Localization.Text.Nitro;
+
     /// <summary>
     /// Keeps the chosen culture and the matching Java locale in static fields shared by every
     /// instance.

@@ -10,10 +10,11 @@ using DalveTra.MeteoStation.Mobile.Platform;
 using DalveTra.MeteoStation.Mobile.Services;
 using DalveTra.MeteoStation.Mobile.Droid.UI;
 
-using Xamarin.Forms;
+using Microsoft.Maui.Controls;
 
 using Application = Android.App.Application;
 using Resource = Android.Resource;
+using Resources = DalveTra.MeteoStation.Mobile.Droid.Platform.Resources;
 
 namespace DalveTra.MeteoStation.Mobile.Droid.Platform
 {
@@ -41,17 +42,20 @@ namespace DalveTra.MeteoStation.Mobile.Droid.Platform
 
         internal static void InitFormsFromSplash(SplashActivity activity, Bundle bundle)
         {
-            // The splash sets up Forms alone; MainActivity repeats Forms.Init and adds ZXing and
+            // The splash sets up MAUI's platform alone; MainActivity repeats the init and adds
             // Places.
-            Forms.Init(activity, bundle);
+#if ANDROID
+            Microsoft.Maui.ApplicationModel.Platform.Init(activity, bundle);
+#endif
 
             SplashActivity = activity;
         }
 
         internal static void InitForms(MainActivity activity, Bundle bundle)
         {
-            Forms.Init(activity, bundle);
-            ZXing.Net.Mobile.Forms.Android.Platform.Init();
+#if ANDROID
+            Microsoft.Maui.ApplicationModel.Platform.Init(activity, bundle);
+#endif
             // Must happen before PlaceService.Initialize creates its client.
             global::Xamarin.GoogleAndroid.Libraries.Places.Api.Places.Initialize(activity.ApplicationContext, GoogleApiKey);
 
@@ -73,6 +77,33 @@ namespace DalveTra.MeteoStation.Mobile.Droid.Platform
             {
                 MeteoMapViewRendererState.RestoreState(bundle);
             }
+        }
+
+        /// <summary>
+        /// Registers the Android implementations of the platform services that the shared app asks
+        /// DependencyService for; runs before the MAUI app is created.
+        /// </summary>
+        internal static void RegisterPlatformServices()
+        {
+            DependencyService.Register<IAssets, Assets>();
+            DependencyService.Register<IBadgeService, BadgeService>();
+            DependencyService.Register<ICameraService, CameraService>();
+            DependencyService.Register<IDeviceInfoService, DeviceInfoService>();
+            DependencyService.Register<IFirebaseSubscriptionService, FirebaseSubscriptionService>();
+            DependencyService.Register<IGeolocation, Geolocation>();
+            DependencyService.RegisterSingleton<IIdentityService>(new IdentityService(Application.Context));
+            DependencyService.Register<IJavaScriptProxy, JavaScriptProxy>();
+            DependencyService.Register<ILauncher, Launcher>();
+            DependencyService.Register<ILocalStorage, LocalStorage>();
+            DependencyService.Register<ILocalizeService, LocalizeService>();
+            DependencyService.Register<ILocationService, LocationService>();
+            DependencyService.Register<IPermissionService, PermissionService>();
+            DependencyService.Register<IPlaceService, PlaceService>();
+            DependencyService.Register<IResources, Resources>();
+            DependencyService.Register<ITimeZoneService, TimeZoneService>();
+            DependencyService.Register<IToastMessage, ToastMessage>();
+            DependencyService.Register<ITrace, Trace>();
+            DependencyService.Register<IWidgetManager, WidgetManager>();
         }
 
         /// <summary>

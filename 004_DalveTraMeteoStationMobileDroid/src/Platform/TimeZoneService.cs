@@ -21,6 +21,11 @@ namespace DalveTra.MeteoStation.Mobile.Droid.Platform
         /// <summary>
         /// The output round-trips through FromSerializedString.
         /// </summary>
+        public TimeZoneInfo GetLocal()
+        {
+            return TimeZoneInfo.Local;
+        }
+
         public string LocalToSerializedString()
         {
             return TimeZoneInfo.Local.ToSerializedString();

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 
 using Android.App;
 using Android.Appwidget;
@@ -12,10 +13,11 @@ using DalveTra.MeteoStation.Mobile.Services;
 using DalveTra.MeteoStation.Web.Models;
 using DalveTra.MeteoStation.Web.Models.Widget;
 
-using Xamarin.Forms;
+using Microsoft.Maui.Controls;
 
 using Application = Android.App.Application;
 using Class = Java.Lang.Class;
+using DeviceModel = DalveTra.MeteoStation.Web.Models.DeviceModel;
 
 namespace DalveTra.MeteoStation.Mobile.Droid.Platform
 {
@@ -121,17 +123,17 @@ namespace DalveTra.MeteoStation.Mobile.Droid.Platform
 
         #region IAppWidget implementation
 
-        public void Update(params int[] ids)
+        public Task Update(params int[] ids)
         {
             var context = Application.Context;
 
-            CurrentWidget.TriggerUpdate("app", context, ids);
+            return CurrentWidget.TriggerUpdate("app", context, ids);
         }
 
         /// <summary>
         /// Refreshes every placed CurrentWidget; the id array is empty when none are placed.
         /// </summary>
-        public void UpdateAll()
+        public Task UpdateAll()
         {
             var context = Application.Context;
 
@@ -139,7 +141,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid.Platform
             var provider = new ComponentName(context, Class.FromType(typeof(CurrentWidget)).Name);
             var ids = manager.GetAppWidgetIds(provider);
 
-            CurrentWidget.TriggerUpdate("app", context, ids);
+            return CurrentWidget.TriggerUpdate("app", context, ids);
         }
 
         /// <summary>

@@ -8,8 +8,8 @@ using DalveTra.MeteoStation.Mobile.Droid.Platform;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Xamarin.Forms;
-using Xamarin.Forms.Platform.Android;
+using DalveTra.MeteoStation.Mobile.Models;
+using Microsoft.Maui.Controls.Compatibility.Platform.Android;
 using AndroidColor = Android.Graphics.Color;
 
 

@@ -10,7 +10,7 @@ public static class ELocation {
     /// Copies latitude and longitude directly, with no range checks or rounding.
     /// </summary>
     public static LatLng ToLatLng(this NetLocation location) {
-        return new LatLng(location.Latitude, location.Longitude);
+        return new LatLng((double)location.Latitude, (double)location.Longitude);
     }
 
     public static NetLocation ToLocation(this LatLng location) {

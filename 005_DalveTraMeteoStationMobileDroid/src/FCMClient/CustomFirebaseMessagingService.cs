@@ -64,7 +64,7 @@ namespace FCMClient
                 }
             }
             builder.SetColor(color);
-            builder.SetSmallIcon(Resource.Drawable.icon);
+            builder.SetSmallIcon(DalveTra.MeteoStation.Mobile.Droid.Resource.Drawable.icon);
             var flags = PendingIntentFlags.OneShot;
             if ((int)Android.OS.Build.VERSION.SdkInt >= 23)
                 flags |= PendingIntentFlags.Immutable;

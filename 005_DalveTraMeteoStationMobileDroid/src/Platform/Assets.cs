@@ -43,7 +43,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid.Platform
             }
             catch (Exception ex)
             {
-                Trace.WriteLine(ex);
+                System.Diagnostics.Trace.WriteLine(ex);
                 relativePath = relativePath.Replace("Fonts/", string.Empty);
             }
             return assets.Open(relativePath);

@@ -15,7 +15,6 @@ using Java.Nio;
 using Java.Util.Concurrent;
 
 using DalveTra.MeteoStation.Mobile.Platform;
-using DalveTra.MeteoStation.Mobile.Messages;
 
 namespace DalveTra.MeteoStation.Mobile.Droid.Platform
 {

@@ -83,5 +83,10 @@ namespace DalveTra.MeteoStation.Mobile.Droid.Platform
         {
             return Application.Context.CacheDir.AbsolutePath;
         }
+
+        public string[] EnumerateCache()
+        {
+            return System.IO.Directory.GetFiles(GetCachePath());
+        }
     }
 }

@@ -8,7 +8,7 @@ using DalveTra.MeteoStation.Mobile.Platform;
 using DalveTra.MeteoStation.Mobile.Resources;
 using System;
 using System.Collections.Generic;
-using Android = global::Android;
+using Permissions = DalveTra.MeteoStation.Mobile.Platform.Permissions;
 
 namespace DalveTra.MeteoStation.Mobile.Droid.Platform
 {
@@ -31,7 +31,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid.Platform
         {
             {Permissions.Location, Android.Manifest.Permission.AccessFineLocation},
             {Permissions.Camera, Android.Manifest.Permission.Camera},
-            {Permissions.StorageWrite, Android.Manifest.Permission.WriteExternalStorage}
+            {Permissions.Storage, Android.Manifest.Permission.WriteExternalStorage}
         };
 
         private static readonly Dictionary<Permissions, string[]> permissionSetMap = new Dictionary<Permissions, string[]>
@@ -39,7 +39,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid.Platform
             {Permissions.Location, new string[2]{ Android.Manifest.Permission.AccessCoarseLocation,
                                                 Android.Manifest.Permission.AccessFineLocation }},
             {Permissions.Camera, new string[1]{ Android.Manifest.Permission.Camera }},
-            {Permissions.StorageWrite, new string[1]{ Android.Manifest.Permission.WriteExternalStorage }}
+            {Permissions.Storage, new string[1]{ Android.Manifest.Permission.WriteExternalStorage }}
         };
 
         /// <summary>
@@ -50,7 +50,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid.Platform
         {
             {Permissions.Location, LocationPermissionRequestCode },
             {Permissions.Camera, CameraPermissionRequestCode },
-            {Permissions.StorageWrite, StoragePermissionRequestCode }
+            {Permissions.Storage, StoragePermissionRequestCode }
         };
 
 
@@ -70,6 +70,14 @@ namespace DalveTra.MeteoStation.Mobile.Droid.Platform
                 PermissionGranted?.Invoke(this, EventArgs.Empty);
             else
                 PermissionDenied?.Invoke(this, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// A permission is available when the app may use it now.
+        /// </summary>
+        public bool IsAvailable(Permissions permission)
+        {
+            return ContextCompat.CheckSelfPermission(Setup.MainActivity ?? global::Android.App.Application.Context, permissionMap[permission]) == global::Android.Content.PM.Permission.Granted;
         }
 
         /// <summary>

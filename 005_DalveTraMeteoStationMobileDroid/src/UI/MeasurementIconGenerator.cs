@@ -37,19 +37,19 @@ namespace DalveTra.MeteoStation.Mobile.Droid.UI
             {
                 switch (measureType)
                 {
-                    case MeasureType.Thermometer:
+                    case Web.Models.Enum.MeasureType.Air:
                         iconResource = isLarge ? Resource.Drawable.marker_l_air : Resource.Drawable.marker_m_air;
                         break;
 
-                    case MeasureType.Pluviometer:
+                    case Web.Models.Enum.MeasureType.Rain:
                         iconResource = isLarge ? Resource.Drawable.marker_l_rain : Resource.Drawable.marker_m_rain;
                         break;
 
-                    case MeasureType.Anemometer:
+                    case Web.Models.Enum.MeasureType.Wind:
                         iconResource = isLarge ? Resource.Drawable.marker_l_wind : Resource.Drawable.marker_m_wind;
                         break;
 
-                    case MeasureType.SoilStation:
+                    case Web.Models.Enum.MeasureType.Soil:
                         iconResource = isLarge ? Resource.Drawable.marker_l_soil : Resource.Drawable.marker_m_soil;
                         break;
 
@@ -90,10 +90,10 @@ namespace DalveTra.MeteoStation.Mobile.Droid.UI
         {
             var items = new MeasureType?[]
             {
-                MeasureType.Thermometer,
-                MeasureType.SoilStation,
-                MeasureType.Pluviometer,
-                MeasureType.Anemometer,
+                Web.Models.Enum.MeasureType.Air,
+                Web.Models.Enum.MeasureType.Soil,
+                Web.Models.Enum.MeasureType.Rain,
+                Web.Models.Enum.MeasureType.Wind,
                 null,
             };
 

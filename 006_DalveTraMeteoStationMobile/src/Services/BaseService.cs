@@ -541,6 +541,7 @@ namespace DalveTra.MeteoStation.Mobile.Services
                 // specific text above.
                 result.Message += AppResources.CommunicationErrorAPI;
                 result.Success = false;
+                result.RequestError = responseTask.Status;
                 LastMessage = result.Message;
             }
             return result;

@@ -41,12 +41,13 @@ namespace DalveTra.MeteoStation.Mobile.Services
             return result?.Data;
         }
 
-        public IEnumerable<Task<StatusModel<DevicesModel>>> GetDevicesWithUpdate()
+        public IEnumerable<Task<StatusModel<DevicesModel>>> GetDevicesWithUpdate(bool allowCache = true)
         {
             cacheExpiration = System.TimeSpan.MaxValue;
             // ToArray starts both the cache and network tasks at once; the returned tasks finish
-            // in whatever order they complete.
+            // in whatever order they complete. Without allowCache only the network task runs.
             return GetAsyncWithUpdate<DevicesModel>(Urls.Device_Index)
+                .Skip(allowCache ? 0 : 1)
                 .ToArray()
                 .Select(task => task.ContinueWith(async (Task<StatusModel<DevicesModel>> t) =>
                 {

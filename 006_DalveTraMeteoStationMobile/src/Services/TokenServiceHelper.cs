@@ -14,7 +14,7 @@ namespace DalveTra.MeteoStation.Mobile.Services
         /// </summary>
         private static string sessionToken = null;
 
-        internal static string SessionToken => sessionToken;
+        public static string SessionToken => sessionToken;
 
         /// <summary>
         /// Indicates if the token has been initialized and the apps can use it.

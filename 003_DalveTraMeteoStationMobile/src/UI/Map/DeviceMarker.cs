@@ -70,11 +70,59 @@ public class DeviceMarker : IMapMarker, INotifyPropertyChanged
             displayedMeasureType = value;
             OnPropertyChanged();
             OnPropertyChanged(nameof(Snippet));
+            OnPropertyChanged(nameof(EffectiveDisplayedMeasureType));
             OnPropertyChanged(nameof(CacheKey));
         }
     }
 
     public string CacheKey => GetTemplateHash(this).ToString();
+
+    /// <summary>
+    /// The colour group (Air, Rain, Wind or Soil) of the displayed measure type, which picks the
+    /// marker's icon; null (the neutral icon) when the station is not accessible, nothing is
+    /// displayed, or the type belongs to none of the groups.
+    /// </summary>
+    public MeasureType? EffectiveDisplayedMeasureType
+        => IsAccessible && displayedMeasureType.HasValue ? GetMeasureGroup(displayedMeasureType.Value) : null;
+
+    static MeasureType? GetMeasureGroup(MeasureType measureType)
+    {
+        switch (measureType)
+        {
+            case MeasureType.Air:
+            case MeasureType.Rain:
+            case MeasureType.Wind:
+            case MeasureType.Soil:
+                return measureType;
+            case MeasureType.WindSpeed:
+            case MeasureType.WindDirection:
+                return MeasureType.Wind;
+            case MeasureType.Precipitation:
+            case MeasureType.PrecipitationIntensity:
+            case MeasureType.PrecipitationProbability:
+                return MeasureType.Rain;
+            case MeasureType.EarthHumidity:
+            case MeasureType.EarthTemperature:
+            case MeasureType.SoilWaterContent:
+            case MeasureType.SoilSalinity:
+            case MeasureType.SoilMedSuction:
+            case MeasureType.SoilConductivity:
+                return MeasureType.Soil;
+            case MeasureType.AirTemperature:
+            case MeasureType.AirHumidity:
+            case MeasureType.AirPressure:
+            case MeasureType.DewPoint:
+            case MeasureType.WetBulb:
+            case MeasureType.WetBulbDepression:
+            case MeasureType.HeatIndex:
+            case MeasureType.WindChill:
+            case MeasureType.RadiantTemperature:
+                return MeasureType.Air;
+            default:
+                return null;
+        }
+    }
+
 
     public MarkerAnchor Anchor => MarkerAnchor.Bottom;
 

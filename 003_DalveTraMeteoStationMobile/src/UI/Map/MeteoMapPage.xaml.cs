@@ -398,7 +398,7 @@ public partial class MeteoMapPage : CommonContentPage
         {
             using (var service = new DeviceService(TokenServiceHelper.SessionToken))
             {
-                foreach (var task in service.GetDevicesWithUpdate())
+                foreach (var task in service.GetDevicesWithUpdate(allowCache))
                 {
                     // FIXED: show busy for background reload
                     MainThread.BeginInvokeOnMainThread(() =>

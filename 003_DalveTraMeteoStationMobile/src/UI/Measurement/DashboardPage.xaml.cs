@@ -9,6 +9,7 @@ using DalveTra.MeteoStation.Mobile.Models;
 using DalveTra.MeteoStation.Mobile.Models.Alarm;
 using DalveTra.MeteoStation.Mobile.Models.Forecast;
 using DalveTra.MeteoStation.Mobile.Models.Measurement;
+using DalveTra.MeteoStation.Mobile.Models.Probe;
 using DalveTra.MeteoStation.Mobile.Platform;
 using DalveTra.MeteoStation.Mobile.Resources;
 using DalveTra.MeteoStation.Mobile.Services;
@@ -160,6 +161,12 @@ public partial class DashboardPage : CommonContentPage
     {
         device = deviceModel;
         lblTitle.Text = device?.LastPosition?.Name;
+    }
+    RecommendationListItemModel probeModel;
+    public DashboardPage(RecommendationListItemModel probeModel) : this()
+    {
+        this.probeModel = probeModel;
+        lblTitle.Text = probeModel.Title;
     }
     public static DashboardPage CreateForID(int deviceID) 
         => new(new DeviceModel() { ID = deviceID });

@@ -667,7 +667,7 @@ namespace DalveTra.MeteoStation.Mobile.UI.Map
                 var button = new FormattedTabButton
                 {
                     WidthRequest = 70,
-                    FormattedText = text,
+                    LabelText = text.ToString(),
                     CommandParameter = dateText,
                 };
 
@@ -1050,13 +1050,13 @@ namespace DalveTra.MeteoStation.Mobile.UI.Map
             {
                 var selected = await this.DisplayActionSheet(Text.Nitro.ChlorophyllmeterChooseManufacturerPrompt,
                     DalveTra.MeteoStation.Mobile.Resources.AppResources.Cancel, null,
-                    Text.Nitro.ChlorophyllmeterManufacturerMeteobotNitro,
+                    Text.Nitro.ChlorophyllmeterManufacturerDorravexNitro,
                     Text.Nitro.ChlorophyllmeterManufacturerYara);
                 if (selected == Text.Nitro.ChlorophyllmeterManufacturerYara)
                 {
                     chlorophyllManufacturer = ChlorophyllDeviceManufacturer.Yara;
                 }
-                else if (selected == Text.Nitro.ChlorophyllmeterManufacturerMeteobotNitro)
+                else if (selected == Text.Nitro.ChlorophyllmeterManufacturerDorravexNitro)
                 {
                     chlorophyllManufacturer = ChlorophyllDeviceManufacturer.Meteobot;
                 }

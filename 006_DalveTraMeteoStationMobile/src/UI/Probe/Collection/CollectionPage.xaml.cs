@@ -7,6 +7,7 @@ using DalveTra.MeteoStation.Mobile.Models.Probe;
 using DalveTra.MeteoStation.Mobile.UI.Map;
 using DalveTra.MeteoStation.Mobile.UI.Nitro.Probe.Collection;
 using DalveTra.MeteoStation.Localization;
+using Text = DalveTra.MeteoStation.Localization.Text;
 using DalveTra.MeteoStation.Nitro.Services.Nitro;
 using System.ComponentModel;
 using System.Linq;

@@ -11,6 +11,7 @@ using DalveTra.MeteoStation.Mobile.Models.NitroTester;
 using DalveTra.MeteoStation.Mobile.Services;
 using DalveTra.MeteoStation.Mobile.Resources;
 using DalveTra.MeteoStation.Localization.Text;
+using Text = DalveTra.MeteoStation.Localization.Text;
 using System;
 using System.Linq;
 
@@ -177,7 +178,7 @@ namespace DalveTra.MeteoStation.Mobile.UI.Probe.Collection
                 if (!await profileService.IsNitrogenRecommendationYieldFeatureAllowed())
                 {
                     // Skip Yield pages if not subscribed to yield recommendation
-                    TransitionToPage(targetSelectionPage, animated: true);
+                    TransitionToPage(targetSelectionPage, asNext: true);
                     stepPage.StopActivity();
                     return;
                 }

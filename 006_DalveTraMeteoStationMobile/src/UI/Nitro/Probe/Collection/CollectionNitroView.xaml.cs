@@ -10,6 +10,7 @@ using DalveTra.MeteoStation.Mobile.Extensions;
 using DalveTra.MeteoStation.Mobile.Models.NitroTester;
 using DalveTra.MeteoStation.Mobile.Platform;
 using DalveTra.MeteoStation.Localization;
+using Text = DalveTra.MeteoStation.Localization.Text;
 using DalveTra.MeteoStation.Mobile.Models.Probe;
 
 namespace DalveTra.MeteoStation.Mobile.UI.Nitro.Probe.Collection

@@ -27,6 +27,11 @@ namespace DalveTra.MeteoStation.Nitro.Services.Nitro
 
 		public event EventHandler StateChanged;
 
+		/// <summary>
+		/// Raised for each record parsed from the tester's advertisements.
+		/// </summary>
+		public event EventHandler<TimestampedItem<TesterRecord>> ItemReceived;
+
 		public TesterReader()
 		{
 			bleService.DeviceFound += BleService_DeviceFound;
@@ -85,8 +90,10 @@ namespace DalveTra.MeteoStation.Nitro.Services.Nitro
 				{
 					record.Timestamp = DateTime.Now;
 					record.Device = e.AdvertisementData.LocalName;
-					items.Add(new TimestampedItem<TesterRecord> { TimeStamp = DateTimeOffset.Now, Data = record });
+					var item = new TimestampedItem<TesterRecord> { TimeStamp = DateTimeOffset.Now, Data = record };
+					items.Add(item);
 					received = true;
+					ItemReceived?.Invoke(this, item);
 				}
 			}
 

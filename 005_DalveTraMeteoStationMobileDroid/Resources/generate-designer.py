@@ -1,0 +1,125 @@
+#!/usr/bin/env python3
+"""Writes part 005's Android resources (layouts with just the views the code looks up, blank
+placeholder drawables, values, the widget's provider info) and the C# resource designer
+(src/Resource.Designer.cs) with matching ids, numbered as aapt numbers them (0x7fTTNNNN).
+The resource names the code uses are listed in resource-names.txt (Kind.name a line).
+Run from anywhere: python3 005_DalveTraMeteoStationMobileDroid/Resources/generate-designer.py"""
+import os, struct, zlib
+here = os.path.dirname(os.path.abspath(__file__))
+root = os.path.dirname(here)
+kinds = {}
+for line in open(os.path.join(here, 'resource-names.txt')):
+    line = line.strip()
+    if line:
+        k, n = line.split('.', 1)
+        kinds.setdefault(k, set()).add(n)
+TV, IV, FL, LL = 'TextView', 'ImageView', 'FrameLayout', 'LinearLayout'
+L = {
+ 'splash': [(TV, 'loadingMessage'), (TV, 'errorMessage'), (IV, 'meteobot_animation')],
+ 'activity_splash': [(TV, 'txtLoadingMessage'), (TV, 'txtErrorMessage'), (IV, 'imgLoadingAnimation')],
+ 'widget_current_layout_v4': [(FL, 'appwidget_item'), (IV, 'appwidget_background_solid'), (IV, 'appwidget_background_wallpaper'),
+     (IV, 'appwidget_background_gradient_mono'), (IV, 'appwidget_corner_top_left'), (IV, 'appwidget_corner_top_right'),
+     (TV, 'appwidget_location_name'), (TV, 'appwidget_location_time_simple'), (TV, 'appwidget_location_time_simple_placeholder'),
+     (LL, 'appwidget_location_time_complex'), (TV, 'appwidget_location_time_main'), (TV, 'appwidget_location_time_sub'),
+     (TV, 'appwidget_location_time_loading'), (LL, 'sensor_row'), (LL, 'sensor_row_placeholder'),
+     (FL, 'sensor_1_frame'), (FL, 'sensor_2_frame'), (FL, 'sensor_3_frame')]
+     + [(FL, 'forecast_row_%d' % i) for i in range(1, 6)] + [(LL, 'appwidget_pager')]
+     + [(IV, 'appwidget_pager_%d' % i) for i in range(1, 8)] + [(IV, 'appwidget_pager_up'), (IV, 'appwidget_pager_down')],
+ 'sensor_layout_s': [(IV, 'lsensorImage'), (IV, 'lsensorSymbol'), (TV, 'lsensorValue'), (TV, 'lsensorUnit')],
+ 'forecast_row_s': [(TV, 'appwidget_forecast_date'), (TV, 'appwidget_forecast_time'), (IV, 'appwidget_forecast_image'),
+     (TV, 'appwidget_forecast_temp_max_value'), (TV, 'appwidget_forecast_temp_max_unit'), (TV, 'appwidget_forecast_temp_min_value'),
+     (TV, 'appwidget_forecast_temp_min_unit'), (TV, 'appwidget_forecast_rain_value'), (TV, 'appwidget_forecast_rain_unit'),
+     (TV, 'appwidget_forecast_wind_value'), (TV, 'appwidget_forecast_wind_unit')],
+ 'widget_current_empty': [(LL, 'appwidget_message_container'), (TV, 'appwidget_message'), (IV, 'button_refresh'), (IV, 'widget_refresh_indicator')],
+ 'widget_current_flipper': [(LL, 'appwidget_message_container'), (TV, 'appwidget_message'), (IV, 'button_refresh'),
+     (IV, 'widget_refresh_indicator'), (FL, 'appwidget_pager_filler'), (IV, 'appwidget_pager_down_fill'), (LL, 'appwidget_pager'),
+     (IV, 'appwidget_pager_up'), (IV, 'appwidget_pager_down'), (TV, 'widget_collection_empty')],
+ 'widget_current_configure_wizard': [('DalveTra.MeteoStation.Mobile.Droid.CurrentStepViewPager', 'appwidget_viewpager'), ('ProgressBar', 'appwidget_progress')],
+ 'widget_current_configure_selection': [(TV, 'appwidget_prompt'), ('androidx.appcompat.widget.SearchView', 'appwidget_search'),
+     ('ListView', 'appwidget_list'), ('Button', 'appwidget_button_back'), ('Button', 'appwidget_button_next')],
+ 'widget_current_configure_style': [(TV, 'appwidget_prompt'), (TV, 'appwidget_label_transparency'), ('SeekBar', 'appwidget_slider_transparency'),
+     (TV, 'appwidget_label_background'), ('androidx.appcompat.widget.AppCompatSpinner', 'appwidget_spinner_background'),
+     (TV, 'appwidget_label_scaling'), ('androidx.appcompat.widget.AppCompatSpinner', 'appwidget_spinner_scaling'),
+     (FL, 'appwidget_preview_container'), ('Button', 'appwidget_button_back'), ('Button', 'appwidget_button_next')],
+ 'widget_current_configure_devices_listitem': [(IV, 'appwidget_listitem_image'), (TV, 'appwidget_listitem_text'), ('Switch', 'appwidget_listitem_switch')],
+ 'widget_current_configure_sensors_listitem': [(IV, 'appwidget_listitem_image'), (TV, 'appwidget_listitem_text'), ('Switch', 'appwidget_listitem_switch')],
+}
+for s in ['m', 'l', 'xl']:
+    L['sensor_layout_' + s] = L['sensor_layout_s']
+    L['forecast_row_' + s] = L['forecast_row_s']
+for n in range(7, 13):
+    L['flipper_%02d' % n] = L['widget_current_flipper'] + [('AdapterViewFlipper', 'widget_collection_%02d' % n)]
+# single-view layouts: the root is the view
+single = {'widget_current_configure_groupitem': (TV, 'appwidget_group_header')}
+for m in ['map_marker_medium', 'map_device_small', 'map_marker_large', 'map_device_large', 'map_marker_pin', 'map_symbol_selected']:
+    single[m] = ('androidx.appcompat.widget.AppCompatTextView', None)
+missing = kinds['Layout'] - set(L) - set(single)
+assert not missing, missing
+A = 'http://schemas.android.com/apk/res/android'
+os.makedirs(os.path.join(here, 'layout'), exist_ok=True)
+for name in sorted(set(L) | set(single)):
+    head = '<?xml version="1.0" encoding="utf-8"?>\n<!-- %s: just the views the code looks up -->\n' % name
+    if name in single:
+        tag, i = single[name]
+        idattr = '\n    android:id="@+id/%s"' % i if i else ''
+        xml = head + '<%s xmlns:android="%s"%s\n    android:layout_width="wrap_content"\n    android:layout_height="wrap_content" />\n' % (tag, A, idattr)
+    else:
+        lines = []
+        for tag, i in L[name]:
+            extra = ''
+            if i == 'meteobot_animation':
+                extra = '\n        android:src="@drawable/meteobot_animation"'
+            if i == 'appwidget_slider_transparency':
+                extra = '\n        android:max="100"'
+            lines.append('    <%s\n        android:id="@+id/%s"\n        android:layout_width="wrap_content"\n        android:layout_height="wrap_content"%s />' % (tag, i, extra))
+        xml = head + '<LinearLayout xmlns:android="%s"\n    android:layout_width="match_parent"\n    android:layout_height="match_parent"\n    android:orientation="vertical">\n%s\n</LinearLayout>\n' % (A, '\n'.join(lines))
+    open(os.path.join(here, 'layout', name + '.xml'), 'w').write(xml)
+
+def png():
+    def chunk(t, d):
+        return struct.pack('>I', len(d)) + t + d + struct.pack('>I', zlib.crc32(t + d) & 0xffffffff)
+    return (b'\x89PNG\r\n\x1a\n' + chunk(b'IHDR', struct.pack('>IIBBBBB', 1, 1, 8, 6, 0, 0, 0))
+            + chunk(b'IDAT', zlib.compress(b'\x00\x00\x00\x00\x00')) + chunk(b'IEND', b''))
+draw = sorted(kinds['Drawable'] | {'meteobot_animation_1'})
+os.makedirs(os.path.join(here, 'drawable'), exist_ok=True)
+for d in draw:
+    open(os.path.join(here, 'drawable', d + '.png'), 'wb').write(png())
+open(os.path.join(here, 'drawable', 'meteobot_animation.xml'), 'w').write(
+    '<?xml version="1.0" encoding="utf-8"?>\n<!-- the splash animation (a placeholder frame) -->\n'
+    '<animation-list xmlns:android="%s" android:oneshot="false">\n'
+    '    <item android:drawable="@drawable/meteobot_animation_1" android:duration="100" />\n</animation-list>\n' % A)
+os.makedirs(os.path.join(here, 'mipmap'), exist_ok=True)
+open(os.path.join(here, 'mipmap', 'icon_app.png'), 'wb').write(png())
+os.makedirs(os.path.join(here, 'values'), exist_ok=True)
+open(os.path.join(here, 'values', 'strings.xml'), 'w').write(
+    '<?xml version="1.0" encoding="utf-8"?>\n<resources>\n    <string name="app_name">Meteobot</string>\n</resources>\n')
+open(os.path.join(here, 'values', 'colors.xml'), 'w').write(
+    '<?xml version="1.0" encoding="utf-8"?>\n<resources>\n    <color name="colorBright">#FFFFFFFF</color>\n</resources>\n')
+open(os.path.join(here, 'values', 'styles.xml'), 'w').write(
+    '<?xml version="1.0" encoding="utf-8"?>\n<resources>\n    <style name="MeteobotTheme" />\n    <style name="Theme.Splash" />\n    <style name="WidgetTheme" />\n</resources>\n')
+os.makedirs(os.path.join(here, 'xml'), exist_ok=True)
+open(os.path.join(here, 'xml', 'widget_current_info.xml'), 'w').write(
+    '<?xml version="1.0" encoding="utf-8"?>\n<appwidget-provider xmlns:android="%s"\n    android:minWidth="250dp"\n'
+    '    android:minHeight="110dp"\n    android:updatePeriodMillis="1800000"\n    android:initialLayout="@layout/widget_current_empty"\n'
+    '    android:configure="biz.dalvetra.meteobot.CurrentConfigurator"\n    android:resizeMode="horizontal|vertical"\n'
+    '    android:widgetCategory="home_screen" />\n' % A)
+
+ids = set(i for v in L.values() for _, i in v) | set(i for _, i in single.values() if i) | kinds['Id'] | {'snackbar_text'}
+types = [('Color', {'colorBright'}), ('Drawable', set(draw) | {'meteobot_animation'}), ('Id', ids), ('Layout', set(L) | set(single)),
+         ('Mipmap', {'icon_app'}), ('String', {'app_name'}), ('Style', {'MeteobotTheme', 'Theme_Splash', 'WidgetTheme'}),
+         ('Xml', {'widget_current_info'})]
+out = ['// Resource designer of part 005 (the ids of its Resources folder), written by Resources/generate-designer.py;',
+       '// numbered the way aapt numbers them (0x7fTTNNNN: type TT, entry NNNN in name order).',
+       '#pragma warning disable 1591', '', 'namespace _Microsoft.Android.Resource.Designer', '{',
+       '    public partial class ResourceConstant', '    {']
+for t, (name, items) in enumerate(types, start=1):
+    out += ['        public partial class %s' % name, '        {']
+    out += ['            public const int %s = 0x7f%02x%04x;' % (i, t, n) for n, i in enumerate(sorted(items))]
+    out += ['        }', '']
+out.pop()
+out += ['    }', '', '    /// <summary>The designer class as libraries name it.</summary>',
+        '    public partial class Resource : ResourceConstant', '    {', '    }', '}', '',
+        'namespace DalveTra.MeteoStation.Mobile.Droid', '{', '    /// <summary>The app\'s designer class.</summary>',
+        '    public partial class Resource : _Microsoft.Android.Resource.Designer.ResourceConstant', '    {', '    }', '}',
+        '#pragma warning restore 1591', '']
+open(os.path.join(root, 'src', 'Resource.Designer.cs'), 'w').write('\n'.join(out))
