@@ -771,7 +771,7 @@ public class State
                 new SensorMeasureModel { MeasureType = MeasureType.AirTemperature, Unit = "°C", Value = d.Min, AggregationMethod = AggregationMethod.Min },
                 new SensorMeasureModel { MeasureType = MeasureType.Precipitation, Unit = "mm", Value = d.Precipitation, AggregationMethod = AggregationMethod.Sum },
                 new SensorMeasureModel { MeasureType = MeasureType.PrecipitationProbability, Unit = "%", Value = d.Probability, AggregationMethod = AggregationMethod.Max },
-                new SensorMeasureModel { MeasureType = MeasureType.WindSpeed, Unit = "km/h", Value = d.Wind, AggregationMethod = AggregationMethod.Average },
+                new SensorMeasureModel { MeasureType = MeasureType.WindSpeed, Unit = "m/s", Value = d.Wind, AggregationMethod = AggregationMethod.Average },
                 new SensorMeasureModel { MeasureType = MeasureType.WeatherCondition, Unit = "", Value = d.Icon, AggregationMethod = AggregationMethod.None });
             return info;
         }).ToArray();
@@ -802,7 +802,7 @@ public class State
                 new SensorMeasureModel { MeasureType = MeasureType.AirTemperature, Unit = "°C", Value = Math.Round(temp, 1), AggregationMethod = AggregationMethod.None },
                 new SensorMeasureModel { MeasureType = MeasureType.Precipitation, Unit = "mm", Value = rain, AggregationMethod = AggregationMethod.Sum },
                 new SensorMeasureModel { MeasureType = MeasureType.PrecipitationProbability, Unit = "%", Value = rain > 0 ? d.Probability : Math.Round(d.Probability / 3), AggregationMethod = AggregationMethod.None },
-                new SensorMeasureModel { MeasureType = MeasureType.WindSpeed, Unit = "km/h", Value = d.Wind, AggregationMethod = AggregationMethod.None },
+                new SensorMeasureModel { MeasureType = MeasureType.WindSpeed, Unit = "m/s", Value = d.Wind, AggregationMethod = AggregationMethod.None },
                 new SensorMeasureModel { MeasureType = MeasureType.WeatherCondition, Unit = "", Value = d.Icon, AggregationMethod = AggregationMethod.None });
             items.Add(info);
         }

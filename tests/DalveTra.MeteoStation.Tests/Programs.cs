@@ -62,6 +62,9 @@ static class Programs
             StandardOutputEncoding = Encoding.UTF8,
         };
         info.ArgumentList.Add(Built("stubs/Android/Launcher", "Launcher.dll"));
+        // a phone of its own: what in-process tests set for their stand-ins (camera picture, refused permissions) stays out
+        info.Environment.Remove("METEOBOT_CAMERA_IMAGE");
+        info.Environment.Remove("METEOBOT_DENY");
         info.Environment["METEOBOT_DATA_DIR"] = dataDirectory;
         info.Environment["METEOBOT_BLOBCACHE_DIR"] = dataDirectory;
         if (serviceBase != null)

@@ -66,4 +66,52 @@ public class WebModelsTests
         Assert.True(comparer.Compare("Zebra", "Ярослав") < 0);
         Assert.True(comparer.Compare("abc", "abcd") < 0);
     }
+
+    [Fact]
+    public void StationListTakesTodaysPrecipitationByPortOrElseByPlace()
+    {
+        static DeviceModel Station(params SensorMeasureModel[] precipitation) => new DeviceModel
+        {
+            LastPosition = new DevicePosition { Name = "Field" },
+            LatestData = new MeasureInfoModel { Measures = new() { [MeasureType.Precipitation] = precipitation.ToList() } },
+        };
+
+        var byPlace = new DeviceListModel(Station(new SensorMeasureModel { Value = 0.2m }, new SensorMeasureModel { Value = 4.8m }));
+        var byPort = new DeviceListModel(Station(new SensorMeasureModel { Value = 4.8m, Port = 1 }, new SensorMeasureModel { Value = 0.2m, Port = 0 }));
+        var none = new DeviceListModel(Station(new SensorMeasureModel { Value = 0.2m }));
+
+        Assert.Equal(4.8m, byPlace.PrecipitationToday.Value);
+        Assert.Equal(4.8m, byPort.PrecipitationToday.Value);
+        Assert.Null(none.PrecipitationToday);
+    }
+
+    [Fact]
+    public void TankLevelIsShownAsHeightOrAsTheFilledVolume()
+    {
+        var tank = new DeviceCalibration.HydrostaticLevelDescriptor { TopArea = 40m, BottomArea = 10m, Height = 2m };
+
+        Assert.Equal(42m, ConvertDataService.GetConvertedHydrostaticLevelValue(HydrostaticLevelUnit.HeightCentimetre, 0.42m));
+        // full: 2/3 * (40 + 10 + 20) = 46.7; half full, the fill line's area is 22.5: 1/3 * (22.5 + 10 + 15) = 15.8 (whole m3 shown)
+        Assert.Equal(47m, ConvertDataService.GetConvertedHydrostaticLevelValue(HydrostaticLevelUnit.VolumeMetreCubic, 2m, tank));
+        Assert.Equal(16m, ConvertDataService.GetConvertedHydrostaticLevelValue(HydrostaticLevelUnit.VolumeMetreCubic, 1m, tank));
+        Assert.Equal(2m, ConvertDataService.GetConvertedHydrostaticLevelValue(HydrostaticLevelUnit.VolumeMetreCubic, 2m));
+    }
+
+    [Fact]
+    public void MapOpensAroundTheUsersOwnStationsElseAroundAll()
+    {
+        static DeviceModel At(decimal latitude, decimal longitude, bool owned) => new DeviceModel
+        {
+            IsOwned = owned,
+            LastPosition = new DevicePosition { Point = new Web.Models.Location { Latitude = latitude, Longitude = longitude } },
+        };
+        var shared = At(40m, 10m, false);
+        var unplaced = new DeviceModel { IsOwned = true };
+
+        var own = new[] { At(45m, 19m, true), shared, At(46m, 20m, true), unplaced }.GetOwnOrDefaultBounds();
+        var all = new[] { At(45m, 19m, false), shared }.GetOwnOrDefaultBounds();
+
+        Assert.Equal((45m, 19m, 46m, 20m), (own.SouthWest.Latitude, own.SouthWest.Longitude, own.NorthEast.Latitude, own.NorthEast.Longitude));
+        Assert.Equal((40m, 10m, 45m, 19m), (all.SouthWest.Latitude, all.SouthWest.Longitude, all.NorthEast.Latitude, all.NorthEast.Longitude));
+    }
 }

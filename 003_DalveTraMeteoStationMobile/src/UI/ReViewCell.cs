@@ -1,4 +1,4 @@
-namespace DalveTra.MeteoStation.Mobile.UI;
+namespace DalveTra.MeteoStation.Mobile;
 
 /// <summary>
 /// A review row: a label over its value, or over the placeholder while the value is blank.

@@ -121,6 +121,7 @@ namespace DalveTra.MeteoStation.Mobile.Utility
             Units = new Dictionary<MeasureType, string>
             {
                 { MeasureType.BatteryVoltage, GetString(nameof(Text.Measurement.MeasureUnitVoltage)) },
+                { MeasureType.SolarPanelVoltage, GetString(nameof(Text.Measurement.MeasureUnitVoltage)) },
                 { MeasureType.SupplyValue, GetString(nameof(Text.Measurement.MeasureUnitVoltage)) },
                 { MeasureType.SolarPanelPower, GetString(nameof(Text.Measurement.MeasurePowerPerArea)) },
                 { MeasureType.AirHumidity, GetString(nameof(Text.Measurement.MeasureUnitPercents)) },

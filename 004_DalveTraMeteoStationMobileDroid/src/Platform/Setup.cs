@@ -86,6 +86,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid.Platform
         internal static void RegisterPlatformServices()
         {
             DependencyService.Register<IAssets, Assets>();
+            DependencyService.Register<IAudio, Audio>();
             DependencyService.Register<IBadgeService, BadgeService>();
             DependencyService.Register<ICameraService, CameraService>();
             DependencyService.Register<IDeviceInfoService, DeviceInfoService>();
@@ -104,6 +105,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid.Platform
             DependencyService.Register<IToastMessage, ToastMessage>();
             DependencyService.Register<ITrace, Trace>();
             DependencyService.Register<IWidgetManager, WidgetManager>();
+            DependencyService.Register<IWiFiManager, WiFiManager>();
         }
 
         /// <summary>

@@ -121,7 +121,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid.UI
             this.dropDownList = dropDownList;
 
             // Items are loaded before selection, since SetSelectedItem searches the current items.
-            this.ItemsSource = dropDownList?.ItemsSource;
+            this.ItemsSource = dropDownList?.ItemsSource as IEnumerable<DropDownListItem>;
 
             if (dropDownList?.SelectedItem != null)
             {
@@ -129,7 +129,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid.UI
             }
             else if (dropDownList?.SelectedValue != null)
             {
-                this.SelectedValue = dropDownList?.SelectedValue;
+                this.SelectedValue = dropDownList?.SelectedValue?.ToString();
             }
         }
 
@@ -162,8 +162,8 @@ namespace DalveTra.MeteoStation.Mobile.Droid.UI
         internal void ApplyStyle(DropDownList element, int? width = null, int? height = null)
         {
             _background = new GradientDrawable();
-            _background.SetStroke(element.BorderWidth, element.BorderColor.ToAndroid());
-            _background.SetCornerRadius(element.BorderRadius * Setup.DisplayDensity);
+            _background.SetStroke((int)element.BorderWidth, element.BorderColor.ToAndroid());
+            _background.SetCornerRadius((float)(element.BorderRadius * Setup.DisplayDensity));
 
             if (width.HasValue && height.HasValue)
             {

@@ -15,7 +15,7 @@ namespace DalveTra.MeteoStation.Mobile.Models.Measurement
 {
     public class MeasureModel : IMeasureModel<decimal?>, IMeasureModel, INotifyPropertyChanged, IContextHelp
     {
-        public static readonly IReadOnlyList<MeasureType> Order;
+        public static readonly IReadOnlyList<MeasureType> Order = MeasureTypeOrder.LatestDefault;
 
         internal const string NoPrecipitationPlaceholder = "-";
 

@@ -26,7 +26,7 @@ namespace DalveTra.MeteoStation.Mobile.Models.Forecast
                 ? Measures?.FirstOrDefault(m => m.MeasureType == MeasureType.WeatherCondition)?.ImageSource
                 : Measures?.FirstOrDefault(m => m.MeasureType == MeasureType.WeatherCondition)?.ImageSourceNight;
 
-        public string Precipitation
+        public string PrecipitationText
         {
             get
             {
@@ -41,8 +41,8 @@ namespace DalveTra.MeteoStation.Mobile.Models.Forecast
             }
         }
 
-        public string WindSpeed => Measures?.FirstOrDefault(m => m.MeasureType == MeasureType.WindSpeed)?.DisplayValue;
-        public string WindDirection => Measures?.FirstOrDefault(m => m.MeasureType == MeasureType.WindDirection)?.DisplayValue;
-        public string AirTemperature => Measures?.FirstOrDefault(m => m.MeasureType == MeasureType.AirTemperature)?.DisplayValue;
+        public string WindSpeedText => Measures?.FirstOrDefault(m => m.MeasureType == MeasureType.WindSpeed)?.DisplayValue;
+        public string WindDirectionText => Measures?.FirstOrDefault(m => m.MeasureType == MeasureType.WindDirection)?.DisplayValue;
+        public string AirTemperatureText => Measures?.FirstOrDefault(m => m.MeasureType == MeasureType.AirTemperature)?.DisplayValue;
     }
 }

@@ -34,6 +34,7 @@ namespace Android.Content
         public const string ConnectivityService = "connectivity";
         public const string ClipboardService = "clipboard";
         public const string VibratorService = "vibrator";
+        public const string WifiService = "wifi";
 
         /// <summary>The package name that the manifest gives the app.</summary>
         public static string DefaultPackageName { get; set; } = "biz.dalvetra.meteobot";
@@ -83,6 +84,8 @@ namespace Android.Content
                         LayoutInflaterService => new Android.Views.LayoutInflater(this),
                         CameraService => new Android.Hardware.Camera2.CameraManager(),
                         PowerService => new PowerManager(),
+                        ConnectivityService => new Android.Net.ConnectivityManager(),
+                        WifiService => new Android.Net.Wifi.WifiManager(),
                         _ => null,
                     };
                     if (service != null)

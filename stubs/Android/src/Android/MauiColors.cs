@@ -10,3 +10,12 @@ namespace Microsoft.Maui.Platform
         }
     }
 }
+
+namespace Microsoft.Maui.Controls.Compatibility.Platform.Android
+{
+    /// <summary>MAUI Compatibility's Android color conversion (ColorExtensions.ToAndroid), the same as ToPlatform.</summary>
+    public static class ColorExtensions
+    {
+        public static global::Android.Graphics.Color ToAndroid(this Microsoft.Maui.Graphics.Color self) => Microsoft.Maui.Platform.AndroidColorExtensions.ToPlatform(self);
+    }
+}

@@ -362,6 +362,23 @@ namespace Android.Media
             public AudioAttributes Build() => result;
         }
     }
+
+    public enum Stream { VoiceCall = 0, System = 1, Ring = 2, Music = 3, Alarm = 4, Notification = 5 }
+    public enum Tone { PropBeep = 24, PropAck = 25, PropNack = 26, PropPrompt = 27, PropBeep2 = 28 }
+
+    /// <summary>Plays a tone: prints it.</summary>
+    public class ToneGenerator : Java.Lang.Object
+    {
+        private readonly Stream streamType;
+        private readonly int volume;
+        public ToneGenerator(Stream streamType, int volume) { this.streamType = streamType; this.volume = volume; }
+        public bool StartTone(Tone toneType, int durationMs)
+        {
+            Console.WriteLine($"[tone] {toneType} {durationMs} ms ({streamType}, volume {volume})");
+            return true;
+        }
+        public void Release() { }
+    }
 }
 
 namespace Android.Net
