@@ -55,6 +55,20 @@ public static class AlarmEndpoints
                 }
                 settings.ID = alarm.Settings.ID;
                 settings.IsEditable = true;
+                // the app sends only what its settings page edits: the template's parts are kept
+                settings.TemplateID = alarm.Settings.TemplateID;
+                settings.Image = alarm.Settings.Image;
+                settings.CanRepeat = alarm.Settings.CanRepeat;
+                settings.MutedUntil = alarm.Settings.MutedUntil;
+                foreach (var t in settings.Thresholds ?? Enumerable.Empty<ThresholdScale>())
+                {
+                    var kept = alarm.Settings.Thresholds?.FirstOrDefault(x => x.Sensor == t.Sensor && x.Meta == t.Meta);
+                    if (kept != null)
+                    {
+                        t.AbsoluteLow = kept.AbsoluteLow;
+                        t.AbsoluteHigh = kept.AbsoluteHigh;
+                    }
+                }
                 alarm.Settings = settings;
                 state.EvaluateAlarm(alarm);
                 return Api.Json(alarm.Settings);

@@ -650,7 +650,7 @@ public class State
             var yearStart = new DateTimeOffset(new DateTime(DateTimeOffset.UtcNow.ToOffset(station.Offset).Year, 1, 1), station.Offset);
             stats.Precipitation = new PrecipitationSummary
             {
-                Since = rain.Select(x => new KeyValueModel<DateTime, decimal>(x.Day, x.Value)).ToArray(),
+                Since = SinceStart(stats, rain.Select(x => x.Value)),
                 Last = last.Count > 0 ? new KeyValueModel<DateTime, decimal>(last.Day, last.Value) : null,
                 SinceStartOfYear = new KeyValueModel<DateTime, decimal>(yearStart.DateTime, all.Where(x => x.Day >= yearStart.Date).Sum(x => x.Value)),
                 SinceSeeding = seeding.HasValue ? new KeyValueModel<DateTime, decimal>(seeding.Value, all.Where(x => x.Day >= seeding.Value.Date).Sum(x => x.Value)) : null,
@@ -678,16 +678,16 @@ public class State
                 SumSinceVegetation = seeding.HasValue ? gdd.Where(x => x.Key >= seeding.Value.Date).Sum(x => x.Value) : null,
                 ActiveSumSinceSeeding = temp.Where(x => !seeding.HasValue || x.Day >= seeding.Value.Date).Where(x => x.Value >= threshold).Sum(x => x.Value),
                 EffectiveSumSinceSeeding = gdd.Where(x => !seeding.HasValue || x.Key >= seeding.Value.Date).Sum(x => x.Value),
-                GrowingDegreeDays = gdd,
-                ChillHours = chillHours,
-                Since = temp.Select(x => new KeyValueModel<DateTime, decimal>(x.Day, x.Value)).ToArray(),
+                GrowingDegreeDays = SinceStart(stats, gdd.Select(x => x.Value)),
+                ChillHours = SinceStart(stats, chillHours.Select(x => x.Value)),
+                Since = SinceStart(stats, temp.Select(x => x.Value)),
             };
 
             // Hargreaves: ET0 = 0.0023 * Ra * (Tmean + 17.8) * sqrt(Tmax - Tmin), Ra taken from the latitude and the day
             var et = temp.Select(x => new KeyValueModel<DateTime, decimal>(x.Day, Math.Round(Hargreaves(station.Point.Latitude, x.Day, x.Min, x.Max), 2))).ToArray();
             stats.Evapotranspiration = new EvapotranspirationSummary
             {
-                Since = et,
+                Since = SinceStart(stats, et.Select(x => x.Value)),
                 Today = et.LastOrDefault(),
             };
 
@@ -698,10 +698,14 @@ public class State
                 var wet = rain.Where(r => r.Day == x.Day).Select(r => r.Value).FirstOrDefault();
                 return new KeyValueModel<DateTime, decimal>(x.Day, Math.Round(Math.Max(0, daylight * (1 - Math.Min(0.9m, wet / 10m))), 1));
             }).ToArray();
-            stats.SolarSummary = new SolarSummary { SunshineDuration = sun };
+            stats.SolarSummary = new SolarSummary { SunshineDuration = SinceStart(stats, sun.Select(x => x.Value)) };
         }
         return stats;
     }
+
+    /// <summary>A "since" series as the app reads it: one entry, the total from the range's start.</summary>
+    private static KeyValueModel<DateTime, decimal>[] SinceStart(AgroStatistics stats, IEnumerable<decimal> daily) =>
+        new[] { new KeyValueModel<DateTime, decimal>(stats.Range.Since.Value.Date, daily.Sum()) };
 
     private static decimal Hargreaves(decimal latitude, DateTime day, decimal min, decimal max)
     {

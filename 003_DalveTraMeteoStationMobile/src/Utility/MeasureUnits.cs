@@ -135,7 +135,15 @@ namespace DalveTra.MeteoStation.Mobile.Utility
                 { MeasureType.ParticulateMatterSize, GetString(nameof(Text.Measurement.MeasureUnitLengthMicrometre)) },
                 { MeasureType.ParticulateMatterConcentration, GetString(nameof(Text.Measurement.MeasureUnitParticulatesConcentrationMass)) },
                 { MeasureType.ChemicalSubstranceConcentration, GetString(nameof(Text.Measurement.MeasureUnitDimensionlessConcentrationPartsPerMillion)) },
-                { MeasureType.CloudCoverPercents, GetString(nameof(Text.Measurement.MeasureUnitPercents)) }
+                { MeasureType.CloudCoverPercents, GetString(nameof(Text.Measurement.MeasureUnitPercents)) },
+                { MeasureType.RelativeHumidityMin, GetString(nameof(Text.Measurement.MeasureUnitPercents)) },
+                { MeasureType.RelativeHumidityMax, GetString(nameof(Text.Measurement.MeasureUnitPercents)) },
+                { MeasureType.SoilConductivity, GetString(nameof(Text.Measurement.MeasureUnitElectricalConductivity)) },
+                { MeasureType.FlowRate, string.Empty },
+                { MeasureType.Flow, string.Empty },
+                { MeasureType.SoilMedSuction, string.Empty },
+                { MeasureType.WaterContent, string.Empty },
+                { MeasureType.UvIndex, string.Empty }
             };
             AreaUnits = new Dictionary<AreaUnit, string>
             {

@@ -33,6 +33,7 @@ namespace Android.Launcher
         readonly StringBuilder text = new StringBuilder();
         readonly List<Dialog> dialogs = new List<Dialog>();
         string shown;
+        Page navigatedTo;
         bool answered;
         bool lastTry;
         bool notFound;
@@ -320,6 +321,14 @@ namespace Android.Launcher
                 page.IsPlatformEnabled = true;
                 UiLoop.RunPending();
             }
+            // As Android's navigation handler does when a pushed or uncovered page is on screen.
+            if (page != navigatedTo && page?.Parent is NavigationPage)
+            {
+                var args = Activator.CreateInstance(typeof(NavigatedToEventArgs), BindingFlags.NonPublic | BindingFlags.Instance, null, new object[] { navigatedTo, NavigationType.Push }, null);
+                typeof(Page).GetMethod("SendNavigatedTo", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(page, new[] { args });
+                UiLoop.RunPending();
+            }
+            navigatedTo = page;
             if (dialogs.Count > 0)
             {
                 var dialog = dialogs[dialogs.Count - 1];

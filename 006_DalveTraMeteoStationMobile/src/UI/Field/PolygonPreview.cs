@@ -5,7 +5,8 @@ using Microsoft.Maui.Graphics;
 using DalveTra.MeteoStation.Mobile.UI.Map;
 
 namespace DalveTra.MeteoStation.Mobile.UI.Field {
-  class PolygonPreview : SkiaView {
+  class PolygonPreview : SkiaView, ISkiaGeographyView {
+    public Web.Models.LocationBounds GeographyBounds { get; set; }
     private double width;
     private double height;
 

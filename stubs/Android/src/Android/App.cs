@@ -424,7 +424,7 @@ namespace Android.App
             if (Starting?.Invoke(from, intent) == true)
                 return;
 
-            var type = intent?.Component?.Type;
+            var type = intent?.Component?.Type ?? Resolve(intent);
             if (type == null || !typeof(Activity).IsAssignableFrom(type))
             {
                 ExternalIntent?.Invoke(intent);
@@ -432,6 +432,28 @@ namespace Android.App
             }
 
             UiLoop.Post(() => Launch(type, intent));
+        }
+
+        /// <summary>
+        /// An intent with no component goes to the app's activity whose [IntentFilter] takes its action
+        /// (any, when the intent has none) and its data's scheme (and host, when the filter names one).
+        /// </summary>
+        private static Type Resolve(Intent intent)
+        {
+            var assembly = (LauncherActivityType ?? Application.Context?.GetType())?.Assembly;
+            if (intent == null || intent.Component != null || assembly == null)
+                return null;
+            var scheme = intent.Data?.Scheme;
+            var host = intent.Data?.Host;
+            return assembly.GetTypes()
+                .Where(t => typeof(Activity).IsAssignableFrom(t))
+                .FirstOrDefault(t => t.GetCustomAttributes<IntentFilterAttribute>().Any(f =>
+                {
+                    var schemes = (f.DataSchemes ?? new string[0]).Concat(f.DataScheme == null ? new string[0] : new[] { f.DataScheme }).ToArray();
+                    var actionMatches = intent.Action == null ? f.Actions?.Length > 0 : f.Actions?.Contains(intent.Action) == true;
+                    var dataMatches = scheme == null ? schemes.Length == 0 : schemes.Contains(scheme) && (f.DataHost == null || f.DataHost == host);
+                    return actionMatches && dataMatches;
+                }));
         }
 
         /// <summary>Creates (or, single-top, re-uses) the activity and runs its start.</summary>

@@ -12,7 +12,40 @@ namespace Android.Appwidget
 {
     public class AppWidgetProvider : BroadcastReceiver
     {
-        public override void OnReceive(Context context, Intent intent) { }
+        /// <summary>Dispatches the host's broadcasts to the callbacks, as Android's provider does.</summary>
+        public override void OnReceive(Context context, Intent intent)
+        {
+            var manager = AppWidgetManager.GetInstance(context);
+            var extras = intent?.Extras;
+            switch (intent?.Action)
+            {
+                case AppWidgetManager.ActionAppwidgetUpdate:
+                    var ids = extras?.GetIntArray(AppWidgetManager.ExtraAppwidgetIds);
+                    if (ids != null && ids.Length > 0)
+                        OnUpdate(context, manager, ids);
+                    break;
+                case AppWidgetManager.ActionAppwidgetDeleted:
+                    if (extras != null && extras.ContainsKey(AppWidgetManager.ExtraAppwidgetId))
+                        OnDeleted(context, new[] { extras.GetInt(AppWidgetManager.ExtraAppwidgetId) });
+                    break;
+                case AppWidgetManager.ActionAppwidgetOptionsChanged:
+                    if (extras != null && extras.ContainsKey(AppWidgetManager.ExtraAppwidgetId) && extras.ContainsKey(AppWidgetManager.ExtraAppwidgetOptions))
+                        OnAppWidgetOptionsChanged(context, manager, extras.GetInt(AppWidgetManager.ExtraAppwidgetId), extras.GetBundle(AppWidgetManager.ExtraAppwidgetOptions));
+                    break;
+                case AppWidgetManager.ActionAppwidgetEnabled:
+                    OnEnabled(context);
+                    break;
+                case AppWidgetManager.ActionAppwidgetDisabled:
+                    OnDisabled(context);
+                    break;
+                case AppWidgetManager.ActionAppwidgetRestored:
+                    var oldIds = extras?.GetIntArray(AppWidgetManager.ExtraAppwidgetOldIds);
+                    var newIds = extras?.GetIntArray(AppWidgetManager.ExtraAppwidgetIds);
+                    if (oldIds != null && newIds != null)
+                        OnRestored(context, oldIds, newIds);
+                    break;
+            }
+        }
         public virtual void OnUpdate(Context context, AppWidgetManager appWidgetManager, int[] appWidgetIds) { }
         public virtual void OnAppWidgetOptionsChanged(Context context, AppWidgetManager appWidgetManager, int appWidgetId, Bundle newOptions) { }
         public virtual void OnDeleted(Context context, int[] appWidgetIds) { }
@@ -30,6 +63,11 @@ namespace Android.Appwidget
         public const string ActionAppwidgetUpdate = "android.appwidget.action.APPWIDGET_UPDATE";
         public const string ActionAppwidgetConfigure = "android.appwidget.action.APPWIDGET_CONFIGURE";
         public const string ActionAppwidgetOptionsChanged = "android.appwidget.action.APPWIDGET_UPDATE_OPTIONS";
+        public const string ActionAppwidgetDeleted = "android.appwidget.action.APPWIDGET_DELETED";
+        public const string ActionAppwidgetEnabled = "android.appwidget.action.APPWIDGET_ENABLED";
+        public const string ActionAppwidgetDisabled = "android.appwidget.action.APPWIDGET_DISABLED";
+        public const string ActionAppwidgetRestored = "android.appwidget.action.APPWIDGET_RESTORED";
+        public const string ExtraAppwidgetOldIds = "appWidgetOldIds";
         public const string ExtraAppwidgetId = "appWidgetId";
         public const string ExtraAppwidgetIds = "appWidgetIds";
         public const string ExtraAppwidgetOptions = "appWidgetOptions";
