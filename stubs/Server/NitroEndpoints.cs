@@ -232,7 +232,8 @@ public static class NitroEndpoints
             Location = located.Any() ? new Location(located.Average(x => x.Latitude), located.Average(x => x.Longitude)) : null,
             Track = located,
             Timestamp = readings.Max(x => x.Timestamp) ?? DateTimeOffset.UtcNow,
-            Value = nitrogen,
+            // the app reads the value per square metre (AreaModel.RoundRecommendation scales it to the user's area unit)
+            Value = nitrogen / 10000,
             DevelopmentStage = request.DevelopmentStage,
             MinimumYield = request.MinimumYield,
             Fertilizer = request.Fertilizer,

@@ -10,6 +10,8 @@ var seedPath = builder.Configuration["seed"]
     ?? Path.Combine(AppContext.BaseDirectory, "seed.json");
 var state = State.FromSeed(SeedFile.Load(seedPath));
 builder.Services.AddSingleton(state);
+// The app's chart page (an Android asset in a web view) asks for its data from another origin.
+builder.Services.AddCors(o => o.AddDefaultPolicy(p => p.AllowAnyOrigin().AllowAnyHeader().AllowAnyMethod()));
 
 var app = builder.Build();
 
@@ -25,6 +27,7 @@ app.Use(async (context, next) =>
     await next();
 });
 app.UseRouting();
+app.UseCors();
 
 // Every call but the ones made before login needs a bearer token that /api/Token issued.
 string[] anonymous = { "/api/Token", "/api/Account/Register", "/api/Account/Confirm", "/api/PhoneNumber/Regions", "/api/Telemetry/" };

@@ -33,8 +33,8 @@ namespace DalveTra.MeteoStation.Mobile.Converters
             return null;
         }
 
-        public static string Convert(DateTime value, string format = null) => System.Convert.ToString((Application.Current.Resources["timeConverter"] as TimeOfDayConverter).Convert(value.TimeOfDay, typeof(string), format, CultureInfo.CurrentCulture));
+        public static string Convert(DateTime value, string format = null) => System.Convert.ToString((Application.Current.Resources["timeOfDayConverter"] as TimeOfDayConverter).Convert(value.TimeOfDay, typeof(string), format, CultureInfo.CurrentCulture));
 
-        public static TimeSpan? ConvertBack(string value) => (TimeSpan?)(Application.Current.Resources["timeConverter"] as TimeOfDayConverter).ConvertBack(value, typeof(TimeSpan), null, CultureInfo.CurrentCulture);
+        public static TimeSpan? ConvertBack(string value) => (TimeSpan?)(Application.Current.Resources["timeOfDayConverter"] as TimeOfDayConverter).ConvertBack(value, typeof(TimeSpan), null, CultureInfo.CurrentCulture);
     }
 }

@@ -16,11 +16,13 @@ using DalveTra.MeteoStation.Mobile.Services;
 using DalveTra.MeteoStation.Mobile.UI.Alarm;
 using DalveTra.MeteoStation.Mobile.UI.Forecast;
 using DalveTra.MeteoStation.Mobile.UI.MeteoStation;
+using DalveTra.MeteoStation.Mobile.UI.Probe;
 using DalveTra.MeteoStation.Mobile.UI.Remote;
 using DalveTra.MeteoStation.Mobile.Utility;
 using DalveTra.MeteoStation.Web.Models;
 using DalveTra.MeteoStation.Web.Models.Alarm;
 using DalveTra.MeteoStation.Web.Models.Enum;
+using DalveTra.MeteoStation.Web.Models.Nitro;
 using DalveTra.MeteoStation.Web.Models.Settings;
 using System.Collections;
 using System.Collections.ObjectModel;
@@ -167,6 +169,12 @@ public partial class DashboardPage : CommonContentPage
     {
         this.probeModel = probeModel;
         lblTitle.Text = probeModel.Title;
+        // As in the Xamarin.Forms version: probe rows get their template, and a loaded probe only
+        // refreshes the header (the station buttons and title belong to the device page). The
+        // ListView keeps its first selector (RetainElement), so that one is cleared first.
+        dataList.ClearValue(Microsoft.Maui.Controls.ListView.ItemTemplateProperty);
+        dataList.ItemTemplate = new ProbeDataTemplateSelector();
+        sensorDataRefreshCommands = [ new(RefreshHeader) ];
     }
     public static DashboardPage CreateForID(int deviceID) 
         => new(new DeviceModel() { ID = deviceID });
@@ -692,6 +700,15 @@ public partial class DashboardPage : CommonContentPage
 
     private async Task<StatusModel<DashboardModel>> GetMeasurements(CustomObservableCollection<IMeasureModel> target)
     {
+        if (probeModel != null)
+        {
+            // Without internet, probe data comes only from the cache. An unknown field or
+            // recommendation gives an empty dashboard.
+            var probeDashboard = Connectivity.NetworkAccess != NetworkAccess.Internet
+                ? await GetForProbeOffline() : await GetForProbe(target);
+            target.AddRange(probeDashboard.Measures ?? []);
+            return new StatusModel<DashboardModel> { Data = probeDashboard };
+        }
         using var service = new MeteoStationService(TokenServiceHelper.SessionToken);
         var result = device != null ? await service.GetLatestMeasures(device.ID)
             : new StatusModel<DashboardModel>() { Success = false };
@@ -707,6 +724,110 @@ public partial class DashboardPage : CommonContentPage
         }
 
         return result;
+    }
+
+    private async Task<DashboardModel> GetForProbeOffline()
+    {
+        using var service = new NitroCacheService(TokenServiceHelper.SessionToken);
+        DashboardModel dashboardModel = new();
+        if (probeModel.Field.ID.HasValue && probeModel.Recommendation.ID.HasValue)
+        {
+            var model = await service.GetRecommendation(probeModel.Field.ID.Value, probeModel.Recommendation.ID.Value);
+            if (model.Data != null)
+            {
+                dashboardModel.Measures = [ ProbeMeasureModel.FromRecommendation(model.Data) ];
+            }
+        }
+        return dashboardModel;
+    }
+
+    StatusModel<FieldProbeSummary> lastSummary;
+    List<InfoMeasureModel> attendedMessages = [];
+
+    private async Task<DashboardModel> GetForProbe(CustomObservableCollection<IMeasureModel> target)
+    {
+        DashboardModel dashboardModel = new();
+        using var probeService = new NitroProbeService(TokenServiceHelper.SessionToken);
+        lastSummary = await probeService.Get(probeModel.ID);
+        if (lastSummary.Data != null)
+        {
+            // The summary's device is adopted only when none was passed in. It enables chart
+            // navigation and the suspension check.
+            device ??= lastSummary.Data.Device;
+            if (lastSummary.Data.Device != null)
+            {
+                using var ms = new MeteoStationService(TokenServiceHelper.SessionToken);
+                dashboardModel = (await ms.GetLatestMeasures(lastSummary.Data.Device.ID)).Data ?? dashboardModel;
+            }
+
+            var allRows = new List<IMeasureModel>();
+            allRows.AddRange(ProbeMeasureModel.FromHistory(lastSummary.Data, probeModel.AsOf, device != null, false));
+            if (lastSummary.Data.Messages != null)
+            {
+                attendedMessages.Clear();
+                foreach (var message in lastSummary.Data.Messages)
+                {
+                    // Attendance is stored per message type, summary and device.
+                    var item = new InfoMeasureModel(message.Level, message.Timestamp?.DateTime, message.Message)
+                    {
+                        Key = $"{message.Type}-{lastSummary.Data.ID}-{lastSummary.Data.Device?.ID}",
+                        IsEnabled = true,
+                    };
+                    // Tapping a message fades it out, then it is moved to the attended list.
+                    item.Command = new Command(() =>
+                    {
+                        new Animation(x => item.Opacity = x, 1, 0, easing: Easing.CubicOut)
+                            .Commit(this, item.Text, length: 500, finished: async (x, cancelled) =>
+                            {
+                                attendedMessages.Add(item);
+                                target.Remove(item);
+                                await service.Set(item.Key, true);
+                                UpdateInfoCommand(target);
+                            });
+                    });
+                    if (await service.IsAttended(item.Key))
+                    {
+                        attendedMessages.Add(item);
+                    }
+                    else
+                    {
+                        allRows.Add(item);
+                    }
+                }
+                UpdateInfoCommand(target);
+            }
+            allRows.AddRange(ConditionMeasureModel.FromHistory(lastSummary.Data, Text.Nitro.NitrogenUptakeConditions));
+            // Probe rows, messages and conditions come first, followed by the station's measures.
+            dashboardModel.Measures = allRows.Concat(dashboardModel.Measures ?? []).ToArray();
+        }
+        return dashboardModel;
+    }
+
+    private void UpdateInfoCommand(CustomObservableCollection<IMeasureModel> target)
+    {
+        // The info button is visible only while attended messages exist; it brings them back.
+        InfoCommand = !attendedMessages.Any() ? null : new Command(async () =>
+        {
+            var tabSelected = (tabBar.SelectedButton as FormattedTabButton)?.CommandParameter?.ToString() == "SensorData";
+            foreach (var item in attendedMessages)
+            {
+                item.Opacity = 1;
+                if (tabSelected)
+                {
+                    target.Insert(1, item);
+                    await service.Set(item.Key, false);
+                }
+                else
+                {
+                    await DisplayAlert(string.Empty, item.Text, AppResources.OK);
+                }
+            }
+            if (tabSelected)
+            {
+                attendedMessages.Clear();
+                UpdateInfoCommand(target);
+            }
+        });
     }
 
     private void ProcessMeasurements(DashboardModel dashboardModel)

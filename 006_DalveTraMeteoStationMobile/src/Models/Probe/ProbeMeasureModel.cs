@@ -13,7 +13,7 @@ namespace DalveTra.MeteoStation.Mobile.Models.Probe
 {
     /// <summary>
     /// One nitrogen amount of a probe (a recommendation or an application), shown per the user's
-    /// area unit (the server sends kilograms of nitrogen per hectare).
+    /// area unit (the server sends kilograms of nitrogen per square metre).
     /// </summary>
     public class ProbeMeasureModel : IMeasureModel<double?>
     {
@@ -90,13 +90,13 @@ namespace DalveTra.MeteoStation.Mobile.Models.Probe
                 .ToArray();
         }
 
-        static ProbeMeasureModel Create(double? kilogramsPerHectare, DateTimeOffset timestamp, string title, string imageSource)
+        static ProbeMeasureModel Create(double? kilogramsPerSquareMetre, DateTimeOffset timestamp, string title, string imageSource)
         {
             var unit = UserPreferencesService.Instance.UserPreferences.MeasureUnitSettings.AreaUnit;
 
             return new ProbeMeasureModel
             {
-                Value = kilogramsPerHectare.HasValue ? AreaModel.RoundRecommendation(kilogramsPerHectare.Value, unit) : (double?)null,
+                Value = kilogramsPerSquareMetre.HasValue ? AreaModel.RoundRecommendation(kilogramsPerSquareMetre.Value, unit) : (double?)null,
                 MeasureUnit = AreaModel.GetNitrogenWeightPerAreaSymbol(unit),
                 Timestamp = timestamp.LocalDateTime,
                 Title = title,

@@ -42,6 +42,8 @@ namespace Microsoft.Maui
             handler.SetMauiContext(new MauiContext(new StandInServices(Services)));
             handler.SetVirtualView(Application);
             Application.Handler = handler;
+            if (Application is Microsoft.Maui.Controls.Application app)
+                app.DescendantAdded += HeadlessWebViews.OnDescendantAdded;
 
             base.OnCreate();
         }

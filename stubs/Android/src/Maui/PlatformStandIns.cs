@@ -78,6 +78,7 @@ namespace Microsoft.Maui
             Set(typeof(Launcher), "SetDefault", new PrintingLauncher());
             Set(typeof(Browser), "SetDefault", new PrintingBrowser());
             Set(typeof(Clipboard), "SetDefault", new MemoryClipboard());
+            DependencyService.RegisterSingleton<Microsoft.Maui.Controls.Internals.IFontNamedSizeService>(new AndroidFontNamedSizes());
         }
 
         static void Set(Type type, string setter, params object[] args)
@@ -86,6 +87,24 @@ namespace Microsoft.Maui
                 ?? throw new MissingMethodException(type.FullName, setter);
             method.Invoke(null, args);
         }
+    }
+
+    /// <summary>Named font sizes (FontSize="Large") in sp, as Android MAUI gives them.</summary>
+    sealed class AndroidFontNamedSizes : Microsoft.Maui.Controls.Internals.IFontNamedSizeService
+    {
+        public double GetNamedSize(NamedSize size, Type targetElementType, bool useOldSizes) => size switch
+        {
+            NamedSize.Micro => 10,
+            NamedSize.Small => 14,
+            NamedSize.Medium => 17,
+            NamedSize.Large => 22,
+            NamedSize.Body => 16,
+            NamedSize.Caption => 12,
+            NamedSize.Header => 96,
+            NamedSize.Title => 24,
+            NamedSize.Subtitle => 16,
+            _ => 14,
+        };
     }
 
     sealed class AndroidDeviceInfo : IDeviceInfo
