@@ -191,7 +191,7 @@ public static class AccountEndpoints
         app.MapGet("/api/ClientUser/Profile", (HttpContext context) =>
         {
             var account = Api.Caller(context);
-            return Api.Json(ToContactPreference(account));
+            return Api.Json(ToContactPreference(account, state.PhoneRegions.FirstOrDefault(x => x.RegionCode == account.PhoneNumberRegionCode)?.DialCode.ToString()));
         });
 
         app.MapPost("/api/ClientUser/Profile", async (HttpContext context) =>
@@ -210,7 +210,8 @@ public static class AccountEndpoints
             {
                 Apply(account, model);
             }
-            return Api.Done("The profile is saved.");
+            // the app reads the saved profile back
+            return Api.Json(ToContactPreference(account, state.PhoneRegions.FirstOrDefault(x => x.RegionCode == account.PhoneNumberRegionCode)?.DialCode.ToString()));
         });
 
         app.MapPost("/api/UserLoginPreference/UpdatePushNotificationToken", async (HttpContext context) =>
@@ -270,11 +271,14 @@ public static class AccountEndpoints
         account.IsProductInformationRequested = model.IsProductInformationRequested;
     }
 
-    public static ContactPreferenceModel ToContactPreference(Account account) => new()
+    /// <summary>The profile page fills its fields from the number's parts: "+" and the region's dial code, and the rest.</summary>
+    public static ContactPreferenceModel ToContactPreference(Account account, string dialCode = null) => new()
     {
         Email = account.Email,
         PhoneNumber = account.PhoneNumber,
         PhoneNumberRegionCode = account.PhoneNumberRegionCode,
+        PhoneNumberCountryCode = dialCode == null ? null : "+" + dialCode,
+        PhoneNumberNationalNumber = dialCode == null ? null : NormalizePhone(account.PhoneNumber)?[(NormalizePhone(account.PhoneNumber).StartsWith(dialCode) ? dialCode.Length : 0)..],
         IsTechnicalSupportRequested = account.IsTechnicalSupportRequested,
         IsProductInformationRequested = account.IsProductInformationRequested,
     };
