@@ -6,6 +6,7 @@ using DalveTra.MeteoStation.Localization.Text;
 
 namespace DalveTra.MeteoStation.Mobile.Converters
 {
+    using Common = DalveTra.MeteoStation.Localization.Text.Common;
     public class SwitchBooleanTextConverter : IValueConverter
     {
         /// <summary>
@@ -27,7 +28,7 @@ namespace DalveTra.MeteoStation.Mobile.Converters
             {
                 key += "Not";
             }
-            return Text.Common.ResourceManager.GetString(key);
+            return Common.ResourceManager.GetString(key);
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) => throw new NotImplementedException();

@@ -6,6 +6,7 @@ using DalveTra.MeteoStation.Localization.Text;
 
 namespace DalveTra.MeteoStation.Mobile.Converters
 {
+    using Common = DalveTra.MeteoStation.Localization.Text.Common;
     public class TimeSinceNowConverter : IValueConverter
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
@@ -37,19 +38,19 @@ namespace DalveTra.MeteoStation.Mobile.Converters
             {
                 if (days < -1)
                 {
-                    return string.Format(Text.Common.TimeSpanFutureDay, Math.Abs(days));
+                    return string.Format(Common.TimeSpanFutureDay, Math.Abs(days));
                 }
-                return Text.Common.Tomorrow?.ToLower();
+                return Common.Tomorrow?.ToLower();
             }
             if (days > 0)
             {
                 if (days > 1)
                 {
-                    return string.Format(Text.Common.TimeSpanPastDay, days);
+                    return string.Format(Common.TimeSpanPastDay, days);
                 }
-                return Text.Common.Yesterday?.ToLower();
+                return Common.Yesterday?.ToLower();
             }
-            return Text.Common.Today?.ToLower();
+            return Common.Today?.ToLower();
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) => throw new NotImplementedException();

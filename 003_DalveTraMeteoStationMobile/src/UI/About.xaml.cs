@@ -5,9 +5,10 @@ using System.Reflection;
 
 namespace DalveTra.MeteoStation.Mobile.UI
 {
+    using Common = DalveTra.MeteoStation.Localization.Text.Common;
     public partial class About : CommonContentPage
     {
-        public string ProductName => Text.Common.ProductName;
+        public string ProductName => Common.ProductName;
 
         public About()
 		{
@@ -24,11 +25,11 @@ namespace DalveTra.MeteoStation.Mobile.UI
 
         protected void btnTerms_Clicked(object sender, EventArgs e)
         {
-            Launcher.OpenAsync(new Uri(Text.Common.TermsAndConditionsUrl));
+            Launcher.OpenAsync(new Uri(Common.TermsAndConditionsUrl));
         }
         protected void btnPrivacy_Clicked(object sender, EventArgs e)
         {
-            Launcher.OpenAsync(new Uri(Text.Common.PrivacyPolicyUrl));
+            Launcher.OpenAsync(new Uri(Common.PrivacyPolicyUrl));
         }
 
         public string AppCopyright

@@ -8,6 +8,7 @@ using VolumetricContentUnit = DalveTra.MeteoStation.Web.Models.Enum.VolumetricCo
 
 namespace DalveTra.MeteoStation.Mobile.Utility
 {
+    using Measurement = DalveTra.MeteoStation.Localization.Text.Measurement;
     /// <summary>
     /// Holds localized unit labels for each measure type and unit enum. It resolves a label from a
     /// stored unit code, from the user's unit settings or from the UserPreferences defaults.
@@ -59,7 +60,7 @@ namespace DalveTra.MeteoStation.Mobile.Utility
             // A null CultureInfo means the labels follow CultureInfo.CurrentUICulture, read each
             // time Refresh runs.
             var cultureInfo = CultureInfo ?? CultureInfo.CurrentUICulture;
-            return Text.Measurement.ResourceManager.GetString(key, cultureInfo);
+            return Measurement.ResourceManager.GetString(key, cultureInfo);
         }
 
         /// <summary>
@@ -71,18 +72,18 @@ namespace DalveTra.MeteoStation.Mobile.Utility
         {
             TemperatureUnits = new Dictionary<TemperatureUnit, string>
             {
-                { TemperatureUnit.Celsius, GetString(nameof(Text.Measurement.TemperatureUnitCelsius)) },
-                { TemperatureUnit.Fahrenheit, GetString(nameof(Text.Measurement.TemperatureUnitFahrenheit)) }
+                { TemperatureUnit.Celsius, GetString(nameof(Measurement.TemperatureUnitCelsius)) },
+                { TemperatureUnit.Fahrenheit, GetString(nameof(Measurement.TemperatureUnitFahrenheit)) }
             };
             PrecipitationUnits = new Dictionary<PrecipitationUnit, string>
             {
-                { PrecipitationUnit.LitersPerMeterSquared, GetString(nameof(Text.Measurement.PrecipitationUnitLitersPerMeterSquared)) },
-                { PrecipitationUnit.MilimetersPerMeterSquared, GetString(nameof(Text.Measurement.PrecipitationUnitMilimetersPerMeterSquared)) }
+                { PrecipitationUnit.LitersPerMeterSquared, GetString(nameof(Measurement.PrecipitationUnitLitersPerMeterSquared)) },
+                { PrecipitationUnit.MilimetersPerMeterSquared, GetString(nameof(Measurement.PrecipitationUnitMilimetersPerMeterSquared)) }
             };
             SpeedUnits = new Dictionary<SpeedUnit, string>
             {
-                { SpeedUnit.KilometersPerHour, GetString(nameof(Text.Measurement.SpeedUnitKilometersPerHour)) },
-                { SpeedUnit.MetersPerSecond, GetString(nameof(Text.Measurement.SpeedUnitMetersPerSecond)) }
+                { SpeedUnit.KilometersPerHour, GetString(nameof(Measurement.SpeedUnitKilometersPerHour)) },
+                { SpeedUnit.MetersPerSecond, GetString(nameof(Measurement.SpeedUnitMetersPerSecond)) }
             };
             // Arrow and Cardinal have empty unit labels because the direction is drawn or spelled
             // out without a suffix; only Degrees carries a symbol. The display names are kept
@@ -91,54 +92,54 @@ namespace DalveTra.MeteoStation.Mobile.Utility
             {
                 { WindDirectionUnit.CardinalArrow, string.Empty },
                 { WindDirectionUnit.Cardinal, string.Empty },
-                { WindDirectionUnit.Degrees, GetString(nameof(Text.Measurement.WindDirectionUnitDegrees)) }
+                { WindDirectionUnit.Degrees, GetString(nameof(Measurement.WindDirectionUnitDegrees)) }
             };
             WindDirectionUnitNames = new Dictionary<WindDirectionUnit, string>
             {
-                { WindDirectionUnit.CardinalArrow, GetString(nameof(Text.Measurement.WindDirectionUnitCardinalArrowName)) },
-                { WindDirectionUnit.Cardinal, GetString(nameof(Text.Measurement.WindDirectionUnitCardinalName)) },
-                { WindDirectionUnit.Degrees, GetString(nameof(Text.Measurement.WindDirectionUnitDegreesName)) }
+                { WindDirectionUnit.CardinalArrow, GetString(nameof(Measurement.WindDirectionUnitCardinalArrowName)) },
+                { WindDirectionUnit.Cardinal, GetString(nameof(Measurement.WindDirectionUnitCardinalName)) },
+                { WindDirectionUnit.Degrees, GetString(nameof(Measurement.WindDirectionUnitDegreesName)) }
             };
             // The litre and millimetre entries reuse the precipitation resource keys, so both
             // tables show the same text for those units.
             VolumetricContentUnits = new Dictionary<VolumetricContentUnit, string>
             {
-                { VolumetricContentUnit.LitersPerMeterSquared, GetString(nameof(Text.Measurement.PrecipitationUnitLitersPerMeterSquared)) },
-                { VolumetricContentUnit.MilimetersPerMeterSquared, GetString(nameof(Text.Measurement.PrecipitationUnitMilimetersPerMeterSquared)) },
-                { VolumetricContentUnit.Percent, GetString(nameof(Text.Measurement.MeasureUnitPercents)) }
+                { VolumetricContentUnit.LitersPerMeterSquared, GetString(nameof(Measurement.PrecipitationUnitLitersPerMeterSquared)) },
+                { VolumetricContentUnit.MilimetersPerMeterSquared, GetString(nameof(Measurement.PrecipitationUnitMilimetersPerMeterSquared)) },
+                { VolumetricContentUnit.Percent, GetString(nameof(Measurement.MeasureUnitPercents)) }
             };
             HydrostaticLevelUnits = new Dictionary<HydrostaticLevelUnit, string>
             {
-                { HydrostaticLevelUnit.HeightMetre, GetString(nameof(Text.Measurement.MeasureUnitLengthMetre)) },
-                { HydrostaticLevelUnit.HeightDecimetre, GetString(nameof(Text.Measurement.MeasureUnitLengthDecimetre)) },
-                { HydrostaticLevelUnit.HeightCentimetre, GetString(nameof(Text.Measurement.MeasureUnitLengthCentimetre)) },
-                { HydrostaticLevelUnit.HeightMillimetre, GetString(nameof(Text.Measurement.MeasureUnitLengthMillimetre)) },
-                { HydrostaticLevelUnit.VolumeMetreCubic, GetString(nameof(Text.Measurement.MeasureUnitVolumeMetreCubic)) }
+                { HydrostaticLevelUnit.HeightMetre, GetString(nameof(Measurement.MeasureUnitLengthMetre)) },
+                { HydrostaticLevelUnit.HeightDecimetre, GetString(nameof(Measurement.MeasureUnitLengthDecimetre)) },
+                { HydrostaticLevelUnit.HeightCentimetre, GetString(nameof(Measurement.MeasureUnitLengthCentimetre)) },
+                { HydrostaticLevelUnit.HeightMillimetre, GetString(nameof(Measurement.MeasureUnitLengthMillimetre)) },
+                { HydrostaticLevelUnit.VolumeMetreCubic, GetString(nameof(Measurement.MeasureUnitVolumeMetreCubic)) }
             };
             // Several measure types share one resource. For example, four percentage types all map
             // to MeasureUnitPercents. The keys here must match the fixed-unit case lists in
             // GetMeasureUnitForValue and GetMeasureUnit.
             Units = new Dictionary<MeasureType, string>
             {
-                { MeasureType.BatteryVoltage, GetString(nameof(Text.Measurement.MeasureUnitVoltage)) },
-                { MeasureType.SolarPanelVoltage, GetString(nameof(Text.Measurement.MeasureUnitVoltage)) },
-                { MeasureType.SupplyValue, GetString(nameof(Text.Measurement.MeasureUnitVoltage)) },
-                { MeasureType.SolarPanelPower, GetString(nameof(Text.Measurement.MeasurePowerPerArea)) },
-                { MeasureType.AirHumidity, GetString(nameof(Text.Measurement.MeasureUnitPercents)) },
-                { MeasureType.EarthHumidity, GetString(nameof(Text.Measurement.MeasureUnitPercents)) },
-                { MeasureType.LeafWetness, GetString(nameof(Text.Measurement.MeasureUnitPercents)) },
-                { MeasureType.AirPressure, GetString(nameof(Text.Measurement.MeasureUnitHectopascal)) },
-                { MeasureType.Lightness, GetString(nameof(Text.Measurement.MeasureUnitLux)) },
-                { MeasureType.SolarRadiation, GetString(nameof(Text.Measurement.MeasureUnitEnergyPerArea)) },
-                { MeasureType.SoilSalinity, GetString(nameof(Text.Measurement.MeasureUnitVolumetricIonContent)) },
-                { MeasureType.Duration, GetString(nameof(Text.Measurement.MeasureUnitDurationHour)) },
-                { MeasureType.ParticulateMatterSize, GetString(nameof(Text.Measurement.MeasureUnitLengthMicrometre)) },
-                { MeasureType.ParticulateMatterConcentration, GetString(nameof(Text.Measurement.MeasureUnitParticulatesConcentrationMass)) },
-                { MeasureType.ChemicalSubstranceConcentration, GetString(nameof(Text.Measurement.MeasureUnitDimensionlessConcentrationPartsPerMillion)) },
-                { MeasureType.CloudCoverPercents, GetString(nameof(Text.Measurement.MeasureUnitPercents)) },
-                { MeasureType.RelativeHumidityMin, GetString(nameof(Text.Measurement.MeasureUnitPercents)) },
-                { MeasureType.RelativeHumidityMax, GetString(nameof(Text.Measurement.MeasureUnitPercents)) },
-                { MeasureType.SoilConductivity, GetString(nameof(Text.Measurement.MeasureUnitElectricalConductivity)) },
+                { MeasureType.BatteryVoltage, GetString(nameof(Measurement.MeasureUnitVoltage)) },
+                { MeasureType.SolarPanelVoltage, GetString(nameof(Measurement.MeasureUnitVoltage)) },
+                { MeasureType.SupplyValue, GetString(nameof(Measurement.MeasureUnitVoltage)) },
+                { MeasureType.SolarPanelPower, GetString(nameof(Measurement.MeasurePowerPerArea)) },
+                { MeasureType.AirHumidity, GetString(nameof(Measurement.MeasureUnitPercents)) },
+                { MeasureType.EarthHumidity, GetString(nameof(Measurement.MeasureUnitPercents)) },
+                { MeasureType.LeafWetness, GetString(nameof(Measurement.MeasureUnitPercents)) },
+                { MeasureType.AirPressure, GetString(nameof(Measurement.MeasureUnitHectopascal)) },
+                { MeasureType.Lightness, GetString(nameof(Measurement.MeasureUnitLux)) },
+                { MeasureType.SolarRadiation, GetString(nameof(Measurement.MeasureUnitEnergyPerArea)) },
+                { MeasureType.SoilSalinity, GetString(nameof(Measurement.MeasureUnitVolumetricIonContent)) },
+                { MeasureType.Duration, GetString(nameof(Measurement.MeasureUnitDurationHour)) },
+                { MeasureType.ParticulateMatterSize, GetString(nameof(Measurement.MeasureUnitLengthMicrometre)) },
+                { MeasureType.ParticulateMatterConcentration, GetString(nameof(Measurement.MeasureUnitParticulatesConcentrationMass)) },
+                { MeasureType.ChemicalSubstranceConcentration, GetString(nameof(Measurement.MeasureUnitDimensionlessConcentrationPartsPerMillion)) },
+                { MeasureType.CloudCoverPercents, GetString(nameof(Measurement.MeasureUnitPercents)) },
+                { MeasureType.RelativeHumidityMin, GetString(nameof(Measurement.MeasureUnitPercents)) },
+                { MeasureType.RelativeHumidityMax, GetString(nameof(Measurement.MeasureUnitPercents)) },
+                { MeasureType.SoilConductivity, GetString(nameof(Measurement.MeasureUnitElectricalConductivity)) },
                 { MeasureType.FlowRate, string.Empty },
                 { MeasureType.Flow, string.Empty },
                 { MeasureType.SoilMedSuction, string.Empty },
@@ -147,14 +148,14 @@ namespace DalveTra.MeteoStation.Mobile.Utility
             };
             AreaUnits = new Dictionary<AreaUnit, string>
             {
-                { AreaUnit.Decare, GetString(nameof(Text.Measurement.MeasureUnitAreaDecare)) },
-                { AreaUnit.Hectare, GetString(nameof(Text.Measurement.MeasureUnitAreaHectare)) }
+                { AreaUnit.Decare, GetString(nameof(Measurement.MeasureUnitAreaDecare)) },
+                { AreaUnit.Hectare, GetString(nameof(Measurement.MeasureUnitAreaHectare)) }
             };
             DurationUnits = new Dictionary<DurationUnit, string>
             {
-                { DurationUnit.Second, GetString(nameof(Text.Measurement.MeasureUnitDurationSecond)) },
-                { DurationUnit.Minute, GetString(nameof(Text.Measurement.MeasureUnitDurationMinute)) },
-                { DurationUnit.Hour, GetString(nameof(Text.Measurement.MeasureUnitDurationHour)) }
+                { DurationUnit.Second, GetString(nameof(Measurement.MeasureUnitDurationSecond)) },
+                { DurationUnit.Minute, GetString(nameof(Measurement.MeasureUnitDurationMinute)) },
+                { DurationUnit.Hour, GetString(nameof(Measurement.MeasureUnitDurationHour)) }
             };
         }
 

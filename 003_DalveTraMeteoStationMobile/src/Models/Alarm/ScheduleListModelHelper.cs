@@ -9,6 +9,7 @@ using Resources = Microsoft.Maui.Controls.Application;
 
 namespace DalveTra.MeteoStation.Mobile.Models.Alarm
 {
+    using Common = DalveTra.MeteoStation.Localization.Text.Common;
     public static class ScheduleListModelHelper
     {
         public static ScheduleListModel<TimeSpan> CreateDaily(IEnumerable<KeyValuePair<TimeSpan, int>> items)
@@ -62,12 +63,12 @@ namespace DalveTra.MeteoStation.Mobile.Models.Alarm
             
             if (code == AlertLevel.Normal)
             {
-                return string.Format(Text.Common.TimeAllowAfterTemplate, obj);
+                return string.Format(Common.TimeAllowAfterTemplate, obj);
             }
 
             if (code == AlertLevel.Warning)
             {
-                return string.Format(Text.Common.TimeDenyAfterTemplate, obj);
+                return string.Format(Common.TimeDenyAfterTemplate, obj);
             }
 
             // Levels other than Low and Medium have no text.

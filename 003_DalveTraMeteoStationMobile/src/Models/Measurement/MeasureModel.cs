@@ -13,6 +13,7 @@ using DeviceModel = DalveTra.MeteoStation.Web.Models.DeviceModel;
 
 namespace DalveTra.MeteoStation.Mobile.Models.Measurement
 {
+    using Common = DalveTra.MeteoStation.Localization.Text.Common;
     public class MeasureModel : IMeasureModel<decimal?>, IMeasureModel, INotifyPropertyChanged, IContextHelp
     {
         public static readonly IReadOnlyList<MeasureType> Order = MeasureTypeOrder.LatestDefault;
@@ -248,7 +249,7 @@ namespace DalveTra.MeteoStation.Mobile.Models.Measurement
                                 soilArea.Value,
                                 MidpointRounding.AwayFromZero);
 
-                            return $"{soilArea.Value} {Text.Common.DepthMeasureUnit}";
+                            return $"{soilArea.Value} {Common.DepthMeasureUnit}";
                         }
                     }
                     else
@@ -313,7 +314,7 @@ namespace DalveTra.MeteoStation.Mobile.Models.Measurement
                                     soilArea.Value,
                                     MidpointRounding.AwayFromZero);
 
-                                return $"0-{soilArea.Value} {Text.Common.DepthMeasureUnit}";
+                                return $"0-{soilArea.Value} {Common.DepthMeasureUnit}";
                             }
                         }
                     }

@@ -7,6 +7,7 @@ using DalveTra.MeteoStation.Web.Models;
 using DalveTra.MeteoStation.Web.Models.Enum;
 
 namespace DalveTra.MeteoStation.Mobile.Models.MeteoStation;
+using Common = DalveTra.MeteoStation.Localization.Text.Common;
 
 public class DeviceCardModel
 {
@@ -81,8 +82,8 @@ public class DeviceCardModel
         {
             // Phone and email fall back to the office defaults independently. The format string
             // takes the phone as {0} and the email as {1}.
-            var phoneNumber = group?.Phone ?? Text.Common.ContactOfficePhoneNumber;
-            var email = group?.Email ?? Text.Common.ContactOfficeEmail;
+            var phoneNumber = group?.Phone ?? Common.ContactOfficePhoneNumber;
+            var email = group?.Email ?? Common.ContactOfficeEmail;
 
             device.Message = string.Format(AppResources.DeviceSubscriptionRequiredMessage, phoneNumber, email);
         }

@@ -9,6 +9,7 @@ using DalveTra.MeteoStation.Web.Models;
 using DalveTra.MeteoStation.Web.Models.Account;
 
 namespace DalveTra.MeteoStation.Mobile.UI.Account;
+using Common = DalveTra.MeteoStation.Localization.Text.Common;
 
 public partial class RegisterWizardPage : BaseContentPage
 {
@@ -76,11 +77,11 @@ public partial class RegisterWizardPage : BaseContentPage
             // Email confirmation 
             if (isSuccess && service.IsSecondaryContactNeeded)
             {
-                pageConfirm.LabelText = Text.Common.ConfirmAccountPhoneLabel;
+                pageConfirm.LabelText = Common.ConfirmAccountPhoneLabel;
             }
             else
             {
-                pageConfirm.LabelText = Text.Common.ConfirmAccountEmailLabel;
+                pageConfirm.LabelText = Common.ConfirmAccountEmailLabel;
                 nextPage = pageConfirm;
             }
 

@@ -2,6 +2,7 @@ using Text = DalveTra.MeteoStation.Localization.Text;
 using DalveTra.MeteoStation.Localization.Text;
 
 namespace DalveTra.MeteoStation.Mobile.UI.Account;
+using Common = DalveTra.MeteoStation.Localization.Text.Common;
 
 public partial class WelcomePage : StepView
 {
@@ -19,6 +20,6 @@ public partial class WelcomePage : StepView
     private void OnTermsAndConditionsClick()
     {
         // The terms address comes from localized text, so it can differ per language.
-        Launcher.OpenAsync(new Uri(Text.Common.TermsAndConditionsUrl));
+        Launcher.OpenAsync(new Uri(Common.TermsAndConditionsUrl));
     }
 }

@@ -12,6 +12,7 @@ using Settings = DalveTra.MeteoStation.Mobile.Models.Alarm.Settings;
 
 namespace DalveTra.MeteoStation.Mobile.UI.Alarm
 {
+    using Common = DalveTra.MeteoStation.Localization.Text.Common;
     public partial class GroupPage : CommonContentPage
     {
         private ListView listView;
@@ -84,12 +85,12 @@ namespace DalveTra.MeteoStation.Mobile.UI.Alarm
             var isMuted = GroupItem.IsMuted;
             // The newline and state description belong only to the mute prompt. The conditional
             // operator binds looser than the concatenation.
-            var message = isMuted ? Text.Common.AlarmUnmuteImmediatelyPrompt :
-                                    Text.Common.AlarmMuteUntilTomorrowPrompt +
+            var message = isMuted ? Common.AlarmUnmuteImmediatelyPrompt :
+                                    Common.AlarmMuteUntilTomorrowPrompt +
                                     Environment.NewLine +
-                                    Text.Common.AlarmStateMuteDescription + ".";
+                                    Common.AlarmStateMuteDescription + ".";
 
-            if (await DisplayAlert(string.Empty, message, Text.Common.Yes, Text.Common.No))
+            if (await DisplayAlert(string.Empty, message, Common.Yes, Common.No))
             {
                 // Disabled while the request is in flight, so a second tap cannot send a second
                 // mute or unmute.
@@ -308,8 +309,8 @@ namespace DalveTra.MeteoStation.Mobile.UI.Alarm
         {
             if (await DisplayAlert(AppResources.ResetSettings,
                                    AppResources.AlarmResetPrompt + Environment.NewLine + AppResources.GenericConfirmPrompt,
-                                    Text.Common.Yes,
-                                    Text.Common.No))
+                                    Common.Yes,
+                                    Common.No))
             {
                 ResetSettings();
             }

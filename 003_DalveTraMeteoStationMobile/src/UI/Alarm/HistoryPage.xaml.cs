@@ -17,6 +17,7 @@ using DalveTra.MeteoStation.Localization.Text;
 using EventItemModel = DalveTra.MeteoStation.Mobile.Models.Alarm.EventItemModel;
 
 namespace DalveTra.MeteoStation.Mobile.UI.Alarm;
+using Common = DalveTra.MeteoStation.Localization.Text.Common;
 
 public partial class HistoryPage : CommonContentPage, IPendingActionPage
 {
@@ -42,7 +43,7 @@ public partial class HistoryPage : CommonContentPage, IPendingActionPage
     public HistoryPage()
     {
         this.InitializeComponent();
-        this.header.Text = $"{AppResources.MenuAlarms}: {Text.Common.History}";
+        this.header.Text = $"{AppResources.MenuAlarms}: {Common.History}";
     }
 
     public HistoryPage(int startUpWithTriggerID) : this()
@@ -204,7 +205,7 @@ public partial class HistoryPage : CommonContentPage, IPendingActionPage
                     var list = new CustomObservableCollection<DropDownListItem>();
 
                     // The "any" entry is added before the sorted items so it always stays first.
-                    list.Add(new DropDownListItem { Name = Text.Common.AnyItem });
+                    list.Add(new DropDownListItem { Name = Common.AnyItem });
 
                     list.AddRange(
                         src.Devices.Select(x => new DropDownListItem
@@ -223,7 +224,7 @@ public partial class HistoryPage : CommonContentPage, IPendingActionPage
 
                     var list = new CustomObservableCollection<DropDownListItem>();
 
-                    list.Add(new DropDownListItem { Name = Text.Common.AnyItem });
+                    list.Add(new DropDownListItem { Name = Common.AnyItem });
 
                     // Alarms sharing a template collapse into one entry; otherwise they group by
                     // name, then by ID.

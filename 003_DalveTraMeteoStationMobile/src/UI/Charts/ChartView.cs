@@ -22,6 +22,7 @@ using System.Text;
 
 namespace DalveTra.MeteoStation.Mobile.UI.Charts
 {
+    using Common = DalveTra.MeteoStation.Localization.Text.Common;
     /// <summary>
     /// Hosts a chart page in a web view built from the layout template. Sizing, aggregation, sensor
     /// and argument changes reach the page script through Eval.
@@ -146,7 +147,7 @@ namespace DalveTra.MeteoStation.Mobile.UI.Charts
             foreach (MeasureType measureType in Enum.GetValues(typeof(MeasureType)))
                 foreach (var soilMeta in (measureType == MeasureType.Rilevo_CO2 ? new string[] { ChartOptions.PrimarySensor?.Meta ?? "CO2" } : new string[] { null }))
                 {
-                    string metaSuffix = (measureType == MeasureType.Rilevo_Temperatura_Profondita_Aria || measureType == MeasureType.Rilevo_Umidita_Profondita_Aria) ? $" {Text.Common.DepthMeasureUnit}" : string.Empty;
+                    string metaSuffix = (measureType == MeasureType.Rilevo_Temperatura_Profondita_Aria || measureType == MeasureType.Rilevo_Umidita_Profondita_Aria) ? $" {Common.DepthMeasureUnit}" : string.Empty;
                     // Translated names are escaped for single quotes because each one lands inside
                     // a single-quoted JavaScript string. A missing unit value is written as the
                     // literal null.

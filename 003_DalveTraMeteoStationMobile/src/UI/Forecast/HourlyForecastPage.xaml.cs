@@ -14,6 +14,7 @@ using DalveTra.MeteoStation.Mobile.Services;
 using DalveTra.MeteoStation.Web.Models;
 
 namespace DalveTra.MeteoStation.Mobile.UI.Forecast;
+using Common = DalveTra.MeteoStation.Localization.Text.Common;
 
 public partial class HourlyForecastPage : CommonContentPage
 {
@@ -56,7 +57,7 @@ public partial class HourlyForecastPage : CommonContentPage
         (lblDay.Text, lblDate.Text) = (forecast.Day, forecast.Date);
 
         if (!string.IsNullOrWhiteSpace(ProviderName))
-            lblProvider.Text = string.Join(" | ", Text.Common.Forecast, ProviderName).ToUpper();
+            lblProvider.Text = string.Join(" | ", Common.Forecast, ProviderName).ToUpper();
 
         lblTitle.Text = device.LastPosition?.Name;
 

@@ -29,6 +29,7 @@ using System.Collections.ObjectModel;
 using System.Net;
 
 namespace DalveTra.MeteoStation.Mobile.UI.Measurement;
+using Common = DalveTra.MeteoStation.Localization.Text.Common;
 public partial class DashboardPage : CommonContentPage
 {
     FormattedTabButton tabButtonAlarm;
@@ -408,7 +409,7 @@ public partial class DashboardPage : CommonContentPage
 
     async void Alarm_Activate(object sender, EventArgs e)
     {
-        if (await DisplayAlert(AppResources.ActivateAllAlarms, AppResources.GenericConfirmPrompt ?? "", Text.Common.Yes, Text.Common.No))
+        if (await DisplayAlert(AppResources.ActivateAllAlarms, AppResources.GenericConfirmPrompt ?? "", Common.Yes, Common.No))
         {
             container.IsActivityRunning = true;
             await ETask.Run(async () =>
@@ -426,7 +427,7 @@ public partial class DashboardPage : CommonContentPage
 
     async void Alarm_Deactivate(object sender, EventArgs e)
     {
-        if (await DisplayAlert(AppResources.DeactivateAllAlarms, AppResources.GenericConfirmPrompt ?? "", Text.Common.Yes, Text.Common.No))
+        if (await DisplayAlert(AppResources.DeactivateAllAlarms, AppResources.GenericConfirmPrompt ?? "", Common.Yes, Common.No))
         {
             container.IsActivityRunning = true;
             await ETask.Run(async () =>
@@ -444,7 +445,7 @@ public partial class DashboardPage : CommonContentPage
 
     async void Alarm_Reset(object sender, EventArgs e)
     {
-        if (await DisplayAlert(AppResources.ResetAllAlarms, AppResources.AlarmResetAllPrompt + Environment.NewLine + AppResources.GenericConfirmPrompt, Text.Common.Yes, Text.Common.No))
+        if (await DisplayAlert(AppResources.ResetAllAlarms, AppResources.AlarmResetAllPrompt + Environment.NewLine + AppResources.GenericConfirmPrompt, Common.Yes, Common.No))
         {
             container.IsActivityRunning = true;
             await ETask.Run(async () =>
@@ -861,7 +862,7 @@ public partial class DashboardPage : CommonContentPage
                     aggregationMethod: aggregationMethod,
                     calibration: device.LastCalibration);
                 movings.Add(m);
-                var combinedPercipitation = Text.Common.SoilWaterContent + " + " + Text.Common.Precipitation;
+                var combinedPercipitation = Common.SoilWaterContent + " + " + Common.Precipitation;
                 // The second entry has the same value but is labelled as soil water content plus
                 // precipitation, and it is linked to the soil precipitation sensor through
                 // CombineWithSensors.
@@ -1172,8 +1173,8 @@ public partial class DashboardPage : CommonContentPage
                 MainThread.BeginInvokeOnMainThread(() => tabBar.SwitchTo(tabBar.First() as View));
             });
 
-            var phone = device?.SupportPhone ?? Text.Common.ContactOfficePhoneNumber;
-            var email = device?.SupportEmail ?? Text.Common.ContactOfficeEmail;
+            var phone = device?.SupportPhone ?? Common.ContactOfficePhoneNumber;
+            var email = device?.SupportEmail ?? Common.ContactOfficeEmail;
             string message;
             // Owners, share recipients and all other users each get their own message. Only the
             // last message has the phone and e-mail filled in.

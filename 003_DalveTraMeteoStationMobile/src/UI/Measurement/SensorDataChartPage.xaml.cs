@@ -18,6 +18,7 @@ using DalveTra.MeteoStation.Web.Models.Enum;
 using Colors = Microsoft.Maui.Graphics.Colors;
 
 namespace DalveTra.MeteoStation.Mobile.UI.Measurement;
+using Common = DalveTra.MeteoStation.Localization.Text.Common;
 
 public partial class SensorDataChartPage : SensorDataPage
 {
@@ -395,7 +396,7 @@ public partial class SensorDataChartPage : SensorDataPage
         {
             return "∑";
         }
-        return Text.Common.SoilWaterContentAverage;
+        return Common.SoilWaterContentAverage;
     }
 
     private void OfferSoilWaterContentSumOrAverage()
@@ -570,19 +571,19 @@ public partial class SensorDataChartPage : SensorDataPage
         {
             {
                 "Hour",
-                Text.Common.TabButtonDay
+                Common.TabButtonDay
             },
             {
                 "Day",
-                Text.Common.TabButtonWeek
+                Common.TabButtonWeek
             },
             {
                 "Week",
-                Text.Common.TabButtonMonth
+                Common.TabButtonMonth
             },
             {
                 "Month",
-                Text.Common.TabButtonYear
+                Common.TabButtonYear
             }
         };
         PopulateTabBar(items);

@@ -10,6 +10,7 @@ using DalveTra.MeteoStation.Web.Models.ClientUserRequest;
 using DalveTra.MeteoStation.Web.Models.Enum;
 
 namespace DalveTra.MeteoStation.Mobile.UI.Measurement;
+using Common = DalveTra.MeteoStation.Localization.Text.Common;
 
 public class SensorDataPage : CommonContentPage
 {
@@ -263,7 +264,7 @@ public class SensorDataPage : CommonContentPage
         // a calibration that has no Sentek depth; in every other case Mark and Notes stay null.
         if(measure.MeasureType == SensorMeasureType.IndividualMeasures)
         {
-            if(measure.MeasureUnit != Text.Common.MeasureUnitPercents)
+            if(measure.MeasureUnit != Common.MeasureUnitPercents)
             {
                 if(device?.LastCalibration != null)
                 {
@@ -278,7 +279,7 @@ public class SensorDataPage : CommonContentPage
                         if(areas?.Any() == true && tags?.Any() == true && areas.Count < tags.Count)
                         {
                             var builder = new System.Text.StringBuilder();
-                            builder.AppendLine(Text.Common.SoilWaterContentNoticeNonNumericValue);
+                            builder.AppendLine(Common.SoilWaterContentNoticeNonNumericValue);
                             // Each tag whose key is absent from the areas becomes one bullet line;
                             // with 2 areas keyed 1 and 2 and tags keyed 1, 2 and 3, only the tag
                             // text for key 3 is listed.
@@ -287,7 +288,7 @@ public class SensorDataPage : CommonContentPage
                                 builder.AppendLine($"• {tag}");
                             }
                             builder.AppendLine();
-                            builder.Append(Text.Common.SoilWaterContentNoticeLayerHeightEstimation);
+                            builder.Append(Common.SoilWaterContentNoticeLayerHeightEstimation);
 
                             Mark = "\uF06A";
                             Notes = builder.ToString();

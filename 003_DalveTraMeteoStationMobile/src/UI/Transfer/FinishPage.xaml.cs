@@ -7,6 +7,7 @@ using DalveTra.MeteoStation.Mobile.Resources;
 
 namespace DalveTra.MeteoStation.Mobile.UI.Transfer
 {
+    using Common = DalveTra.MeteoStation.Localization.Text.Common;
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class FinishPage : StepView
     {
@@ -28,8 +29,8 @@ namespace DalveTra.MeteoStation.Mobile.UI.Transfer
             InitializeComponent();
             // The completion text and the finish-button hint are joined with a newline; the format
             // string takes the button's localized caption as its argument.
-            lblFinish.Text = Text.Common.OwnershipTransferComplete + Environment.NewLine +
-                             string.Format(AppResources.OwnershipTransferCompleteAppend, Text.Common.FinishButton);
+            lblFinish.Text = Common.OwnershipTransferComplete + Environment.NewLine +
+                             string.Format(AppResources.OwnershipTransferCompleteAppend, Common.FinishButton);
         }
     }
 }

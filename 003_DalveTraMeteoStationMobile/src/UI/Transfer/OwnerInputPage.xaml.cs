@@ -3,6 +3,7 @@ using Microsoft.Maui.Controls.Xaml;
 using DalveTra.MeteoStation.Localization.Text;
 
 namespace DalveTra.MeteoStation.Mobile.UI.Transfer;
+using Common = DalveTra.MeteoStation.Localization.Text.Common;
 
 [XamlCompilation(XamlCompilationOptions.Compile)]
 public partial class OwnerInputPage : StepView
@@ -15,7 +16,7 @@ public partial class OwnerInputPage : StepView
         {
             serialNumber = value;
             // Rebuilt on every set; a null serial number appears as empty text in the prompt.
-            lblPrompt.Text = string.Format(Text.Common.OwnershipTransferPrompt, serialNumber);
+            lblPrompt.Text = string.Format(Common.OwnershipTransferPrompt, serialNumber);
         }
     }
 

@@ -4,6 +4,7 @@ using DalveTra.MeteoStation.Localization.Text;
 
 namespace DalveTra.MeteoStation.Mobile.UI.MeteoStation.Network
 {
+    using Common = DalveTra.MeteoStation.Localization.Text.Common;
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class FinishPage : StepView
     {
@@ -21,7 +22,7 @@ namespace DalveTra.MeteoStation.Mobile.UI.MeteoStation.Network
         {
             InitializeComponent();
 
-            lblFinish.Text = Text.Common.NetworkSetupAccessPointVerifyOk;
+            lblFinish.Text = Common.NetworkSetupAccessPointVerifyOk;
         }
     }
 }
