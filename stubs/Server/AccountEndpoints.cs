@@ -146,16 +146,6 @@ public static class AccountEndpoints
             return Api.Json(new Status(true, "The account is confirmed."));
         });
 
-        app.MapPost("/api/Account/Exit", (HttpRequest request) =>
-        {
-            var token = request.Headers.Authorization.ToString();
-            lock (state.Sync)
-            {
-                state.Sessions.Remove(token.Length > 7 ? token.Substring(7).Trim() : token);
-            }
-            return Api.Done();
-        });
-
         app.MapPost("/api/Account/Delete", (HttpContext context) =>
         {
             var account = Api.Caller(context);

@@ -31,28 +31,6 @@ public static class DeviceEndpoints
             }
         });
 
-        app.MapGet("/api/Device/GetBySerial/{serial}", (HttpContext context, string serial) =>
-        {
-            var account = Api.Caller(context);
-            lock (state.Sync)
-            {
-                var station = state.Stations.FirstOrDefault(x =>
-                    string.Equals(x.SerialHex, serial, StringComparison.OrdinalIgnoreCase) || x.SerialText == serial);
-                if (station == null)
-                {
-                    return Api.NotFound("The station was not found.");
-                }
-                if (state.AccessibleStation(account, station.Id) == null)
-                {
-                    // a station nobody owns yet can be looked at before it is registered
-                    return station.OwnerId == null
-                        ? Api.Json(new DeviceModel { ID = station.Id, SerialHex = station.SerialHex, SerialText = station.SerialText, IsAccessible = false, MeasureTypes = station.MeasureTypes })
-                        : Api.Forbidden("The station belongs to another account.");
-                }
-                return Api.Json(state.ToDeviceModel(station, account));
-            }
-        });
-
         app.MapGet("/api/Widget/Current/Device", (HttpContext context) =>
         {
             var account = Api.Caller(context);

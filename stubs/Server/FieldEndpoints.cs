@@ -106,14 +106,6 @@ public static class FieldEndpoints
             }
         });
 
-        app.MapGet("/api/Farm/Index", (HttpContext context) =>
-        {
-            lock (state.Sync)
-            {
-                return Api.Json(FarmsOf(state, Api.Caller(context)));
-            }
-        });
-
         app.MapGet("/api/Farm/IndexNames", (HttpContext context) =>
         {
             lock (state.Sync)

@@ -10,7 +10,6 @@ public static class MeasureEndpoints
     {
         // ?serialHex=&start=yyyyMMddHHmmss&end=...&measureType=&aggregationInterval=&sensorPort=&trait=
         app.MapGet("/api/Measure/GetForPeriodList", (HttpContext context) => { lock (state.Sync) return Period(state, context, null); });
-        app.MapGet("/api/Measure/GetForPeriod", (HttpContext context) => { lock (state.Sync) return Period(state, context, null); });
 
         // ?serialHex=&sensors=AirTemperature;EarthTemperature:0&aggregationInterval=&start=&end= (or now/center)
         app.MapGet("/api/Measure/GetForPeriodChart", (HttpContext context) =>
@@ -23,15 +22,6 @@ public static class MeasureEndpoints
                     try { return SensorIdentifier.Parse(x); }
                     catch { return null; }
                 }).Where(x => x != null).ToArray());
-        });
-
-        app.MapGet("/api/Measure/GetLatestData/{serialHex}", (HttpContext context, string serialHex) =>
-        {
-            lock (state.Sync)
-            {
-                var station = state.AccessibleStation(Api.Caller(context), serialHex);
-                return station == null ? Api.NotFound("The station was not found.") : Api.Json(state.LatestData(station));
-            }
         });
 
         app.MapGet("/api/Measure/GetAgroStatistics", (HttpContext context) => { lock (state.Sync) return Agro(state, context, false); });

@@ -197,21 +197,6 @@ public static class SetupEndpoints
             }
         });
 
-        app.MapGet("/api/Export/Status", (HttpContext context) =>
-        {
-            var account = Api.Caller(context);
-            lock (state.Sync)
-            {
-                var last = state.Exports.LastOrDefault(e => e.AccountId == account.Id);
-                return Api.Json(new ClientUserRequestStatus
-                {
-                    IsAllowed = account.Subscriptions.Contains(Feature.ExportDeviceMeasurements),
-                    TicketKey = last?.TicketKey,
-                    Message = last == null ? null : $"{last.Rows} rows prepared on {last.Registered:u}.",
-                });
-            }
-        });
-
         app.MapGet("/api/Export/StatusDevice/{id:int}", (HttpContext context, int id) =>
         {
             var account = Api.Caller(context);
@@ -324,17 +309,6 @@ public static class SetupEndpoints
             {
                 var station = deviceId.HasValue ? state.AccessibleStation(account, deviceId.Value) : null;
                 return station == null ? Api.NotFound("The station was not found.") : Api.Json(Tracking(state, station, since));
-            }
-        });
-
-        app.MapMethods("/api/Track/GetDeviceLastLocation/{id:int?}", GetOrPost, async (HttpContext context, int? id) =>
-        {
-            var account = Api.Caller(context);
-            var deviceId = await Api.IdOf(context.Request, id);
-            lock (state.Sync)
-            {
-                var station = deviceId.HasValue ? state.AccessibleStation(account, deviceId.Value) : null;
-                return station == null ? Api.NotFound("The station was not found.") : Api.Json(LastLocation(state, station));
             }
         });
 

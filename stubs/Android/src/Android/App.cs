@@ -30,11 +30,6 @@ namespace Android.App
         public override Context ApplicationContext => this;
 
         public virtual void OnCreate() { }
-        public virtual void OnTerminate() { }
-        public virtual void OnLowMemory() { }
-
-        public void RegisterActivityLifecycleCallbacks(IActivityLifecycleCallbacks callback) => ActivityHost.LifecycleCallbacks.Add(callback);
-        public void UnregisterActivityLifecycleCallbacks(IActivityLifecycleCallbacks callback) => ActivityHost.LifecycleCallbacks.Remove(callback);
     }
 
     public interface IActivityLifecycleCallbacks : Android.Runtime.IJavaObject
@@ -63,10 +58,6 @@ namespace Android.App
         public Application Application => Application.Context as Application;
 
         public LayoutInflater LayoutInflater => layoutInflater ??= new LayoutInflater(this);
-
-        public Window Window { get; } = new Window();
-
-        public IWindowManager WindowManager => (IWindowManager)GetSystemService(WindowService);
 
         public bool IsFinishing { get; private set; }
 
@@ -101,15 +92,12 @@ namespace Android.App
         public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, [Android.Runtime.GeneratedEnum] Android.Content.PM.Permission[] grantResults) { }
         public virtual void OnWindowFocusChanged(bool hasFocus) { }
         public virtual void OnAttachedToWindow() { }
-        public virtual void OnBackPressed() => Finish();
 
         /// <summary>Runs a lifecycle step as the system would (the host calls these).</summary>
         internal void PerformCreate(Bundle state) => OnCreate(state);
         internal void PerformNewIntent(Intent intent) => OnNewIntent(intent);
         internal void PerformDestroy() => OnDestroy();
         internal void PerformWindowFocusChanged(bool hasFocus) => OnWindowFocusChanged(hasFocus);
-
-        public bool RequestWindowFeature(WindowFeatures featureId) => true;
 
         public void SetContentView(int layoutResID) => SetContentView(LayoutInflater.Inflate(layoutResID, null));
 
@@ -162,17 +150,7 @@ namespace Android.App
     {
         public virtual void OnCreate() { }
         public virtual void OnDestroy() { }
-        public virtual StartCommandResult OnStartCommand(Intent intent, StartCommandFlags flags, int startId) => StartCommandResult.Sticky;
-        public virtual IBinder OnBind(Intent intent) => null;
-        public void StopSelf() { }
     }
-
-    public interface IBinder : Android.Runtime.IJavaObject { }
-
-    public enum StartCommandResult { StickyCompatibility = 0, Sticky = 1, NotSticky = 2, RedeliverIntent = 3 }
-
-    [Flags]
-    public enum StartCommandFlags { Redelivery = 1, Retry = 2 }
 
     [Flags]
     public enum PendingIntentFlags
@@ -211,9 +189,6 @@ namespace Android.App
 
         public static PendingIntent GetBroadcast(Context context, int requestCode, Intent intent, PendingIntentFlags flags)
             => new PendingIntent(Kind.Broadcast, context, requestCode, intent, flags);
-
-        public static PendingIntent GetService(Context context, int requestCode, Intent intent, PendingIntentFlags flags)
-            => new PendingIntent(Kind.Service, context, requestCode, intent, flags);
 
         /// <summary>Sends the intent; a fill-in intent's extras are added when the pending one is mutable.</summary>
         public void Send(Context context = null, Result code = Result.Ok, Intent fillIn = null)
@@ -269,8 +244,6 @@ namespace Android.App
 
         public void SetSound(Android.Net.Uri sound, Android.Media.AudioAttributes audioAttributes) => Sound = sound;
         public void SetShowBadge(bool showBadge) => CanShowBadge = showBadge;
-        public void EnableVibration(bool vibration) { }
-        public void EnableLights(bool lights) { }
     }
 
     public class Notification : Java.Lang.Object
@@ -288,17 +261,11 @@ namespace Android.App
 
         public IDictionary<int, Notification> Posted { get; } = new Dictionary<int, Notification>();
 
-        public IList<NotificationChannel> NotificationChannels { get { lock (channels) return channels.Values.ToList(); } }
-
         public void CreateNotificationChannel(NotificationChannel channel) { lock (channels) channels[channel.Id] = channel; }
-
-        public NotificationChannel GetNotificationChannel(string id) { lock (channels) return channels.TryGetValue(id, out var c) ? c : null; }
 
         public void Notify(int id, Notification notification) { lock (Posted) Posted[id] = notification; }
 
         public void Cancel(int id) { lock (Posted) Posted.Remove(id); }
-
-        public void CancelAll() { lock (Posted) Posted.Clear(); }
     }
 
     // ---- manifest attributes ----
@@ -315,12 +282,8 @@ namespace Android.App
         public bool Exported { get; set; }
         public bool NoHistory { get; set; }
         public bool Enabled { get; set; } = true;
-        public bool ExcludeFromRecents { get; set; }
-        public string TaskAffinity { get; set; }
         public Android.Content.PM.LaunchMode LaunchMode { get; set; }
         public Android.Content.PM.ConfigChanges ConfigurationChanges { get; set; }
-        public Android.Content.PM.ScreenOrientation ScreenOrientation { get; set; }
-        public SoftInput WindowSoftInputMode { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Class | AttributeTargets.Assembly, AllowMultiple = false)]
@@ -331,11 +294,6 @@ namespace Android.App
         public string RoundIcon { get; set; }
         public string Name { get; set; }
         public string Theme { get; set; }
-        public bool AllowBackup { get; set; } = true;
-        public bool Debuggable { get; set; }
-        public bool UsesCleartextTraffic { get; set; }
-        public bool SupportsRtl { get; set; }
-        public bool LargeHeap { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = false)]
@@ -346,8 +304,6 @@ namespace Android.App
         public string Permission { get; set; }
         public bool Exported { get; set; }
         public bool Enabled { get; set; } = true;
-        public string Process { get; set; }
-        public bool DirectBootAware { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Class | AttributeTargets.Assembly, AllowMultiple = true)]
@@ -359,12 +315,7 @@ namespace Android.App
         public string[] DataSchemes { get; set; }
         public string DataScheme { get; set; }
         public string DataHost { get; set; }
-        public string DataPath { get; set; }
-        public string DataPathPrefix { get; set; }
-        public string[] DataMimeTypes { get; set; }
         public string Label { get; set; }
-        public int Priority { get; set; }
-        public bool AutoVerify { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Class | AttributeTargets.Assembly, AllowMultiple = true)]
@@ -374,21 +325,6 @@ namespace Android.App
         public string Name { get; }
         public string Resource { get; set; }
         public string Value { get; set; }
-    }
-
-    [AttributeUsage(AttributeTargets.Assembly, AllowMultiple = true)]
-    public sealed class UsesPermissionAttribute : Attribute
-    {
-        public UsesPermissionAttribute(string name) { Name = name; }
-        public string Name { get; }
-    }
-
-    [Flags]
-    public enum SoftInput
-    {
-        StateUnspecified = 0,
-        AdjustResize = 16,
-        AdjustPan = 32,
     }
 
     /// <summary>
@@ -413,8 +349,6 @@ namespace Android.App
 
         /// <summary>The activity in front, if any.</summary>
         public static Activity Current { get { lock (running) return running.LastOrDefault(a => !a.IsFinishing); } }
-
-        public static IReadOnlyList<Activity> Running { get { lock (running) return running.ToList(); } }
 
         /// <summary>The app's MainLauncher activity type, found by the host (or on first look-up).</summary>
         public static Type LauncherActivityType { get; set; }

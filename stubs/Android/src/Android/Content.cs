@@ -22,18 +22,13 @@ namespace Android.Content
 
     public abstract class Context : Java.Lang.Object
     {
-        public const string AlarmService = "alarm";
-        public const string AppwidgetService = "appwidget";
         public const string CameraService = "camera";
         public const string LayoutInflaterService = "layout_inflater";
         public const string LocationService = "location";
         public const string NotificationService = "notification";
         public const string PowerService = "power";
         public const string WindowService = "window";
-        public const string InputMethodService = "input_method";
         public const string ConnectivityService = "connectivity";
-        public const string ClipboardService = "clipboard";
-        public const string VibratorService = "vibrator";
         public const string WifiService = "wifi";
 
         /// <summary>The package name that the manifest gives the app.</summary>
@@ -56,8 +51,6 @@ namespace Android.Content
         public virtual Resources.Theme Theme => new Resources.Theme();
 
         public virtual Java.IO.File CacheDir => Dir("cache");
-
-        public virtual Java.IO.File FilesDir => Dir("files");
 
         private static Java.IO.File Dir(string name)
         {
@@ -114,8 +107,6 @@ namespace Android.Content
     public class ContentResolver : Java.Lang.Object
     {
         public const string SchemeAndroidResource = "android.resource";
-        public const string SchemeContent = "content";
-        public const string SchemeFile = "file";
     }
 
     public sealed class ComponentName : Java.Lang.Object
@@ -136,13 +127,10 @@ namespace Android.Content
     {
         public const string ActionMain = "android.intent.action.MAIN";
         public const string ActionView = "android.intent.action.VIEW";
-        public const string ActionSend = "android.intent.action.SEND";
-        public const string ActionBootCompleted = "android.intent.action.BOOT_COMPLETED";
         public const string CategoryDefault = "android.intent.category.DEFAULT";
         public const string CategoryBrowsable = "android.intent.category.BROWSABLE";
         public const string CategoryLauncher = "android.intent.category.LAUNCHER";
         public const string ExtraAlarmCount = "android.intent.extra.ALARM_COUNT";
-        public const string ExtraText = "android.intent.extra.TEXT";
 
         private Bundle extras;
 
@@ -182,9 +170,6 @@ namespace Android.Content
         public Intent SetFlags(ActivityFlags flags) { Flags = flags; return this; }
         public Intent AddFlags(ActivityFlags flags) { Flags |= flags; return this; }
         public Intent AddCategory(string category) { Categories.Add(category); return this; }
-        public Intent SetComponent(ComponentName component) { Component = component; return this; }
-        public Intent SetClass(Context packageContext, Type type) { Component = new ComponentName(packageContext, type); return this; }
-        public Intent SetPackage(string packageName) { return this; }
 
         public Intent PutExtra(string name, string value) { Put(name, value); return this; }
         public Intent PutExtra(string name, int value) { Put(name, value); return this; }
@@ -206,17 +191,8 @@ namespace Android.Content
 
         public Intent PutExtras(Intent src) => PutExtras(src?.extras);
 
-        public Intent ReplaceExtras(Bundle bundle) { extras = bundle == null ? null : new Bundle(bundle); return this; }
-
-        public void RemoveExtra(string name) => extras?.Remove(name);
-
-        public bool HasExtra(string name) => extras?.ContainsKey(name) ?? false;
         public string GetStringExtra(string name) => extras?.GetString(name);
         public int GetIntExtra(string name, int defaultValue) => extras == null ? defaultValue : extras.GetInt(name, defaultValue);
-        public long GetLongExtra(string name, long defaultValue) => extras == null ? defaultValue : extras.GetLong(name, defaultValue);
-        public bool GetBooleanExtra(string name, bool defaultValue) => extras == null ? defaultValue : extras.GetBoolean(name, defaultValue);
-        public int[] GetIntArrayExtra(string name) => extras?.GetIntArray(name);
-        public Bundle GetBundleExtra(string name) => extras?.GetBundle(name);
 
         public override string ToString() => $"Intent {{ act={Action} dat={Data} flg={Flags} cmp={Component} }}";
     }
@@ -232,12 +208,6 @@ namespace Android.Content
     public abstract class BroadcastReceiver : Java.Lang.Object
     {
         public abstract void OnReceive(Context context, Intent intent);
-        public PendingResult GoAsync() => new PendingResult();
-
-        public sealed class PendingResult : Java.Lang.Object
-        {
-            public void Finish() { }
-        }
     }
 
     /// <summary>Declares a broadcast receiver for the manifest.</summary>
@@ -250,13 +220,6 @@ namespace Android.Content
         public string Name { get; set; }
         public string Permission { get; set; }
         public string Icon { get; set; }
-        public bool DirectBootAware { get; set; }
-    }
-
-    public interface IDialogInterface : Android.Runtime.IJavaObject
-    {
-        void Dismiss();
-        void Cancel();
     }
 
     public interface ISharedPreferences : Android.Runtime.IJavaObject
@@ -484,13 +447,6 @@ namespace Android.Content.PM
         SingleInstance = 3,
     }
 
-    public enum ScreenOrientation
-    {
-        Unspecified = -1,
-        Landscape = 0,
-        Portrait = 1,
-    }
-
     public class PackageManager : Java.Lang.Object
     {
         /// <summary>The intent that starts the app's launcher activity (found by the host).</summary>
@@ -514,8 +470,6 @@ namespace Android.Content.Res
 
         public Android.Util.DisplayMetrics DisplayMetrics { get; } = Android.Util.DisplayMetrics.Default;
 
-        public Configuration Configuration { get; } = new Configuration();
-
         /// <summary>
         /// Looks a resource up by name in the app's designer class (the type registered in
         /// <see cref="ResourceIdentifiers"/>); 0 when there is none, as on Android.
@@ -525,13 +479,7 @@ namespace Android.Content.Res
 
         public string GetString(int id) => ResourceIdentifiers.GetString(id);
 
-        public string GetResourceEntryName(int id) => ResourceIdentifiers.NameOf(id);
-
-        public Android.Graphics.Drawables.Drawable GetDrawable(int id, Theme theme) => new Android.Graphics.Drawables.BitmapDrawable(id);
-
         public Android.Graphics.Color GetColor(int id, Theme theme) => Android.Graphics.Color.Black;
-
-        public float GetDimension(int id) => 0f;
 
         public sealed class Theme : Java.Lang.Object { }
     }
@@ -539,7 +487,6 @@ namespace Android.Content.Res
     public class Configuration : Java.Lang.Object
     {
         public Java.Util.Locale Locale { get; set; } = Java.Util.Locale.Default;
-        public float FontScale { get; set; } = 1f;
     }
 
     public class ColorStateList : Java.Lang.Object
@@ -547,7 +494,6 @@ namespace Android.Content.Res
         public ColorStateList(int[][] states, int[] colors) { States = states; Colors = colors; }
         public int[][] States { get; }
         public int[] Colors { get; }
-        public int DefaultColor => Colors.Length > 0 ? Colors[Colors.Length - 1] : 0;
         public static ColorStateList ValueOf(Android.Graphics.Color color) => new ColorStateList(new[] { new int[0] }, new[] { color.ToArgb() });
     }
 

@@ -175,15 +175,12 @@ namespace Android.Locations
     {
         public const string GpsProvider = "gps";
         public const string NetworkProvider = "network";
-        public const string PassiveProvider = "passive";
 
         private readonly List<ILocationListener> listeners = new List<ILocationListener>();
 
         public bool IsLocationEnabled => true;
 
         public IList<string> GetProviders(bool enabledOnly) => new List<string> { GpsProvider, NetworkProvider };
-
-        public bool IsProviderEnabled(string provider) => provider == GpsProvider || provider == NetworkProvider;
 
         public Location GetLastKnownLocation(string provider)
         {
@@ -215,25 +212,12 @@ namespace Android.Locations
             lock (listeners)
                 listeners.RemoveAll(l => ReferenceEquals(l, listener));
         }
-
-        /// <summary>Delivers a fix to the listeners (a host's or a test's "move the phone").</summary>
-        public void Deliver(Location location)
-        {
-            ILocationListener[] current;
-            lock (listeners)
-                current = listeners.ToArray();
-            foreach (var listener in current)
-                listener.OnLocationChanged(location);
-        }
     }
 
     public class Address : Java.Lang.Object
     {
         public string Locality { get; set; }
         public string SubAdminArea { get; set; }
-        public string AdminArea { get; set; }
-        public string CountryCode { get; set; }
-        public string CountryName { get; set; }
         public double Latitude { get; set; }
         public double Longitude { get; set; }
     }
@@ -242,7 +226,6 @@ namespace Android.Locations
     public class Geocoder : Java.Lang.Object
     {
         public Geocoder(Context context) { }
-        public static bool IsPresent => false;
         public Task<IList<Address>> GetFromLocationAsync(double latitude, double longitude, int maxResults)
             => Task.FromResult<IList<Address>>(new List<Address>());
     }
@@ -268,15 +251,6 @@ namespace Android.Text
     {
         public TextChangedEventArgs(string text) { Text = text; }
         public string Text { get; }
-    }
-
-    public class SpannableString : Java.Lang.Object, Java.Lang.ICharSequence
-    {
-        private readonly string text;
-        public SpannableString(string text) { this.text = text ?? string.Empty; }
-        public int Length() => text.Length;
-        public char CharAt(int index) => text[index];
-        public override string ToString() => text;
     }
 }
 
@@ -327,8 +301,6 @@ namespace Android.Animation
 
         protected void SetValues(int[] values) => this.values = values;
 
-        public void AddUpdateListener(IAnimatorUpdateListener listener) => listeners.Add(listener);
-
         public new ValueAnimator SetDuration(long duration) { base.SetDuration(duration); return this; }
 
         public override void Start()
@@ -376,7 +348,6 @@ namespace Android.Animation
     {
         private Animator[] items = new Animator[0];
         public void PlaySequentially(params Animator[] items) => this.items = items;
-        public void PlayTogether(params Animator[] items) => this.items = items;
         public override void Start() { foreach (var a in items) a.Start(); }
         public override void Cancel() { foreach (var a in items) a.Cancel(); }
     }

@@ -44,7 +44,6 @@ namespace Android.Net
         {
             private readonly NetworkRequest result = new NetworkRequest();
             public Builder AddTransportType(TransportType transportType) => this;
-            public Builder AddCapability(NetCapability capability) => this;
             public Builder RemoveCapability(NetCapability capability) => this;
             public Builder SetNetworkSpecifier(NetworkSpecifier networkSpecifier) { result.Specifier = networkSpecifier; return this; }
             public NetworkRequest Build() => result;

@@ -27,13 +27,10 @@ namespace Android.OS
                 return key != null && map.TryGetValue(key, out var v) && v is T t ? t : defaultValue;
         }
 
-        public int Size() { lock (map) return map.Count; }
-        public bool IsEmpty { get { lock (map) return map.Count == 0; } }
         public ICollection<string> KeySet() { lock (map) return map.Keys.ToList(); }
         public bool ContainsKey(string key) { lock (map) return map.ContainsKey(key); }
         public void Remove(string key) { lock (map) map.Remove(key); }
         public void Clear() { lock (map) map.Clear(); }
-        public void PutAll(Bundle bundle) { if (bundle != null) foreach (var k in bundle.KeySet()) Put(k, bundle.GetRaw(k)); }
 
         public Java.Lang.Object Get(string key)
         {
@@ -56,13 +53,8 @@ namespace Android.OS
         public void PutInt(string key, int value) => Put(key, value);
         public void PutLong(string key, long value) => Put(key, value);
         public void PutBoolean(string key, bool value) => Put(key, value);
-        public void PutDouble(string key, double value) => Put(key, value);
         public void PutFloat(string key, float value) => Put(key, value);
-        public void PutIntArray(string key, int[] value) => Put(key, value);
-        public void PutStringArray(string key, string[] value) => Put(key, value);
-        public void PutBundle(string key, Bundle value) => Put(key, value);
         public void PutParcelable(string key, IParcelable value) => Put(key, value);
-        public void PutByteArray(string key, byte[] value) => Put(key, value);
 
         public string GetString(string key) => Get<string>(key, null);
         public string GetString(string key, string defaultValue) => Get(key, defaultValue);
@@ -76,10 +68,7 @@ namespace Android.OS
         public double GetDouble(string key, double defaultValue) => Get(key, defaultValue);
         public float GetFloat(string key) => Get(key, 0f);
         public int[] GetIntArray(string key) => Get<int[]>(key, null);
-        public string[] GetStringArray(string key) => Get<string[]>(key, null);
         public Bundle GetBundle(string key) => Get<Bundle>(key, null);
-        public byte[] GetByteArray(string key) => Get<byte[]>(key, null);
-        public Java.Lang.Object GetParcelable(string key) => Get<Java.Lang.Object>(key, null);
 
         public override string ToString() { lock (map) return "Bundle[{" + string.Join(", ", map.Select(p => p.Key + "=" + p.Value)) + "}]"; }
     }
@@ -108,16 +97,12 @@ namespace Android.OS
     public static class Build
     {
         public static string Model => "Android SDK built for x86_64";
-        public static string Manufacturer => "Google";
-        public static string Brand => "google";
         public static string Device => "generic_x86_64";
-        public static string Product => "sdk_gphone64_x86_64";
 
         public static class VERSION
         {
             public static BuildVersionCodes SdkInt => BuildVersionCodes.UpsideDownCake;
             public static string Release => "14";
-            public static string Sdk => "34";
         }
     }
 
@@ -125,7 +110,6 @@ namespace Android.OS
     {
         private Looper() { }
         public static Looper MainLooper { get; } = new Looper();
-        public static Looper MyLooper() => UiLoop.IsMainThread ? MainLooper : null;
         public static void Prepare() { }
     }
 
@@ -144,37 +128,13 @@ namespace Android.OS
             return true;
         }
         public bool PostDelayed(Java.Lang.IRunnable r, long delayMillis) => PostDelayed(r.Run, delayMillis);
-        public void RemoveCallbacksAndMessages(Java.Lang.Object token) { }
     }
 
     public class PowerManager : Java.Lang.Object
     {
-        public bool IsInteractive => true;
-        public bool IsIgnoringBatteryOptimizations(string packageName) => true;
-        public WakeLock NewWakeLock(WakeLockFlags levelAndFlags, string tag) => new WakeLock();
-
-        public sealed class WakeLock : Java.Lang.Object
-        {
-            public bool IsHeld { get; private set; }
-            public void Acquire() => IsHeld = true;
-            public void Release() => IsHeld = false;
-        }
-    }
-
-    [Flags]
-    public enum WakeLockFlags
-    {
-        Partial = 1,
-        ScreenDim = 6,
-        ScreenBright = 10,
-        Full = 26,
-        AcquireCausesWakeup = 268435456,
-        OnAfterRelease = 536870912,
     }
 
     public static class Process
     {
-        public static int MyPid() => System.Environment.ProcessId;
-        public static void KillProcess(int pid) => System.Environment.Exit(0);
     }
 }

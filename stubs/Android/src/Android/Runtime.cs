@@ -25,7 +25,6 @@ namespace Android.Runtime
         public string Name { get; }
         public string Signature { get; set; }
         public string Connector { get; set; }
-        public bool DoNotGenerateAcw { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Parameter | AttributeTargets.ReturnValue)]
@@ -34,8 +33,6 @@ namespace Android.Runtime
     [AttributeUsage(AttributeTargets.All)]
     public sealed class PreserveAttribute : Attribute
     {
-        public bool AllMembers { get; set; }
-        public bool Conditional { get; set; }
     }
 
     public class RaiseThrowableEventArgs : EventArgs
@@ -48,14 +45,6 @@ namespace Android.Runtime
     public static class AndroidEnvironment
     {
         public static event EventHandler<RaiseThrowableEventArgs> UnhandledExceptionRaiser;
-
-        /// <summary>Hands an exception to the subscribers, as the runtime does for uncaught Java throwables.</summary>
-        public static bool RaiseThrowable(Exception e)
-        {
-            var args = new RaiseThrowableEventArgs(e);
-            UnhandledExceptionRaiser?.Invoke(null, args);
-            return args.Handled;
-        }
     }
 
     public static class Extensions

@@ -98,10 +98,6 @@ namespace Android.Util
             return 0;
         }
 
-        public static int Verbose(string tag, string msg) => Write("V", tag, msg);
-        public static int Debug(string tag, string msg) => Write("D", tag, msg);
-        public static int Info(string tag, string msg) => Write("I", tag, msg);
-        public static int Warn(string tag, string msg) => Write("W", tag, msg);
         public static int Error(string tag, string msg) => Write("E", tag, msg);
         public static int Wtf(string tag, string msg) => Write("F", tag, msg);
     }
@@ -134,11 +130,6 @@ namespace Android
 
         public sealed class Attribute
         {
-            public const int StateEnabled = 16842910;
-            public const int StateFocused = 16842908;
-            public const int StatePressed = 16842919;
-            public const int StateSelected = 16842913;
-            public const int StateChecked = 16842912;
         }
 
         public sealed class Color
@@ -187,9 +178,6 @@ namespace Android
             public const string AccessFineLocation = "android.permission.ACCESS_FINE_LOCATION";
             public const string Camera = "android.permission.CAMERA";
             public const string WriteExternalStorage = "android.permission.WRITE_EXTERNAL_STORAGE";
-            public const string ReadExternalStorage = "android.permission.READ_EXTERNAL_STORAGE";
-            public const string PostNotifications = "android.permission.POST_NOTIFICATIONS";
-            public const string Internet = "android.permission.INTERNET";
         }
     }
 }

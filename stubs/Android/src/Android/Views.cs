@@ -75,8 +75,6 @@ namespace Android.Views
         public float GetY() => Y;
         public float GetX(int pointerIndex) => X;
         public float GetY(int pointerIndex) => Y;
-        public float RawX => X;
-        public float RawY => Y;
     }
 
     public class ContextThemeWrapper : ContextWrapper
@@ -88,19 +86,8 @@ namespace Android.Views
     public class Window : Java.Lang.Object
     {
         public WindowManagerFlags Flags { get; private set; }
-        public Color StatusBarColor { get; set; }
-        public Color NavigationBarColor { get; set; }
-        public View DecorView { get; } = new FrameLayoutView();
         public void AddFlags(WindowManagerFlags flags) => Flags |= flags;
-        public void ClearFlags(WindowManagerFlags flags) => Flags &= ~flags;
         public void SetFlags(WindowManagerFlags flags, WindowManagerFlags mask) => Flags = (Flags & ~mask) | (flags & mask);
-        public void SetStatusBarColor(Color color) => StatusBarColor = color;
-        public void SetSoftInputMode(Android.App.SoftInput mode) { }
-
-        private sealed class FrameLayoutView : ViewGroup
-        {
-            public FrameLayoutView() : base(Android.App.Application.Context) { }
-        }
     }
 
     public interface IWindowManager : Android.Runtime.IJavaObject
@@ -115,10 +102,7 @@ namespace Android.Views
 
     public class Display : Java.Lang.Object
     {
-        public int DisplayId => 0;
         public void GetMetrics(DisplayMetrics outMetrics) => outMetrics.SetTo(DisplayMetrics.Default);
-        public void GetRealMetrics(DisplayMetrics outMetrics) => outMetrics.SetTo(DisplayMetrics.Default);
-        public void GetSize(Point outSize) { outSize.X = DisplayMetrics.Default.WidthPixels; outSize.Y = DisplayMetrics.Default.HeightPixels; }
     }
 
     public class View : Java.Lang.Object
@@ -146,19 +130,6 @@ namespace Android.Views
 
         public bool Enabled { get; set; } = true;
         public bool Clickable { get; set; }
-        public bool LongClickable { get; set; }
-        public bool Focusable { get; set; }
-        public bool FocusableInTouchMode { get; set; }
-        public bool Selected { get; set; }
-        public bool Activated { get; set; }
-        public float Alpha { get; set; } = 1f;
-        public float Elevation { get; set; }
-        public float TranslationX { get; set; }
-        public float TranslationY { get; set; }
-        public float ScaleX { get; set; } = 1f;
-        public float ScaleY { get; set; } = 1f;
-        public float Rotation { get; set; }
-        public string ContentDescription { get; set; }
         public Drawable Background { get; set; }
         public ViewGroup.LayoutParams LayoutParameters { get; set; }
         public int PaddingLeft { get; private set; }
@@ -171,21 +142,12 @@ namespace Android.Views
         public int Height { get; private set; }
         public int Right => Left + Width;
         public int Bottom => Top + Height;
-        public int MeasuredWidth => Width;
-        public int MeasuredHeight => Height;
         public bool IsAttachedToWindow { get; private set; }
-        public bool IsShown => Visibility == ViewStates.Visible && (Parent == null || Parent.IsShown);
 
         public event EventHandler Click;
-        public event EventHandler<LongClickEventArgs> LongClick;
-        public event EventHandler<TouchEventArgs> Touch;
-        public event EventHandler<FocusChangeEventArgs> FocusChange;
-        public event EventHandler<KeyEventArgs> KeyPress;
         public event EventHandler<LayoutChangeEventArgs> LayoutChange;
 
         private IOnClickListener clickListener;
-
-        public void SetOnClickListener(IOnClickListener listener) { clickListener = listener; Clickable = listener != null; }
 
         /// <summary>A tap, as the touch screen would deliver it.</summary>
         public virtual bool PerformClick()
@@ -197,25 +159,7 @@ namespace Android.Views
             return clickListener != null || Click != null;
         }
 
-        public bool PerformLongClick()
-        {
-            var e = new LongClickEventArgs(true);
-            LongClick?.Invoke(this, e);
-            return e.Handled;
-        }
-
         public virtual bool OnTouchEvent(MotionEvent e) => false;
-        public virtual bool DispatchTouchEvent(MotionEvent e)
-        {
-            var args = new TouchEventArgs(true, e);
-            if (Touch != null)
-            {
-                Touch(this, args);
-                if (args.Handled)
-                    return true;
-            }
-            return OnTouchEvent(e);
-        }
 
         public void SetPadding(int left, int top, int right, int bottom)
         {
@@ -224,13 +168,9 @@ namespace Android.Views
 
         public void SetBackgroundColor(Color color) => Background = new ColorDrawable(color);
         public void SetBackgroundResource(int resid) => Background = resid == 0 ? null : new BitmapDrawable(resid);
-        public void SetBackgroundDrawable(Drawable d) => Background = d;
         public void SetBackground(Drawable d) => Background = d;
         public void SetMinimumHeight(int minHeight) { }
         public void SetMinimumWidth(int minWidth) { }
-
-        public Java.Lang.Object GetTag(int key) { lock (keyedTags) return keyedTags.TryGetValue(key, out var v) ? v : null; }
-        public void SetTag(int key, Java.Lang.Object tag) { lock (keyedTags) keyedTags[key] = tag; }
 
         /// <summary>Places the view (the stand-in's layout pass).</summary>
         public void Layout(int l, int t, int r, int b)
@@ -251,12 +191,6 @@ namespace Android.Views
         protected virtual void OnDraw(Canvas canvas) { }
         public virtual void Draw(Canvas canvas) { Background?.Draw(canvas); OnDraw(canvas); }
         public void Invalidate() { }
-        public void PostInvalidate() { }
-        public void RequestLayout() { }
-        public bool RequestFocus() { FocusChange?.Invoke(this, new FocusChangeEventArgs(true, true)); return true; }
-        public void ClearFocus() { FocusChange?.Invoke(this, new FocusChangeEventArgs(true, false)); }
-        public bool Post(Action action) { Microsoft.Maui.Dispatching.UiLoop.Post(action); return true; }
-        public bool PostDelayed(Action action, long delayMillis) { Microsoft.Maui.Dispatching.UiLoop.PostDelayed(TimeSpan.FromMilliseconds(delayMillis), action); return true; }
 
         protected virtual void OnAttachedToWindow() { }
         protected virtual void OnDetachedFromWindow() { }
@@ -282,22 +216,9 @@ namespace Android.Views
 
         internal virtual View FindViewTraversal(int id) => Id == id ? this : null;
 
-        public View FindViewWithTag(Java.Lang.Object tag) => Equals(Tag, tag) ? this : null;
-
         public interface IOnClickListener : Android.Runtime.IJavaObject
         {
             void OnClick(View v);
-        }
-
-        public interface IOnTouchListener : Android.Runtime.IJavaObject
-        {
-            bool OnTouch(View v, MotionEvent e);
-        }
-
-        public class LongClickEventArgs : EventArgs
-        {
-            public LongClickEventArgs(bool handled) { Handled = handled; }
-            public bool Handled { get; set; }
         }
 
         public class TouchEventArgs : EventArgs
@@ -314,11 +235,6 @@ namespace Android.Views
             public bool HasFocus { get; }
         }
 
-        public class KeyEventArgs : EventArgs
-        {
-            public bool Handled { get; set; }
-        }
-
         public class LayoutChangeEventArgs : EventArgs
         {
             public LayoutChangeEventArgs(int left, int top, int right, int bottom) { Left = left; Top = top; Right = right; Bottom = bottom; }
@@ -327,20 +243,6 @@ namespace Android.Views
             public int Right { get; }
             public int Bottom { get; }
         }
-
-        public static class MeasureSpec
-        {
-            public static int GetSize(int measureSpec) => measureSpec & 0x3FFFFFFF;
-            public static MeasureSpecMode GetMode(int measureSpec) => (MeasureSpecMode)(measureSpec & unchecked((int)0xC0000000));
-            public static int MakeMeasureSpec(int size, MeasureSpecMode mode) => (size & 0x3FFFFFFF) | (int)mode;
-        }
-    }
-
-    public enum MeasureSpecMode
-    {
-        Unspecified = 0,
-        Exactly = 1073741824,
-        AtMost = -2147483648,
     }
 
     public class ViewGroup : View
@@ -353,8 +255,6 @@ namespace Android.Views
         protected ViewGroup(IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
         public int ChildCount { get { lock (children) return children.Count; } }
-
-        public View GetChildAt(int index) { lock (children) return index >= 0 && index < children.Count ? children[index] : null; }
 
         public IReadOnlyList<View> Children { get { lock (children) return children.ToList(); } }
 
@@ -398,8 +298,6 @@ namespace Android.Views
             }
         }
 
-        public void RemoveViewAt(int index) => RemoveView(GetChildAt(index));
-
         public virtual void RemoveAllViews()
         {
             foreach (var child in Children)
@@ -439,10 +337,6 @@ namespace Android.Views
 
         public class LayoutParams : Java.Lang.Object
         {
-            public const int MatchParent = -1;
-            public const int FillParent = -1;
-            public const int WrapContent = -2;
-
             public LayoutParams(int width, int height) { Width = width; Height = height; }
             public LayoutParams(LayoutParams source) : this(source.Width, source.Height) { }
             public int Width { get; set; }
@@ -453,11 +347,6 @@ namespace Android.Views
         {
             public MarginLayoutParams(int width, int height) : base(width, height) { }
             public MarginLayoutParams(LayoutParams source) : base(source) { }
-            public int LeftMargin { get; set; }
-            public int TopMargin { get; set; }
-            public int RightMargin { get; set; }
-            public int BottomMargin { get; set; }
-            public void SetMargins(int left, int top, int right, int bottom) { LeftMargin = left; TopMargin = top; RightMargin = right; BottomMargin = bottom; }
         }
     }
 
@@ -664,10 +553,5 @@ namespace Android.Views.Animations
     public class AccelerateDecelerateInterpolator : Java.Lang.Object, IInterpolator, Android.Animation.ITimeInterpolator
     {
         public float GetInterpolation(float input) => (float)(Math.Cos((input + 1) * Math.PI) / 2.0 + 0.5);
-    }
-
-    public class LinearInterpolator : Java.Lang.Object, IInterpolator, Android.Animation.ITimeInterpolator
-    {
-        public float GetInterpolation(float input) => input;
     }
 }

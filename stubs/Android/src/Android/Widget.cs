@@ -45,8 +45,6 @@ namespace Android.Widget
         public int MaxLines { get; private set; } = int.MaxValue;
         public GravityFlags Gravity { get; set; }
         public Android.Content.Res.ColorStateList TextColors { get; private set; }
-        public Android.Text.InputTypes InputType { get; set; }
-        public bool IsTextSelectable { get; private set; }
 
         public event EventHandler<Android.Text.TextChangedEventArgs> TextChanged;
 
@@ -57,15 +55,7 @@ namespace Android.Widget
         public void SetTextColor(Android.Content.Res.ColorStateList colors) => TextColors = colors;
         public void SetTextSize(ComplexUnitType unit, float size) => TextSize = size;
         public void SetMaxLines(int maxLines) => MaxLines = maxLines;
-        public void SetSingleLine(bool singleLine) => MaxLines = singleLine ? 1 : int.MaxValue;
-        public void SetTypeface(Typeface tf, TypefaceStyle style) => Typeface = tf;
-        public void SetTextIsSelectable(bool selectable) => IsTextSelectable = selectable;
-        public void SetHintTextColor(Color color) { }
         public void SetShadowLayer(float radius, float dx, float dy, Color color) { }
-        public void SetIncludeFontPadding(bool includePad) { }
-        public void SetLineSpacing(float add, float mult) { }
-        public void SetAllCaps(bool allCaps) { }
-        public void Append(string text) => Text += text;
 
         public override string ToString() => $"{GetType().Name}(\"{Text}\")";
 
@@ -74,8 +64,6 @@ namespace Android.Widget
             private BufferType(string name) { Name = name; }
             public string Name { get; }
             public static BufferType Normal { get; } = new BufferType("NORMAL");
-            public static BufferType Spannable { get; } = new BufferType("SPANNABLE");
-            public static BufferType Editable { get; } = new BufferType("EDITABLE");
         }
     }
 
@@ -90,7 +78,6 @@ namespace Android.Widget
         public int SelectionEnd { get; private set; }
         public void SetSelection(int index) { SelectionStart = SelectionEnd = index; }
         public void SetSelection(int start, int stop) { SelectionStart = start; SelectionEnd = stop; }
-        public void SelectAll() => SetSelection(0, Text.Length);
         public virtual bool OnTextContextMenuItem(int id) => true;
     }
 
@@ -175,11 +162,6 @@ namespace Android.Widget
             ImageResource = resId;
             Drawable = resId == 0 ? null : Android.Graphics.Drawables.DrawableFactory.FromResource(resId);
         }
-
-        public void SetImageDrawable(Drawable drawable) { ImageResource = 0; Drawable = drawable; }
-        public void SetImageBitmap(Bitmap bm) { ImageResource = 0; Drawable = new BitmapDrawable(bm); }
-        public void SetScaleType(ScaleType scaleType) => ScaleType = scaleType;
-        public void SetColorFilter(Color color) { }
     }
 
     public enum ScaleType { Matrix, FitXy, FitStart, FitCenter, FitEnd, Center, CenterCrop, CenterInside }
@@ -220,22 +202,10 @@ namespace Android.Widget
 
     public enum Orientation { Horizontal = 0, Vertical = 1 }
 
-    public class RelativeLayout : ViewGroup
-    {
-        public RelativeLayout(Context context) : base(context) { }
-        public RelativeLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
-    }
-
     public class ScrollView : FrameLayout
     {
         public ScrollView(Context context) : base(context) { }
         public ScrollView(Context context, IAttributeSet attrs) : base(context, attrs) { }
-    }
-
-    public class Space : View
-    {
-        public Space(Context context) : base(context) { }
-        public Space(Context context, IAttributeSet attrs) : base(context, attrs) { }
     }
 
     public class ViewFlipper : FrameLayout
@@ -253,12 +223,6 @@ namespace Android.Widget
         public AdapterViewFlipper(Context context, IAttributeSet attrs) : base(context, attrs) { }
     }
 
-    public class StackView : FrameLayout
-    {
-        public StackView(Context context) : base(context) { }
-        public StackView(Context context, IAttributeSet attrs) : base(context, attrs) { }
-    }
-
     public class ProgressBar : View
     {
         public ProgressBar(Context context) : base(context) { }
@@ -268,7 +232,6 @@ namespace Android.Widget
         private int progress;
         public int Max { get; set; } = 100;
         public int Min { get; set; }
-        public bool Indeterminate { get; set; }
 
         public virtual int Progress
         {
@@ -337,10 +300,7 @@ namespace Android.Widget
         public virtual View GetDropDownView(int position, View convertView, ViewGroup parent) => GetView(position, convertView, parent);
         public virtual int ViewTypeCount => 1;
         public virtual int GetItemViewType(int position) => 0;
-        public virtual bool HasStableIds => false;
-        public virtual bool IsEmpty => Count == 0;
         public virtual void NotifyDataSetChanged() => DataSetChanged?.Invoke(this, EventArgs.Empty);
-        public virtual void NotifyDataSetInvalidated() => DataSetChanged?.Invoke(this, EventArgs.Empty);
     }
 
     public abstract class BaseAdapter<T> : BaseAdapter
@@ -378,12 +338,10 @@ namespace Android.Widget
         public virtual Filter Filter => null;
 
         public void Add(Java.Lang.Object item) { lock (objects) objects.Add(item); NotifyDataSetChanged(); }
-        public void Insert(Java.Lang.Object item, int index) { lock (objects) objects.Insert(index, item); NotifyDataSetChanged(); }
         public void Remove(Java.Lang.Object item) { lock (objects) objects.Remove(item); NotifyDataSetChanged(); }
         public void AddAll(System.Collections.ICollection collection) { lock (objects) objects.AddRange(collection.Cast<object>()); NotifyDataSetChanged(); }
         public void AddAll(params Java.Lang.Object[] items) { lock (objects) objects.AddRange(items); NotifyDataSetChanged(); }
         public void Clear() { lock (objects) objects.Clear(); NotifyDataSetChanged(); }
-        public int GetPosition(Java.Lang.Object item) { lock (objects) return objects.IndexOf(item); }
 
         public void SetDropDownViewResource(int resource) => dropDownResource = resource;
 
@@ -446,32 +404,12 @@ namespace Android.Widget
 
         public Java.Lang.Object SelectedItem => SelectedItemPosition < 0 ? null : RawAdapter?.GetItem(SelectedItemPosition);
 
-        public Java.Lang.Object GetItemAtPosition(int position) => RawAdapter?.GetItem(position);
-
         public virtual void SetSelection(int position)
         {
             if (position == SelectedItemPosition)
                 return;
             SelectedItemPosition = position;
             ItemSelected?.Invoke(this, new ItemSelectedEventArgs(this, null, position, position));
-        }
-
-        /// <summary>A tap on a row, as the touch screen delivers it.</summary>
-        public bool PerformItemClick(View view, int position, long id)
-        {
-            ItemClick?.Invoke(this, new ItemClickEventArgs(this, view, position, id));
-            return ItemClick != null;
-        }
-
-        /// <summary>The row views for the current adapter contents (the stand-in's screen reads them).</summary>
-        public IList<View> CreateRowViews()
-        {
-            var adapter = RawAdapter;
-            var rows = new List<View>();
-            if (adapter != null)
-                for (int i = 0; i < adapter.Count; i++)
-                    rows.Add(adapter.GetView(i, null, this));
-            return rows;
         }
 
         public class ItemClickEventArgs : EventArgs
@@ -490,12 +428,6 @@ namespace Android.Widget
             public View View { get; }
             public int Position { get; }
             public long Id { get; }
-        }
-
-        public interface IOnItemSelectedListener : Android.Runtime.IJavaObject
-        {
-            void OnItemSelected(AdapterView parent, View view, int position, long id);
-            void OnNothingSelected(AdapterView parent);
         }
     }
 
@@ -617,10 +549,8 @@ namespace Android.Widget
         public void SetTextViewText(int viewId, string text) { Texts[viewId] = text; Add(viewId, v => ((TextView)v).Text = text); }
         public void SetTextViewText(int viewId, Java.Lang.ICharSequence text) => SetTextViewText(viewId, text?.ToString());
         public void SetTextColor(int viewId, Color color) => Add(viewId, v => ((TextView)v).SetTextColor(color));
-        public void SetTextViewTextSize(int viewId, ComplexUnitType units, float size) => Add(viewId, v => ((TextView)v).SetTextSize(units, size));
         public void SetViewVisibility(int viewId, ViewStates visibility) { Visibilities[viewId] = visibility; Add(viewId, v => v.Visibility = visibility); }
         public void SetImageViewResource(int viewId, int srcId) { Images[viewId] = srcId; Add(viewId, v => ((ImageView)v).SetImageResource(srcId)); }
-        public void SetImageViewBitmap(int viewId, Bitmap bitmap) => Add(viewId, v => ((ImageView)v).SetImageBitmap(bitmap));
         public void SetViewPadding(int viewId, int left, int top, int right, int bottom) => Add(viewId, v => v.SetPadding(left, top, right, bottom));
         public void SetDisplayedChild(int viewId, int childIndex) => Add(viewId, v => ((ViewFlipper)v).DisplayedChild = childIndex);
         public void ShowNext(int viewId) => Add(viewId, v => ((ViewFlipper)v).ShowNext());

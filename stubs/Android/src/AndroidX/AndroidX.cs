@@ -90,7 +90,6 @@ namespace AndroidX.Core.View
         {
             public static int SystemBars() => 519;
             public static int DisplayCutout() => 128;
-            public static int Ime() => 8;
         }
     }
 
@@ -114,7 +113,6 @@ namespace AndroidX.Core.Graphics
     {
         private Insets(int left, int top, int right, int bottom) { Left = left; Top = top; Right = right; Bottom = bottom; }
         public static Insets None { get; } = new Insets(0, 0, 0, 0);
-        public static Insets Of(int left, int top, int right, int bottom) => new Insets(left, top, right, bottom);
         public int Left { get; }
         public int Top { get; }
         public int Right { get; }
@@ -226,13 +224,11 @@ namespace AndroidX.Fragment.App
         public Android.Views.View View { get; private set; }
         public Android.Content.Res.Resources Resources => Context?.Resources ?? Android.Content.Res.Resources.System;
         public LayoutInflater LayoutInflater => new LayoutInflater(Activity);
-        public bool IsAdded => Activity != null;
 
         public virtual void OnCreate(Bundle savedInstanceState) { }
         public virtual Android.Views.View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState) => null;
         public virtual void OnDestroy() { }
         public virtual void OnResume() { }
-        public virtual void OnPause() { }
 
         /// <summary>Attaches the fragment to its activity and builds its view (what the fragment manager does).</summary>
         internal Android.Views.View Create(FragmentActivity activity, ViewGroup container)
@@ -274,11 +270,6 @@ namespace AndroidX.Fragment.App
     public abstract class FragmentStatePagerAdapter : FragmentPagerAdapterBase
     {
         protected FragmentStatePagerAdapter(FragmentManager fm) : base(fm) { }
-    }
-
-    public abstract class FragmentPagerAdapter : FragmentPagerAdapterBase
-    {
-        protected FragmentPagerAdapter(FragmentManager fm) : base(fm) { }
     }
 }
 
@@ -353,8 +344,6 @@ namespace Google.Android.Material.Snackbar
     public class Snackbar : Java.Lang.Object
     {
         public const int LengthIndefinite = -2;
-        public const int LengthShort = -1;
-        public const int LengthLong = 0;
 
         private readonly string text;
         private string actionText;
@@ -390,9 +379,6 @@ namespace Google.Android.Material.Snackbar
             Last = this;
             Console.WriteLine("[snackbar] " + text + (actionText == null ? string.Empty : " [" + actionText + "]"));
         }
-
-        /// <summary>A tap on the action.</summary>
-        public void Tap() => action?.Invoke(View);
     }
 }
 

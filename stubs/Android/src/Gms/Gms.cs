@@ -53,7 +53,6 @@ namespace Android.Gms.Maps.Model
     public static class BitmapDescriptorFactory
     {
         public static BitmapDescriptor FromResource(int resourceId) => new BitmapDescriptor(resourceId, null);
-        public static BitmapDescriptor FromBitmap(Android.Graphics.Bitmap image) => new BitmapDescriptor(0, image);
     }
 
     public class MarkerOptions : Java.Lang.Object
@@ -61,8 +60,6 @@ namespace Android.Gms.Maps.Model
         public LatLng Position { get; private set; }
         public string Title { get; private set; }
         public BitmapDescriptor Icon { get; private set; }
-        public MarkerOptions SetPosition(LatLng position) { Position = position; return this; }
-        public MarkerOptions SetTitle(string title) { Title = title; return this; }
         public MarkerOptions SetIcon(BitmapDescriptor icon) { Icon = icon; return this; }
     }
 
@@ -73,11 +70,9 @@ namespace Android.Gms.Maps.Model
         public string Title { get; set; }
         public BitmapDescriptor Icon { get; private set; }
         public bool Visible { get; set; } = true;
-        public float ZIndex { get; set; }
         public Java.Lang.Object Tag { get; set; }
         public bool IsInfoWindowShown { get; private set; }
         public void ShowInfoWindow() => IsInfoWindowShown = true;
-        public void HideInfoWindow() => IsInfoWindowShown = false;
         public void SetIcon(BitmapDescriptor icon) => Icon = icon;
         public void Remove() => Visible = false;
     }
@@ -164,21 +159,6 @@ namespace Android.Gms.Maps
 
         public Projection Projection => new Projection(CameraPosition, view.Width, view.Height, DisplayMetrics.Default.Density);
 
-        public IInfoWindowAdapter InfoWindowAdapter { get; private set; }
-
-        public IReadOnlyList<Marker> Markers => markers;
-
-        public void MoveCamera(CameraPosition position) => CameraPosition = position;
-
-        public Marker AddMarker(MarkerOptions options)
-        {
-            var marker = new Marker(options);
-            markers.Add(marker);
-            return marker;
-        }
-
-        public void SetInfoWindowAdapter(IInfoWindowAdapter adapter) => InfoWindowAdapter = adapter;
-
         public void Clear() => markers.Clear();
 
         public interface IInfoWindowAdapter : Android.Runtime.IJavaObject
@@ -208,10 +188,7 @@ namespace Android.Gms.Maps
 
         public void OnCreate(Android.OS.Bundle savedInstanceState) { }
         public void OnResume() { }
-        public void OnPause() { }
         public void OnDestroy() { }
-        public void OnLowMemory() { }
-        public void OnSaveInstanceState(Android.OS.Bundle outState) { }
     }
 }
 
@@ -310,9 +287,6 @@ namespace Android.Gms.Tasks
 
         public static Task FromResult(Java.Lang.Object result) => new Task(System.Threading.Tasks.Task.FromResult(result));
 
-        public static Task FromException(Java.Lang.Exception e) => new Task(System.Threading.Tasks.Task.FromException<Java.Lang.Object>(e));
-
-        public bool IsComplete => inner.IsCompleted;
         public bool IsCanceled => inner.IsCanceled;
         public bool IsSuccessful => inner.Status == TaskStatus.RanToCompletion;
         public Java.Lang.Object Result => inner.Result;
@@ -328,9 +302,6 @@ namespace Android.Gms.Tasks
         }
 
         public Task AddOnCompleteListener(IOnCompleteListener listener) => Then(() => listener.OnComplete(this));
-        public Task AddOnSuccessListener(IOnSuccessListener listener) => Then(() => { if (IsSuccessful) listener.OnSuccess(Result); });
-        public Task AddOnFailureListener(IOnFailureListener listener) => Then(() => { if (!IsSuccessful && !IsCanceled) listener.OnFailure(Exception); });
-        public Task AddOnCanceledListener(IOnCanceledListener listener) => Then(() => { if (IsCanceled) listener.OnCanceled(); });
     }
 }
 
@@ -340,7 +311,5 @@ namespace Android.Gms.Extensions
     {
         public static async System.Threading.Tasks.Task<TResult> AsAsync<TResult>(this Android.Gms.Tasks.Task task) where TResult : Java.Lang.Object
             => (TResult)await task.Inner.ConfigureAwait(false);
-
-        public static System.Threading.Tasks.Task AsAsync(this Android.Gms.Tasks.Task task) => task.Inner;
     }
 }

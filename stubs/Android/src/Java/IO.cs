@@ -13,8 +13,6 @@ namespace Java.IO
         public string AbsolutePath => System.IO.Path.GetFullPath(Path);
         public string Name => System.IO.Path.GetFileName(Path);
         public bool Exists() => System.IO.File.Exists(Path) || System.IO.Directory.Exists(Path);
-        public bool IsDirectory => System.IO.Directory.Exists(Path);
-        public bool Mkdirs() { System.IO.Directory.CreateDirectory(Path); return true; }
         public bool Delete()
         {
             if (System.IO.File.Exists(Path)) { System.IO.File.Delete(Path); return true; }
@@ -69,8 +67,6 @@ namespace Java.Util
             }
         }
 
-        public string DisplayCountry => GetDisplayCountry(Default);
-
         public override string ToString() => string.IsNullOrEmpty(Country) ? Language : Language + "_" + Country;
     }
 }
@@ -101,7 +97,6 @@ namespace AndroidX.AppCompat.Content.Res
 {
     public static class AppCompatResources
     {
-        public static Android.Graphics.Drawables.Drawable GetDrawable(Android.Content.Context context, int resId) => Android.Graphics.Drawables.DrawableFactory.FromResource(resId);
     }
 }
 

@@ -22,8 +22,6 @@ namespace Java.Lang
 
         protected virtual void Dispose(bool disposing) { }
 
-        public virtual int GetHashCodeJava() => GetHashCode();
-
         /// <summary>A Java array holding the items (as Java.Lang.Object.FromArray makes).</summary>
         public static Object FromArray<T>(T[] value) => value == null ? null : new JavaArray(value);
 
@@ -97,8 +95,6 @@ namespace Java.Lang
                 return register?.Name ?? Type.FullName;
             }
         }
-        public string SimpleName => Type.Name;
-        public string CanonicalName => Name;
         public static Class FromType(Type type) => new Class(type);
         public override string ToString() => "class " + Name;
         public override bool Equals(object obj) => obj is Class c && c.Type == Type;
@@ -112,8 +108,6 @@ namespace Java.Lang
         public Throwable(string message, System.Exception inner) : base(message, inner) { }
         public IntPtr Handle => IntPtr.Zero;
         public void Dispose() { }
-        public string LocalizedMessage => Message;
-        public static Throwable FromException(System.Exception e) => e as Throwable ?? new Throwable(e.Message, e);
     }
 
     public class Exception : Throwable
@@ -131,12 +125,5 @@ namespace Java.Lang
     public interface IRunnable : IJavaObject, IDisposable
     {
         void Run();
-    }
-
-    public sealed class Runnable : Object, IRunnable
-    {
-        private readonly Action action;
-        public Runnable(Action action) { this.action = action; }
-        public void Run() => action?.Invoke();
     }
 }

@@ -45,7 +45,6 @@ namespace Xamarin.GoogleAndroid.Libraries.Places.Api.Model
             private Field(string name) { Name = name; }
             public string Name { get; }
             public static Field LatLng { get; } = new Field("LAT_LNG");
-            public static Field Name_ { get; } = new Field("NAME");
         }
     }
 
