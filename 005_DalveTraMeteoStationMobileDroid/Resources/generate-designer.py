@@ -17,23 +17,24 @@ TV, IV, FL, LL = 'TextView', 'ImageView', 'FrameLayout', 'LinearLayout'
 L = {
  'splash': [(TV, 'loadingMessage'), (TV, 'errorMessage'), (IV, 'meteobot_animation')],
  'activity_splash': [(TV, 'txtLoadingMessage'), (TV, 'txtErrorMessage'), (IV, 'imgLoadingAnimation')],
- 'widget_current_layout_v4': [(FL, 'appwidget_item'), (IV, 'appwidget_background_solid'), (IV, 'appwidget_background_wallpaper'),
+ # the item (what a tap on the row opens) holds the header, the sensors, the forecasts and the pager; the background lies under it
+ 'widget_current_layout_v4': [(IV, 'appwidget_background_solid'), (IV, 'appwidget_background_wallpaper'),
      (IV, 'appwidget_background_gradient_mono'), (IV, 'appwidget_corner_top_left'), (IV, 'appwidget_corner_top_right'),
-     (TV, 'appwidget_location_name'), (TV, 'appwidget_location_time_simple'), (TV, 'appwidget_location_time_simple_placeholder'),
-     (LL, 'appwidget_location_time_complex'), (TV, 'appwidget_location_time_main'), (TV, 'appwidget_location_time_sub'),
-     (TV, 'appwidget_location_time_loading'), (LL, 'sensor_row'), (LL, 'sensor_row_placeholder'),
-     (FL, 'sensor_1_frame'), (FL, 'sensor_2_frame'), (FL, 'sensor_3_frame')]
-     + [(FL, 'forecast_row_%d' % i) for i in range(1, 6)] + [(LL, 'appwidget_pager')]
-     + [(IV, 'appwidget_pager_%d' % i) for i in range(1, 8)] + [(IV, 'appwidget_pager_up'), (IV, 'appwidget_pager_down')],
+     (LL, 'appwidget_item', [(TV, 'appwidget_location_name'), (TV, 'appwidget_location_time_simple'), (TV, 'appwidget_location_time_simple_placeholder'),
+     (LL, 'appwidget_location_time_complex', [(TV, 'appwidget_location_time_main'), (TV, 'appwidget_location_time_sub')]),
+     (TV, 'appwidget_location_time_loading'), (LL, 'sensor_row', [(FL, 'sensor_1_frame'), (FL, 'sensor_2_frame'), (FL, 'sensor_3_frame')]),
+     (LL, 'sensor_row_placeholder')]
+     + [(FL, 'forecast_row_%d' % i) for i in range(1, 6)]
+     + [(LL, 'appwidget_pager', [(IV, 'appwidget_pager_%d' % i) for i in range(1, 8)] + [(IV, 'appwidget_pager_up'), (IV, 'appwidget_pager_down')])])],
  'sensor_layout_s': [(IV, 'lsensorImage'), (IV, 'lsensorSymbol'), (TV, 'lsensorValue'), (TV, 'lsensorUnit')],
  'forecast_row_s': [(TV, 'appwidget_forecast_date'), (TV, 'appwidget_forecast_time'), (IV, 'appwidget_forecast_image'),
      (TV, 'appwidget_forecast_temp_max_value'), (TV, 'appwidget_forecast_temp_max_unit'), (TV, 'appwidget_forecast_temp_min_value'),
      (TV, 'appwidget_forecast_temp_min_unit'), (TV, 'appwidget_forecast_rain_value'), (TV, 'appwidget_forecast_rain_unit'),
      (TV, 'appwidget_forecast_wind_value'), (TV, 'appwidget_forecast_wind_unit')],
- 'widget_current_empty': [(LL, 'appwidget_message_container'), (TV, 'appwidget_message'), (IV, 'button_refresh'), (IV, 'widget_refresh_indicator')],
- 'widget_current_flipper': [(LL, 'appwidget_message_container'), (TV, 'appwidget_message'), (IV, 'button_refresh'),
-     (IV, 'widget_refresh_indicator'), (FL, 'appwidget_pager_filler'), (IV, 'appwidget_pager_down_fill'), (LL, 'appwidget_pager'),
-     (IV, 'appwidget_pager_up'), (IV, 'appwidget_pager_down'), (TV, 'widget_collection_empty')],
+ 'widget_current_empty': [(LL, 'appwidget_message_container', [(TV, 'appwidget_message')]), (IV, 'button_refresh'), (IV, 'widget_refresh_indicator')],
+ 'widget_current_flipper': [(LL, 'appwidget_message_container', [(TV, 'appwidget_message')]), (IV, 'button_refresh'),
+     (IV, 'widget_refresh_indicator'), (FL, 'appwidget_pager_filler'), (IV, 'appwidget_pager_down_fill'),
+     (LL, 'appwidget_pager', [(IV, 'appwidget_pager_up'), (IV, 'appwidget_pager_down')]), (TV, 'widget_collection_empty')],
  'widget_current_configure_wizard': [('DalveTra.MeteoStation.Mobile.Droid.CurrentStepViewPager', 'appwidget_viewpager'), ('ProgressBar', 'appwidget_progress')],
  'widget_current_configure_selection': [(TV, 'appwidget_prompt'), ('androidx.appcompat.widget.SearchView', 'appwidget_search'),
      ('ListView', 'appwidget_list'), ('Button', 'appwidget_button_back'), ('Button', 'appwidget_button_next')],
@@ -49,6 +50,8 @@ for s in ['m', 'l', 'xl']:
     L['forecast_row_' + s] = L['forecast_row_s']
 for n in range(7, 13):
     L['flipper_%02d' % n] = L['widget_current_flipper'] + [('AdapterViewFlipper', 'widget_collection_%02d' % n)]
+# the collection layout that CurrentCollectionBuilder builds (its first collection view)
+L['widget_current_flipper'] = L['flipper_07']
 # single-view layouts: the root is the view
 single = {'widget_current_configure_groupitem': (TV, 'appwidget_group_header')}
 for m in ['map_marker_medium', 'map_device_small', 'map_marker_large', 'map_device_large', 'map_marker_pin', 'map_symbol_selected']:
@@ -64,14 +67,23 @@ for name in sorted(set(L) | set(single)):
         idattr = '\n    android:id="@+id/%s"' % i if i else ''
         xml = head + '<%s xmlns:android="%s"%s\n    android:layout_width="wrap_content"\n    android:layout_height="wrap_content" />\n' % (tag, A, idattr)
     else:
-        lines = []
-        for tag, i in L[name]:
+        def element(entry, indent):
+            tag, i = entry[0], entry[1]
+            pad = ' ' * indent
             extra = ''
             if i == 'meteobot_animation':
-                extra = '\n        android:src="@drawable/meteobot_animation"'
+                extra = '\n%s    android:src="@drawable/meteobot_animation"' % pad
             if i == 'appwidget_slider_transparency':
-                extra = '\n        android:max="100"'
-            lines.append('    <%s\n        android:id="@+id/%s"\n        android:layout_width="wrap_content"\n        android:layout_height="wrap_content"%s />' % (tag, i, extra))
+                extra = '\n%s    android:max="100"' % pad
+            # shown by the code when needed (the back step, the busy bar while saving, the pager of several pages)
+            if i in ('appwidget_button_back', 'appwidget_progress', 'appwidget_pager', 'appwidget_pager_down_fill'):
+                extra = '\n%s    android:visibility="gone"' % pad
+            open_ = '%s<%s\n%s    android:id="@+id/%s"\n%s    android:layout_width="wrap_content"\n%s    android:layout_height="wrap_content"%s' % (pad, tag, pad, i, pad, pad, extra)
+            if len(entry) < 3:
+                return open_ + ' />'
+            inner = '\n'.join(element(c, indent + 4) for c in entry[2])
+            return '%s>\n%s\n%s</%s>' % (open_, inner, pad, tag)
+        lines = [element(e, 4) for e in L[name]]
         xml = head + '<LinearLayout xmlns:android="%s"\n    android:layout_width="match_parent"\n    android:layout_height="match_parent"\n    android:orientation="vertical">\n%s\n</LinearLayout>\n' % (A, '\n'.join(lines))
     open(os.path.join(here, 'layout', name + '.xml'), 'w').write(xml)
 
@@ -80,7 +92,18 @@ def png():
         return struct.pack('>I', len(d)) + t + d + struct.pack('>I', zlib.crc32(t + d) & 0xffffffff)
     return (b'\x89PNG\r\n\x1a\n' + chunk(b'IHDR', struct.pack('>IIBBBBB', 1, 1, 8, 6, 0, 0, 0))
             + chunk(b'IDAT', zlib.compress(b'\x00\x00\x00\x00\x00')) + chunk(b'IEND', b''))
-draw = sorted(kinds['Drawable'] | {'meteobot_animation_1'})
+# The icons that are looked up by key (Resources.GetIdentifier): a sensor's image is its measure
+# type's key (MeasureModel.GetImageKey with the type's default trait, lowercased), for each type the
+# widget and its sensor list offer (MeasureTypeOrder.LatestDefault); a forecast's is the key of its
+# prediction code, and the preview's forecast shows w01.
+sensor_icons = ['precipitation', 'windspeed', 'airtemperature', 'radianttemperature', 'heatindextemperature', 'dewpoint',
+    'wetbulb', 'wetbulbdepression', 'earthhumidity', 'earthtemperature', 'soilsalinity', 'soilwatercontent', 'leafwetness',
+    'hydrostaticlevel', 'watertemperature', 'solarradiation', 'solarenergy', 'sunshineduration', 'evapotranspiration',
+    'airhumidity', 'airpressure', 'winddirection', 'chemicalsubstranceconcentrationph', 'particulatematterconcentration2p5',
+    'particulatemattersize', 'batteryvoltage', 'solarpanelvoltage', 'lightness', 'precipitationintensity',
+    'precipitationprobability', 'weathercondition', 'unspecified']
+forecast_icons = ['predictioncode', 'w01']
+draw = sorted(kinds['Drawable'] | {'meteobot_animation_1'} | set(sensor_icons) | set(forecast_icons))
 os.makedirs(os.path.join(here, 'drawable'), exist_ok=True)
 for d in draw:
     open(os.path.join(here, 'drawable', d + '.png'), 'wb').write(png())
@@ -104,7 +127,12 @@ open(os.path.join(here, 'xml', 'widget_current_info.xml'), 'w').write(
     '    android:configure="biz.dalvetra.meteobot.CurrentConfigurator"\n    android:resizeMode="horizontal|vertical"\n'
     '    android:widgetCategory="home_screen" />\n' % A)
 
-ids = set(i for v in L.values() for _, i in v) | set(i for _, i in single.values() if i) | kinds['Id'] | {'snackbar_text'}
+def ids_of(entries):
+    for e in entries:
+        yield e[1]
+        if len(e) > 2:
+            yield from ids_of(e[2])
+ids = set(i for v in L.values() for i in ids_of(v)) | set(i for _, i in single.values() if i) | kinds['Id'] | {'snackbar_text'}
 types = [('Color', {'colorBright'}), ('Drawable', set(draw) | {'meteobot_animation'}), ('Id', ids), ('Layout', set(L) | set(single)),
          ('Mipmap', {'icon_app'}), ('String', {'app_name'}), ('Style', {'MeteobotTheme', 'Theme_Splash', 'WidgetTheme'}),
          ('Xml', {'widget_current_info'})]

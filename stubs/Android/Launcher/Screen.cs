@@ -17,9 +17,10 @@ namespace Android.Launcher
     /// <summary>
     /// Commands: a button's, list item's or tappable text's words (or its [number]) taps it;
     /// "type &lt;placeholder or number&gt; = text" types into an entry (or picks in a picker);
-    /// "back"; "menu" opens/closes a flyout; "show" prints again; "quit".
+    /// "back"; "menu" opens/closes a flyout; "show" prints again; "quit". The phone's own screens
+    /// (home screen, notifications, the app's native activities) are in HomeScreen.cs and NativeScreen.cs.
     /// </summary>
-    sealed class Screen
+    sealed partial class Screen
     {
         static readonly TimeSpan Settle = TimeSpan.FromMilliseconds(400);
         static readonly TimeSpan MaxWait = TimeSpan.FromSeconds(10);
@@ -84,6 +85,7 @@ namespace Android.Launcher
                 Show(dialog);
                 return result.Task;
             };
+            StartPhone();
         }
 
         void Show(Dialog dialog) => UiLoop.Post(() => dialogs.Add(dialog));
@@ -178,6 +180,8 @@ namespace Android.Launcher
         bool HandleCore(string line)
         {
             if (line.Length == 0)
+                return true;
+            if (HandlePhone(line))
                 return true;
             switch (line.ToLowerInvariant())
             {
@@ -313,6 +317,13 @@ namespace Android.Launcher
             inputs.Clear();
             text.Clear();
 
+            // the home screen, the notifications or a native activity in front
+            if (dialogs.Count == 0 && PrintPhone())
+            {
+                Output(always);
+                return;
+            }
+
             var root = CurrentRoot();
             var page = Shown(root);
             // A page on the screen is on the platform: what it left pending (alerts) runs now.
@@ -367,6 +378,11 @@ namespace Android.Launcher
                 Walk(page, 1);
             }
 
+            Output(always);
+        }
+
+        void Output(bool always)
+        {
             var now = text.ToString();
             if (always || now != shown)
             {
@@ -401,7 +417,7 @@ namespace Android.Launcher
                 var tapper = view.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault();
                 if (tapper != null)
                 {
-                    Row(depth, () => Tap(tapper, view), d => WalkChildren(element, d), element is Label l ? LabelText(l) : null, "", view);
+                    Row(depth, () => Tap(tapper, view), d => WalkChildren(element, d), element is Label l ? LabelText(l) : element is InputView i ? Clean(string.IsNullOrEmpty(i.Text) ? i.Placeholder : i.Text) : null, "", view);
                     return;
                 }
             }
@@ -521,6 +537,20 @@ namespace Android.Launcher
                 Line(depth + 1, x);
         }
 
+        /// <summary>A group's header: its plain texts after "--", its buttons and entries below.</summary>
+        void GroupHeader(int depth, View header)
+        {
+            var saved = text.ToString();
+            text.Clear();
+            Walk(header, depth + 1);
+            var inner = text.ToString().Split('\n', StringSplitOptions.RemoveEmptyEntries).Select(x => x.Trim()).ToList();
+            text.Clear().Append(saved);
+            bool Interactive(string x) => x.StartsWith("[") || x.StartsWith("<");
+            Line(depth, "-- " + string.Join(" | ", inner.Where(x => !Interactive(x))));
+            foreach (var x in inner.Where(Interactive))
+                Line(depth + 1, x);
+        }
+
         void WalkListView(ListView list, int depth)
         {
             if (list.Header is View header) Walk(header, depth);
@@ -531,7 +561,11 @@ namespace Android.Launcher
                 {
                     var group = cells.GetGroup(g);
                     var groupIndex = g;
-                    Line(depth, $"-- {Clean(list.GroupDisplayBinding != null ? Convert.ToString(group.Name) : group.Name)}");
+                    // the group's header template (its buttons can be tapped), else its name
+                    if (list.GroupHeaderTemplate != null && group.HeaderContent is ViewCell groupHeader && groupHeader.View != null)
+                        GroupHeader(depth, groupHeader.View);
+                    else
+                        Line(depth, $"-- {Clean(list.GroupDisplayBinding != null ? Convert.ToString(group.Name) : group.Name)}");
                     for (int i = 0; i < group.Count; i++)
                     {
                         var index = i;

@@ -93,6 +93,9 @@ namespace Android.App
         public virtual void OnWindowFocusChanged(bool hasFocus) { }
         public virtual void OnAttachedToWindow() { }
 
+        /// <summary>The back key: an activity finishes unless it handles it.</summary>
+        public virtual void OnBackPressed() => Finish();
+
         /// <summary>Runs a lifecycle step as the system would (the host calls these).</summary>
         internal void PerformCreate(Bundle state) => OnCreate(state);
         internal void PerformNewIntent(Intent intent) => OnNewIntent(intent);
@@ -252,6 +255,8 @@ namespace Android.App
         public string ContentTitle { get; internal set; }
         public string ContentText { get; internal set; }
         public PendingIntent ContentIntent { get; internal set; }
+        /// <summary>Taken off the shade when tapped.</summary>
+        public bool AutoCancel { get; internal set; }
     }
 
     /// <summary>Keeps the channels and the posted notifications (the phone's shade).</summary>
@@ -261,9 +266,24 @@ namespace Android.App
 
         public IDictionary<int, Notification> Posted { get; } = new Dictionary<int, Notification>();
 
+        /// <summary>What the phone shows when a notification is posted (a heads-up line on the stand-in screen).</summary>
+        public static Action<int, Notification> Shown { get; set; } = (id, n) => Console.WriteLine($"[notification] {n.ContentTitle}: {n.ContentText}");
+
         public void CreateNotificationChannel(NotificationChannel channel) { lock (channels) channels[channel.Id] = channel; }
 
-        public void Notify(int id, Notification notification) { lock (Posted) Posted[id] = notification; }
+        public void Notify(int id, Notification notification)
+        {
+            // As on Android 8 and later: a notification on a channel that was never created is not shown.
+            bool known;
+            lock (channels) known = channels.ContainsKey(notification.ChannelId ?? string.Empty);
+            if (!known)
+            {
+                Console.WriteLine($"(notification \"{notification.ContentTitle}\" dropped: no channel \"{notification.ChannelId}\")");
+                return;
+            }
+            lock (Posted) Posted[id] = notification;
+            Shown?.Invoke(id, notification);
+        }
 
         public void Cancel(int id) { lock (Posted) Posted.Remove(id); }
     }
@@ -353,6 +373,12 @@ namespace Android.App
         /// <summary>The app's MainLauncher activity type, found by the host (or on first look-up).</summary>
         public static Type LauncherActivityType { get; set; }
 
+        /// <summary>Told when an activity comes to the front (created, or re-used with a new intent).</summary>
+        public static event Action<Activity> Resumed;
+
+        /// <summary>Told when an activity finishes (its result set), before it leaves the screen.</summary>
+        public static event Action<Activity> Finishing;
+
         public static void StartActivity(Context from, Intent intent)
         {
             if (Starting?.Invoke(from, intent) == true)
@@ -394,20 +420,40 @@ namespace Android.App
         public static Activity Launch(Type type, Intent intent, Bundle savedInstanceState = null)
         {
             Activity existing;
+            var before = Current;
             lock (running)
                 existing = running.LastOrDefault(a => !a.IsFinishing && a.GetType() == type);
             var singleTop = intent.Flags.HasFlag(ActivityFlags.SingleTop) || intent.Flags.HasFlag(ActivityFlags.ReorderToFront)
                 || type.GetCustomAttribute<ActivityAttribute>()?.LaunchMode == Android.Content.PM.LaunchMode.SingleTop;
+            Activity activity;
             if (existing != null && singleTop)
             {
+                // brought to the front of its task
+                lock (running)
+                {
+                    running.Remove(existing);
+                    running.Add(existing);
+                }
                 existing.Intent = intent;
                 existing.PerformNewIntent(intent);
-                return existing;
+                activity = existing;
             }
-
-            var activity = (Activity)Activator.CreateInstance(type);
-            Attach(activity, intent);
-            activity.PerformCreate(savedInstanceState);
+            else
+            {
+                activity = (Activity)Activator.CreateInstance(type);
+                Attach(activity, intent);
+                activity.PerformCreate(savedInstanceState);
+            }
+            // An activity declared NoHistory finishes once the user leaves it.
+            if (before != null && before != activity && !before.IsFinishing && before.GetType().GetCustomAttribute<ActivityAttribute>()?.NoHistory == true)
+                before.Finish();
+            Resumed?.Invoke(activity);
+            // its window is shown and takes the focus
+            UiLoop.Post(() =>
+            {
+                if (!activity.IsFinishing)
+                    activity.PerformWindowFocusChanged(true);
+            });
             return activity;
         }
 
@@ -421,6 +467,7 @@ namespace Android.App
 
         internal static void Finished(Activity activity)
         {
+            Finishing?.Invoke(activity);
             lock (running)
                 running.Remove(activity);
             UiLoop.Post(activity.PerformDestroy);

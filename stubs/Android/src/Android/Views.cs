@@ -149,6 +149,13 @@ namespace Android.Views
 
         private IOnClickListener clickListener;
 
+        public void SetOnClickListener(IOnClickListener l) => clickListener = l;
+
+        public bool HasOnClickListeners => clickListener != null || Click != null;
+
+        /// <summary>The pending intent that a collection's rows fill in (RemoteViews.SetPendingIntentTemplate).</summary>
+        internal Android.App.PendingIntent PendingIntentTemplate { get; set; }
+
         /// <summary>A tap, as the touch screen would deliver it.</summary>
         public virtual bool PerformClick()
         {

@@ -212,9 +212,16 @@ namespace Android.Widget
     {
         public ViewFlipper(Context context) : base(context) { }
         public ViewFlipper(Context context, IAttributeSet attrs) : base(context, attrs) { }
-        public int DisplayedChild { get; set; }
-        public void ShowNext() => DisplayedChild = ChildCount == 0 ? 0 : (DisplayedChild + 1) % ChildCount;
-        public void ShowPrevious() => DisplayedChild = ChildCount == 0 ? 0 : (DisplayedChild + ChildCount - 1) % ChildCount;
+        private int displayedChild;
+
+        /// <summary>As Android's ViewAnimator: past the last child wraps to the first, before the first to the last.</summary>
+        public int DisplayedChild
+        {
+            get => displayedChild;
+            set => displayedChild = ChildCount == 0 ? 0 : value >= ChildCount ? 0 : value < 0 ? ChildCount - 1 : value;
+        }
+        public void ShowNext() => DisplayedChild = DisplayedChild + 1;
+        public void ShowPrevious() => DisplayedChild = DisplayedChild - 1;
     }
 
     public class AdapterViewFlipper : ViewFlipper
@@ -398,6 +405,15 @@ namespace Android.Widget
         public event EventHandler<ItemClickEventArgs> ItemClick;
         public event EventHandler<ItemSelectedEventArgs> ItemSelected;
 
+        /// <summary>A tap on a row: the item click listener hears it.</summary>
+        public bool PerformItemClick(View view, int position, long id)
+        {
+            if (ItemClick == null)
+                return false;
+            ItemClick(this, new ItemClickEventArgs(this, view, position, id));
+            return true;
+        }
+
         public int SelectedItemPosition { get; private set; } = -1;
 
         public abstract IAdapter RawAdapter { get; }
@@ -512,7 +528,9 @@ namespace Android.Widget
 
     /// <summary>
     /// A layout and the changes to make to it: every call is kept and replayed on the views that
-    /// Apply inflates (so a host, or a test, can read what the widget shows).
+    /// Apply inflates (so a host, or a test, can read what the widget shows). Taps are wired as
+    /// Android wires them: a click pending intent is sent; a fill-in intent is merged into the
+    /// pending intent template of the collection view that holds the tapped row.
     /// </summary>
     public class RemoteViews : Java.Lang.Object, IParcelable
     {
@@ -524,6 +542,12 @@ namespace Android.Widget
             LayoutId = layoutId;
         }
 
+        /// <summary>A copy, as a RemoteViews is copied when it is handed to the widget host.</summary>
+        public RemoteViews(RemoteViews original) : this(original.Package, original.LayoutId)
+        {
+            Merge(original);
+        }
+
         public string Package { get; }
         public int LayoutId { get; }
 
@@ -532,8 +556,34 @@ namespace Android.Widget
         public IDictionary<int, ViewStates> Visibilities { get; } = new Dictionary<int, ViewStates>();
         public IDictionary<int, int> Images { get; } = new Dictionary<int, int>();
         public IDictionary<int, PendingIntent> ClickIntents { get; } = new Dictionary<int, PendingIntent>();
+        public IDictionary<int, PendingIntent> PendingIntentTemplates { get; } = new Dictionary<int, PendingIntent>();
         public IDictionary<int, Intent> FillInIntents { get; } = new Dictionary<int, Intent>();
         public IDictionary<int, List<RemoteViews>> Children { get; } = new Dictionary<int, List<RemoteViews>>();
+        public IDictionary<int, Intent> RemoteAdapters { get; } = new Dictionary<int, Intent>();
+        public IDictionary<int, int> EmptyViews { get; } = new Dictionary<int, int>();
+
+        /// <summary>Adds another's actions after these (what a partial widget update does).</summary>
+        internal void Merge(RemoteViews other)
+        {
+            lock (other.actions)
+                lock (actions)
+                    actions.AddRange(other.actions);
+            foreach (var p in other.Texts) Texts[p.Key] = p.Value;
+            foreach (var p in other.Visibilities) Visibilities[p.Key] = p.Value;
+            foreach (var p in other.Images) Images[p.Key] = p.Value;
+            foreach (var p in other.ClickIntents) ClickIntents[p.Key] = p.Value;
+            foreach (var p in other.PendingIntentTemplates) PendingIntentTemplates[p.Key] = p.Value;
+            foreach (var p in other.FillInIntents) FillInIntents[p.Key] = p.Value;
+            foreach (var p in other.RemoteAdapters) RemoteAdapters[p.Key] = p.Value;
+            foreach (var p in other.EmptyViews) EmptyViews[p.Key] = p.Value;
+            lock (other.Children)
+                foreach (var p in other.Children)
+                {
+                    if (!Children.TryGetValue(p.Key, out var list))
+                        Children[p.Key] = list = new List<RemoteViews>();
+                    list.AddRange(p.Value);
+                }
+        }
 
         private void Add(int viewId, Action<View> action)
         {
@@ -555,12 +605,34 @@ namespace Android.Widget
         public void SetDisplayedChild(int viewId, int childIndex) => Add(viewId, v => ((ViewFlipper)v).DisplayedChild = childIndex);
         public void ShowNext(int viewId) => Add(viewId, v => ((ViewFlipper)v).ShowNext());
         public void ShowPrevious(int viewId) => Add(viewId, v => ((ViewFlipper)v).ShowPrevious());
-        public void SetEmptyView(int viewId, int emptyViewId) { }
+        public void SetEmptyView(int viewId, int emptyViewId) => EmptyViews[viewId] = emptyViewId;
+        /// <summary>The collection's rows come from the RemoteViewsService that the intent names (the host binds it).</summary>
         public void SetRemoteAdapter(int viewId, Intent intent) => RemoteAdapters[viewId] = intent;
-        public IDictionary<int, Intent> RemoteAdapters { get; } = new Dictionary<int, Intent>();
-        public void SetPendingIntentTemplate(int viewId, PendingIntent pendingIntentTemplate) => ClickIntents[viewId] = pendingIntentTemplate;
-        public void SetOnClickPendingIntent(int viewId, PendingIntent pendingIntent) => ClickIntents[viewId] = pendingIntent;
-        public void SetOnClickFillInIntent(int viewId, Intent fillInIntent) => FillInIntents[viewId] = fillInIntent;
+        public void SetPendingIntentTemplate(int viewId, PendingIntent pendingIntentTemplate) { PendingIntentTemplates[viewId] = pendingIntentTemplate; Add(viewId, v => v.PendingIntentTemplate = pendingIntentTemplate); }
+        public void SetOnClickPendingIntent(int viewId, PendingIntent pendingIntent) { ClickIntents[viewId] = pendingIntent; Add(viewId, v => v.SetOnClickListener(new SendOnClick(pendingIntent, null))); }
+        public void SetOnClickFillInIntent(int viewId, Intent fillInIntent) { FillInIntents[viewId] = fillInIntent; Add(viewId, v => v.SetOnClickListener(new SendOnClick(null, fillInIntent))); }
+
+        /// <summary>Sends the pending intent, or the template of the collection above the view filled in with the intent.</summary>
+        private sealed class SendOnClick : Java.Lang.Object, View.IOnClickListener
+        {
+            private readonly PendingIntent pendingIntent;
+            private readonly Intent fillIn;
+
+            public SendOnClick(PendingIntent pendingIntent, Intent fillIn) { this.pendingIntent = pendingIntent; this.fillIn = fillIn; }
+
+            public void OnClick(View v)
+            {
+                if (pendingIntent != null)
+                {
+                    pendingIntent.Send(v.Context, Result.Ok, null);
+                    return;
+                }
+                View holder = v;
+                while (holder != null && holder.PendingIntentTemplate == null)
+                    holder = holder.Parent;
+                holder?.PendingIntentTemplate.Send(v.Context, Result.Ok, fillIn);
+            }
+        }
 
         /// <summary>Calls a one-int setter by its Java name (setImageAlpha, setBackgroundColor, ...).</summary>
         public void SetInt(int viewId, string methodName, int value)

@@ -54,7 +54,7 @@ namespace AndroidX.Core.App
 
             public Builder(Context context, string channelId) { notification.ChannelId = channelId; }
 
-            public Builder SetAutoCancel(bool autoCancel) => this;
+            public Builder SetAutoCancel(bool autoCancel) { notification.AutoCancel = autoCancel; return this; }
             public Builder SetContentTitle(string title) { notification.ContentTitle = title; return this; }
             public Builder SetContentText(string text) { notification.ContentText = text; return this; }
             public Builder SetColor(int argb) => this;
@@ -283,9 +283,14 @@ namespace AndroidX.ViewPager.Widget
         public virtual void NotifyDataSetChanged() { }
     }
 
-    /// <summary>Pages made by the adapter as they are shown; CurrentItem is the page on screen.</summary>
+    /// <summary>
+    /// Pages made by the adapter as Android's ViewPager makes them: the shown page, then the one
+    /// before and the one after it (the default off-screen limit of one); CurrentItem is the page
+    /// on screen.
+    /// </summary>
     public class ViewPager : ViewGroup
     {
+        private const int OffscreenPageLimit = 1;
         private PagerAdapter adapter;
         private int currentItem;
 
@@ -302,8 +307,17 @@ namespace AndroidX.ViewPager.Widget
                 adapter = value;
                 currentItem = 0;
                 if (adapter != null && adapter.Count > 0)
-                    CurrentPage = adapter.InstantiateItem(this, 0);
+                    Populate();
             }
+        }
+
+        private void Populate()
+        {
+            CurrentPage = adapter.InstantiateItem(this, currentItem);
+            for (int i = currentItem - 1; i >= Math.Max(0, currentItem - OffscreenPageLimit); i--)
+                adapter.InstantiateItem(this, i);
+            for (int i = currentItem + 1; i <= Math.Min(adapter.Count - 1, currentItem + OffscreenPageLimit); i++)
+                adapter.InstantiateItem(this, i);
         }
 
         /// <summary>The object (fragment) that the adapter made for the current page.</summary>
@@ -321,7 +335,7 @@ namespace AndroidX.ViewPager.Widget
                 return;
             var changed = item != currentItem;
             currentItem = item;
-            CurrentPage = adapter.InstantiateItem(this, item);
+            Populate();
             if (changed)
                 PageSelected?.Invoke(this, new PageSelectedEventArgs(item));
         }

@@ -1,7 +1,8 @@
-// Stand-in for Firebase Cloud Messaging: a token made once per install (kept in the data directory), topic subscriptions kept in memory, and messages a host can hand to the app's service.
+// Stand-in for Firebase Cloud Messaging: a token made once per install (kept in the data directory), topic subscriptions kept in memory, and messages handed to the app's messaging service as Firebase delivers them (Deliver).
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Android.Content;
 
 namespace Firebase.Messaging
@@ -33,6 +34,27 @@ namespace Firebase.Messaging
         public Android.Gms.Tasks.Task SubscribeToTopic(string topic) { lock (Topics) Topics.Add(topic); return Android.Gms.Tasks.Task.FromResult((Java.Lang.Object)null); }
 
         public Android.Gms.Tasks.Task UnsubscribeFromTopic(string topic) { lock (Topics) Topics.Remove(topic); return Android.Gms.Tasks.Task.FromResult((Java.Lang.Object)null); }
+
+        /// <summary>
+        /// Hands a message to the app as Firebase does: the app's service that takes
+        /// com.google.firebase.MESSAGING_EVENT is created and hears it (OnMessageReceived) on a
+        /// worker thread.
+        /// </summary>
+        public System.Threading.Tasks.Task Deliver(RemoteMessage message)
+        {
+            var assembly = (Android.App.ActivityHost.LauncherActivityType ?? Android.App.Application.Context.GetType()).Assembly;
+            var type = assembly.GetTypes().FirstOrDefault(t => typeof(FirebaseMessagingService).IsAssignableFrom(t)
+                && t.GetCustomAttributes(typeof(Android.App.IntentFilterAttribute), false).Cast<Android.App.IntentFilterAttribute>()
+                    .Any(f => f.Actions?.Contains("com.google.firebase.MESSAGING_EVENT") == true));
+            if (type == null)
+                return System.Threading.Tasks.Task.CompletedTask;
+            return System.Threading.Tasks.Task.Run(() =>
+            {
+                var service = (FirebaseMessagingService)Activator.CreateInstance(type);
+                service.OnCreate();
+                service.OnMessageReceived(message);
+            });
+        }
     }
 
     public abstract class FirebaseMessagingService : Android.App.Service
