@@ -62,16 +62,14 @@ namespace Android.Appwidget
 
     /// <summary>
     /// A widget provider as the app's manifest declares it: a broadcast receiver with the
-    /// android.appwidget.provider meta-data, whose xml resource names the configure activity, the
-    /// initial layout and the size.
+    /// android.appwidget.provider meta-data, whose xml resource names the configure activity and the
+    /// initial layout.
     /// </summary>
     public class AppWidgetProviderInfo : Java.Lang.Object
     {
         public ComponentName Provider { get; internal set; }
         public ComponentName Configure { get; internal set; }
         public int InitialLayout { get; internal set; }
-        public int MinWidth { get; internal set; }
-        public int MinHeight { get; internal set; }
         public string Label { get; internal set; }
     }
 
@@ -192,9 +190,6 @@ namespace Android.Appwidget
                 {
                     XNamespace android = "http://schemas.android.com/apk/res/android";
                     var root = XDocument.Load(file).Root;
-                    int Dp(string name) => int.TryParse(((string)root.Attribute(android + name))?.Replace("dp", ""), out var v) ? v : 0;
-                    info.MinWidth = Dp("minWidth");
-                    info.MinHeight = Dp("minHeight");
                     var layout = (string)root.Attribute(android + "initialLayout");
                     if (layout != null)
                         info.InitialLayout = Android.Content.Res.ResourceIdentifiers.Find(layout.Substring(layout.IndexOf('/') + 1), "layout");
@@ -209,18 +204,6 @@ namespace Android.Appwidget
                 list.Add(info);
             }
             return list;
-        }
-
-        public AppWidgetProviderInfo GetAppWidgetInfo(int appWidgetId)
-        {
-            ComponentName provider;
-            lock (widgets)
-            {
-                if (!widgets.TryGetValue(appWidgetId, out var w))
-                    return null;
-                provider = w.Provider;
-            }
-            return GetInstalledProviders().FirstOrDefault(p => p.Provider.Equals(provider));
         }
 
         // ---- placing and removing ------------------------------------------------------------
@@ -510,11 +493,7 @@ namespace Android.Appwidget
     public class AppWidgetHostView : FrameLayout
     {
         public AppWidgetHostView(Context context) : base(context) { }
-        public int AppWidgetId { get; internal set; }
-        public AppWidgetProviderInfo AppWidgetInfo { get; internal set; }
-        /// <summary>False while the widget has no views of its own yet (its provider's initial layout is shown).</summary>
-        public bool HasViews { get; internal set; }
-        /// <summary>Collections whose rows are still being made.</summary>
+        /// <summary>True while a collection's rows are still being made.</summary>
         public bool IsLoading { get; internal set; }
     }
 
@@ -525,14 +504,13 @@ namespace Android.Appwidget
     /// </summary>
     public class AppWidgetHost : Java.Lang.Object
     {
-        public AppWidgetHost(Context context, int hostId) { Context = context; }
+        public AppWidgetHost(Context context, int hostId) { }
 
-        public Context Context { get; }
-
+        /// <summary>The widget's views; its provider's initial layout while it has none of its own.</summary>
         public AppWidgetHostView CreateView(Context context, int appWidgetId, AppWidgetProviderInfo appWidget)
         {
             var manager = AppWidgetManager.GetInstance(context);
-            var host = new AppWidgetHostView(context) { AppWidgetId = appWidgetId, AppWidgetInfo = appWidget };
+            var host = new AppWidgetHostView(context);
             manager.Views.TryGetValue(appWidgetId, out var views);
             if (views == null)
             {
@@ -540,7 +518,6 @@ namespace Android.Appwidget
                     host.AddView(LayoutInflater.From(context).Inflate(appWidget.InitialLayout, host, false));
                 return host;
             }
-            host.HasViews = true;
             var content = LayoutInflater.From(context).Inflate(views.LayoutId, host, false);
             foreach (var adapter in views.RemoteAdapters)
             {

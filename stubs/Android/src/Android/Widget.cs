@@ -556,7 +556,6 @@ namespace Android.Widget
         public IDictionary<int, ViewStates> Visibilities { get; } = new Dictionary<int, ViewStates>();
         public IDictionary<int, int> Images { get; } = new Dictionary<int, int>();
         public IDictionary<int, PendingIntent> ClickIntents { get; } = new Dictionary<int, PendingIntent>();
-        public IDictionary<int, PendingIntent> PendingIntentTemplates { get; } = new Dictionary<int, PendingIntent>();
         public IDictionary<int, Intent> FillInIntents { get; } = new Dictionary<int, Intent>();
         public IDictionary<int, List<RemoteViews>> Children { get; } = new Dictionary<int, List<RemoteViews>>();
         public IDictionary<int, Intent> RemoteAdapters { get; } = new Dictionary<int, Intent>();
@@ -572,7 +571,6 @@ namespace Android.Widget
             foreach (var p in other.Visibilities) Visibilities[p.Key] = p.Value;
             foreach (var p in other.Images) Images[p.Key] = p.Value;
             foreach (var p in other.ClickIntents) ClickIntents[p.Key] = p.Value;
-            foreach (var p in other.PendingIntentTemplates) PendingIntentTemplates[p.Key] = p.Value;
             foreach (var p in other.FillInIntents) FillInIntents[p.Key] = p.Value;
             foreach (var p in other.RemoteAdapters) RemoteAdapters[p.Key] = p.Value;
             foreach (var p in other.EmptyViews) EmptyViews[p.Key] = p.Value;
@@ -608,7 +606,7 @@ namespace Android.Widget
         public void SetEmptyView(int viewId, int emptyViewId) => EmptyViews[viewId] = emptyViewId;
         /// <summary>The collection's rows come from the RemoteViewsService that the intent names (the host binds it).</summary>
         public void SetRemoteAdapter(int viewId, Intent intent) => RemoteAdapters[viewId] = intent;
-        public void SetPendingIntentTemplate(int viewId, PendingIntent pendingIntentTemplate) { PendingIntentTemplates[viewId] = pendingIntentTemplate; Add(viewId, v => v.PendingIntentTemplate = pendingIntentTemplate); }
+        public void SetPendingIntentTemplate(int viewId, PendingIntent pendingIntentTemplate) => Add(viewId, v => v.PendingIntentTemplate = pendingIntentTemplate);
         public void SetOnClickPendingIntent(int viewId, PendingIntent pendingIntent) { ClickIntents[viewId] = pendingIntent; Add(viewId, v => v.SetOnClickListener(new SendOnClick(pendingIntent, null))); }
         public void SetOnClickFillInIntent(int viewId, Intent fillInIntent) { FillInIntents[viewId] = fillInIntent; Add(viewId, v => v.SetOnClickListener(new SendOnClick(null, fillInIntent))); }
 
