@@ -61,7 +61,7 @@ class AlarmService : BaseService
     /// </summary>
     public async Task<IEnumerable<Event>> History(int triggerID)
     {
-        var response = await GetAsync<IEnumerable<Event>>(Urls.Alarm_History, triggerID);
+        var response = await GetAsync<IEnumerable<Event>>($"{Urls.Alarm_History}/{triggerID}", allowCache: false);
         return response?.Data;
     }
 

@@ -21,6 +21,9 @@ internal class DeviceSetupService : BaseService
         return result.Success && result.Data != null ? result.Data : Enumerable.Empty<DeviceModel>();
     }
 
+    /// <summary>
+    /// Always from the server: the configuration page asks for a fresh summary each time it returns.
+    /// </summary>
     public async Task<StatusModel<DeviceConfigurationSummary>> GetConfigurationSummary(int deviceID)
-        => await GetAsync<DeviceConfigurationSummary>(Urls.DeviceSetup_Get, deviceID);
+        => await GetAsync<DeviceConfigurationSummary>($"{Urls.DeviceSetup_Get}/{deviceID}", allowCache: false);
 }

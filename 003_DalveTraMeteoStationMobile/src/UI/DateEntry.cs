@@ -5,9 +5,10 @@ namespace DalveTra.MeteoStation.Mobile.UI;
 /// <summary>
 /// A text box that holds a date: it shows <see cref="Date"/> in the short date format (the
 /// <see cref="Placeholder"/> while there is none), and a typed date within
-/// <see cref="MinimumDate"/>..<see cref="MaximumDate"/> becomes the date, raising
-/// <see cref="DateSelected"/>. With <see cref="IsTextBound"/> the text is left to its binding; with
-/// <see cref="AllowEmpty"/> clearing the text clears the date.
+/// <see cref="MinimumDate"/>..<see cref="MaximumDate"/> becomes the date. Every change of the date,
+/// typed or set, raises <see cref="DateSelected"/>, as a date picker's does. With
+/// <see cref="IsTextBound"/> the text is left to its binding; with <see cref="AllowEmpty"/> clearing
+/// the text clears the date.
 /// </summary>
 public class DateEntry : TextEntry
 {
@@ -54,6 +55,7 @@ public class DateEntry : TextEntry
             Text = newDate?.ToString("d", CultureInfo.CurrentCulture);
             isUpdatingText = false;
         }
+        DateSelected?.Invoke(this, newDate);
     }
 
     private void DateEntry_TextChanged(object sender, TextChangedEventArgs e)
@@ -67,7 +69,6 @@ public class DateEntry : TextEntry
             if (AllowEmpty && Date != null)
             {
                 Date = null;
-                DateSelected?.Invoke(this, null);
             }
             return;
         }
@@ -78,7 +79,6 @@ public class DateEntry : TextEntry
             isTyping = true;
             Date = date.Date;
             isTyping = false;
-            DateSelected?.Invoke(this, date.Date);
         }
     }
 }

@@ -10,6 +10,13 @@ public partial class StepPageLayout : Grid
     {
         InitializeComponent();
         Children.Add(CreateStepContent());
+
+        // The step's message over the foot of its content, as 006's layout has it (a tap on the
+        // message clears it).
+        var message = new MessageBlock { Margin = new Thickness(20, 0, 20, 14), VerticalOptions = LayoutOptions.End };
+        message.SetBinding(MessageBlock.TextProperty, new Binding("Message", BindingMode.TwoWay, source: RelativeBindingSource.TemplatedParent));
+        message.SetBinding(MessageBlock.IsErrorProperty, new Binding("IsMessageError", source: RelativeBindingSource.TemplatedParent));
+        Children.Add(message);
     }
 
     #region TEMPLATE
@@ -61,6 +68,9 @@ public partial class StepPageLayout : Grid
         // The same handler runs for each button added here, so every button ends up filling
         // horizontally and centred vertically.
         buttons.ChildAdded += nestedContainer_ChildAdded;
+        // The buttons and the spinner bind to the step itself, also where a step sets its own
+        // BindingContext to a model.
+        buttons.SetBinding(BindableObject.BindingContextProperty, new Binding(".", source: RelativeBindingSource.TemplatedParent));
         Grid.SetRow(buttons, 1);
         Grid.SetColumn(buttons, 0);
         // If the converter resource is not found, the cast yields null and visibility is bound to
@@ -84,6 +94,7 @@ public partial class StepPageLayout : Grid
             HorizontalOptions = LayoutOptions.Center,
             VerticalOptions = LayoutOptions.Center
         };
+        indicator.SetBinding(BindableObject.BindingContextProperty, new Binding(".", source: RelativeBindingSource.TemplatedParent));
         Grid.SetRow(indicator, 1);
         Grid.SetColumn(indicator, 0);
         indicator.SetBinding(VisualElement.IsVisibleProperty, "IsActivityRunning");

@@ -1,4 +1,6 @@
 using System.Collections.ObjectModel;
+using System.Collections.Specialized;
+using System.ComponentModel;
 
 namespace DalveTra.MeteoStation.Mobile.UI.Map;
 
@@ -16,6 +18,17 @@ public class DoableCollection<T> : ObservableCollection<T>
     public bool CanUndo => history.Count > 0;
 
     /// <summary>
+    /// There are changes that <see cref="Revert"/> goes back from (the field page's "undo all").
+    /// </summary>
+    public bool CanRevert => history.Count > 0;
+
+    /// <summary>
+    /// There are items and no change to revert (the field page shows Clear in the place of "undo
+    /// all").
+    /// </summary>
+    public bool CanClear => !CanRevert && Count > 0;
+
+    /// <summary>
     /// Replaces the items with <paramref name="items"/> and forgets the history: the new items are
     /// the state that <see cref="Revert"/> goes back to.
     /// </summary>
@@ -25,6 +38,7 @@ public class DoableCollection<T> : ObservableCollection<T>
         Restore(state);
         history.Clear();
         baseState = state;
+        AnnounceState();
     }
 
     public void ReplaceAt(int index, T item)
@@ -50,6 +64,7 @@ public class DoableCollection<T> : ObservableCollection<T>
     {
         Restore(baseState);
         history.Clear();
+        AnnounceState();
     }
 
     /// <summary>
@@ -91,6 +106,19 @@ public class DoableCollection<T> : ObservableCollection<T>
         {
             history.Push(this.ToArray());
         }
+    }
+
+    protected override void OnCollectionChanged(NotifyCollectionChangedEventArgs e)
+    {
+        base.OnCollectionChanged(e);
+        AnnounceState();
+    }
+
+    void AnnounceState()
+    {
+        OnPropertyChanged(new PropertyChangedEventArgs(nameof(CanUndo)));
+        OnPropertyChanged(new PropertyChangedEventArgs(nameof(CanRevert)));
+        OnPropertyChanged(new PropertyChangedEventArgs(nameof(CanClear)));
     }
 
     protected override void InsertItem(int index, T item)

@@ -23,6 +23,7 @@ namespace DalveTra.MeteoStation.Mobile.UI.Settings
         CommonView commonView;
         MeasureUnitsView measureUnitsView;
         ProfileView profileView;
+        CropThresholdListPage thresholdsPage;
         bool isInitialized = false;
 
         public SettingsPage()
@@ -82,6 +83,15 @@ namespace DalveTra.MeteoStation.Mobile.UI.Settings
             // save fails and the page stays open.
             await UserPreferencesService.Instance.Save(UserPreferences);
 
+            // Changed crop thresholds (CommonView opens their list) are saved with the rest, in the
+            // chosen temperature unit.
+            if (thresholdsPage?.HasChanges == true)
+            {
+                thresholdsPage.UseUnit(UserPreferences.MeasureUnitSettings.TemperatureUnit);
+                using var service = new UserRoamingPreferencesService(TokenServiceHelper.SessionToken);
+                await service.Save(new GrowingDegreeDay(thresholdsPage.Thresholds.ToDictionary(x => x.Min.ID, x => new GrowingDegreeDay.Range(x.Min.Value, x.Max.Value))) { Unit = UserPreferences.MeasureUnitSettings.TemperatureUnit });
+            }
+
             // The profile is saved only if its tab was opened; otherwise there is nothing to save.
             if (profileView != null)
             {
@@ -132,8 +142,25 @@ namespace DalveTra.MeteoStation.Mobile.UI.Settings
         private void LoadCommonSettings()
         {
             // Views are reused, so edits made in a tab survive switching to another tab and back.
-            commonView = commonView ?? new CommonView(UserPreferences.CommonSettings);
+            commonView = commonView ?? new CommonView(UserPreferences.CommonSettings) { EditThresholdsDelegate = EditThresholds };
             tabContent.Content = commonView;
+        }
+
+        /// <summary>
+        /// Opens the crop thresholds (growing degree days); the list is kept, so its edits wait for
+        /// Save as the tabs' do.
+        /// </summary>
+        private async void EditThresholds()
+        {
+            if (thresholdsPage != null)
+            {
+                thresholdsPage.UseUnit(UserPreferences.MeasureUnitSettings.TemperatureUnit);
+                await Navigation.TPushAsync(thresholdsPage);
+                return;
+            }
+            thresholdsPage = new CropThresholdListPage();
+            await Navigation.TPushAsync(thresholdsPage);
+            await thresholdsPage.InitializePreferences(UserPreferences);
         }
 
         private void LoadMeasureUnitSettings()
