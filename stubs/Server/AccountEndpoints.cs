@@ -81,21 +81,26 @@ public static class AccountEndpoints
             Account account;
             lock (state.Sync)
             {
-                account = state.Accounts.FirstOrDefault(x => !x.IsDeleted && (byPhone
-                    ? NormalizePhone(x.PhoneNumber) == NormalizePhone(model.PhoneNumber)
-                    : string.Equals(x.Email, model.Email, StringComparison.OrdinalIgnoreCase)));
+                // the phone step sends the e-mail of the step before it too: both belong to the account of that e-mail
+                bool byEmail = !string.IsNullOrWhiteSpace(model.Email);
+                account = state.Accounts.FirstOrDefault(x => !x.IsDeleted && (byEmail
+                    ? string.Equals(x.Email, model.Email, StringComparison.OrdinalIgnoreCase)
+                    : NormalizePhone(x.PhoneNumber) == NormalizePhone(model.PhoneNumber)));
                 if (account == null)
                 {
                     account = new Account
                     {
                         Id = state.NextId(),
-                        Name = byPhone ? model.PhoneNumber : model.Email,
-                        Email = byPhone ? null : model.Email,
-                        PhoneNumber = byPhone ? model.PhoneNumber : null,
-                        PhoneNumberRegionCode = byPhone ? model.PhoneNumberRegionCode : null,
+                        Name = byEmail ? model.Email : model.PhoneNumber,
+                        Email = byEmail ? model.Email : null,
                         Subscriptions = NewAccountFeatures.ToList(),
                     };
                     state.Accounts.Add(account);
+                }
+                if (byPhone && string.IsNullOrWhiteSpace(account.PhoneNumber))
+                {
+                    account.PhoneNumber = model.PhoneNumber;
+                    account.PhoneNumberRegionCode = model.PhoneNumberRegionCode;
                 }
                 installation = new Installation
                 {

@@ -129,10 +129,10 @@ public static class AlarmEndpoints
         MapAction(app, state, "Unmute", a => a.Settings.MutedUntil = null);
         MapAction(app, state, "Activate", a => a.Settings.IsActive = true);
         MapAction(app, state, "Deactivate", a => a.Settings.IsActive = false);
-        MapAction(app, state, "Reset", a => a.ResetAt = DateTimeOffset.UtcNow);
+        MapAction(app, state, "Reset", a => ResetSettings(state, a));
         MapAction(app, state, "Attend", a => a.Events.ForEach(e => e.IsPendingAttendance = false));
 
-        MapAllAction(app, state, "ResetAll", a => a.ResetAt = DateTimeOffset.UtcNow);
+        MapAllAction(app, state, "ResetAll", a => ResetSettings(state, a));
         MapAllAction(app, state, "ActivateAll", a => a.Settings.IsActive = true);
         MapAllAction(app, state, "DeactivateAll", a => a.Settings.IsActive = false);
         MapAllAction(app, state, "AttendAll", a => a.Events.ForEach(e => e.IsPendingAttendance = false));
@@ -144,6 +144,22 @@ public static class AlarmEndpoints
                 return Api.Json((int?)AlarmsOf(state, Api.Caller(context), null).Sum(x => x.Events.Count(e => e.IsPendingAttendance)));
             }
         });
+    }
+
+    /// <summary>Back to the settings of the alarm's template, keeping its id, whether it is on and its mute.</summary>
+    private static void ResetSettings(State state, AlarmState alarm)
+    {
+        var template = state.AlarmTemplates.FirstOrDefault(x => x.TemplateID == alarm.Settings.TemplateID);
+        if (template == null)
+        {
+            return;
+        }
+        var settings = State.Clone(template);
+        settings.ID = alarm.Settings.ID;
+        settings.IsEditable = alarm.Settings.IsEditable;
+        settings.IsActive = alarm.Settings.IsActive;
+        settings.MutedUntil = alarm.Settings.MutedUntil;
+        alarm.Settings = settings;
     }
 
     private static IEnumerable<AlarmState> AlarmsOf(State state, Account account, int? deviceId)

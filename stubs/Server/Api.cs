@@ -88,7 +88,7 @@ public static class Api
 
     /// <summary>An interval by name; "Auto" and unknown names give null (the period decides).</summary>
     public static AggregationInterval? ParseInterval(string value) =>
-        !string.IsNullOrWhiteSpace(value) && System.Enum.TryParse<AggregationInterval>(value, true, out var i) && System.Enum.IsDefined(i) ? i : null;
+        !string.IsNullOrWhiteSpace(value) && System.Enum.TryParse<AggregationInterval>(value, true, out var i) && System.Enum.IsDefined(i) && i != AggregationInterval.Auto ? i : null;
 
     public static string QueryValue(HttpRequest request, string key) =>
         request.Query.FirstOrDefault(x => string.Equals(x.Key, key, StringComparison.OrdinalIgnoreCase)).Value.FirstOrDefault();

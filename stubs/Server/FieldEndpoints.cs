@@ -110,7 +110,7 @@ public static class FieldEndpoints
         {
             lock (state.Sync)
             {
-                return Api.Json(state.Farms.Where(x => x.OwnerId == Api.Caller(context).Id).ToDictionary(x => x.Id, x => x.Name));
+                return Api.Json(state.Farms.Where(x => x.OwnerId == Api.Caller(context).Id).Select(x => x.Name).ToArray());
             }
         });
 
@@ -237,7 +237,7 @@ public static class FieldEndpoints
     {
         if (field.Contours == null && field.Bounds != null) field.Contours = new[] { field.Bounds };
         if (field.Bounds == null && field.Contours != null) field.Bounds = field.Contours.FirstOrDefault();
-        if (!field.Area.HasValue || field.Area <= 0) field.Area = State.PolygonAreaHectares(field.Bounds);
+        if (!field.Area.HasValue || field.Area <= 0) field.Area = State.PolygonArea(field.Bounds);
         if (field.Crop?.StartDate != null)
         {
             field.BusinessYears ??= new Dictionary<int, Crop>();
@@ -332,7 +332,7 @@ public static class FieldEndpoints
                         Contours = contours,
                         Bounds = contours.FirstOrDefault(),
                     };
-                    field.Area = State.PolygonAreaHectares(field.Bounds);
+                    field.Area = State.PolygonArea(field.Bounds);
                     result.Add(field);
                 }
                 ms.Position = end;

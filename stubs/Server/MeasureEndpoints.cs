@@ -42,22 +42,23 @@ public static class MeasureEndpoints
         var nowLocal = DateTimeOffset.UtcNow.ToOffset(station.Offset);
         DateTimeOffset Local(DateTime d) => new(DateTime.SpecifyKind(d, DateTimeKind.Unspecified), station.Offset);
 
+        var asked = Api.ParseInterval(Api.QueryValue(request, "aggregationInterval"));
         var startValue = Api.ParseStamp(Api.QueryValue(request, "start"));
         var endValue = Api.ParseStamp(Api.QueryValue(request, "end"));
         if (startValue == null && endValue == null && Api.ParseStamp(Api.QueryValue(request, "center")) is DateTime center)
         {
-            // a chart centred on a moment: one day either side
-            startValue = center.AddDays(-1);
-            endValue = center.AddDays(1);
+            // a chart centred on a moment: the period of its tab (told by the interval) either side
+            startValue = State.PeriodStart(Local(center), asked).DateTime;
+            endValue = center + (center - startValue.Value);
         }
         var end = endValue.HasValue ? Local(endValue.Value) : nowLocal;
-        var start = startValue.HasValue ? Local(startValue.Value) : end.AddDays(-1);
+        var start = startValue.HasValue ? Local(startValue.Value) : State.PeriodStart(end, asked);
         if (start > end)
         {
             return Api.BadRequest("The start of the period is after its end.");
         }
 
-        var interval = Api.ParseInterval(Api.QueryValue(request, "aggregationInterval")) ?? State.AutoInterval(start, end);
+        var interval = asked ?? State.AutoInterval(start, end);
         var trait = Api.QueryValue(request, "trait");
         if (sensors == null)
         {
@@ -66,12 +67,17 @@ public static class MeasureEndpoints
             return Api.Json(Api.Page(state.Measures(station, start, end, type, port, trait, interval), request));
         }
 
-        // several sensors: merged into one list of moments
+        // several sensors: merged into one list of moments, each under the name it was asked by (the chart page looks it up so)
         var merged = new SortedDictionary<DateTimeOffset, MeasureInfoModel>();
         foreach (var sensor in sensors)
         {
-            foreach (var item in state.Measures(station, start, end, sensor.MeasureType, sensor.Port, sensor.Meta, interval))
+            // Wind is drawn as the direction it blows from; its speed is asked as WindSpeed
+            var type = sensor.MeasureType == MeasureType.Wind ? MeasureType.WindDirection : sensor.MeasureType;
+            foreach (var item in state.Measures(station, start, end, type, sensor.Port, sensor.Meta, interval))
             {
+                var measures = item.Measures.SelectMany(x => x.Value).ToList();
+                measures.ForEach(x => x.MeasureType = sensor.MeasureType);
+                item.Measures = new() { [sensor.MeasureType] = measures };
                 if (merged.TryGetValue(item.Time, out var existing))
                 {
                     existing.Complement(item);

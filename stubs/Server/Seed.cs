@@ -155,6 +155,7 @@ public class SeedField
 {
     public int Id { get; set; }
     public string Name { get; set; }
+    /// <summary>m²</summary>
     public decimal Area { get; set; }
     public int Station { get; set; }
     public string Crop { get; set; }

@@ -34,7 +34,7 @@ public static class SetupEndpoints
             }
         });
 
-        // serial number and PIN (from the label or its QR code) -> the station, with a temporary id for Register
+        // serial number and PIN (from the label or its QR code) -> the station's id, which Register then names
         app.MapPost("/api/DeviceSetup/Verify", async (HttpContext context) =>
         {
             var model = await Api.Body<DeviceVerification>(context.Request);
@@ -55,16 +55,7 @@ public static class SetupEndpoints
                     return Api.BadRequest("The station is already registered.");
                 }
                 station.TemporaryId = Guid.NewGuid().ToString("N");
-                return Api.Json(new DeviceModel
-                {
-                    TemporaryID = station.TemporaryId,
-                    ID = station.Id,
-                    SerialText = station.SerialText,
-                    SerialHex = station.SerialHex,
-                    MeasureTypes = station.MeasureTypes,
-                    IsAccessible = false,
-                    LatestData = state.LatestData(station),
-                });
+                return Api.Json(station.Id);
             }
         });
 
@@ -89,7 +80,7 @@ public static class SetupEndpoints
                 station.IsShared = model?.IsShared ?? true;
                 station.Installed = DateTime.UtcNow;
                 station.Name = string.IsNullOrWhiteSpace(model?.Name) ? station.SerialText : model.Name;
-                return Api.Json(state.ToDeviceModel(station, account));
+                return Api.Json(station.Id);
             }
         });
 
@@ -115,10 +106,9 @@ public static class SetupEndpoints
                     Altitude = station.Altitude,
                     LocalTimeZoneOffset = (int)offset.TotalMinutes,
                 };
+                // the place's name and the time zone belong to the position; the station keeps its own name and clock
                 station.Positions.Add(position);
                 station.Point = model.Location;
-                station.Offset = offset;
-                station.Name = position.Name;
                 station.IsShared = model.IsShared;
                 return Api.Json(position);
             }
@@ -136,7 +126,7 @@ public static class SetupEndpoints
                 var station = id.HasValue ? Owned(state, account, id.Value) : null;
                 if (station == null) return Api.NotFound("The station was not found.");
                 station.Calibration = model;
-                return Api.Json(station.Calibration);
+                return Api.Done("The calibration is saved.");
             }
         });
 
@@ -163,17 +153,18 @@ public static class SetupEndpoints
         app.MapPost("/api/DeviceSetup/Edit/{id:int?}", async (HttpContext context, int? id) =>
         {
             var account = Api.Caller(context);
-            var model = await Api.Body<DeviceConfigurationSummary>(context.Request);
-            if (model == null) return Api.BadRequest("The request is invalid.");
+            // the station's new name (the name it was registered under)
+            var model = await Api.Body<DeviceRegisterRequest>(context.Request);
+            if (string.IsNullOrWhiteSpace(model?.Name))
+            {
+                return Api.BadRequest("The request is invalid.", new Dictionary<string, string[]> { ["Name"] = new[] { "The name is required." } });
+            }
             lock (state.Sync)
             {
-                var station = Owned(state, account, id ?? model.DeviceID);
+                var station = id.HasValue ? Owned(state, account, id.Value) : null;
                 if (station == null) return Api.NotFound("The station was not found.");
-                if (model.Network != null) station.Network = model.Network;
-                if (!string.IsNullOrWhiteSpace(model.DeviceOwnershipName)) station.Name = model.DeviceOwnershipName;
-                station.IsShared = model.IsSharingData;
-                if (model.Calibration != null) station.Calibration = model.Calibration;
-                return Api.Json(Summary(state, station));
+                station.Name = model.Name.Trim();
+                return Api.Done("The station is renamed.");
             }
         });
 
@@ -187,11 +178,8 @@ public static class SetupEndpoints
                 return Api.Json(state.Accessible(account)
                     .Select(x => state.ToDeviceModel(x, account))
                     .Where(x => x.IsExportAllowed)
-                    .Select(x => new DeviceMeasurementExportModel
+                    .Select(x => new DeviceMeasurementExportModel(x)
                     {
-                        ID = x.ID,
-                        OwnershipName = x.OwnershipName,
-                        LastPosition = x.LastPosition,
                         TicketKey = state.Exports.LastOrDefault(e => e.AccountId == account.Id && e.Request.DeviceID == x.ID)?.TicketKey,
                     }).ToArray());
             }
@@ -246,11 +234,12 @@ public static class SetupEndpoints
                 };
                 state.Exports.Add(export);
                 Console.WriteLine($"Export {export.TicketKey}: station {station.SerialText}, {rows} rows, sent to {account.Email ?? account.PhoneNumber}");
+                // the request page shows an answer's message only when it says not allowed (one is being prepared), as this one now is
                 return Api.Json(new ClientUserRequestStatus
                 {
-                    IsAllowed = true,
+                    IsAllowed = false,
                     TicketKey = export.TicketKey,
-                    Message = $"{rows} rows are being prepared.",
+                    Message = $"{rows} rows are being prepared; the file is sent to {account.Email ?? account.PhoneNumber}.",
                 });
             }
         });
@@ -304,7 +293,8 @@ public static class SetupEndpoints
         {
             var account = Api.Caller(context);
             var deviceId = await Api.IdOf(context.Request, id);
-            var since = Api.ParseStamp(Api.QueryValue(context.Request, "since") ?? Api.QueryValue(context.Request, "lastUpdate"));
+            // the moment after the last point the app holds, with its offset ("o" format)
+            DateTimeOffset? since = DateTimeOffset.TryParse(Api.QueryValue(context.Request, "since"), System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out var s) ? s : null;
             lock (state.Sync)
             {
                 var station = deviceId.HasValue ? state.AccessibleStation(account, deviceId.Value) : null;
@@ -322,7 +312,7 @@ public static class SetupEndpoints
                 if (station == null) return Api.NotFound("The station was not found.");
                 station.TrackingStart = DateTimeOffset.UtcNow;
                 station.TrackingEnd = null;
-                return Api.Json(Tracking(state, station, null));
+                return Api.Done("Tracking is on.");
             }
         });
 
@@ -336,7 +326,7 @@ public static class SetupEndpoints
                 if (station == null) return Api.NotFound("The station was not found.");
                 if (station.TrackingStart == null) return Api.BadRequest("Tracking is not on.");
                 station.TrackingEnd = DateTimeOffset.UtcNow;
-                return Api.Json(Tracking(state, station, null));
+                return Api.Done("Tracking is off.");
             }
         });
     }
@@ -363,7 +353,7 @@ public static class SetupEndpoints
             SupportEmail = station.SupportEmail,
             SupportPhone = station.SupportPhone,
             IsSharingData = station.IsShared,
-            DeviceOwnershipName = position?.Name ?? station.Name,
+            DeviceOwnershipName = station.Name,
             HasLocation = position != null,
             LocationPoint = position?.Point,
             LocationName = position?.Name,
@@ -388,13 +378,13 @@ public static class SetupEndpoints
     };
 
     /// <summary>The station stands still: one point an hour since tracking started (or since the given moment).</summary>
-    private static TrackingSummary Tracking(State state, Station station, DateTime? since)
+    private static TrackingSummary Tracking(State state, Station station, DateTimeOffset? since)
     {
         var path = new List<TrackerLocation>();
         if (station.TrackingStart.HasValue)
         {
             var end = station.TrackingEnd ?? DateTimeOffset.UtcNow;
-            var from = since.HasValue ? new DateTimeOffset(DateTime.SpecifyKind(since.Value, DateTimeKind.Unspecified), station.Offset) : station.TrackingStart.Value;
+            var from = since ?? station.TrackingStart.Value;
             for (var t = station.TrackingStart.Value; t <= end; t = t.AddHours(1))
             {
                 if (t >= from)

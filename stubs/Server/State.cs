@@ -115,7 +115,6 @@ public class AlarmState
 {
     public int DeviceId { get; set; }
     public Alarm.Settings Settings { get; set; }
-    public DateTimeOffset? ResetAt { get; set; }
     public List<Alarm.Event> Events { get; } = new();
 }
 
@@ -447,7 +446,7 @@ public class State
             SerialHex = station.SerialHex,
             SerialText = station.SerialText,
             Installed = station.Installed,
-            OwnershipName = position?.Name ?? station.Name,
+            OwnershipName = station.Name,
             IsAccessible = true,
             IsOwned = owned,
             GrantType = owned ? null : grant?.Type,
@@ -536,6 +535,18 @@ public class State
         return AggregationInterval.Week;
     }
 
+    /// <summary>
+    /// The start of the period that a chart tab shows, ending at <paramref name="end"/>: the tab
+    /// that asks hourly values shows a day, daily a week, weekly a month, monthly a year; others a day.
+    /// </summary>
+    public static DateTimeOffset PeriodStart(DateTimeOffset end, AggregationInterval? interval) => interval switch
+    {
+        AggregationInterval.Day => end.AddDays(-7),
+        AggregationInterval.Week => end.AddMonths(-1),
+        AggregationInterval.Month => end.AddYears(-1),
+        _ => end.AddDays(-1),
+    };
+
     public static DateTimeOffset BucketStart(DateTimeOffset t, AggregationInterval interval, TimeSpan offset)
     {
         var local = t.ToOffset(offset);
@@ -585,7 +596,12 @@ public class State
         var result = new SortedDictionary<DateTimeOffset, MeasureInfoModel>();
         var selected = station.Series.Where(s =>
             (!types.HasValue || types.Value == 0 || types.Value.HasFlag(s.Type))
-            && (port == null || s.Port == port));
+            && (port == null || s.Port == port)).ToList();
+        if (types.HasValue && types.Value != 0 && types.Value.HasFlag(MeasureType.Evapotranspiration)
+            && !selected.Any(x => x.Type == MeasureType.Evapotranspiration) && EvapotranspirationOf(station) is Series et)
+        {
+            selected.Add(et);
+        }
         foreach (var series in selected)
         {
             var method = interval == AggregationInterval.None ? AggregationMethod.None : MethodFor(series.Type, trait);
@@ -611,6 +627,34 @@ public class State
             }
         }
         return result.Values.ToList();
+    }
+
+    /// <summary>
+    /// Reference evapotranspiration (mm) for a station with no sensor for it, worked out as the
+    /// agro statistics do: each local day's Hargreaves value from the air temperature, shared
+    /// among that day's readings by the height of the sun.
+    /// </summary>
+    private Series EvapotranspirationOf(Station station)
+    {
+        var temperature = SeriesOf(station, MeasureType.AirTemperature);
+        if (temperature == null)
+        {
+            return null;
+        }
+        var series = new Series { Type = MeasureType.Evapotranspiration, Unit = "mm" };
+        var days = temperature.Times.Select((t, i) => (Time: t, Value: temperature.Values[i])).GroupBy(x => x.Time.ToOffset(station.Offset).Date);
+        foreach (var day in days)
+        {
+            var et = Hargreaves(station.Point.Latitude, day.Key, day.Min(x => x.Value), day.Max(x => x.Value));
+            var sun = day.Select(x => Math.Max(0, Math.Sin(Math.PI * (x.Time.ToOffset(station.Offset).TimeOfDay.TotalHours - 6) / 12))).ToList();
+            var total = sun.Sum();
+            foreach (var (reading, i) in day.Select((x, i) => (x, i)))
+            {
+                series.Times.Add(reading.Time);
+                series.Values.Add(total > 0 ? et * (decimal)(sun[i] / total) : 0);
+            }
+        }
+        return series;
     }
 
     public Series SeriesOf(Station station, MeasureType type, int? port = null) =>
@@ -898,7 +942,7 @@ public class State
             for (int i = 0; i < series.Times.Count; i++)
             {
                 var t = series.Times[i];
-                if (t < from || t > to || t <= alarm.ResetAt) continue;
+                if (t < from || t > to) continue;
                 var v = series.Values[i];
                 var level =
                     (threshold.CriticalLow.HasValue && v <= threshold.CriticalLow) || (threshold.CriticalHigh.HasValue && v >= threshold.CriticalHigh) ? AlertLevel.Critical
@@ -969,7 +1013,8 @@ public class State
         return field;
     }
 
-    public static decimal PolygonAreaHectares(Location[] points)
+    /// <summary>The area of a polygon in m², as the app reads Field.Area.</summary>
+    public static decimal PolygonArea(Location[] points)
     {
         if (points == null || points.Length < 3) return 0;
         double lat0 = (double)points.Average(x => x.Latitude) * Math.PI / 180;
@@ -982,6 +1027,6 @@ public class State
             double bx = (double)b.Longitude * 111320 * Math.Cos(lat0), by = (double)b.Latitude * 110540;
             sum += ax * by - bx * ay;
         }
-        return Math.Round((decimal)(Math.Abs(sum) / 2 / 10000), 2);
+        return Math.Round((decimal)(Math.Abs(sum) / 2));
     }
 }
