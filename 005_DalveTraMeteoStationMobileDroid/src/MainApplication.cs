@@ -3,6 +3,8 @@ using Android.App;
 using Android.Runtime;
 using Microsoft.Maui;
 using Microsoft.Maui.Hosting;
+using DalveTra.MeteoStation.Mobile.Droid.UI;
+using DalveTra.MeteoStation.Mobile.UI.Map;
 
 namespace DalveTra.MeteoStation.Mobile.Droid
 {
@@ -23,6 +25,8 @@ namespace DalveTra.MeteoStation.Mobile.Droid
             // The platform services are registered before the MAUI app (and its first page) asks
             // for them.
             Platform.Setup.RegisterPlatformServices();
+            // The map's Android view, which MeteoMapViewHandler creates in the activity.
+            MeteoMapViewHandler.PlatformViewFactory = handler => new MeteoMapViewRenderer(Platform.Setup.MainActivity);
             base.OnCreate();
         }
 

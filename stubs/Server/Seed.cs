@@ -62,6 +62,8 @@ public class SeedStation
     public string SupportEmail { get; set; }
     public string SupportPhone { get; set; }
     public string Pin { get; set; }
+    /// <summary>A station on the move: its tracker's positions [lat, lon], one an hour up to now.</summary>
+    public List<decimal[]> Track { get; set; }
     public List<SeedOutput> Outputs { get; set; } = new();
     public List<SeedSensor> Sensors { get; set; } = new();
 }

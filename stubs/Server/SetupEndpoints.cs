@@ -387,19 +387,24 @@ public static class SetupEndpoints
         MeasureInfo = state.LatestData(station),
     };
 
-    /// <summary>The station stands still: one point an hour since tracking started (or since the given moment).</summary>
+    /// <summary>
+    /// One point an hour since tracking started (or since the given moment) up to now: the seeded
+    /// track's positions, else (and after its last) where the station stands.
+    /// </summary>
     private static TrackingSummary Tracking(State state, Station station, DateTime? since)
     {
         var path = new List<TrackerLocation>();
         if (station.TrackingStart.HasValue)
         {
-            var end = station.TrackingEnd ?? DateTimeOffset.UtcNow;
+            var end = station.TrackingEnd < DateTimeOffset.UtcNow ? station.TrackingEnd.Value : DateTimeOffset.UtcNow;
             var from = since.HasValue ? new DateTimeOffset(DateTime.SpecifyKind(since.Value, DateTimeKind.Unspecified), station.Offset) : station.TrackingStart.Value;
             for (var t = station.TrackingStart.Value; t <= end; t = t.AddHours(1))
             {
                 if (t >= from)
                 {
-                    path.Add(new TrackerLocation { Timestamp = t.ToOffset(station.Offset), Locations = new[] { station.Point }, Type = "GPS" });
+                    var hour = (int)(t - station.TrackingStart.Value).TotalHours;
+                    var point = station.Track?[Math.Min(hour, station.Track.Count - 1)] ?? station.Point;
+                    path.Add(new TrackerLocation { Timestamp = t.ToOffset(station.Offset), Locations = new[] { point }, Type = "GPS" });
                 }
             }
         }

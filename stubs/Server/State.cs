@@ -85,6 +85,7 @@ public class Station
     public NetworkConnectionSettings Network { get; set; }
     public DateTimeOffset? TrackingStart { get; set; }
     public DateTimeOffset? TrackingEnd { get; set; }
+    public List<Location> Track { get; set; }
 
     public MeasureType MeasureTypes => Series.Select(x => x.Type).Aggregate((MeasureType)0, (a, b) => a | b);
 }
@@ -323,6 +324,13 @@ public class State
         foreach (var o in station.Outputs)
         {
             station.OutputCurrent[o.Key] = false;
+        }
+        if (s.Track?.Count > 0)
+        {
+            // Tracking is on (for a day more) since the first tracked position.
+            station.Track = s.Track.Select(p => new Location(p[0], p[1])).ToList();
+            station.TrackingStart = now.AddHours(1 - s.Track.Count);
+            station.TrackingEnd = now.AddDays(1);
         }
         if (s.Owner != null)
         {

@@ -9,25 +9,24 @@ using Android.Content;
 using Android.Graphics;
 using Android.Gms.Maps;
 using Android.Gms.Maps.Model;
-using Android.Gms.Maps.Utils.Clustering;
-using Android.Gms.Maps.Utils.Clustering.Algorithm;
 using Android.OS;
 using DalveTra.MeteoStation.Mobile.Droid;
 using DalveTra.MeteoStation.Mobile.Droid.Extensions;
 using DalveTra.MeteoStation.Mobile.Droid.Models;
-using DalveTra.MeteoStation.Mobile.Droid.Platform.Setup;
 using DalveTra.MeteoStation.Mobile.UI.Map;
 using DalveTra.MeteoStation.Web.Models;
-using Xamarin.Forms;
-using Xamarin.Forms.Platform.Android;
+using DalveTra.MeteoStation.Mobile.Models;
 
 
 namespace DalveTra.MeteoStation.Mobile.Droid.UI
 {
+	/// <summary>
+	/// The Android map view that MeteoMapViewHandler drives through INativeMapView: a view group
+	/// holding the Google map (MeteoMapViewControl). The handler keeps the element's side (its
+	/// collections, design-point rules, taps and drags); this view does the map's side.
+	/// </summary>
 	public partial class MeteoMapViewRenderer :
-ViewRenderer<MeteoMapView, MeteoMapViewControl>,
-		ClusterManager.IOnClusterClickListener, 
-		ClusterManager.IOnClusterItemClickListener, 
+Android.Views.ViewGroup, INativeMapView,
 		IOnMapReadyCallback,
 		GoogleMap.IOnCameraIdleListener,
 		GoogleMap.IOnCameraMoveListener,
@@ -50,7 +49,7 @@ ViewRenderer<MeteoMapView, MeteoMapViewControl>,
 		float lastZoom = 0;
 		MeteoMapViewControl mapView;
 		GoogleMap map;
-		ClusterManager clusterManager;
+		MeteoMapView Element;
 		MapWindowAdapter mapWindowAdapter;
 		Marker lastMarker;
 		BitmapDescriptor bmpDescriptorPin;
@@ -66,7 +65,27 @@ ViewRenderer<MeteoMapView, MeteoMapViewControl>,
 		Hashtable bitmapDescriptorCache = new Hashtable();
 
 		bool disposedValue;
-		public bool AllowClustering { get; private set; }
+		public bool AllowClustering { get; set; }
+
+		public event EventHandler RefreshRequested;
+		public event EventHandler MapReady;
+		public event EventHandler<CameraView> CameraIdle;
+		public event EventHandler<CameraView> CameraMove;
+		public event EventHandler<Location> MapClick;
+		public event EventHandler<object> MarkerClick;
+		public event EventHandler<object> MarkerDrag;
+		public event EventHandler<object> MarkerDragEnd;
+		public event EventHandler<object> MarkerDragStart;
+		// Raised by nothing: every map page sets AllowClustering = false and the cluster library
+		// (part 001) is not built.
+		public event EventHandler<IEnumerable<string>> ClusterClick;
+		public event EventHandler<string> ClusterItemClick;
+		public event EventHandler<object> PolygonClick;
+
+		/// <summary>
+		/// The projection of the map as it is now, for the view's size.
+		/// </summary>
+		public IProjection Projection => map == null ? null : new Models.Projection(map.Projection, Width, Height, Platform.Setup.DisplayDensity);
 
 		Polyline storedDesignPath;
 		Polygon storedDesignPolygon;
@@ -75,14 +94,21 @@ ViewRenderer<MeteoMapView, MeteoMapViewControl>,
 		Location preDragLocation;
 
 		List<Polygon> storedPolygons = new List<Polygon>();
-		List<ClusterItem> storedClusterItems = new List<ClusterItem>();
 		List<Marker> storedMarkers = new List<Marker>();
 		Polyline storedTrackPath;
 		List<string> storedTrackPoints = new List<string>();
 
 		public MeteoMapViewRenderer(Context context) : base(context)
 		{
-			MainActivity.SavingState += MainActivity_SavingState;
+			((MainActivity)context).SavingState += MainActivity_SavingState;
+		}
+
+		/// <summary>
+		/// The map control fills this view, as the renderer base laid out its control.
+		/// </summary>
+		protected override void OnLayout(bool changed, int l, int t, int r, int b)
+		{
+			mapView?.Layout(0, 0, r - l, b - t);
 		}
 
 		/// <summary>
@@ -134,15 +160,15 @@ ViewRenderer<MeteoMapView, MeteoMapViewControl>,
 		}
 
 		/// <summary>
-		/// Stores the native map state under a key unique to this renderer. This lets a second map
-		/// on screen keep its own camera and state when the activity saves.
+		/// Stores the native map state under a key of its page. This lets a map on another page
+		/// keep its own camera and state when the activity saves.
 		/// </summary>
 		void MainActivity_SavingState(object sender, MainActivity.StateEventArgs e)
 		{
 			if (mapView != null)
 			{
 
-				var key = MeteoMapViewRendererState.GetMapSaveStateKey(this);
+				var key = MeteoMapViewRendererState.GetMapSaveStateKey(Element);
 
 				// The map view writes into a fresh bundle, which is then nested under the key so
 				// it does not mix with other entries in e.State.
@@ -154,7 +180,7 @@ ViewRenderer<MeteoMapView, MeteoMapViewControl>,
 
 		/// <summary>
 		/// Runs once the native map exists. Items added to Markers or Regions earlier were ignored
-		/// because map was null, so they are replayed here as a single Add.
+		/// because map was null, so the handler sends them again on MapReady.
 		/// </summary>
 		public async void OnMapReady(GoogleMap googleMap)
 		{
@@ -180,39 +206,18 @@ ViewRenderer<MeteoMapView, MeteoMapViewControl>,
 			// Must run after map is assigned, because it returns early while map is null.
 			SetupMarkerClustering();
 			
-
-			if (Control != null)
-			{
-				if (Element.Markers.Any())
-				{
-					MeteoMapViewRenderer_Markers_CollectionChanged(Element, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, Element.Markers));
-				}
-
-				if (Element.Regions.Any())
-				{
-					MeteoMapViewRenderer_Regions_CollectionChanged(Element, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, Element.Regions));
-				}
-
-				Element.OnMapReady();
-			}
+			// The handler sends what its collections already hold, then tells the element.
+			MapReady?.Invoke(this, EventArgs.Empty);
 		}
 
 		/// <summary>
-		/// The cluster manager is created only when clustering was enabled for this element. Map
-		/// listeners are always set.
+		/// Sets the map listeners. No cluster manager is made: no map page allows clustering.
 		/// </summary>
 		private void SetupMarkerClustering()
 		{
 			if (map == null)
 			{
 				return;
-			}
-
-			if (AllowClustering)
-			{
-				clusterManager = new ClusterManager(Context, map);
-				clusterManager.SetOnClusterClickListener(this);
-				clusterManager.SetOnClusterItemClickListener(this);
 			}
 
 			map.SetOnMapClickListener(this);
@@ -225,49 +230,30 @@ ViewRenderer<MeteoMapView, MeteoMapViewControl>,
 			map.SetOnPolygonClickListener(this);
 		}
 
-		protected override void OnElementChanged(ElementChangedEventArgs<MeteoMapView> e)
+		public void Initialize(IMeteoMapViewControl view)
 		{
-			base.OnElementChanged(e);
+			Element = (MeteoMapView)view;
 
-			var oldMapView = Control;
-			
-			if (Control == null)
+			// Clustering is read once, when the native control is created, and later changes
+			// to the element's property are not picked up.
+			AllowClustering = Element.AllowClustering;
+
+			mapView = new MeteoMapViewControl(Context, Element.InitialCameraView)
 			{
-				// Clustering is read once, when the native control is created, and later changes
-				// to the element's property are not picked up.
-				AllowClustering = e.NewElement.AllowClustering;
+				MapControl = view
+			};
 
-				mapView = new MeteoMapViewControl(Context, Element.InitialCameraView)
-				{
-					MapControl = e.NewElement
-				};
+			// Restores any state saved by MainActivity_SavingState for this page. OnResume
+			// is needed for the MapView to draw.
+			mapView.OnCreate(MeteoMapViewRendererState.GetBundle(Element));
+			mapView.OnResume();
 
-				// Restores any state saved by MainActivity_SavingState for this renderer. OnResume
-				// is needed for the MapView to draw.
-				mapView.OnCreate(MeteoMapViewRendererState.GetBundle(this));
-				mapView.OnResume();
-
-				e.NewElement.Markers.CollectionChanged += MeteoMapViewRenderer_Markers_CollectionChanged;
-				e.NewElement.Regions.CollectionChanged += MeteoMapViewRenderer_Regions_CollectionChanged;
-				e.NewElement.DesignPoints.CollectionChanged += MeteoMapViewRenderer_DesignPoints_CollectionChanged;
-				e.NewElement.TrackPoints.CollectionChanged += MeteoMapViewRenderer_TrackPoints_CollectionChanged;
-				e.NewElement.PropertyChanging += MeteoMapView_PropertyChanging;
-				e.NewElement.PropertyChanged += MeteoMapView_PropertyChanged;
-
-				SetNativeControl(mapView);
-				// OnMapReady is called back asynchronously, so map stays null until then.
-				Control.GetMapAsync(this);
-			}
-
-			// The old element is unsubscribed and its native view disposed, so its collections no
-			// longer drive this renderer.
-			if (e.OldElement != null)
-			{
-				ReleaseGoogleMap();
-				ReleaseElement(e.OldElement);
-				oldMapView.Dispose();
-			}
+			AddView(mapView);
+			// OnMapReady is called back asynchronously, so map stays null until then.
+			mapView.GetMapAsync(this);
 		}
+
+		public void CleanUp() => Dispose();
 
 		/// <summary>
 		/// Detaches listeners before disposing so no callback reaches this renderer on a released
@@ -275,13 +261,6 @@ ViewRenderer<MeteoMapView, MeteoMapViewControl>,
 		/// </summary>
 		void ReleaseGoogleMap()
 		{
-			if (clusterManager != null)
-			{
-				clusterManager.SetOnClusterClickListener(null);
-				clusterManager.SetOnClusterItemClickListener(null);
-				clusterManager = null;
-			}
-
 			if (mapWindowAdapter != null)
 			{
 				mapWindowAdapter?.Dispose();
@@ -303,22 +282,9 @@ ViewRenderer<MeteoMapView, MeteoMapViewControl>,
 			}
 		}
 
-		void ReleaseElement(MeteoMapView element)
-		{
-			if (element != null)
-			{
-				element.PropertyChanging -= MeteoMapView_PropertyChanging;
-				element.PropertyChanged -= MeteoMapView_PropertyChanged;
-				element.Markers.CollectionChanged -= MeteoMapViewRenderer_Markers_CollectionChanged;
-				element.Regions.CollectionChanged -= MeteoMapViewRenderer_Regions_CollectionChanged;
-				element.DesignPoints.CollectionChanged -= MeteoMapViewRenderer_DesignPoints_CollectionChanged;
-				element.TrackPoints.CollectionChanged -= MeteoMapViewRenderer_TrackPoints_CollectionChanged;
-			}
-		}
-
 		/// <summary>
-		/// Unsubscribes from the static MainActivity event first. Otherwise the static event keeps
-		/// this renderer alive after disposal.
+		/// Unsubscribes from the activity's event first. Otherwise the activity keeps this view
+		/// alive after disposal.
 		/// </summary>
 		protected override void Dispose(bool disposing)
 		{
@@ -326,11 +292,10 @@ ViewRenderer<MeteoMapView, MeteoMapViewControl>,
 			{
 				if (disposing)
 				{
-					MainActivity.SavingState -= MainActivity_SavingState;
+					((MainActivity)Context).SavingState -= MainActivity_SavingState;
 
 					ReleaseGoogleMap();
-					ReleaseElement(Element);
-					Control?.OnDestroy();
+					mapView?.OnDestroy();
 				}
 				disposedValue = true;
 			}
@@ -340,34 +305,22 @@ ViewRenderer<MeteoMapView, MeteoMapViewControl>,
 		/// <summary>
 		/// Primary design points are the polygon corners. Secondary ones are draggable midpoint
 		/// handles, where storedSecondaryDesignPoints[i] lies between primary i and the next
-		/// primary. The outline is redrawn after each change; on Reset it is already removed.
+		/// primary.
 		/// </summary>
-		void MeteoMapViewRenderer_DesignPoints_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+		public int GetSecondaryDesignPointCount() => storedSecondaryDesignPoints.Count;
+
+		public void SetSecondaryDesignPoint(int index, Location location)
 		{
+			storedSecondaryDesignPoints[index].Position = location.ToLatLng();
+		}
 
-			switch (e.Action)
-			{
-				case NotifyCollectionChangedAction.Add:
-					// A negative NewStartingIndex means the position is unknown, so the markers
-					// are appended.
-					int? startingIndex = e.NewStartingIndex >= 0 ? e.NewStartingIndex : null as int?;
-					AddDesignPoints(e.NewItems, startingIndex);
-					break;
-				case NotifyCollectionChangedAction.Remove:
-					RemoveDesignPoints(e.OldItems);
-					break;
-				case NotifyCollectionChangedAction.Replace:
-					ReplaceDesignPoints(e.OldItems, e.NewItems);
-					break;
-				case NotifyCollectionChangedAction.Reset:
-					RemoveAllDesignPoints();
-					break;
-			}
-
-			if (e.Action != NotifyCollectionChangedAction.Reset)
-			{
-				UpdateDesingPath();
-			}
+		/// <summary>
+		/// Dragging a handle promotes it to a primary point just after its segment's start.
+		/// Returns the primary index it lands at.
+		/// </summary>
+		public int PromoteDesignPoint(object marker)
+		{
+			return MeteoMapViewHandler.PromoteDesignPoint((Marker)marker, storedDesignPoints, storedSecondaryDesignPoints, (m, n) => m.Id == n.Id);
 		}
 
 		/// <summary>
@@ -393,104 +346,11 @@ ViewRenderer<MeteoMapView, MeteoMapViewControl>,
 		}
 	
 		/// <summary>
-		/// Pairs old and new items by position, so both lists must be the same length.
-		/// </summary>
-		void ReplaceDesignPoints(IList oldPoints, IList newPoints)
-		{
-			for (int i = 0; i < oldPoints.Count; i++)
-			{
-				ReplaceDesignPoint(oldPoints[i] as DesignPoint, newPoints[i] as DesignPoint);
-			}
-		}
-
-		/// <summary>
-		/// The new point takes the old point's slot. The midpoint handle before it is then moved to
-		/// lie between its previous neighbour and the new location.
-		/// </summary>
-		void ReplaceDesignPoint(DesignPoint oldPoint, DesignPoint newPoint)
-		{
-			var oldIndex = RemoveDesignPoint(oldPoint, true);
-			AddDesignPoint(newPoint, index: oldIndex);
-
-			if (oldIndex.HasValue && newPoint.Observe)
-			{
-				// Update previous marker
-				var previousIndex = MeteoMapView.GetMarkerIndexPrevious(oldIndex.Value, Element.DesignPoints.Count);
-				var previousPoint = Element.DesignPoints[previousIndex];
-				if (previousIndex < storedSecondaryDesignPoints.Count)
-				{
-					storedSecondaryDesignPoints[previousIndex].Position = Location.GetMedian(previousPoint.Location, newPoint.Location).ToLatLng();
-				}
-			}
-		}
-
-		/// <summary>
-		/// When startingIndex is null, adding 1 keeps it null, so every point is appended.
-		/// </summary>
-		void AddDesignPoints(IList points, int? startingIndex = null)
-		{
-			if (mapView != null)
-			{
-				foreach (var item in points)
-				{
-					var point = item as DesignPoint;
-
-					AddDesignPoint(point, startingIndex);
-					startingIndex = startingIndex + 1;
-				}
-			}
-		}
-
-		/// <summary>
-		/// Unobserved points get no marker. With three or more points, a primary point also creates
-		/// midpoint handles up to the current point count and re-centres the handle before it.
-		/// </summary>
-		void AddDesignPoint(DesignPoint item, int? index = null)
-		{
-			if (!item.Observe)
-			{
-				return;
-			}
-
-			AddDesignPointMarker(item, index);
-
-			// Two or fewer points form no polygon edges worth splitting, so no handles are made.
-			var addStandalone = !item.IsPrimary || Element.DesignPoints.Count <= 2;
-			if (!addStandalone)
-			{
-				// Add secondary markers
-				var fromIndex = storedSecondaryDesignPoints.Count > 0 ? Element.DesignPoints.IndexOf(item) : storedSecondaryDesignPoints.Count;
-				// Counts the handles still missing. For example, with 3 points and 0 handles, 3
-				// handles are created starting at index 0.
-				var offsetCount = Element.DesignPoints.Count - storedSecondaryDesignPoints.Count;
-				var toIndex = fromIndex + offsetCount;
-
-				// Update previous marker
-				if (Element.DesignPoints.Count > 3)
-				{
-					// The handle before index 0 wraps around to the last point, closing the ring.
-					var previousIndex = (fromIndex == 0 ? Element.DesignPoints.Count : fromIndex) - 1;
-					var previousPoint = Element.DesignPoints[previousIndex];
-					var previousLocation = Location.GetMedian(item.Location, previousPoint.Location).ToLatLng();
-					if (previousIndex < storedSecondaryDesignPoints.Count)
-					{
-						storedSecondaryDesignPoints[previousIndex].Position = previousLocation;
-					}
-				}
-
-				for (int i = fromIndex; i < toIndex; i++)
-				{
-					AddSecondaryDesignPointFor(i);
-				}
-			}
-		}
-
-		/// <summary>
 		/// Design markers are centred, half-transparent and draggable. The marker id is written
 		/// back to the point as TemporaryID, which is how drag and remove events find the point
 		/// again.
 		/// </summary>
-		void AddDesignPointMarker(DesignPoint item, int? index = null)
+		public void AddDesignPoint(DesignPoint item, int? index = null)
 		{
 			var options = new MarkerOptions().SetPosition(item.Location.ToLatLng())
 											 .Draggable(true);
@@ -518,21 +378,7 @@ ViewRenderer<MeteoMapView, MeteoMapViewControl>,
 			item.TemporaryID = marker.Id;
 		}
 
-		void AddSecondaryDesignPointFor(int designPointIndex)
-		{
-			var point = Element.DesignPoints[designPointIndex];
-			var nextIndex = MeteoMapView.GetMarkerIndexNext(designPointIndex, Element.DesignPoints.Count);
-			var nextPoint = Element.DesignPoints[nextIndex];
-
-			var secondaryPoint = new DesignPoint
-			{
-				Location = Location.GetMedian(point.Location, nextPoint.Location)
-			}.MakeSecondary();
-
-			AddDesignPoint(secondaryPoint, index: designPointIndex);
-		}
-
-		void ResetDesignPath()
+		public void ResetDesignPath()
 		{
 			if (storedDesignPath != null)
 			{
@@ -550,7 +396,7 @@ ViewRenderer<MeteoMapView, MeteoMapViewControl>,
 		/// Redraws the polygon from the current primary marker positions. Secondary handles are not
 		/// part of the outline.
 		/// </summary>
-		void UpdateDesingPath()
+		public void UpdateDesingPath(DesignPoint itemInMutation = null)
 		{
 			ResetDesignPath();
 
@@ -572,48 +418,10 @@ ViewRenderer<MeteoMapView, MeteoMapViewControl>,
 		}
 
 		/// <summary>
-		/// The first removed index is used to re-centre the handle before it, between the points
-		/// that are now neighbours. With fewer than three points left, all handles are cleared.
-		/// </summary>
-		void RemoveDesignPoints(IList points)
-		{
-			if (mapView != null)
-			{
-				int? index = null;
-				foreach (var item in points)
-				{
-					var point = item as DesignPoint;
-					var idx = RemoveDesignPoint(point, true);
-					index = index ?? idx;
-				}
-
-				// if array empty all markers removed 
-				// otherwise update previous standalone marker
-
-				var arrayEmpty = Element.DesignPoints.Count <= 2;
-				if (index.HasValue && !arrayEmpty)
-				{
-					var previousIndex = MeteoMapView.GetMarkerIndexPrevious(index.Value, Element.DesignPoints.Count);
-					var previousPoint = Element.DesignPoints[previousIndex];
-
-					var nextIndex = MeteoMapView.GetMarkerIndexNext(previousIndex, Element.DesignPoints.Count);
-					var nextPoint = Element.DesignPoints[nextIndex];
-
-					storedSecondaryDesignPoints[previousIndex].Position = Location.GetMedian(previousPoint.Location, nextPoint.Location).ToLatLng();
-				}
-
-				if (Element.DesignPoints.Count < 3)
-				{
-					RemoveAllDesignPointsSecondary();
-				}
-			}
-		}
-
-		/// <summary>
 		/// Returns the index the primary marker had, or null if it was not stored. The handle at
 		/// that same index, which follows the point, is removed with it.
 		/// </summary>
-		int? RemoveDesignPoint(DesignPoint item, bool alsoRemoveSecondary = false)
+		public int? RemoveDesignPoint(DesignPoint item, bool alsoRemoveSecondary = false)
 		{
 			var marker = storedDesignPoints?.FirstOrDefault(x => x.Id == item.TemporaryID);
 			marker.Remove();
@@ -632,20 +440,13 @@ ViewRenderer<MeteoMapView, MeteoMapViewControl>,
 			return new int?();
 		}
 
-		void RemoveAllDesignPoints()
-		{
-			RemoveAllDesignPointsPrimary();
-			RemoveAllDesignPointsSecondary();
-			ResetDesignPath();
-		}
-
-		void RemoveAllDesignPointsPrimary()
+		public void RemoveAllDesignPointsPrimary()
 		{
 			storedDesignPoints.ForEach((p) => p.Remove());
 			storedDesignPoints.Clear();
 		}
 
-		void RemoveAllDesignPointsSecondary()
+		public void RemoveAllDesignPointsSecondary()
 		{
 			storedSecondaryDesignPoints.ForEach((p) => p.Remove());
 			storedSecondaryDesignPoints.Clear();
@@ -661,187 +462,69 @@ ViewRenderer<MeteoMapView, MeteoMapViewControl>,
 			return storedDesignPoints.Any(x => x.Id == marker.Id) || storedSecondaryDesignPoints.Any(x => x.Id == marker.Id);
 		}
 
-		void MeteoMapView_PropertyChanged(object sender, PropertyChangedEventArgs e)
+		/// <summary>
+		/// The camera can only follow once the map is ready; until then the handler applies it on
+		/// MapReady.
+		/// </summary>
+		public void AnimateCamera(CameraView cameraView)
 		{
-			if (e.PropertyName == MeteoMapView.CameraViewProperty.PropertyName)
-			{
-				if (map != null)
-				{
-					Device.BeginInvokeOnMainThread(() =>
-					{
-						SyncCameraView((sender as DalveTra.MeteoStation.Mobile.UI.Map.MeteoMapView)?.CameraView);
-					});
-				}
-			}
-		}
-
-		void SyncCameraView(CameraView cameraView)
-		{
-			if (cameraView != null)
+			if (cameraView != null && map != null)
 			{
 				var update = CameraUpdateFactory.NewLatLngZoom(cameraView.Center.ToLatLng(), (float)cameraView.Zoom);
 				map.AnimateCamera(update);
 			}
 		}
 
-		void MeteoMapView_PropertyChanging(object sender, Xamarin.Forms.PropertyChangingEventArgs e)
+		public void MoveCamera(CameraView cameraView)
 		{
-			if (e.PropertyName == MeteoMapView.UseCustomTextOverlayProperty.PropertyName)
+			if (cameraView != null && map != null)
 			{
-				if (mapView != null)
-				{
-					RefreshNativeMapView();
-				}
+				map.MoveCamera(CameraUpdateFactory.NewLatLngZoom(cameraView.Center.ToLatLng(), (float)cameraView.Zoom));
 			}
+		}
+
+		CameraView GetCameraView()
+		{
+			return new CameraView(new Location(map.CameraPosition.Target.Latitude, map.CameraPosition.Target.Longitude), (decimal)map.CameraPosition.Zoom);
 		}
 
 		public void OnMapClick(LatLng point)
 		{
-			Element.OnCoordinateTap(new Location(point.Latitude, point.Longitude));
+			MapClick?.Invoke(this, new Location(point.Latitude, point.Longitude));
 		}
 
 		public void OnPolygonClick(Polygon polygon)
 		{
-			var region = Element.Regions.FirstOrDefault(x => x.TemporaryID == polygon.Id);
-			Element.OnRegionTap(region);
+			PolygonClick?.Invoke(this, polygon);
 		}
 
 		/// <summary>
-		/// Keeps the bound marker location in step while dragging. For design points the pre-drag
-		/// location is kept once, and the outline follows the finger.
+		/// The handler keeps the bound marker and design points in step while dragging.
 		/// </summary>
 		public void OnMarkerDrag(Marker marker)
 		{
-			if (!AllowClustering)
-			{
-				var coords = Element.FindMarker(marker.Id);
-				if (coords != null)
-				{
-					coords.Location.Latitude = (decimal)marker.Position.Latitude;
-					coords.Location.Longitude = (decimal)marker.Position.Longitude;
-				}
-
-				Element.OnMarkerDrag(coords);
-			}
-
-			var dp = GetDesignPoint(marker);
-			if (dp != null)
-			{
-				preDragLocation = preDragLocation ?? dp.Location;
-				var update = new DesignPointUpdate
-				{
-					Point = dp,
-					Index = Element.DesignPoints.IndexOf(dp),
-					Location = new Location(marker.Position.Latitude, marker.Position.Longitude)
-				};
-				dp.Location = update.Location;
-				UpdateDesingPath();
-			}
+			MarkerDrag?.Invoke(this, marker);
 
 			RefreshNativeMapView();
 		}
 
-		/// <summary>
-		/// After dragging a primary point, its two neighbouring handles move to the new midpoints.
-		/// A promoted handle, which is still unobserved, gets a full marker and two new handles.
-		/// All handles are shown again once the drag ends.
-		/// </summary>
 		public void OnMarkerDragEnd(Marker marker)
 		{
-			var dp = GetDesignPoint(marker);
-			if (dp != null)
-			{
-				var selectedDesignIndex = Element.DesignPoints.IndexOf(dp);
-
-				var arrayGreaterThan2 = Element.DesignPoints.Skip(2).Any();
-				if (arrayGreaterThan2)
-				{
-					var previousIndex = MeteoMapView.GetMarkerIndexPrevious(selectedDesignIndex, Element.DesignPoints.Count);
-					var previousPoint = Element.DesignPoints[previousIndex];
-
-					var nextIndex = MeteoMapView.GetMarkerIndexNext(selectedDesignIndex, Element.DesignPoints.Count);
-					var nextPoint = Element.DesignPoints[nextIndex];
-
-					// then primary is dragged
-					if (dp.Observe)
-					{
-						storedSecondaryDesignPoints[previousIndex].Position = Location.GetMedian(previousPoint.Location, dp.Location).ToLatLng();
-						storedSecondaryDesignPoints[selectedDesignIndex].Position = Location.GetMedian(nextPoint.Location, dp.Location).ToLatLng();
-					}
-					else
-					{
-						RemoveDesignPoint(dp);
-						dp.DoObserve();
-
-						AddDesignPointMarker(dp, selectedDesignIndex);
-						AddSecondaryDesignPointFor(previousIndex);
-						AddSecondaryDesignPointFor(selectedDesignIndex);
-					}
-
-					storedSecondaryDesignPoints.ForEach((dp) => dp.Visible = true);
-				}
-
-				// The point goes back to its old location, and a copy with the new location is
-				// swapped in through the collection. This way the change reaches Element listeners
-				// as a Replace, with the old value intact.
-				if (preDragLocation != null)
-				{
-					if (dp.Observe && !preDragLocation.Equals(dp.Location))
-					{
-						var pointCopy = new DesignPoint(dp);
-						dp.Location = preDragLocation;
-
-						Element.DesignPoints.ReplaceAt(selectedDesignIndex, pointCopy);
-					}
-					preDragLocation = null;
-				}
-			}
+			MarkerDragEnd?.Invoke(this, marker);
 		}
 
-		/// <summary>
-		/// Dragging a handle promotes it to a primary point just after its segment's start. It is
-		/// marked DoNotObserve so that the Insert event does not draw a second marker for it.
-		/// Handles are hidden while the drag lasts.
-		/// </summary>
 		public void OnMarkerDragStart(Marker marker)
 		{
-			OnMarkerDrag(marker);
-
-			if(Element.DesignPoints.Any())
-			{
-				var dp = GetDesignPoint(marker);
-				if (dp == null)
-				{
-					dp = new DesignPoint
-					{
-						Location = new Location(marker.Position.Latitude, marker.Position.Longitude),
-						TemporaryID = marker.Id
-					}.DoNotObserve();
-
-					var index = storedSecondaryDesignPoints.Select(m => m.Id).ToList().IndexOf(marker.Id);
-					storedSecondaryDesignPoints.RemoveAt(index);
-
-					// Handle i follows primary i, so the promoted point goes to i + 1, or is
-					// appended when it closes the ring.
-					var addIndex = index + 1;
-					if (addIndex > storedDesignPoints.Count)
-					{
-						storedDesignPoints.Add(marker);
-						Element.DesignPoints.Add(dp);
-					}
-					else
-					{
-						storedDesignPoints.Insert(addIndex, marker);
-						Element.DesignPoints.Insert(addIndex, dp);
-					}
-				}
-
-				preDragLocation = preDragLocation ?? dp.Location;
-				storedSecondaryDesignPoints.ForEach((dp) => dp.Visible = false);
-
-				UpdateDesingPath();
-			}
+			MarkerDragStart?.Invoke(this, marker);
 		}
+
+		public void ShowPrimaryDesignPoints() => storedDesignPoints.ForEach((dp) => dp.Visible = true);
+
+		public void HidePrimaryDesignPoints() => storedDesignPoints.ForEach((dp) => dp.Visible = false);
+
+		public void ShowSecondaryDesignPoints() => storedSecondaryDesignPoints.ForEach((dp) => dp.Visible = true);
+
+		public void HideSecondaryDesignPoints() => storedSecondaryDesignPoints.ForEach((dp) => dp.Visible = false);
 
 		/// <summary>
 		/// Returning true consumes the tap, so the map does not open its default info window or
@@ -850,16 +533,8 @@ ViewRenderer<MeteoMapView, MeteoMapViewControl>,
 		/// </summary>
 		public bool OnMarkerClick(Marker marker)
 		{
-			IMapMarker ffmapMarker = null;
-			if (AllowClustering)
-			{
-				Element.OnMarkerTap(null);
-			}
-			else
-			{
-				ffmapMarker = Element.FindMarker(marker.Id);
-				Element.OnMarkerTap(ffmapMarker);
-			}
+			IMapMarker ffmapMarker = Element.FindMarker(marker.Id);
+			MarkerClick?.Invoke(this, marker);
 
 			if (!IsDesignPoint(marker))
 			{
@@ -895,8 +570,6 @@ ViewRenderer<MeteoMapView, MeteoMapViewControl>,
 
 			lastMarker = marker;
 
-			clusterManager?.OnMarkerClick(marker);
-
 			marker.BringOnTop();
 
 			RefreshNativeMapView();
@@ -904,46 +577,9 @@ ViewRenderer<MeteoMapView, MeteoMapViewControl>,
 			return true;
 		}
 
-		/// <summary>
-		/// Returning false lets the cluster library's default handling continue after the element
-		/// is notified.
-		/// </summary>
-		public bool OnClusterItemClick(Java.Lang.Object p0)
-		{
-			var poiClusterItem = p0 as ClusterItem;
-
-			if (poiClusterItem != null)
-			{
-				IMapMarker ffmarker = Element.FindMarker(poiClusterItem.Id);
-
-				Element.OnClusterItemTap(ffmarker);
-			}
-
-			RefreshNativeMapView();
-
-			return false;
-		}
-
-		/// <summary>
-		/// Each clustered item is mapped back to its element marker through its Id.
-		/// </summary>
-		public bool OnClusterClick(ICluster p0)
-		{
-			var clusteredItems = ((p0 as Android.Gms.Maps.Utils.Clustering.Algorithm.StaticCluster).Items as IEnumerable)
-									.Cast<ClusterItem>()
-									.Select(x => Element.FindMarker(x.Id))
-									.ToArray();
-			Element.OnClusterTap(clusteredItems);
-
-			RefreshNativeMapView();
-
-			return false;
-		}
-
 		public void OnCameraIdle() 
 		{
-			clusterManager?.OnCameraIdle();
-			Control.OnCameraIdle();
+			CameraIdle?.Invoke(this, GetCameraView());
 		}
 
 		public void OnCameraMove() 
@@ -955,107 +591,83 @@ ViewRenderer<MeteoMapView, MeteoMapViewControl>,
 			}
 
 			RefreshNativeMapView();
-			Control.OnCameraPositionChanged();
+			CameraMove?.Invoke(this, GetCameraView());
 		}
 
 		public void OnCameraMoveStarted(int reason) { }
 		public void OnCameraMoveCanceled() { }
 
+		/// <summary>
+		/// After a redraw the handler refreshes the custom overlays against the projection.
+		/// </summary>
 		void RefreshNativeMapView()
 		{
 			mapView.Invalidate();
+			RefreshRequested?.Invoke(this, EventArgs.Empty);
 		}
 
-		void MeteoMapViewRenderer_Regions_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
-		{
-			switch (e.Action)
-			{
-				case NotifyCollectionChangedAction.Add:
-					AddRegions(e.NewItems);
-					break;
-				case NotifyCollectionChangedAction.Remove:
-					RemoveRegions(e.OldItems);
-					break;
-				case NotifyCollectionChangedAction.Replace:
-					RemoveRegions(e.OldItems);
-					AddRegions(e.NewItems);
-					break;
-				case NotifyCollectionChangedAction.Reset:
-					RemoveAllRegions();
-					break;
-			}
-		}
+		public new void Invalidate() => RefreshNativeMapView();
 
-		void RemoveRegions(IList regions)
+		/// <summary>
+		/// The polygon Id is stored on the region so that taps and removals can find it again.
+		/// </summary>
+		public void AddRegion(IMapRegion region)
 		{
 			if (map != null)
 			{
-				foreach (var item in regions)
-				{
-					var region = item as IMapRegion;
+				var options = new PolygonOptions().Clickable(true)
+												  .InvokeStrokeColor(polygonStrokeColor)
+												  .InvokeFillColor(fillColor)
+												  .InvokeStrokeWidth(strokeWidth);
 
-					var polygon = storedPolygons.FirstOrDefault(x => x.Id == region.TemporaryID);
-					polygon.Remove();
-					storedPolygons.Remove(polygon);
+				foreach (var location in region.Bounds)
+				{
+					options.Add(location.ToLatLng());
 				}
+
+				if (region.Holes != null)
+				{
+					foreach (var hole in region.Holes)
+					{
+						options.AddHole(new Java.Util.ArrayList(hole.Select(x => x.ToLatLng()).ToList()));
+					}
+				}
+
+				var polygon = map.AddPolygon(options);
+				storedPolygons.Add(polygon);
+				region.TemporaryID = polygon.Id;
 			}
 		}
 
-		void RemoveAllRegions()
+		public void RemoveRegion(IMapRegion region)
+		{
+			if (map != null)
+			{
+				var polygon = storedPolygons.FirstOrDefault(x => x.Id == region.TemporaryID);
+				polygon.Remove();
+				storedPolygons.Remove(polygon);
+			}
+		}
+
+		public void ClearRegions()
 		{
 			storedPolygons.ForEach(r => r.Remove());
 			storedPolygons.Clear();
 		}
 
-		void MeteoMapViewRenderer_Markers_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
-		{
-			switch (e.Action)
-			{
-				case NotifyCollectionChangedAction.Add:
-					AddMarkers(e.NewItems);
-					break;
-				case NotifyCollectionChangedAction.Remove:
-					RemoveMarkers(e.OldItems);
-					break;
-				case NotifyCollectionChangedAction.Replace:
-					RemoveMarkers(e.OldItems);
-					AddMarkers(e.NewItems);
-					break;
-				case NotifyCollectionChangedAction.Reset:
-					RemoveAllMarkers();
-					break;
-			}
-		}
-
-		void AddMarkers(IList markers)
+		/// <summary>
+		/// Before the map is ready nothing is added: the handler sends every marker on MapReady.
+		/// </summary>
+		public void AddMarker(IMapMarker item)
 		{
 			if (map != null)
-			{
-				foreach (var item in markers)
-				{
-					var marker = item as IMapMarker;
-					AddMarker(marker);
-				}
-			}
-		}
-
-		void AddMarker(IMapMarker item)
-		{
-			if (AllowClustering)
-			{
-				var cItem = new ClusterItem((double)item.Location.Latitude, (double)item.Location.Longitude, item.Name);
-				clusterManager?.AddItem(cItem);
-				storedClusterItems.Add(cItem);
-				item.TemporaryID = cItem.Id;
-			}
-			else
 			{
 				var options = new MarkerOptions().SetPosition(item.Location.ToLatLng())
 												 .SetTitle(item.Title)
 												 .SetSnippet(item.Snippet)
 												 .Draggable(item.AllowDrag);
 
-				if (item.Anchor != MarkerAnchor.BottomCenter)
+				if (item.Anchor != MarkerAnchor.Default)
 				{
 					options.Anchor(item.Anchor.GetU(), item.Anchor.GetV());
 				}
@@ -1070,9 +682,13 @@ ViewRenderer<MeteoMapView, MeteoMapViewControl>,
 				var marker = map.AddMarker(options);
 				storedMarkers.Add(marker);
 				item.TemporaryID = marker.Id;
-			}
 
-			item.PropertyChanged += markerPropertyChanged;
+				// Ids are kept so a Reset can remove every image marker the track added.
+				if (item is TrackPoint && !storedTrackPoints.Contains(item.TemporaryID))
+				{
+					storedTrackPoints.Add(item.TemporaryID);
+				}
+			}
 		}
 
 		bool IsCurrentLocationMarker(Marker marker)
@@ -1087,10 +703,9 @@ ViewRenderer<MeteoMapView, MeteoMapViewControl>,
 
 		/// <summary>
 		/// A change to Location moves the native marker; any other property change rebuilds its
-		/// icon, keeping the current selection state. Clustered items are not in storedMarkers and
-		/// are skipped here.
+		/// icon, keeping the current selection state.
 		/// </summary>
-		void markerPropertyChanged(object sender, PropertyChangedEventArgs e)
+		public void MarkerPropertyChanged(object sender, PropertyChangedEventArgs e)
 		{
 			var item = sender as IMapMarker;
 
@@ -1119,33 +734,9 @@ ViewRenderer<MeteoMapView, MeteoMapViewControl>,
 			}
 		}
 
-		void RemoveMarkers(IList markers)
+		public void RemoveMarker(IMapMarker item)
 		{
 			if (map != null)
-			{
-				foreach (var item in markers)
-				{
-					var marker = item as IMapMarker;
-					RemoveMarker(marker);
-				}
-			}
-		}
-
-		/// <summary>
-		/// The unsubscribe comes first so that no property change fires for a marker that is being
-		/// removed.
-		/// </summary>
-		void RemoveMarker(IMapMarker item)
-		{
-			item.PropertyChanged -= markerPropertyChanged;
-
-			if (AllowClustering)
-			{
-				var cItem = storedClusterItems.FirstOrDefault(x => x.Id == item.TemporaryID);
-				clusterManager?.RemoveItem(cItem);
-				storedClusterItems.Remove(cItem);
-			}
-			else
 			{
 				RemoveMarker(item.TemporaryID);
 			}
@@ -1158,96 +749,47 @@ ViewRenderer<MeteoMapView, MeteoMapViewControl>,
 			storedMarkers.Remove(marker);
 		}
 
-		void RemoveAllMarkers()
+		public void ClearMarkers()
 		{
-			if (Element != null)
-			{
-				foreach (var item in Element.Markers)
-				{
-					item.PropertyChanged -= markerPropertyChanged;
-				}
-			}
+			storedMarkers.ForEach(m => m.Remove());
 
-			if (AllowClustering)
-			{
-				clusterManager?.ClearItems();
-				storedClusterItems?.Clear();
-			}
-			else
-			{
-				storedMarkers.ForEach(m => m.Remove());
-
-				storedMarkers.Clear();
-			}
+			storedMarkers.Clear();
 		}
 
-		/// <summary>
-		/// Any change other than Reset redraws the whole track path from the collection. Only the
-		/// newest point's image marker is refreshed, by removing and re-adding it.
-		/// </summary>
-		void MeteoMapViewRenderer_TrackPoints_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+		public void SetTrackPath(IEnumerable<TrackPoint> trackPoints)
 		{
-			switch (e.Action)
-			{
-				case NotifyCollectionChangedAction.Reset:
-					ResetTrackPath(true);
-					break;
-
-				// adding and removing just updates the track path
-				case NotifyCollectionChangedAction.Add:
-				case NotifyCollectionChangedAction.Remove:
-				case NotifyCollectionChangedAction.Replace:
-				case NotifyCollectionChangedAction.Move:
-				default:
-					break;
-			}
-
-			if (e.Action != NotifyCollectionChangedAction.Reset)
-			{
-				var trackPoints = sender as ObservableCollection<TrackPoint>;
-				if (trackPoints != null)
-				{
-					UpdateTrackPath(trackPoints.Select(x => new LatLng((double)x.Location.Latitude, (double)x.Location.Longitude)));
-
-					// only add point images for the last point added
-					if (trackPoints.Any() && !string.IsNullOrWhiteSpace(trackPoints.Last().Image))
-					{
-						var lastPoint = trackPoints.Last();
-
-						RemoveMarker(lastPoint);
-						AddMarker(lastPoint);
-
-						// Ids are kept so a Reset can remove every image marker the track added.
-						if (!storedTrackPoints.Contains(lastPoint.TemporaryID))
-						{
-							storedTrackPoints.Add(lastPoint.TemporaryID);
-						}
-					}
-
-				}
-			}
+			UpdateTrackPath(trackPoints.Select(x => new LatLng((double)x.Location.Latitude, (double)x.Location.Longitude)));
 		}
 
 		/// <summary>
 		/// The image markers are removed only when asked; a plain path redraw keeps them.
 		/// </summary>
-		void ResetTrackPath(bool removeMarkers = false)
+		public void ClearTrackPoints()
+		{
+			if (storedTrackPoints?.Any() == true)
+			{
+				foreach (var point in storedTrackPoints)
+				{
+					RemoveMarker(point);
+				}
+				storedTrackPoints.Clear();
+			}
+		}
+
+		public void ClearTrackPath()
 		{
 			if (storedTrackPath != null)
 			{
-				if (removeMarkers && storedTrackPoints?.Any() == true)
-				{
-					foreach (var point in storedTrackPoints)
-					{
-						RemoveMarker(point);
-					}
-					storedTrackPoints.Clear();
-				}
-
 				storedTrackPath?.Remove();
 				storedTrackPath = null;
 			}
 		}
+
+		public string GetMarkerID(object marker) => (marker as Marker)?.Id;
+
+		public string GetRegionID(object region) => (region as Polygon)?.Id;
+
+		public Location GetLocation(object marker) => ((Marker)marker).Position.ToLocation();
 
 		void UpdateTrackPath(IEnumerable<LatLng> points)
 		{
@@ -1263,7 +805,7 @@ ViewRenderer<MeteoMapView, MeteoMapViewControl>,
 			// between updates.
 			var polyline = map.AddPolyline(path);
 
-			ResetTrackPath();
+			ClearTrackPath();
 			storedTrackPath = polyline;
 		}
 	}

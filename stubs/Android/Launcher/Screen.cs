@@ -19,7 +19,7 @@ namespace Android.Launcher
     /// "type &lt;placeholder or number&gt; = text" types into an entry (or picks in a picker);
     /// "back"; "menu" opens/closes a flyout; "show" prints again; "quit".
     /// </summary>
-    sealed class Screen
+    sealed partial class Screen
     {
         static readonly TimeSpan Settle = TimeSpan.FromMilliseconds(400);
         static readonly TimeSpan MaxWait = TimeSpan.FromSeconds(10);
@@ -197,6 +197,9 @@ namespace Android.Launcher
                     return true;
             }
 
+            if (HandleMap(line))
+                return true;
+
             if (line.StartsWith("type ", StringComparison.OrdinalIgnoreCase) && line.Contains('='))
             {
                 int eq = line.IndexOf('=');
@@ -329,6 +332,7 @@ namespace Android.Launcher
                 UiLoop.RunPending();
             }
             navigatedTo = page;
+            ShowAndroidViews(page);
             if (dialogs.Count > 0)
             {
                 var dialog = dialogs[dialogs.Count - 1];
@@ -394,6 +398,8 @@ namespace Android.Launcher
         void Walk(Element element, int depth)
         {
             if (element is VisualElement ve && (!ve.IsVisible || ve.Opacity <= 0))
+                return;
+            if (WalkMap(element, depth))
                 return;
 
             if (element is View view && element is not Button && element is not ImageButton)

@@ -23,7 +23,8 @@ namespace DalveTra.MeteoStation.Mobile.UI.Field {
             }
             set {
                 model = value;
-                BindingContext = value;
+                // The step's own binding context stays the step: its buttons' template binds to it.
+                Content.BindingContext = value;
             }
         }
         private FieldDetailsModel model = new FieldDetailsModel();

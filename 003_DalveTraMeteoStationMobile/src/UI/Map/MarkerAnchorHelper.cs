@@ -6,7 +6,7 @@ public static class MarkerAnchorHelper
 	/// Flags combine: Left and Right together cancel out to 0.5, and no horizontal flag gives the
 	/// centre.
 	/// </summary>
-	public static float GetU(MarkerAnchor anchor)
+	public static float GetU(this MarkerAnchor anchor)
 	{
 		float u = defaultU;
 
@@ -26,7 +26,7 @@ public static class MarkerAnchorHelper
 	/// <summary>
 	/// Top gives 0, Bottom gives 1, and neither or both give 0.5.
 	/// </summary>
-	public static float GetV(MarkerAnchor anchor)
+	public static float GetV(this MarkerAnchor anchor)
 	{
 		float v = defaultV;
 

@@ -1,4 +1,4 @@
-// Stand-in for Google Play services: Maps (map view, camera, markers, projection), the maps utility IconGenerator, Tasks and the AsAsync bridge.
+// Stand-in for Google Play services: Maps (map view, camera, markers, polygons, polylines, listeners, projection), the maps utility IconGenerator, Tasks and the AsAsync bridge.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -53,6 +53,7 @@ namespace Android.Gms.Maps.Model
     public static class BitmapDescriptorFactory
     {
         public static BitmapDescriptor FromResource(int resourceId) => new BitmapDescriptor(resourceId, null);
+        public static BitmapDescriptor FromBitmap(Android.Graphics.Bitmap image) => new BitmapDescriptor(0, image);
     }
 
     public class MarkerOptions : Java.Lang.Object
@@ -60,21 +61,120 @@ namespace Android.Gms.Maps.Model
         public LatLng Position { get; private set; }
         public string Title { get; private set; }
         public BitmapDescriptor Icon { get; private set; }
+        internal string Snippet;
+        internal bool IsDraggable;
+        internal float AnchorU = 0.5f, AnchorV = 1f, Alpha = 1f;
+        public MarkerOptions SetPosition(LatLng position) { Position = position; return this; }
+        public MarkerOptions SetTitle(string title) { Title = title; return this; }
+        public MarkerOptions SetSnippet(string snippet) { Snippet = snippet; return this; }
         public MarkerOptions SetIcon(BitmapDescriptor icon) { Icon = icon; return this; }
+        public MarkerOptions Draggable(bool draggable) { IsDraggable = draggable; return this; }
+        public MarkerOptions Anchor(float u, float v) { AnchorU = u; AnchorV = v; return this; }
+        public MarkerOptions SetAlpha(float alpha) { Alpha = alpha; return this; }
     }
 
+    /// <summary>A marker on a map: keeps what is set; Remove takes it off its map.</summary>
     public class Marker : Java.Lang.Object
     {
-        public Marker(MarkerOptions options) { Position = options.Position; Title = options.Title; Icon = options.Icon; }
+        private readonly Action<Marker> remove;
+
+        internal Marker(string id, MarkerOptions options, Action<Marker> remove)
+        {
+            Id = id;
+            Position = options.Position; Title = options.Title; Icon = options.Icon; Draggable = options.IsDraggable;
+            this.remove = remove;
+        }
+
+        public string Id { get; }
         public LatLng Position { get; set; }
         public string Title { get; set; }
         public BitmapDescriptor Icon { get; private set; }
+        public bool Draggable { get; set; }
         public bool Visible { get; set; } = true;
         public Java.Lang.Object Tag { get; set; }
         public bool IsInfoWindowShown { get; private set; }
         public void ShowInfoWindow() => IsInfoWindowShown = true;
         public void SetIcon(BitmapDescriptor icon) => Icon = icon;
-        public void Remove() => Visible = false;
+        public void Remove() => remove(this);
+    }
+
+    public class PolygonOptions : Java.Lang.Object
+    {
+        internal readonly List<LatLng> Points = new List<LatLng>();
+        internal readonly List<IList<LatLng>> Holes = new List<IList<LatLng>>();
+        internal bool IsClickable;
+        internal int FillColor, StrokeColor;
+        internal float StrokeWidth;
+        public PolygonOptions Add(LatLng point) { Points.Add(point); return this; }
+        public PolygonOptions AddHole(Java.Util.ArrayList points) { Holes.Add(points.OfType<LatLng>().ToList()); return this; }
+        public PolygonOptions Clickable(bool clickable) { IsClickable = clickable; return this; }
+        public PolygonOptions InvokeFillColor(int color) { FillColor = color; return this; }
+        public PolygonOptions InvokeStrokeColor(int color) { StrokeColor = color; return this; }
+        public PolygonOptions InvokeStrokeWidth(float width) { StrokeWidth = width; return this; }
+    }
+
+    public class Polygon : Java.Lang.Object
+    {
+        private readonly Action<Polygon> remove;
+
+        internal Polygon(string id, PolygonOptions options, Action<Polygon> remove)
+        {
+            Id = id;
+            Points = options.Points.ToList(); Holes = options.Holes.ToList(); Clickable = options.IsClickable;
+            this.remove = remove;
+        }
+
+        public string Id { get; }
+        public IList<LatLng> Points { get; set; }
+        public bool Clickable { get; set; }
+        public bool Visible { get; set; } = true;
+        public void Remove() => remove(this);
+
+        internal IList<IList<LatLng>> Holes { get; }
+
+        /// <summary>Whether the point lies inside the outline and in none of the holes (even-odd rule).</summary>
+        internal bool Contains(LatLng point) => Inside(Points, point) && !Holes.Any(h => Inside(h, point));
+
+        private static bool Inside(IList<LatLng> ring, LatLng p)
+        {
+            var inside = false;
+            for (int i = 0, j = ring.Count - 1; i < ring.Count; j = i++)
+            {
+                if ((ring[i].Latitude > p.Latitude) != (ring[j].Latitude > p.Latitude)
+                    && p.Longitude < (ring[j].Longitude - ring[i].Longitude) * (p.Latitude - ring[i].Latitude) / (ring[j].Latitude - ring[i].Latitude) + ring[i].Longitude)
+                    inside = !inside;
+            }
+            return inside;
+        }
+    }
+
+    public class PolylineOptions : Java.Lang.Object
+    {
+        internal readonly List<LatLng> Points = new List<LatLng>();
+        internal bool IsClickable;
+        internal int Color;
+        internal float Width;
+        public PolylineOptions Add(LatLng point) { Points.Add(point); return this; }
+        public PolylineOptions Clickable(bool clickable) { IsClickable = clickable; return this; }
+        public PolylineOptions InvokeColor(int color) { Color = color; return this; }
+        public PolylineOptions InvokeWidth(float width) { Width = width; return this; }
+    }
+
+    public class Polyline : Java.Lang.Object
+    {
+        private readonly Action<Polyline> remove;
+
+        internal Polyline(string id, PolylineOptions options, Action<Polyline> remove)
+        {
+            Id = id;
+            Points = options.Points.ToList();
+            this.remove = remove;
+        }
+
+        public string Id { get; }
+        public IList<LatLng> Points { get; set; }
+        public bool Visible { get; set; } = true;
+        public void Remove() => remove(this);
     }
 
     public class VisibleRegion : Java.Lang.Object
@@ -148,30 +248,170 @@ namespace Android.Gms.Maps
             => new VisibleRegion(new LatLngBounds(FromScreenLocation(new Android.Graphics.Point(0, height)), FromScreenLocation(new Android.Graphics.Point(width, 0))));
     }
 
+    public sealed class CameraUpdate : Java.Lang.Object
+    {
+        internal CameraUpdate(CameraPosition position) { Position = position; }
+        internal CameraPosition Position { get; }
+    }
+
+    public static class CameraUpdateFactory
+    {
+        public static CameraUpdate NewLatLngZoom(LatLng latLng, float zoom) => new CameraUpdate(CameraPosition.FromLatLngZoom(latLng, zoom));
+    }
+
+    /// <summary>
+    /// The map: keeps its markers, polygons and polylines; camera changes and the touches that
+    /// the screen delivers (<see cref="MapView"/>) reach the listeners set on it.
+    /// </summary>
     public sealed class GoogleMap : Java.Lang.Object
     {
+        public const int MapTypeNormal = 1;
+        public const int MapTypeHybrid = 4;
+
         private readonly MapView view;
         private readonly List<Marker> markers = new List<Marker>();
+        private readonly List<Polygon> polygons = new List<Polygon>();
+        private readonly List<Polyline> polylines = new List<Polyline>();
+        private int nextMarker, nextPolygon, nextPolyline;
+        private IInfoWindowAdapter infoWindowAdapter;
+        private IOnMapClickListener mapClickListener;
+        private IOnCameraIdleListener cameraIdleListener;
+        private IOnCameraMoveListener cameraMoveListener;
+        private IOnCameraMoveStartedListener cameraMoveStartedListener;
+        private IOnCameraMoveCanceledListener cameraMoveCanceledListener;
+        private IOnMarkerClickListener markerClickListener;
+        private IOnMarkerDragListener markerDragListener;
+        private IOnPolygonClickListener polygonClickListener;
 
         internal GoogleMap(MapView view, CameraPosition camera) { this.view = view; CameraPosition = camera; }
 
-        public CameraPosition CameraPosition { get; private set; }
+        public CameraPosition CameraPosition { get; internal set; }
+
+        public int MapType { get; set; } = MapTypeNormal;
 
         public Projection Projection => new Projection(CameraPosition, view.Width, view.Height, DisplayMetrics.Default.Density);
 
-        public void Clear() => markers.Clear();
+        internal IReadOnlyList<Marker> Markers => markers.ToList();
+        internal IReadOnlyList<Polygon> Polygons => polygons.ToList();
+        internal IReadOnlyList<Polyline> Polylines => polylines.ToList();
+
+        public void SetInfoWindowAdapter(IInfoWindowAdapter adapter) => infoWindowAdapter = adapter;
+        public void SetOnMapClickListener(IOnMapClickListener listener) => mapClickListener = listener;
+        public void SetOnCameraIdleListener(IOnCameraIdleListener listener) => cameraIdleListener = listener;
+        public void SetOnCameraMoveListener(IOnCameraMoveListener listener) => cameraMoveListener = listener;
+        public void SetOnCameraMoveStartedListener(IOnCameraMoveStartedListener listener) => cameraMoveStartedListener = listener;
+        public void SetOnCameraMoveCanceledListener(IOnCameraMoveCanceledListener listener) => cameraMoveCanceledListener = listener;
+        public void SetOnMarkerClickListener(IOnMarkerClickListener listener) => markerClickListener = listener;
+        public void SetOnMarkerDragListener(IOnMarkerDragListener listener) => markerDragListener = listener;
+        public void SetOnPolygonClickListener(IOnPolygonClickListener listener) => polygonClickListener = listener;
+
+        public Marker AddMarker(MarkerOptions options)
+        {
+            var marker = new Marker("m" + nextMarker++, options, m => markers.Remove(m));
+            markers.Add(marker);
+            return marker;
+        }
+
+        public Polygon AddPolygon(PolygonOptions options)
+        {
+            var polygon = new Polygon("pg" + nextPolygon++, options, p => polygons.Remove(p));
+            polygons.Add(polygon);
+            return polygon;
+        }
+
+        public Polyline AddPolyline(PolylineOptions options)
+        {
+            var polyline = new Polyline("pl" + nextPolyline++, options, p => polylines.Remove(p));
+            polylines.Add(polyline);
+            return polyline;
+        }
+
+        public void Clear()
+        {
+            markers.Clear();
+            polygons.Clear();
+            polylines.Clear();
+        }
+
+        /// <summary>Jumps to the camera; the move and idle listeners hear of it afterwards, as on a phone.</summary>
+        public void MoveCamera(CameraUpdate update) => SetCamera(update.Position, 3);
+
+        /// <summary>The stand-in does not animate: the camera lands at once, then the listeners hear of it.</summary>
+        public void AnimateCamera(CameraUpdate update) => SetCamera(update.Position, 3);
+
+        internal void SetCamera(CameraPosition position, int reason)
+        {
+            CameraPosition = position;
+            Microsoft.Maui.Dispatching.UiLoop.Post(() =>
+            {
+                cameraMoveStartedListener?.OnCameraMoveStarted(reason);
+                cameraMoveListener?.OnCameraMove();
+                cameraIdleListener?.OnCameraIdle();
+            });
+        }
+
+        /// <summary>A tap on a marker: its listener may take it; else the map shows its info window and centres on it.</summary>
+        internal void TapMarker(Marker marker)
+        {
+            if (markerClickListener?.OnMarkerClick(marker) == true)
+                return;
+            marker.ShowInfoWindow();
+            SetCamera(new CameraPosition(marker.Position, CameraPosition.Zoom, CameraPosition.Tilt, CameraPosition.Bearing), 1);
+        }
+
+        /// <summary>A tap on the map: a clickable polygon there (the topmost) takes it, else the map.</summary>
+        internal void Tap(LatLng point)
+        {
+            var polygon = polygons.LastOrDefault(p => p.Visible && p.Clickable && p.Contains(point));
+            if (polygon != null)
+                polygonClickListener?.OnPolygonClick(polygon);
+            else
+                mapClickListener?.OnMapClick(point);
+        }
+
+        /// <summary>A long press on a draggable marker, moved to the point and let go.</summary>
+        internal bool DragMarker(Marker marker, LatLng to)
+        {
+            if (!marker.Draggable || !markers.Contains(marker))
+                return false;
+            markerDragListener?.OnMarkerDragStart(marker);
+            marker.Position = to;
+            markerDragListener?.OnMarkerDrag(marker);
+            markerDragListener?.OnMarkerDragEnd(marker);
+            return true;
+        }
 
         public interface IInfoWindowAdapter : Android.Runtime.IJavaObject
         {
             View GetInfoContents(Marker marker);
             View GetInfoWindow(Marker marker);
         }
+
+        public interface IOnMapClickListener : Android.Runtime.IJavaObject { void OnMapClick(LatLng point); }
+        public interface IOnCameraIdleListener : Android.Runtime.IJavaObject { void OnCameraIdle(); }
+        public interface IOnCameraMoveListener : Android.Runtime.IJavaObject { void OnCameraMove(); }
+        public interface IOnCameraMoveStartedListener : Android.Runtime.IJavaObject { void OnCameraMoveStarted(int reason); }
+        public interface IOnCameraMoveCanceledListener : Android.Runtime.IJavaObject { void OnCameraMoveCanceled(); }
+        public interface IOnMarkerClickListener : Android.Runtime.IJavaObject { bool OnMarkerClick(Marker marker); }
+        public interface IOnPolygonClickListener : Android.Runtime.IJavaObject { void OnPolygonClick(Polygon polygon); }
+
+        public interface IOnMarkerDragListener : Android.Runtime.IJavaObject
+        {
+            void OnMarkerDrag(Marker marker);
+            void OnMarkerDragEnd(Marker marker);
+            void OnMarkerDragStart(Marker marker);
+        }
     }
 
-    /// <summary>A map view: the map is ready at once (no tiles are fetched).</summary>
+    /// <summary>
+    /// A map view: the map is ready at once (no tiles are fetched). The screen that shows it (the
+    /// launcher) reads what it shows and delivers taps and drags through the members at the end.
+    /// </summary>
     public class MapView : Android.Widget.FrameLayout
     {
+        private const string CameraKey = "MapView.camera";
         private readonly GoogleMap map;
+        private int laidOutWidth, laidOutHeight;
 
         public MapView(Context context) : this(context, new GoogleMapOptions()) { }
 
@@ -186,9 +426,52 @@ namespace Android.Gms.Maps
         public void GetMapAsync(IOnMapReadyCallback callback)
             => Microsoft.Maui.Dispatching.UiLoop.Post(() => callback.OnMapReady(map));
 
-        public void OnCreate(Android.OS.Bundle savedInstanceState) { }
+        /// <summary>A saved camera comes back.</summary>
+        public void OnCreate(Android.OS.Bundle savedInstanceState)
+        {
+            if (savedInstanceState?.GetRaw(CameraKey) is CameraPosition camera)
+                map.CameraPosition = camera;
+        }
+
+        public void OnSaveInstanceState(Android.OS.Bundle outState) => outState.Put(CameraKey, map.CameraPosition);
         public void OnResume() { }
         public void OnDestroy() { }
+
+        /// <summary>As Android's layout pass does, a new size is reported to <see cref="View.OnSizeChanged"/>.</summary>
+        protected override void OnLayout(bool changed, int left, int top, int right, int bottom)
+        {
+            base.OnLayout(changed, left, top, right, bottom);
+            if (right - left != laidOutWidth || bottom - top != laidOutHeight)
+            {
+                int oldWidth = laidOutWidth, oldHeight = laidOutHeight;
+                laidOutWidth = right - left;
+                laidOutHeight = bottom - top;
+                OnSizeChanged(laidOutWidth, laidOutHeight, oldWidth, oldHeight);
+            }
+        }
+
+        // ---- the screen's side: what the map shows, and touches on it ----
+
+        public CameraPosition Camera => map.CameraPosition;
+        public IReadOnlyList<Marker> Markers => map.Markers;
+        public IReadOnlyList<Polygon> Polygons => map.Polygons;
+        public IReadOnlyList<Polyline> Polylines => map.Polylines;
+
+        public void TapMarker(Marker marker) => map.TapMarker(marker);
+
+        public void Tap(LatLng point) => map.Tap(point);
+
+        /// <summary>False when the marker cannot be dragged.</summary>
+        public bool DragMarker(Marker marker, LatLng to) => map.DragMarker(marker, to);
+    }
+}
+
+namespace Android.OS
+{
+    public static class BundleMapExtensions
+    {
+        /// <summary>Bundle.putBundle: a map view's saved state nests its own bundle.</summary>
+        public static void PutBundle(this Bundle bundle, string key, Bundle value) => bundle.Put(key, value);
     }
 }
 
