@@ -536,11 +536,12 @@ namespace DalveTra.MeteoStation.Mobile.UI.Map
 						AddSecondaryDesignPointFor(previousIndex);
 						AddSecondaryDesignPointFor(designPointIndex);
 					}
-					NativeMapView.ShowPrimaryDesignPoints();
 					NativeMapView.ShowSecondaryDesignPoints();
 
 					mutatedPrimaryPoints = true;
 				}
+				// The corners hidden at drag start come back however many there are.
+				NativeMapView.ShowPrimaryDesignPoints();
 
 				// Observable updates must be done at the end
 				// Since we are only mutating the original object's properties they won't be caught either
