@@ -201,6 +201,9 @@ namespace Android.Launcher
                     return true;
             }
 
+            if (HandleMap(line))
+                return true;
+
             if (line.StartsWith("type ", StringComparison.OrdinalIgnoreCase) && line.Contains('='))
             {
                 int eq = line.IndexOf('=');
@@ -340,6 +343,7 @@ namespace Android.Launcher
                 UiLoop.RunPending();
             }
             navigatedTo = page;
+            ShowAndroidViews(page);
             if (dialogs.Count > 0)
             {
                 var dialog = dialogs[dialogs.Count - 1];
@@ -410,6 +414,8 @@ namespace Android.Launcher
         void Walk(Element element, int depth)
         {
             if (element is VisualElement ve && (!ve.IsVisible || ve.Opacity <= 0))
+                return;
+            if (WalkMap(element, depth))
                 return;
 
             if (element is View view && element is not Button && element is not ImageButton)
