@@ -62,6 +62,7 @@ public class SeedStation
     public string SupportEmail { get; set; }
     public string SupportPhone { get; set; }
     public string Pin { get; set; }
+    public Web.Models.NetworkConnectionSettings Network { get; set; }
     public List<SeedOutput> Outputs { get; set; } = new();
     public List<SeedSensor> Sensors { get; set; } = new();
 }

@@ -34,7 +34,7 @@ public static class SetupEndpoints
             }
         });
 
-        // serial number and PIN (from the label or its QR code) -> the station, with a temporary id for Register
+        // serial number and PIN (from the label or its QR code) -> the station's id, which Register then takes
         app.MapPost("/api/DeviceSetup/Verify", async (HttpContext context) =>
         {
             var model = await Api.Body<DeviceVerification>(context.Request);
@@ -55,16 +55,8 @@ public static class SetupEndpoints
                     return Api.BadRequest("The station is already registered.");
                 }
                 station.TemporaryId = Guid.NewGuid().ToString("N");
-                return Api.Json(new DeviceModel
-                {
-                    TemporaryID = station.TemporaryId,
-                    ID = station.Id,
-                    SerialText = station.SerialText,
-                    SerialHex = station.SerialHex,
-                    MeasureTypes = station.MeasureTypes,
-                    IsAccessible = false,
-                    LatestData = state.LatestData(station),
-                });
+                // The app reads the station's ID (DeviceRegisterWizardService.Verify).
+                return Api.Json(station.Id);
             }
         });
 
@@ -89,7 +81,7 @@ public static class SetupEndpoints
                 station.IsShared = model?.IsShared ?? true;
                 station.Installed = DateTime.UtcNow;
                 station.Name = string.IsNullOrWhiteSpace(model?.Name) ? station.SerialText : model.Name;
-                return Api.Json(state.ToDeviceModel(station, account));
+                return Api.Json(station.Id);
             }
         });
 

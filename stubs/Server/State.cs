@@ -318,6 +318,7 @@ public class State
             SupportEmail = s.SupportEmail,
             SupportPhone = s.SupportPhone,
             Pin = s.Pin ?? s.SerialText?[^4..],
+            Network = s.Network,
             Outputs = s.Outputs.Select(x => new Web.Models.RemoteControl.OutputModel { Key = x.Key, Name = x.Name }).ToList(),
         };
         foreach (var o in station.Outputs)

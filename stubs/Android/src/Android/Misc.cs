@@ -180,7 +180,15 @@ namespace Android.Locations
 
         public bool IsLocationEnabled => true;
 
-        public IList<string> GetProviders(bool enabledOnly) => new List<string> { GpsProvider, NetworkProvider };
+        /// <summary>Only the providers the app may use, as Android lists them: gps needs fine location, network coarse or fine.</summary>
+        public IList<string> GetProviders(bool enabledOnly)
+        {
+            bool granted(string permission) => AndroidX.Core.Content.ContextCompat.CheckSelfPermission(Application.Context, permission) == Android.Content.PM.Permission.Granted;
+            var fine = granted(Android.Manifest.Permission.AccessFineLocation);
+            return new List<string> { GpsProvider, NetworkProvider }
+                .Where(p => fine || (p == NetworkProvider && granted(Android.Manifest.Permission.AccessCoarseLocation)))
+                .ToList();
+        }
 
         public Location GetLastKnownLocation(string provider)
         {

@@ -1,4 +1,4 @@
-// Stand-in for Android.Net's network requests (ConnectivityManager, NetworkRequest), Android.Net.Wifi (WifiManager, WifiNetworkSpecifier) and Android.OS.PatternMatcher: the access points in range are read from the METEOBOT_WIFI_NETWORKS setting ("ssid=gateway;...").
+// Stand-in for Android.Net's network requests (ConnectivityManager, NetworkRequest), Android.Net.Wifi (WifiManager, WifiNetworkSpecifier) and Android.OS.PatternMatcher: the access points in range are read from the METEOBOT_WIFI_NETWORKS setting ("ssid=gateway;..."); joining or leaving one changes the phone's connectivity, told as Android's connectivity broadcast.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -60,6 +60,30 @@ namespace Android.Net
             public virtual void OnUnavailable() { }
         }
 
+        /// <summary>What the phone is linked through, as MAUI's Connectivity reads it.</summary>
+        internal enum Link { None, Local, Internet }
+
+        /// <summary>
+        /// The phone's own Wi-Fi (with internet) until the app joins a requested access point: the phone
+        /// has one Wi-Fi radio, so it leaves its own network, and a station's access point has no
+        /// internet. After the app leaves it, Android reconnects to the saved network a moment later.
+        /// </summary>
+        internal static Link Current { get; private set; } = Link.Internet;
+
+        /// <summary>Android's CONNECTIVITY_ACTION broadcast: told after each change of <see cref="Current"/>.</summary>
+        internal static event Action LinkChanged;
+
+        internal static TimeSpan ReconnectDelay { get; set; } = TimeSpan.FromSeconds(1);
+
+        private static void ChangeLink(Link link)
+        {
+            if (Current == link)
+                return;
+            Current = link;
+            Console.WriteLine($"[wifi] connectivity: {link}");
+            LinkChanged?.Invoke();
+        }
+
         private readonly Dictionary<NetworkCallback, Network> requests = new Dictionary<NetworkCallback, Network>();
 
         public Network BoundNetworkForProcess { get; private set; }
@@ -89,6 +113,7 @@ namespace Android.Net
                     {
                         WifiManager.Joined = network;
                         networkCallback.OnAvailable(network);
+                        ChangeLink(Link.Local);
                     }
                 }
                 else if (timeoutMs > 0)
@@ -106,7 +131,7 @@ namespace Android.Net
                 return requests.TryGetValue(networkCallback, out var requested) && requested == network;
         }
 
-        /// <summary>Leaves the requested network (no OnLost, as on a phone).</summary>
+        /// <summary>Leaves the requested network (no OnLost, as on a phone); the phone goes back to its own Wi-Fi.</summary>
         public void UnregisterNetworkCallback(NetworkCallback networkCallback)
         {
             Network network;
@@ -119,6 +144,13 @@ namespace Android.Net
             {
                 WifiManager.Joined = null;
                 Console.WriteLine($"[wifi] left {network.Ssid}");
+                ChangeLink(Link.None);
+                _ = Task.Run(async () =>
+                {
+                    await Task.Delay(ReconnectDelay);
+                    if (WifiManager.Joined == null)
+                        ChangeLink(Link.Internet);
+                });
             }
         }
 

@@ -78,6 +78,7 @@ namespace Microsoft.Maui
             Set(typeof(Launcher), "SetDefault", new PrintingLauncher());
             Set(typeof(Browser), "SetDefault", new PrintingBrowser());
             Set(typeof(Clipboard), "SetDefault", new MemoryClipboard());
+            EssentialsPermissions.Install();
             DependencyService.RegisterSingleton<Microsoft.Maui.Controls.Internals.IFontNamedSizeService>(new AndroidFontNamedSizes());
         }
 
@@ -126,11 +127,29 @@ namespace Microsoft.Maui
         public event EventHandler<DisplayInfoChangedEventArgs> MainDisplayInfoChanged { add { } remove { } }
     }
 
+    /// <summary>The phone's Wi-Fi link (Android.Net's stand-in); its changes are raised on the main thread, as MAUI does.</summary>
     sealed class AndroidConnectivity : IConnectivity
     {
-        public IEnumerable<ConnectionProfile> ConnectionProfiles => new[] { ConnectionProfile.WiFi };
-        public NetworkAccess NetworkAccess => NetworkAccess.Internet;
-        public event EventHandler<ConnectivityChangedEventArgs> ConnectivityChanged { add { } remove { } }
+        public AndroidConnectivity()
+        {
+            Android.Net.ConnectivityManager.LinkChanged += () =>
+            {
+                var args = new ConnectivityChangedEventArgs(NetworkAccess, ConnectionProfiles);
+                UiLoop.Post(() => ConnectivityChanged?.Invoke(this, args));
+            };
+        }
+
+        public IEnumerable<ConnectionProfile> ConnectionProfiles
+            => Android.Net.ConnectivityManager.Current == Android.Net.ConnectivityManager.Link.None ? Array.Empty<ConnectionProfile>() : new[] { ConnectionProfile.WiFi };
+
+        public NetworkAccess NetworkAccess => Android.Net.ConnectivityManager.Current switch
+        {
+            Android.Net.ConnectivityManager.Link.Internet => NetworkAccess.Internet,
+            Android.Net.ConnectivityManager.Link.Local => NetworkAccess.Local,
+            _ => NetworkAccess.None,
+        };
+
+        public event EventHandler<ConnectivityChangedEventArgs> ConnectivityChanged;
     }
 
     /// <summary>Android's shared preferences: one dictionary a shared name, kept in a JSON file.</summary>

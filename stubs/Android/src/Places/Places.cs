@@ -1,6 +1,10 @@
-// Stand-in for the Google Places SDK binding: no place service is reachable here, so queries find nothing.
+// Stand-in for the Google Places SDK binding: the place service is a small list of towns shipped with the stand-in (data/places.csv), searched by the typed text.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text;
 using Android.Content;
 using Android.Gms.Maps.Model;
 
@@ -66,13 +70,92 @@ namespace Xamarin.GoogleAndroid.Libraries.Places.Api.Net
         Android.Gms.Tasks.Task FindAutocompletePredictions(FindAutocompletePredictionsRequest request);
     }
 
+    /// <summary>
+    /// Autocomplete finds the towns of data/places.csv whose name or country has a word starting
+    /// with the typed text (case and accents ignored), those inside the location bias first, at most
+    /// five as Google gives; fetching a place gives its location.
+    /// </summary>
     internal sealed class PlacesClient : Java.Lang.Object, IPlacesClient
     {
+        private const int MaxPredictions = 5;
+
+        private sealed class Entry
+        {
+            public string Id;
+            public string Name;
+            public string FullText;
+            public LatLng LatLng;
+        }
+
+        private static readonly Lazy<IReadOnlyList<Entry>> entries = new Lazy<IReadOnlyList<Entry>>(Load);
+
         public Android.Gms.Tasks.Task FetchPlace(FetchPlaceRequest request)
-            => Android.Gms.Tasks.Task.FromResult(new FetchPlaceResponse(null));
+        {
+            var entry = entries.Value.FirstOrDefault(x => x.Id == request.PlaceId);
+            var place = entry == null ? null : new Place
+            {
+                Name = entry.Name,
+                LatLng = request.Fields.Contains(Place.Field.LatLng) ? entry.LatLng : null,
+            };
+            return Android.Gms.Tasks.Task.FromResult(new FetchPlaceResponse(place));
+        }
 
         public Android.Gms.Tasks.Task FindAutocompletePredictions(FindAutocompletePredictionsRequest request)
-            => Android.Gms.Tasks.Task.FromResult(new FindAutocompletePredictionsResponse(new List<AutocompletePrediction>()));
+        {
+            var query = Fold(request.Query);
+            var bounds = request.LocationBias?.Bounds;
+            var found = string.IsNullOrWhiteSpace(query)
+                ? new List<AutocompletePrediction>()
+                : entries.Value
+                    .Where(x => Fold(x.FullText).StartsWith(query, StringComparison.Ordinal)
+                        || Fold(x.FullText).Split(' ', ',', '-').Any(w => w.StartsWith(query, StringComparison.Ordinal)))
+                    .OrderBy(x => bounds != null && Inside(bounds, x.LatLng) ? 0 : 1)
+                    .Take(MaxPredictions)
+                    .Select(x => new AutocompletePrediction { PlaceId = x.Id, FullText = x.FullText })
+                    .ToList();
+            return Android.Gms.Tasks.Task.FromResult(new FindAutocompletePredictionsResponse(found));
+        }
+
+        private static bool Inside(LatLngBounds bounds, LatLng point)
+            => point.Latitude >= bounds.Southwest.Latitude && point.Latitude <= bounds.Northeast.Latitude
+            && point.Longitude >= bounds.Southwest.Longitude && point.Longitude <= bounds.Northeast.Longitude;
+
+        /// <summary>Lower case without accents, so "novi sad" finds "Novi Sad" and "nis" finds "Niš".</summary>
+        private static string Fold(string text)
+        {
+            var decomposed = (text ?? string.Empty).Trim().Normalize(NormalizationForm.FormD);
+            var folded = new StringBuilder(decomposed.Length);
+            foreach (var c in decomposed)
+            {
+                if (CharUnicodeInfo.GetUnicodeCategory(c) != UnicodeCategory.NonSpacingMark)
+                    folded.Append(char.ToLowerInvariant(c));
+            }
+            return folded.ToString();
+        }
+
+        /// <summary>Lines "name,country,latitude,longitude"; # starts a comment.</summary>
+        private static IReadOnlyList<Entry> Load()
+        {
+            using var stream = typeof(PlacesClient).Assembly.GetManifestResourceStream("places.csv")
+                ?? throw new FileNotFoundException("The Places stand-in's data file places.csv is not embedded.");
+            using var reader = new StreamReader(stream, Encoding.UTF8);
+            var list = new List<Entry>();
+            string line;
+            while ((line = reader.ReadLine()) != null)
+            {
+                if (line.Length == 0 || line.StartsWith("#", StringComparison.Ordinal))
+                    continue;
+                var fields = line.Split(',');
+                list.Add(new Entry
+                {
+                    Id = "place-" + (list.Count + 1).ToString(CultureInfo.InvariantCulture),
+                    Name = fields[0],
+                    FullText = fields[0] + ", " + fields[1],
+                    LatLng = new LatLng(double.Parse(fields[2], CultureInfo.InvariantCulture), double.Parse(fields[3], CultureInfo.InvariantCulture)),
+                });
+            }
+            return list;
+        }
     }
 
     public sealed class FetchPlaceRequest : Java.Lang.Object
