@@ -9,8 +9,7 @@ public class MapTests
     [Fact]
     public void SeededAccountsMapShowsItsStationsAndATappedMarkerShowsItsCard()
     {
-        Environment.SetEnvironmentVariable("METEOBOT_CONFIRMATION_CODE", "123456");
-        var (server, serviceBase) = Programs.StartServer();
+        var (server, serviceBase) = Programs.StartServer("123456");
         try
         {
             var screen = Programs.RunApp(Programs.NewDataDirectory(), serviceBase,

@@ -27,10 +27,15 @@ static class Programs
 
     public static string NewDataDirectory() => Directory.CreateTempSubdirectory("meteobot-test-").FullName;
 
-    /// <summary>Starts the server on a free loopback port and returns its base address for the app.</summary>
-    public static (Process Process, string ServiceBase) StartServer()
+    /// <summary>
+    /// Starts the server on a free loopback port and returns its base address for the app; a
+    /// confirmation code, when given, is the one its SMS "sends".
+    /// </summary>
+    public static (Process Process, string ServiceBase) StartServer(string confirmationCode = null)
     {
         var info = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, UseShellExecute = false };
+        if (confirmationCode != null)
+            info.Environment["METEOBOT_CONFIRMATION_CODE"] = confirmationCode;
         info.ArgumentList.Add(Built("stubs/Server", "DalveTra.MeteoStation.Server.dll"));
         info.ArgumentList.Add("--urls");
         info.ArgumentList.Add("http://127.0.0.1:0");
@@ -65,6 +70,8 @@ static class Programs
         // a phone of its own: what in-process tests set for their stand-ins (camera picture, refused permissions) stays out
         info.Environment.Remove("METEOBOT_CAMERA_IMAGE");
         info.Environment.Remove("METEOBOT_DENY");
+        info.Environment.Remove("METEOBOT_LOCATION");
+        info.Environment.Remove("METEOBOT_WIFI_NETWORKS");
         info.Environment["METEOBOT_DATA_DIR"] = dataDirectory;
         info.Environment["METEOBOT_BLOBCACHE_DIR"] = dataDirectory;
         if (serviceBase != null)

@@ -30,9 +30,7 @@ public class ServerAgreementTests
     [Fact]
     public void NewUserRegisteredByEmailThenPhoneSeesTheEmailInTheProfile()
     {
-        Environment.SetEnvironmentVariable("METEOBOT_CONFIRMATION_CODE", "246810");
-        var (server, serviceBase) = Programs.StartServer();
-        Environment.SetEnvironmentVariable("METEOBOT_CONFIRMATION_CODE", null);
+        var (server, serviceBase) = Programs.StartServer("246810");
         try
         {
             var screen = Programs.RunApp(Programs.NewDataDirectory(), serviceBase,

@@ -15,8 +15,7 @@ static class SignedIn
 
     public static string Run(params string[] lines)
     {
-        Environment.SetEnvironmentVariable("METEOBOT_CONFIRMATION_CODE", Code);
-        var (server, serviceBase) = Programs.StartServer();
+        var (server, serviceBase) = Programs.StartServer(Code);
         try
         {
             var signIn = new[] { "English", "2", "type 1 = demo@example.com", "NEXT", $"type 1 = {Code}", "NEXT", "ENTER" };
