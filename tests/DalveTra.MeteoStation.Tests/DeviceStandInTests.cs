@@ -22,12 +22,15 @@ namespace DalveTra.MeteoStation.Tests;
 [Collection("app")]
 public class DeviceStandInTests
 {
+    readonly AppFixture app;
+
     public DeviceStandInTests(AppFixture app)
     {
+        this.app = app;
     }
 
     [Fact]
-    public async Task RegisterCameraPageTakesTheSerialFromAScannedStationCode()
+    public Task RegisterCameraPageTakesTheSerialFromAScannedStationCode() => app.RunOnUi(async () =>
     {
         var picture = Path.Combine(Programs.NewDataDirectory(), "station.png");
         WriteQrPicture(picture, "METEOBOT:SN:AB12CD34;SC:654321;");
@@ -51,7 +54,7 @@ public class DeviceStandInTests
         {
             Environment.SetEnvironmentVariable(CameraBarcodeReaderView.CameraImageSetting, null);
         }
-    }
+    });
 
     static void WriteQrPicture(string path, string text)
     {
@@ -67,7 +70,7 @@ public class DeviceStandInTests
     }
 
     [Fact]
-    public void ThresholdSliderRepaintsItsBandsWhenAThresholdIsSet()
+    public Task ThresholdSliderRepaintsItsBandsWhenAThresholdIsSet() => app.RunOnUi(() =>
     {
         var view = new SnapshotSliderView { AbsoluteLow = 0m, AbsoluteHigh = 100m };
         ((IView)view).Arrange(new Rect(0, 0, 300, (double)view.TotalHeight));
@@ -81,7 +84,7 @@ public class DeviceStandInTests
         view.CriticalLow = 30m; // the property change repaints
 
         Assert.Contains(SKColors.Red, view.Painted.Pixels);
-    }
+    });
 
     /// <summary>Keeps what the project's drawing left on the surface.</summary>
     sealed class SnapshotSliderView : MultiSliderView
@@ -97,7 +100,7 @@ public class DeviceStandInTests
     }
 
     [Fact]
-    public async Task TesterAdvertisementBecomesAReadingOfTheCollection()
+    public Task TesterAdvertisementBecomesAReadingOfTheCollection() => app.RunOnUi(async () =>
     {
         StartMainActivity(); // the platform services (location) hang on it, as on the phone
         var adapter = new Adapter(AdapterStatus.PoweredOn);
@@ -120,6 +123,7 @@ public class DeviceStandInTests
                 LocalName = "Tester-1",
                 ServiceData = new[] { new byte[] { 0x01, 0xF4, 7, 200, 128 } },
             }));
+            await Task.Yield(); // the scan result reaches the app through the UI loop
 
             var reading = Assert.Single(collection.Items);
             Assert.Equal(50.0, reading.Tester.Data.Spad, 3);
@@ -131,10 +135,10 @@ public class DeviceStandInTests
         {
             CrossBleAdapter.Current = null;
         }
-    }
+    });
 
     [Fact]
-    public void PermissionAnswerReachesTheAppAsThePermissionThatWasAsked()
+    public Task PermissionAnswerReachesTheAppAsThePermissionThatWasAsked() => app.RunOnUi(async () =>
     {
         var heard = new List<PermissionChangeMessage>();
         var recipient = new object();
@@ -147,6 +151,7 @@ public class DeviceStandInTests
 
             Assert.False(service.Request(Permissions.Camera, activity));
             Assert.False(service.Request(Permissions.Location, activity));
+            await Task.Yield(); // the answers reach the activity through the UI loop
 
             Assert.Equal(new[] { Permissions.Camera, Permissions.Location }, heard.Select(x => x.Permission));
             Assert.All(heard, x => Assert.True(x.Granted));
@@ -156,7 +161,7 @@ public class DeviceStandInTests
             Environment.SetEnvironmentVariable("METEOBOT_DENY", null);
             WeakReferenceMessenger.Default.UnregisterAll(recipient);
         }
-    }
+    });
 
     static MainActivity StartMainActivity() =>
         ActivityHost.Current as MainActivity ?? (MainActivity)ActivityHost.Launch(typeof(MainActivity), new Intent());

@@ -21,12 +21,15 @@ namespace DalveTra.MeteoStation.Tests;
 [Collection("app")]
 public class HomeScreenTests
 {
+    readonly AppFixture app;
+
     public HomeScreenTests(AppFixture app)
     {
+        this.app = app;
     }
 
     [Fact]
-    public async Task WidgetSetUpTakesTheChosenStationThroughItsStepsAndKeepsIt()
+    public Task WidgetSetUpTakesTheChosenStationThroughItsStepsAndKeepsIt() => app.RunOnUi(async () =>
     {
         await UserPreferencesService.GetInstanceAsync();
         await IdentityServiceHelper.SaveTokenAsync("seed-installation-token");
@@ -58,10 +61,10 @@ public class HomeScreenTests
 
         Assert.Equal(Result.Ok, configurator.ResultCode);
         Assert.Equal("101", context.GetSharedPreferences("meteobot", FileCreationMode.Private).GetString($"widget_current_devices_{widgetId}", null));
-    }
+    });
 
     [Fact]
-    public async Task PushedAlarmIsShownAsANotificationThatOpensTheAppWithTheAlarm()
+    public Task PushedAlarmIsShownAsANotificationThatOpensTheAppWithTheAlarm() => app.RunOnUi(async () =>
     {
         var activity = ActivityHost.Current as MainActivity ?? (MainActivity)ActivityHost.Launch(typeof(MainActivity), new Intent());
         var shade = (NotificationManager)activity.GetSystemService(Context.NotificationService);
@@ -85,10 +88,10 @@ public class HomeScreenTests
         Assert.Equal("Frost: AirTemperature 2.0 °C", posted.ContentText);
         Assert.Equal(new ComponentName(activity, typeof(MainActivity)), posted.ContentIntent.Intent.Component);
         Assert.Equal("1", posted.ContentIntent.Intent.GetStringExtra("meteobot.trigger"));
-    }
+    });
 
     [Fact]
-    public async Task SplashScreenHandsOverToTheApp()
+    public Task SplashScreenHandsOverToTheApp() => app.RunOnUi(async () =>
     {
         var splash = (SplashActivity)ActivityHost.Launch(typeof(SplashActivity), new Intent());
 
@@ -98,5 +101,5 @@ public class HomeScreenTests
 
         Assert.True(splash.IsFinishing);
         Assert.IsType<MainActivity>(ActivityHost.Current);
-    }
+    });
 }

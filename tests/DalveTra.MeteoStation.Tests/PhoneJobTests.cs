@@ -20,10 +20,16 @@ namespace DalveTra.MeteoStation.Tests;
 [Collection("app")]
 public class PhoneJobTests
 {
+    readonly AppFixture app;
+
     public PhoneJobTests(AppFixture app)
     {
-        if (ActivityHost.Current is not MainActivity)
-            ActivityHost.Launch(typeof(MainActivity), new Intent());
+        this.app = app;
+        app.RunOnUi(() =>
+        {
+            if (ActivityHost.Current is not MainActivity)
+                ActivityHost.Launch(typeof(MainActivity), new Intent());
+        }).GetAwaiter().GetResult();
     }
 
     static async Task Until(Func<bool> done)
@@ -34,7 +40,7 @@ public class PhoneJobTests
     }
 
     [Fact]
-    public async Task StationCodeIsReadOnceTheCameraIsAllowed()
+    public Task StationCodeIsReadOnceTheCameraIsAllowed() => app.RunOnUi(async () =>
     {
         Environment.SetEnvironmentVariable(CameraBarcodeReaderView.CameraImageSetting, Path.Combine(Programs.Root, "stubs/ZXing.Net.Maui/station-301-qr.png"));
         try
@@ -51,7 +57,7 @@ public class PhoneJobTests
         {
             Environment.SetEnvironmentVariable(CameraBarcodeReaderView.CameraImageSetting, null);
         }
-    }
+    });
 
     static MapPage FieldMapShown()
     {
@@ -66,7 +72,7 @@ public class PhoneJobTests
         typeof(MapPage).GetMethod("btnMarkHere_Clicked", BindingFlags.Instance | BindingFlags.NonPublic)!.Invoke(page, new object[] { page, EventArgs.Empty });
 
     [Fact]
-    public async Task MarkHerePutsAFieldCornerAtThePhonesLocation()
+    public Task MarkHerePutsAFieldCornerAtThePhonesLocation() => app.RunOnUi(async () =>
     {
         Environment.SetEnvironmentVariable("METEOBOT_LOCATION", "45.2551,19.8452");
         try
@@ -83,10 +89,10 @@ public class PhoneJobTests
         {
             Environment.SetEnvironmentVariable("METEOBOT_LOCATION", null);
         }
-    }
+    });
 
     [Fact]
-    public async Task RefusedLocationPutsNoCornerAndSaysWhy()
+    public Task RefusedLocationPutsNoCornerAndSaysWhy() => app.RunOnUi(async () =>
     {
         Environment.SetEnvironmentVariable("METEOBOT_LOCATION", "45.2551,19.8452");
         Environment.SetEnvironmentVariable("METEOBOT_DENY", $"{Android.Manifest.Permission.AccessFineLocation},{Android.Manifest.Permission.AccessCoarseLocation}");
@@ -104,7 +110,7 @@ public class PhoneJobTests
             Environment.SetEnvironmentVariable("METEOBOT_DENY", null);
             Environment.SetEnvironmentVariable("METEOBOT_LOCATION", null);
         }
-    }
+    });
 
     [Fact]
     public async Task PlaceFoundByItsNameGivesItsLocation()
