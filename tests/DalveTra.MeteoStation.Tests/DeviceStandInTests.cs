@@ -154,7 +154,7 @@ public class DeviceStandInTests
             await Task.Yield(); // the answers reach the activity through the UI loop
 
             Assert.Equal(new[] { Permissions.Camera, Permissions.Location }, heard.Select(x => x.Permission));
-            Assert.All(heard, x => Assert.True(x.Granted));
+            Assert.Equal(new[] { false, true }, heard.Select(x => x.Granted)); // the camera refused; location's set has coarse granted
         }
         finally
         {

@@ -146,7 +146,8 @@ namespace Android.App
 
         public void RequestPermissions(string[] permissions, int requestCode) => ActivityHost.RequestPermissions(this, permissions, requestCode);
 
-        public bool ShouldShowRequestPermissionRationale(string permission) => false;
+        /// <summary>True once the user has refused the permission in this run, as Android answers after a first refusal.</summary>
+        public bool ShouldShowRequestPermissionRationale(string permission) { lock (ActivityHost.Refused) return ActivityHost.Refused.Contains(permission); }
     }
 
     public class Service : ContextWrapper
@@ -492,10 +493,20 @@ namespace Android.App
                 PermissionRequested(activity, permissions, requestCode);
                 return;
             }
-            // Without a host to ask, the stand-in phone grants what is asked for.
-            UiLoop.Post(() => activity.OnRequestPermissionsResult(requestCode, permissions,
-                permissions.Select(_ => Android.Content.PM.Permission.Granted).ToArray()));
+            // Without a host to ask, the stand-in's user answers the dialog as the phone's state says.
+            var results = permissions.Select(p => AndroidX.Core.Content.ContextCompat.CheckSelfPermission(activity, p)).ToArray();
+            var refused = permissions.Where((p, i) => results[i] != Android.Content.PM.Permission.Granted).ToArray();
+            if (refused.Length > 0)
+            {
+                Console.WriteLine($"(permission dialog: {string.Join(", ", refused)}: refused)");
+                lock (Refused)
+                    Refused.UnionWith(refused);
+            }
+            UiLoop.Post(() => activity.OnRequestPermissionsResult(requestCode, permissions, results));
         }
+
+        /// <summary>The permissions the user has refused in this run.</summary>
+        internal static readonly HashSet<string> Refused = new HashSet<string>();
     }
 }
 

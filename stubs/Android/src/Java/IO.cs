@@ -50,20 +50,19 @@ namespace Java.Util
         {
             if (string.IsNullOrEmpty(Country))
                 return string.Empty;
-            var previous = CultureInfo.CurrentUICulture;
             try
             {
-                if (inLocale != null && !string.IsNullOrEmpty(inLocale.Language))
-                    CultureInfo.CurrentUICulture = new CultureInfo(inLocale.Language);
-                return new RegionInfo(Country).DisplayName;
+                var region = new RegionInfo(Country);
+                if (inLocale == null || string.IsNullOrEmpty(inLocale.Language))
+                    return region.DisplayName;
+                if (inLocale.Language == "en")
+                    return region.EnglishName;
+                // The region of language-country is named in that language (its native name).
+                return new RegionInfo(inLocale.Language + "-" + Country).NativeName;
             }
             catch (ArgumentException)
             {
                 return Country;
-            }
-            finally
-            {
-                CultureInfo.CurrentUICulture = previous;
             }
         }
 
