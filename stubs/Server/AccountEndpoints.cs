@@ -65,8 +65,8 @@ public static class AccountEndpoints
             {
                 return Api.BadRequest("The request is invalid.");
             }
-            bool byPhone = model.IsPhoneNumberProvided && !string.IsNullOrWhiteSpace(model.PhoneNumber);
-            if (!byPhone && string.IsNullOrWhiteSpace(model.Email))
+            bool byPhone = model.IsPhoneNumberProvided && !IsBlankPhone(state, model.PhoneNumber);
+            if (!byPhone && (model.IsPhoneNumberProvided || string.IsNullOrWhiteSpace(model.Email)))
             {
                 return Api.BadRequest("The request is invalid.", new Dictionary<string, string[]>
                 {
@@ -201,6 +201,10 @@ public static class AccountEndpoints
             {
                 return Api.BadRequest("The request is invalid.", new Dictionary<string, string[]> { ["Email"] = new[] { "The e-mail address is not valid." } });
             }
+            if (!string.IsNullOrWhiteSpace(model.PhoneNumber) && IsBlankPhone(state, model.PhoneNumber))
+            {
+                return Api.BadRequest("The request is invalid.", new Dictionary<string, string[]> { ["PhoneNumber"] = new[] { "The phone number is required." } });
+            }
             lock (state.Sync)
             {
                 Apply(account, model);
@@ -256,6 +260,10 @@ public static class AccountEndpoints
 
     private static string NormalizePhone(string phone) =>
         phone == null ? null : new string(phone.Where(char.IsDigit).ToArray()).TrimStart('0');
+
+    /// <summary>No digits, or only a region's dial code ("+44 ", what the app sends for an empty field): no number.</summary>
+    private static bool IsBlankPhone(State state, string phone) =>
+        NormalizePhone(phone) is not { Length: > 0 } digits || state.PhoneRegions.Any(x => x.DialCode.ToString() == digits);
 
     private static void Apply(Account account, ContactPreferenceModel model)
     {

@@ -40,17 +40,16 @@ public static class OtherEndpoints
             });
         }
 
-        // the names of the known places and stations nearest to the point, nearest first
+        // the names of the known places (the town, without its country) and stations nearest to the point, nearest first
         app.MapPost("/api/Geocoding/ReverseGeocode", async (HttpContext context) =>
         {
             var location = await Api.Body<Location>(context.Request);
             if (location == null) return Api.BadRequest("The request is invalid.");
-            var names = state.Places.Select(x => (x.Name, x.Latitude, x.Longitude))
+            var names = state.Places.Select(x => (Name: x.Name.Split(',')[0], x.Latitude, x.Longitude))
                 .Concat(state.Stations.Where(x => x.OwnerId != null).Select(x => (x.Name, x.Point.Latitude, x.Point.Longitude)))
                 .OrderBy(x => Distance(location, x.Latitude, x.Longitude))
                 .Take(3)
                 .Select(x => x.Name)
-                .Prepend($"{location.Latitude:0.0000}, {location.Longitude:0.0000}")
                 .ToArray();
             return Api.Json(names);
         });

@@ -42,6 +42,8 @@ public class SeedProvider
     public string Title { get; set; }
     public string Description { get; set; }
     public decimal TemperatureShift { get; set; }
+    /// <summary>Credit text to its address, as the forecast footer shows them.</summary>
+    public Dictionary<string, string> Credits { get; set; }
 }
 
 public class SeedStation

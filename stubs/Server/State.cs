@@ -797,7 +797,7 @@ public class State
         ID = p.Id,
         Title = p.Title,
         Description = p.Description,
-        Credits = new Dictionary<string, string> { ["en"] = p.Title },
+        Credits = p.Credits,
     };
 
     /// <summary>The seed's daily forecast placed at the station: shifted by the provider and by the station's climate.</summary>
