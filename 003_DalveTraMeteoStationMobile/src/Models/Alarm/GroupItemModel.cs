@@ -1,6 +1,7 @@
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
+using Text = DalveTra.MeteoStation.Localization.Text;
 using DalveTra.MeteoStation.Mobile.Converters;
 using DalveTra.MeteoStation.Mobile.Models.Measurement;
 using DalveTra.MeteoStation.Mobile.Platform;
@@ -124,6 +125,11 @@ public class GroupItemModel : INotifyPropertyChanged
 
     public Color StateIconColor => IsActive && !IsMuted ? AlertLevelColorConverter.ColorNormal : AlertLevelColorConverter.ColorNone;
 
+    /// <summary>
+    /// The state of <see cref="StateIcon"/> in words: muted, else on or off.
+    /// </summary>
+    public string StateText => IsMuted ? Text.Common.AlarmStateMuteDescription : (string)new SwitchBooleanTextConverter().Convert(IsActive, typeof(string), nameof(IsActive), null);
+
     public GroupItemModel()
     {
     }
@@ -184,6 +190,7 @@ public class GroupItemModel : INotifyPropertyChanged
     {
         OnPropertyChanged(nameof(StateIcon));
         OnPropertyChanged(nameof(StateIconColor));
+        OnPropertyChanged(nameof(StateText));
     }
 
     protected void OnPropertyChanged([CallerMemberName] string propertyName = null)

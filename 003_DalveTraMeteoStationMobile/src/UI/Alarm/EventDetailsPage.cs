@@ -11,6 +11,7 @@ public class EventDetailsPage : ContentPage
 {
     private GroupItemModel @event;
     private int ordinal;
+    private int total;
     private readonly Label lblPosition;
 
     public event EventHandler Previous;
@@ -21,7 +22,11 @@ public class EventDetailsPage : ContentPage
     /// </summary>
     public bool SkipFirstItem { get; set; }
 
-    public int Total { get; set; }
+    public int Total
+    {
+        get => total;
+        set { total = value; UpdatePosition(); }
+    }
 
     public int Ordinal
     {
