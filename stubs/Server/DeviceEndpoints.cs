@@ -36,7 +36,10 @@ public static class DeviceEndpoints
             var account = Api.Caller(context);
             var ids = Ids(context.Request);
             var types = Api.ParseMeasureType(Api.QueryValue(context.Request, "MeasureTypes"));
-            return Api.Json(Index(state, account, new DeviceIndexQuery { ID = ids, MeasureTypes = types }));
+            // the widget's forecasts come from Widget/Current/Forecast: this answer carries none (Forecast null)
+            var model = Index(state, account, new DeviceIndexQuery { ID = ids, MeasureTypes = types });
+            foreach (var item in model.Items) item.Forecast = null;
+            return Api.Json(model);
         });
 
         app.MapGet("/api/Widget/Current/Forecast", (HttpContext context) =>

@@ -687,7 +687,8 @@ public class State
             .ToList();
     }
 
-    public AgroStatistics AgroStatisticsOf(Station station, DateTime? since, DateTime? until, string provider, DateTime? seeding = null)
+    /// <summary>cropRange (°C): a field's crop thresholds, the minimum as the base and the maximum as the cap on the daily mean; without it the fixed 10 °C base.</summary>
+    public AgroStatistics AgroStatisticsOf(Station station, DateTime? since, DateTime? until, string provider, DateTime? seeding = null, GrowingDegreeDay.Range cropRange = null)
     {
         var first = station.Series.Where(x => x.Times.Any()).Select(x => x.Times[0]).DefaultIfEmpty(LoadedAt).Min();
         var start = since.HasValue ? new DateTimeOffset(DateTime.SpecifyKind(since.Value, DateTimeKind.Unspecified), station.Offset) : first;
@@ -714,8 +715,9 @@ public class State
         var temp = Daily(station, MeasureType.AirTemperature, start, end);
         if (temp.Any())
         {
-            const decimal threshold = 10m, chill = 7.2m;
-            var gdd = temp.Select(x => new KeyValueModel<DateTime, decimal>(x.Day, Math.Max(0, Math.Round((x.Min + x.Max) / 2 - threshold, 1)))).ToArray();
+            const decimal chill = 7.2m;
+            decimal threshold = cropRange?.Min ?? 10m, cap = cropRange?.Max ?? decimal.MaxValue;
+            var gdd = temp.Select(x => new KeyValueModel<DateTime, decimal>(x.Day, Math.Max(0, Math.Round(Math.Min((x.Min + x.Max) / 2, cap) - threshold, 1)))).ToArray();
             var series = SeriesOf(station, MeasureType.AirTemperature);
             var step = series.Times.Count > 1 ? (decimal)(series.Times[1] - series.Times[0]).TotalHours : 1m;
             var chillHours = series.Between(start, end)
@@ -1016,10 +1018,24 @@ public class State
         if (station != null)
         {
             var seeding = state.Field.Crop?.StartDate;
-            field.Statistics = AgroStatisticsOf(station, null, null, null, seeding);
+            field.Statistics = AgroStatisticsOf(station, null, null, null, seeding, CropRange(account, state.Field.Crop?.ID));
             field.Measures = LatestData(station);
         }
         return field;
+    }
+
+    /// <summary>The crop's range from the account's GDD preference, else from the seeded defaults, in °C; null when neither holds the crop.</summary>
+    private GrowingDegreeDay.Range CropRange(Account account, CropType? crop)
+    {
+        foreach (var gdd in new[] { account.Gdd, GddDefaults })
+        {
+            if (crop.HasValue && gdd?.Crops != null && gdd.Crops.TryGetValue((int)crop.Value, out var range) && range != null)
+            {
+                var celsius = ConvertDataService.GetTemperatureConvertor(gdd.Unit ?? TemperatureUnit.Celsius, TemperatureUnit.Celsius);
+                return new GrowingDegreeDay.Range(range.Min.HasValue ? celsius(range.Min.Value) : null, range.Max.HasValue ? celsius(range.Max.Value) : null);
+            }
+        }
+        return null;
     }
 
     /// <summary>The area of a polygon in m², as the app reads Field.Area.</summary>
