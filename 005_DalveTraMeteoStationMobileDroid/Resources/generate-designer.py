@@ -95,14 +95,14 @@ def png():
 # The icons that are looked up by key (Resources.GetIdentifier): a sensor's image is its measure
 # type's key (MeasureModel.GetImageKey with the type's default trait, lowercased), for each type the
 # widget and its sensor list offer (MeasureTypeOrder.LatestDefault); a forecast's is the key of its
-# prediction code, and the preview's forecast shows w01.
+# prediction code (w01-w12, the weather codes the server's forecasts give), and the preview's forecast shows w01.
 sensor_icons = ['precipitation', 'windspeed', 'airtemperature', 'radianttemperature', 'heatindextemperature', 'dewpoint',
     'wetbulb', 'wetbulbdepression', 'earthhumidity', 'earthtemperature', 'soilsalinity', 'soilwatercontent', 'leafwetness',
     'hydrostaticlevel', 'watertemperature', 'solarradiation', 'solarenergy', 'sunshineduration', 'evapotranspiration',
     'airhumidity', 'airpressure', 'winddirection', 'chemicalsubstranceconcentrationph', 'particulatematterconcentration2p5',
     'particulatemattersize', 'batteryvoltage', 'solarpanelvoltage', 'lightness', 'precipitationintensity',
     'precipitationprobability', 'weathercondition', 'unspecified']
-forecast_icons = ['predictioncode', 'w01']
+forecast_icons = ['predictioncode'] + ['w%02d' % code for code in range(1, 13)]
 draw = sorted(kinds['Drawable'] | {'meteobot_animation_1'} | set(sensor_icons) | set(forecast_icons))
 os.makedirs(os.path.join(here, 'drawable'), exist_ok=True)
 for d in draw:
