@@ -92,12 +92,12 @@ namespace Android.Launcher
                     mapMarkers.Add((marker.Title ?? "", (map, marker)));
                     Line(depth + 1, $"{{m{mapMarkers.Count}}} marker{(string.IsNullOrEmpty(marker.Title) ? "" : " \"" + Clean(marker.Title) + "\"")} at {Coordinates(marker.Position)}{(marker.Draggable ? " (draggable)" : "")}");
                 }
-                foreach (var polygon in map.Polygons.Where(p => p.Visible))
+                foreach (var polygon in map.Polygons)
                 {
                     var centre = new LatLng(polygon.Points.Average(p => p.Latitude), polygon.Points.Average(p => p.Longitude));
                     Line(depth + 1, $"polygon of {polygon.Points.Count} corners, centre {Coordinates(centre)}: {string.Join("; ", polygon.Points.Select(Coordinates))}");
                 }
-                foreach (var polyline in map.Polylines.Where(p => p.Visible))
+                foreach (var polyline in map.Polylines)
                 {
                     Line(depth + 1, $"polyline of {polyline.Points.Count} points" + (polyline.Points.Count > 0 ? $", from {Coordinates(polyline.Points[0])} to {Coordinates(polyline.Points[polyline.Points.Count - 1])}" : ""));
                 }

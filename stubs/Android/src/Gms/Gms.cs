@@ -127,7 +127,6 @@ namespace Android.Gms.Maps.Model
         public string Id { get; }
         public IList<LatLng> Points { get; set; }
         public bool Clickable { get; set; }
-        public bool Visible { get; set; } = true;
         public void Remove() => remove(this);
 
         internal IList<IList<LatLng>> Holes { get; }
@@ -173,7 +172,6 @@ namespace Android.Gms.Maps.Model
 
         public string Id { get; }
         public IList<LatLng> Points { get; set; }
-        public bool Visible { get; set; } = true;
         public void Remove() => remove(this);
     }
 
@@ -326,13 +324,6 @@ namespace Android.Gms.Maps
             return polyline;
         }
 
-        public void Clear()
-        {
-            markers.Clear();
-            polygons.Clear();
-            polylines.Clear();
-        }
-
         /// <summary>Jumps to the camera; the move and idle listeners hear of it afterwards, as on a phone.</summary>
         public void MoveCamera(CameraUpdate update) => SetCamera(update.Position, 3);
 
@@ -362,7 +353,7 @@ namespace Android.Gms.Maps
         /// <summary>A tap on the map: a clickable polygon there (the topmost) takes it, else the map.</summary>
         internal void Tap(LatLng point)
         {
-            var polygon = polygons.LastOrDefault(p => p.Visible && p.Clickable && p.Contains(point));
+            var polygon = polygons.LastOrDefault(p => p.Clickable && p.Contains(point));
             if (polygon != null)
                 polygonClickListener?.OnPolygonClick(polygon);
             else
