@@ -186,7 +186,7 @@ public static class AccountEndpoints
         app.MapGet("/api/ClientUser/Profile", (HttpContext context) =>
         {
             var account = Api.Caller(context);
-            return Api.Json(ToContactPreference(account, state.PhoneRegions.FirstOrDefault(x => x.RegionCode == account.PhoneNumberRegionCode)?.DialCode.ToString()));
+            return Api.Json(ToContactPreference(account, DialCode(state, account)));
         });
 
         app.MapPost("/api/ClientUser/Profile", async (HttpContext context) =>
@@ -210,7 +210,7 @@ public static class AccountEndpoints
                 Apply(account, model);
             }
             // the app reads the saved profile back
-            return Api.Json(ToContactPreference(account, state.PhoneRegions.FirstOrDefault(x => x.RegionCode == account.PhoneNumberRegionCode)?.DialCode.ToString()));
+            return Api.Json(ToContactPreference(account, DialCode(state, account)));
         });
 
         app.MapPost("/api/UserLoginPreference/UpdatePushNotificationToken", async (HttpContext context) =>
@@ -274,8 +274,11 @@ public static class AccountEndpoints
         account.IsProductInformationRequested = model.IsProductInformationRequested;
     }
 
+    private static string DialCode(State state, Account account) =>
+        state.PhoneRegions.FirstOrDefault(x => x.RegionCode == account.PhoneNumberRegionCode)?.DialCode.ToString();
+
     /// <summary>The profile page fills its fields from the number's parts: "+" and the region's dial code, and the rest.</summary>
-    public static ContactPreferenceModel ToContactPreference(Account account, string dialCode = null) => new()
+    public static ContactPreferenceModel ToContactPreference(Account account, string dialCode) => new()
     {
         Email = account.Email,
         PhoneNumber = account.PhoneNumber,
