@@ -9,22 +9,12 @@ public class MapTests
     [Fact]
     public void SeededAccountsMapShowsItsStationsAndATappedMarkerShowsItsCard()
     {
-        var (server, serviceBase) = Programs.StartServer("123456");
-        try
-        {
-            var screen = Programs.RunApp(Programs.NewDataDirectory(), serviceBase,
-                "English", "I AGREE", "type 1 = demo@example.com", "NEXT", "type 1 = 123456", "NEXT", "ENTER", "marker Orchard");
+        var screen = SignedIn.Run("marker Orchard");
 
-            var map = screen.IndexOf("==== MeteoMapPage");
-            Assert.True(map >= 0, screen);
-            Assert.Contains("marker \"North field\" at 45.2551,19.8452", screen);
-            Assert.Contains("marker \"Orchard\" at 45.3012,19.9105", screen);
-            Assert.True(screen.IndexOf("(cardTapSink)", map) > map, screen);
-        }
-        finally
-        {
-            server.Kill(true);
-            server.Dispose();
-        }
+        var map = screen.IndexOf("==== MeteoMapPage");
+        Assert.True(map >= 0, screen);
+        Assert.Contains("marker \"North field\" at 45.2551,19.8452", screen);
+        Assert.Contains("marker \"Orchard\" at 45.3012,19.9105", screen);
+        Assert.True(screen.IndexOf("(cardTapSink)", map) > map, screen);
     }
 }
