@@ -1,7 +1,10 @@
 using System.Diagnostics;
 using Android.App;
+using Android.Content;
 using Android.Runtime;
 using DalveTra.MeteoStation.Mobile.Droid;
+using DalveTra.MeteoStation.Mobile.Platform;
+using DalveTra.MeteoStation.Mobile.Services;
 using Microsoft.Maui.Dispatching;
 
 namespace DalveTra.MeteoStation.Tests;
@@ -78,6 +81,26 @@ public sealed class AppFixture : IDisposable
             }
         });
         return done.Task;
+    }
+
+    /// <summary>Signs the app in with an installation token of the seed.</summary>
+    public static async Task SignIn(string installationToken)
+    {
+        await UserPreferencesService.GetInstanceAsync();
+        await IdentityServiceHelper.SaveTokenAsync(installationToken);
+        Assert.True((await TokenServiceHelper.RefreshSessionToken()).Success);
+    }
+
+    /// <summary>MainActivity, launched unless it is already the current activity.</summary>
+    public static MainActivity StartMainActivity() =>
+        ActivityHost.Current as MainActivity ?? (MainActivity)ActivityHost.Launch(typeof(MainActivity), new Intent());
+
+    /// <summary>Waits until done holds, for 20 s at most.</summary>
+    public static async Task Until(Func<bool> done)
+    {
+        var deadline = DateTime.UtcNow.AddSeconds(20);
+        while (!done() && DateTime.UtcNow < deadline)
+            await Task.Delay(50);
     }
 
     public void Dispose()

@@ -1,9 +1,6 @@
 using System.Reflection;
-using Android.App;
-using Android.Content;
 using CommunityToolkit.Mvvm.Messaging;
 using DalveTra.MeteoStation.Mobile.Droid.Platform;
-using DalveTra.MeteoStation.Mobile.Droid;
 using DalveTra.MeteoStation.Mobile.Models.Messages;
 using DalveTra.MeteoStation.Mobile.Models.Probe;
 using DalveTra.MeteoStation.Mobile.UI.MeteoStation.Register;
@@ -102,7 +99,7 @@ public class DeviceStandInTests
     [Fact]
     public Task TesterAdvertisementBecomesAReadingOfTheCollection() => app.RunOnUi(async () =>
     {
-        StartMainActivity(); // the platform services (location) hang on it, as on the phone
+        AppFixture.StartMainActivity(); // the platform services (location) hang on it, as on the phone
         var adapter = new Adapter(AdapterStatus.PoweredOn);
         CrossBleAdapter.Current = adapter;
         try
@@ -146,7 +143,7 @@ public class DeviceStandInTests
         Environment.SetEnvironmentVariable("METEOBOT_DENY", $"{Android.Manifest.Permission.Camera},{Android.Manifest.Permission.AccessFineLocation}");
         try
         {
-            var activity = StartMainActivity();
+            var activity = AppFixture.StartMainActivity();
             var service = new PermissionService();
 
             Assert.False(service.Request(Permissions.Camera, activity));
@@ -162,7 +159,4 @@ public class DeviceStandInTests
             WeakReferenceMessenger.Default.UnregisterAll(recipient);
         }
     });
-
-    static MainActivity StartMainActivity() =>
-        ActivityHost.Current as MainActivity ?? (MainActivity)ActivityHost.Launch(typeof(MainActivity), new Intent());
 }

@@ -4,7 +4,6 @@ using Android.Content;
 using Android.Widget;
 using DalveTra.MeteoStation.Mobile.Droid;
 using DalveTra.MeteoStation.Mobile.Droid.Platform;
-using DalveTra.MeteoStation.Mobile.Platform;
 using DalveTra.MeteoStation.Mobile.Services;
 using DalveTra.MeteoStation.Web.Models.Widget;
 using FCMClient;
@@ -31,9 +30,7 @@ public class HomeScreenTests
     [Fact]
     public Task WidgetSetUpTakesTheChosenStationThroughItsStepsAndKeepsIt() => app.RunOnUi(async () =>
     {
-        await UserPreferencesService.GetInstanceAsync();
-        await IdentityServiceHelper.SaveTokenAsync("seed-installation-token");
-        await TokenServiceHelper.RefreshSessionToken();
+        await AppFixture.SignIn("seed-installation-token");
         // the stations, stored for the widget as the map page stores what it loads
         using (var devices = new DeviceService(TokenServiceHelper.SessionToken))
             foreach (var result in devices.GetDevicesWithUpdate(false))
@@ -55,9 +52,7 @@ public class HomeScreenTests
         Assert.Equal(CurrentStepPagerAdapter.SensorSelectionIndex, pager.CurrentItem);
         Step().FindViewById<Button>(Resource.Id.appwidget_button_next).PerformClick();
         Step().FindViewById<Button>(Resource.Id.appwidget_button_next).PerformClick(); // done, on the style step
-        var deadline = DateTime.UtcNow.AddSeconds(20);
-        while (!configurator.IsFinishing && DateTime.UtcNow < deadline)
-            await Task.Delay(100);
+        await AppFixture.Until(() => configurator.IsFinishing);
 
         Assert.Equal(Result.Ok, configurator.ResultCode);
         Assert.Equal("101", context.GetSharedPreferences("meteobot", FileCreationMode.Private).GetString($"widget_current_devices_{widgetId}", null));
@@ -66,7 +61,7 @@ public class HomeScreenTests
     [Fact]
     public Task PushedAlarmIsShownAsANotificationThatOpensTheAppWithTheAlarm() => app.RunOnUi(async () =>
     {
-        var activity = ActivityHost.Current as MainActivity ?? (MainActivity)ActivityHost.Launch(typeof(MainActivity), new Intent());
+        var activity = AppFixture.StartMainActivity();
         var shade = (NotificationManager)activity.GetSystemService(Context.NotificationService);
         var message = new RemoteMessage(
             new Dictionary<string, string> { ["meteobot.trigger"] = "1", ["android_channel_id"] = "AlarmsWarning" },
@@ -95,9 +90,7 @@ public class HomeScreenTests
     {
         var splash = (SplashActivity)ActivityHost.Launch(typeof(SplashActivity), new Intent());
 
-        var deadline = DateTime.UtcNow.AddSeconds(20);
-        while (!splash.IsFinishing && DateTime.UtcNow < deadline)
-            await Task.Delay(100);
+        await AppFixture.Until(() => splash.IsFinishing);
 
         Assert.True(splash.IsFinishing);
         Assert.IsType<MainActivity>(ActivityHost.Current);

@@ -1,7 +1,4 @@
 using System.Reflection;
-using Android.App;
-using Android.Content;
-using DalveTra.MeteoStation.Mobile.Droid;
 using DalveTra.MeteoStation.Mobile.Droid.Platform;
 using DalveTra.MeteoStation.Mobile.Models;
 using DalveTra.MeteoStation.Mobile.Resources;
@@ -25,18 +22,7 @@ public class PhoneJobTests
     public PhoneJobTests(AppFixture app)
     {
         this.app = app;
-        app.RunOnUi(() =>
-        {
-            if (ActivityHost.Current is not MainActivity)
-                ActivityHost.Launch(typeof(MainActivity), new Intent());
-        }).GetAwaiter().GetResult();
-    }
-
-    static async Task Until(Func<bool> done)
-    {
-        var deadline = DateTime.UtcNow.AddSeconds(10);
-        while (!done() && DateTime.UtcNow < deadline)
-            await Task.Delay(50);
+        app.RunOnUi(() => AppFixture.StartMainActivity()).GetAwaiter().GetResult();
     }
 
     [Fact]
@@ -47,7 +33,7 @@ public class PhoneJobTests
         {
             var page = new CameraInputPage();
             page.InitializeOnAppearing();
-            await Until(() => page.Model != null);
+            await AppFixture.Until(() => page.Model != null);
 
             Assert.Equal("0C3D4E01", page.Model?.SerialText);
             Assert.Equal("4321", page.Model?.PIN);
@@ -79,7 +65,7 @@ public class PhoneJobTests
         {
             var page = FieldMapShown();
             MarkHere(page);
-            await Until(() => page.DesignPoints.Any());
+            await AppFixture.Until(() => page.DesignPoints.Any());
 
             var corner = Assert.Single(page.DesignPoints);
             Assert.Equal(45.2551m, corner.Latitude);
@@ -100,7 +86,7 @@ public class PhoneJobTests
         {
             var page = FieldMapShown();
             MarkHere(page);
-            await Until(() => !string.IsNullOrEmpty(page.Message));
+            await AppFixture.Until(() => !string.IsNullOrEmpty(page.Message));
 
             Assert.Equal(AppResources.LocationPermissionPromptFieldBoundary, page.Message);
             Assert.Empty(page.DesignPoints);
@@ -136,11 +122,11 @@ public class PhoneJobTests
         try
         {
             setup.Request("Meteobot-Config", false, TimeSpan.FromSeconds(5));
-            await Until(() => heard.Count == 1);
+            await AppFixture.Until(() => heard.Count == 1);
             Assert.Equal(NetworkAccess.Local, setup.Connectivity.NetworkAccess);
 
             setup.WiFiManager.Suspend();
-            await Until(() => heard.Count == 3);
+            await AppFixture.Until(() => heard.Count == 3);
             Assert.Equal(new[] { NetworkAccess.Local, NetworkAccess.None, NetworkAccess.Internet }, heard);
             Assert.Equal(NetworkAccess.Internet, setup.Connectivity.NetworkAccess);
         }

@@ -3,7 +3,6 @@ using System.Net.Http.Headers;
 using System.Text.RegularExpressions;
 using DalveTra.MeteoStation.Mobile;
 using DalveTra.MeteoStation.Mobile.Models;
-using DalveTra.MeteoStation.Mobile.Platform;
 using DalveTra.MeteoStation.Mobile.Services;
 using DalveTra.MeteoStation.Web.Models;
 using DalveTra.MeteoStation.Web.Models.ClientUserRequest;
@@ -18,13 +17,6 @@ public class ServerAgreementTests
 {
     public ServerAgreementTests(AppFixture app)
     {
-    }
-
-    static async Task SignIn(string installationToken)
-    {
-        await UserPreferencesService.GetInstanceAsync();
-        await IdentityServiceHelper.SaveTokenAsync(installationToken);
-        Assert.True((await TokenServiceHelper.RefreshSessionToken()).Success);
     }
 
     [Fact]
@@ -49,7 +41,7 @@ public class ServerAgreementTests
     [Fact]
     public async Task StationAddedByCodeAndPinIsListedUnderItsName()
     {
-        await SignIn("seed-installation-token-2");
+        await AppFixture.SignIn("seed-installation-token-2");
         try
         {
             var wizard = new DeviceRegisterWizardService(TokenServiceHelper.SessionToken);
@@ -65,14 +57,14 @@ public class ServerAgreementTests
         }
         finally
         {
-            await SignIn("seed-installation-token");
+            await AppFixture.SignIn("seed-installation-token");
         }
     }
 
     [Fact]
     public async Task StationSettingsSaveAndComeBackAsSent()
     {
-        await SignIn("seed-installation-token-2");
+        await AppFixture.SignIn("seed-installation-token-2");
         try
         {
             var token = TokenServiceHelper.SessionToken;
@@ -91,14 +83,14 @@ public class ServerAgreementTests
         }
         finally
         {
-            await SignIn("seed-installation-token");
+            await AppFixture.SignIn("seed-installation-token");
         }
     }
 
     [Fact]
     public async Task ExportListsStationsByNameAndItsAnswerIsShown()
     {
-        await SignIn("seed-installation-token");
+        await AppFixture.SignIn("seed-installation-token");
         using var service = new ExportService(TokenServiceHelper.SessionToken);
 
         var stations = await service.IndexDevices();
@@ -119,7 +111,7 @@ public class ServerAgreementTests
     [Fact]
     public async Task FieldAreaIsReadInSquareMetresAndFarmNamesAreOffered()
     {
-        await SignIn("seed-installation-token");
+        await AppFixture.SignIn("seed-installation-token");
         var token = TokenServiceHelper.SessionToken;
 
         var field = (await new FieldService(token).Get(11)).Data;
@@ -132,7 +124,7 @@ public class ServerAgreementTests
     [Fact]
     public async Task AlarmResetRestoresTheTemplateAndKeepsItsStateAndMute()
     {
-        await SignIn("seed-installation-token");
+        await AppFixture.SignIn("seed-installation-token");
         using var service = new AlarmService(TokenServiceHelper.SessionToken, 102);
         var settings = await service.Get(3);
         settings.Thresholds.Single().WarningLow = 5;
@@ -163,7 +155,7 @@ public class ServerAgreementTests
     [Fact]
     public async Task SensorTableAsksAutoAndGetsTheDaysReadings()
     {
-        await SignIn("seed-installation-token");
+        await AppFixture.SignIn("seed-installation-token");
         var offset = TimeSpan.FromHours(1);
         var today = DateTimeOffset.UtcNow.ToOffset(offset).Date;
 
@@ -179,7 +171,7 @@ public class ServerAgreementTests
     [Fact]
     public async Task ChartDataCoversTheTabsPeriodUnderTheSensorNamesAsked()
     {
-        await SignIn("seed-installation-token");
+        await AppFixture.SignIn("seed-installation-token");
         var now = DateTimeOffset.UtcNow.ToOffset(TimeSpan.FromHours(1)).ToString("yyyyMMddHHmmss");
         using var http = new HttpClient();
         http.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", TokenServiceHelper.SessionToken);
