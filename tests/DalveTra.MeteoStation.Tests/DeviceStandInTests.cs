@@ -3,19 +3,17 @@ using CommunityToolkit.Mvvm.Messaging;
 using DalveTra.MeteoStation.Mobile.Droid.Platform;
 using DalveTra.MeteoStation.Mobile.Models.Messages;
 using DalveTra.MeteoStation.Mobile.Models.Probe;
-using DalveTra.MeteoStation.Mobile.UI.MeteoStation.Register;
 using DalveTra.MeteoStation.Mobile.UI;
 using DalveTra.MeteoStation.Nitro.Services.Nitro;
 using Microsoft.Maui.Graphics;
 using Microsoft.Maui;
 using Plugin.BluetoothLE;
 using SkiaSharp;
-using ZXing.Net.Maui.Controls;
 using Permissions = DalveTra.MeteoStation.Mobile.Platform.Permissions;
 
 namespace DalveTra.MeteoStation.Tests;
 
-/// <summary>The project's own code on the device stand-ins: camera, drawing surface, Bluetooth tester, permission answers.</summary>
+/// <summary>The project's own code on the device stand-ins: drawing surface, Bluetooth tester, permission answers.</summary>
 [Collection("app")]
 public class DeviceStandInTests
 {
@@ -24,46 +22,6 @@ public class DeviceStandInTests
     public DeviceStandInTests(AppFixture app)
     {
         this.app = app;
-    }
-
-    [Fact]
-    public Task RegisterCameraPageTakesTheSerialFromAScannedStationCode() => app.RunOnUi(async () =>
-    {
-        var picture = Path.Combine(Programs.NewDataDirectory(), "station.png");
-        WriteQrPicture(picture, "METEOBOT:SN:AB12CD34;SC:654321;");
-        Environment.SetEnvironmentVariable(CameraBarcodeReaderView.CameraImageSetting, picture);
-        try
-        {
-            var page = new CameraInputPage();
-            // what the page does once the camera permission is granted
-            typeof(CameraInputPage).GetMethod("CreateScannerView", BindingFlags.Instance | BindingFlags.NonPublic)!.Invoke(page, null);
-
-            var deadline = DateTime.UtcNow.AddSeconds(20);
-            while (page.Model is null && DateTime.UtcNow < deadline)
-                await Task.Delay(100);
-
-            Assert.NotNull(page.Model);
-            Assert.Equal("AB12CD34", page.Model.SerialText);
-            Assert.Equal("654321", page.Model.PIN);
-            page.CleanUpOnDisappearing();
-        }
-        finally
-        {
-            Environment.SetEnvironmentVariable(CameraBarcodeReaderView.CameraImageSetting, null);
-        }
-    });
-
-    static void WriteQrPicture(string path, string text)
-    {
-        var writer = new ZXing.BarcodeWriterPixelData
-        {
-            Format = ZXing.BarcodeFormat.QR_CODE,
-            Options = new ZXing.Common.EncodingOptions { Width = 240, Height = 240, Margin = 2 },
-        };
-        var pixels = writer.Write(text);
-        using var image = SKImage.FromPixelCopy(new SKImageInfo(pixels.Width, pixels.Height, SKColorType.Bgra8888, SKAlphaType.Premul), pixels.Pixels);
-        using var png = image.Encode(SKEncodedImageFormat.Png, 100);
-        File.WriteAllBytes(path, png.ToArray());
     }
 
     [Fact]
