@@ -71,12 +71,6 @@ namespace DalveTra.MeteoStation.Localization.Text {
             }
         }
         
-        public static string ActionFilter {
-            get {
-                return ResourceManager.GetString("ActionFilter", resourceCulture);
-            }
-        }
-        
         public static string ActionImport {
             get {
                 return ResourceManager.GetString("ActionImport", resourceCulture);
@@ -182,12 +176,6 @@ namespace DalveTra.MeteoStation.Localization.Text {
         public static string AlarmStateMuteDescription {
             get {
                 return ResourceManager.GetString("AlarmStateMuteDescription", resourceCulture);
-            }
-        }
-        
-        public static string AlarmTemplate {
-            get {
-                return ResourceManager.GetString("AlarmTemplate", resourceCulture);
             }
         }
         
@@ -725,12 +713,6 @@ namespace DalveTra.MeteoStation.Localization.Text {
             }
         }
         
-        public static string Name {
-            get {
-                return ResourceManager.GetString("Name", resourceCulture);
-            }
-        }
-        
         public static string NetworkConnection {
             get {
                 return ResourceManager.GetString("NetworkConnection", resourceCulture);
@@ -863,12 +845,6 @@ namespace DalveTra.MeteoStation.Localization.Text {
             }
         }
         
-        public static string Notes {
-            get {
-                return ResourceManager.GetString("Notes", resourceCulture);
-            }
-        }
-        
         public static string Ok {
             get {
                 return ResourceManager.GetString("Ok", resourceCulture);
@@ -965,12 +941,6 @@ namespace DalveTra.MeteoStation.Localization.Text {
             }
         }
         
-        public static string RecipientEmail {
-            get {
-                return ResourceManager.GetString("RecipientEmail", resourceCulture);
-            }
-        }
-        
         public static string RegisterPrerequisitesTitle {
             get {
                 return ResourceManager.GetString("RegisterPrerequisitesTitle", resourceCulture);
@@ -998,12 +968,6 @@ namespace DalveTra.MeteoStation.Localization.Text {
         public static string Retry {
             get {
                 return ResourceManager.GetString("Retry", resourceCulture);
-            }
-        }
-        
-        public static string ScheduleDaily {
-            get {
-                return ResourceManager.GetString("ScheduleDaily", resourceCulture);
             }
         }
         
@@ -1220,18 +1184,6 @@ namespace DalveTra.MeteoStation.Localization.Text {
         public static string TimeDenyAfterTemplate {
             get {
                 return ResourceManager.GetString("TimeDenyAfterTemplate", resourceCulture);
-            }
-        }
-        
-        public static string TimeOfDayDay {
-            get {
-                return ResourceManager.GetString("TimeOfDayDay", resourceCulture);
-            }
-        }
-        
-        public static string TimeOfDayNight {
-            get {
-                return ResourceManager.GetString("TimeOfDayNight", resourceCulture);
             }
         }
         
