@@ -1,4 +1,3 @@
-using Text = DalveTra.MeteoStation.Localization.Text;
 using System;
 using System.Globalization;
 using Microsoft.Maui.Controls;

@@ -1,4 +1,3 @@
-using Text = DalveTra.MeteoStation.Localization.Text;
 using Microsoft.Maui.ApplicationModel;
 using DalveTra.MeteoStation.Localization.Text;
 using System.Reflection;

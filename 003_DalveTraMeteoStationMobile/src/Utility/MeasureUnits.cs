@@ -1,4 +1,3 @@
-using Text = DalveTra.MeteoStation.Localization.Text;
 using System.Globalization;
 using DalveTra.MeteoStation.Localization.Text;
 using DalveTra.MeteoStation.Web.Models.Enum;

@@ -1,4 +1,3 @@
-using Text = DalveTra.MeteoStation.Localization.Text;
 using System.ComponentModel;
 using Microsoft.Maui.Graphics;
 using Newtonsoft.Json;

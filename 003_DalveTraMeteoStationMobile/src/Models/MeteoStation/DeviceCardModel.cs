@@ -1,4 +1,3 @@
-using Text = DalveTra.MeteoStation.Localization.Text;
 using DalveTra.MeteoStation.Mobile.Extensions;
 using DalveTra.MeteoStation.Mobile.Models.Measurement;
 using DalveTra.MeteoStation.Mobile.Resources;

@@ -1,4 +1,3 @@
-using Text = DalveTra.MeteoStation.Localization.Text;
 using DalveTra.MeteoStation.Localization.Text;
 
 namespace DalveTra.MeteoStation.Mobile.UI.Account;

@@ -1,4 +1,3 @@
-using Text = DalveTra.MeteoStation.Localization.Text;
 using DalveTra.MeteoStation.Mobile.Extensions;
 using DalveTra.MeteoStation.Mobile.Events;
 using DalveTra.MeteoStation.Mobile.Models.Alarm;

@@ -1,4 +1,3 @@
-using Text = DalveTra.MeteoStation.Localization.Text;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using Microsoft.Maui.Controls;

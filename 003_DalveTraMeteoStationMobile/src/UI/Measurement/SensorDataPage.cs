@@ -1,4 +1,3 @@
-using Text = DalveTra.MeteoStation.Localization.Text;
 using Microsoft.Maui.Controls;
 
 using DalveTra.MeteoStation.Localization.Text;
