@@ -22,7 +22,6 @@ using DalveTra.MeteoStation.Mobile.Utility;
 using DalveTra.MeteoStation.Web.Models;
 using DalveTra.MeteoStation.Web.Models.Alarm;
 using DalveTra.MeteoStation.Web.Models.Enum;
-using DalveTra.MeteoStation.Web.Models.Nitro;
 using DalveTra.MeteoStation.Web.Models.Settings;
 using System.Collections;
 using System.Collections.ObjectModel;
@@ -742,14 +741,13 @@ public partial class DashboardPage : CommonContentPage
         return dashboardModel;
     }
 
-    StatusModel<FieldProbeSummary> lastSummary;
     List<InfoMeasureModel> attendedMessages = [];
 
     private async Task<DashboardModel> GetForProbe(CustomObservableCollection<IMeasureModel> target)
     {
         DashboardModel dashboardModel = new();
         using var probeService = new NitroProbeService(TokenServiceHelper.SessionToken);
-        lastSummary = await probeService.Get(probeModel.ID);
+        var lastSummary = await probeService.Get(probeModel.ID);
         if (lastSummary.Data != null)
         {
             // The summary's device is adopted only when none was passed in. It enables chart
