@@ -23,21 +23,14 @@ namespace Android.Launcher
         Surface surface = Surface.App;
         Surface underShade = Surface.App;
         AppWidgetHost widgetHost;
-        /// <summary>Widgets waiting for their configure activity (by widget id), and the activity doing it.</summary>
+        /// <summary>Widgets waiting for their configure activity (by widget id).</summary>
         readonly HashSet<int> configureRequested = new HashSet<int>();
-        readonly Dictionary<Activity, int> configuring = new Dictionary<Activity, int>();
 
         static Context PhoneContext => Android.App.Application.Context;
 
         void StartPhone()
         {
-            ActivityHost.Resumed += activity =>
-            {
-                surface = Surface.App;
-                var id = activity.Intent?.GetIntExtra(AppWidgetManager.ExtraAppwidgetId, 0) ?? 0;
-                if (activity.Intent?.Action == AppWidgetManager.ActionAppwidgetConfigure && configureRequested.Remove(id))
-                    configuring[activity] = id;
-            };
+            ActivityHost.Resumed += activity => surface = Surface.App;
             ActivityHost.Finishing += Finishing;
             AppWidgetManager.PinRequested = (info, answer) =>
             {
@@ -66,7 +59,8 @@ namespace Android.Launcher
                 PrintActivity(activity);
                 Output(false);
             }
-            if (configuring.Remove(activity, out var id))
+            var id = activity.Intent?.GetIntExtra(AppWidgetManager.ExtraAppwidgetId, 0) ?? 0;
+            if (activity.Intent?.Action == AppWidgetManager.ActionAppwidgetConfigure && configureRequested.Remove(id))
             {
                 if (activity.ResultCode == Result.Ok)
                 {

@@ -91,12 +91,8 @@ namespace Android.Launcher
                     var selected = spinner.SelectedItemPosition >= 0 && spinner.SelectedItemPosition < options.Count ? options[spinner.SelectedItemPosition] : "";
                     Input(depth, IdName(spinner), $"picker {IdName(spinner)} = {selected}  ({string.Join(" | ", options)})", s =>
                     {
-                        var index = options.FindIndex(o => string.Equals(o, s, StringComparison.OrdinalIgnoreCase));
-                        if (index < 0)
-                            index = options.FindIndex(o => o.Contains(s, StringComparison.OrdinalIgnoreCase));
-                        if (index < 0)
-                            Console.WriteLine($"(no option \"{s}\")");
-                        else
+                        var index = Option(options, s);
+                        if (index >= 0)
                             spinner.SetSelection(index);
                     });
                     return;
@@ -184,12 +180,8 @@ namespace Android.Launcher
         {
             int at = targets.Count;
             targets.Add((null, tap));
-            var saved = text.ToString();
-            text.Clear();
-            walkInner(depth + 1);
-            var inner = text.ToString().Split('\n', StringSplitOptions.RemoveEmptyEntries).ToList();
-            text.Clear().Append(saved);
-            var first = inner.FindIndex(x => !x.TrimStart().StartsWith("[") && !x.TrimStart().StartsWith("<") && !x.TrimStart().StartsWith("("));
+            var inner = Printed(walkInner, depth + 1);
+            var first = inner.FindIndex(x => !Interactive(x.TrimStart()) && !x.TrimStart().StartsWith("("));
             var label = first >= 0 ? inner[first].Trim() : $"({name})";
             if (first >= 0)
                 inner.RemoveAt(first);

@@ -410,6 +410,17 @@ namespace Android.Launcher
             Line(depth, $"<{inputs.Count}> {shownValue}");
         }
 
+        /// <summary>A picker's option by its whole text, else a part of it (case ignored); -1, said, when there is none.</summary>
+        static int Option(List<string> options, string s)
+        {
+            var index = options.FindIndex(o => string.Equals(o, s, StringComparison.OrdinalIgnoreCase));
+            if (index < 0)
+                index = options.FindIndex(o => o.Contains(s, StringComparison.OrdinalIgnoreCase));
+            if (index < 0)
+                Console.WriteLine($"(no option \"{s}\")");
+            return index;
+        }
+
         /// <summary>Visible elements, depth first.</summary>
         void Walk(Element element, int depth)
         {
@@ -457,12 +468,8 @@ namespace Android.Launcher
                     Input(depth, picker.Title ?? "", $"picker \"{picker.Title}\" = {(picker.SelectedIndex >= 0 && picker.SelectedIndex < options.Count ? options[picker.SelectedIndex] : "")}  ({string.Join(" | ", options)})",
                         s =>
                         {
-                            var index = options.FindIndex(o => string.Equals(o, s, StringComparison.OrdinalIgnoreCase));
-                            if (index < 0)
-                                index = options.FindIndex(o => o.Contains(s, StringComparison.OrdinalIgnoreCase));
-                            if (index < 0)
-                                Console.WriteLine($"(no option \"{s}\")");
-                            else
+                            var index = Option(options, s);
+                            if (index >= 0)
                                 picker.SelectedIndex = index;
                         });
                     return;
@@ -525,12 +532,7 @@ namespace Android.Launcher
         {
             int at = targets.Count;
             targets.Add((null, tap));
-            var saved = text.ToString();
-            text.Clear();
-            walkInner(depth + 1);
-            var inner = text.ToString().Split('\n', StringSplitOptions.RemoveEmptyEntries).Select(x => x.Trim()).ToList();
-            text.Clear().Append(saved);
-            bool Interactive(string x) => x.StartsWith("[") || x.StartsWith("<");
+            var inner = Printed(walkInner, depth + 1).Select(x => x.Trim()).ToList();
             var texts = string.Join(" | ", inner.Where(x => !Interactive(x)));
             if (label?.Trim('*', ' ').Length == 0)
                 label = texts.Length > 0 ? null : $"({Name(named)}){(label.Length > 0 ? " " + label : "")}";
@@ -543,15 +545,24 @@ namespace Android.Launcher
                 Line(depth + 1, x);
         }
 
-        /// <summary>A group's header: its plain texts after "--", its buttons and entries below.</summary>
-        void GroupHeader(int depth, View header)
+        /// <summary>The lines that walk prints at the depth, kept out of the screen's text.</summary>
+        List<string> Printed(Action<int> walk, int depth)
         {
             var saved = text.ToString();
             text.Clear();
-            Walk(header, depth + 1);
-            var inner = text.ToString().Split('\n', StringSplitOptions.RemoveEmptyEntries).Select(x => x.Trim()).ToList();
+            walk(depth);
+            var lines = text.ToString().Split('\n', StringSplitOptions.RemoveEmptyEntries).ToList();
             text.Clear().Append(saved);
-            bool Interactive(string x) => x.StartsWith("[") || x.StartsWith("<");
+            return lines;
+        }
+
+        /// <summary>A printed line that can be tapped or typed into.</summary>
+        static bool Interactive(string line) => line.StartsWith("[") || line.StartsWith("<");
+
+        /// <summary>A group's header: its plain texts after "--", its buttons and entries below.</summary>
+        void GroupHeader(int depth, View header)
+        {
+            var inner = Printed(d => Walk(header, d), depth + 1).Select(x => x.Trim()).ToList();
             Line(depth, "-- " + string.Join(" | ", inner.Where(x => !Interactive(x))));
             foreach (var x in inner.Where(Interactive))
                 Line(depth + 1, x);
