@@ -401,12 +401,11 @@ namespace Android.App
         /// </summary>
         private static Type Resolve(Intent intent)
         {
-            var assembly = (LauncherActivityType ?? Application.Context?.GetType())?.Assembly;
-            if (intent == null || intent.Component != null || assembly == null)
+            if (intent == null || intent.Component != null)
                 return null;
             var scheme = intent.Data?.Scheme;
             var host = intent.Data?.Host;
-            return assembly.GetTypes()
+            return AppTypes()
                 .Where(t => typeof(Activity).IsAssignableFrom(t))
                 .FirstOrDefault(t => t.GetCustomAttributes<IntentFilterAttribute>().Any(f =>
                 {
@@ -415,6 +414,16 @@ namespace Android.App
                     var dataMatches = scheme == null ? schemes.Length == 0 : schemes.Contains(scheme) && (f.DataHost == null || f.DataHost == host);
                     return actionMatches && dataMatches;
                 }));
+        }
+
+        /// <summary>The app's types: those of the assembly that holds its launcher activity (or its application class).</summary>
+        internal static IEnumerable<Type> AppTypes()
+        {
+            var assembly = (LauncherActivityType ?? Application.Context?.GetType())?.Assembly;
+            if (assembly == null)
+                return Enumerable.Empty<Type>();
+            try { return assembly.GetTypes(); }
+            catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null); }
         }
 
         /// <summary>Creates (or, single-top, re-uses) the activity and runs its start.</summary>

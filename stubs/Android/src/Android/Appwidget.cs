@@ -149,17 +149,6 @@ namespace Android.Appwidget
 
         // ---- the app's providers -----------------------------------------------------------
 
-        private static Assembly AppAssembly => (ActivityHost.LauncherActivityType ?? Application.Context?.GetType())?.Assembly;
-
-        private static IEnumerable<Type> AppTypes()
-        {
-            var assembly = AppAssembly;
-            if (assembly == null)
-                return Enumerable.Empty<Type>();
-            try { return assembly.GetTypes(); }
-            catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null); }
-        }
-
         /// <summary>The app's type for a component: the type itself, or the one whose Java name (or manifest name) it gives.</summary>
         internal static Type TypeOf(ComponentName component)
         {
@@ -167,7 +156,7 @@ namespace Android.Appwidget
                 return null;
             if (component.Type != null)
                 return component.Type;
-            return AppTypes().FirstOrDefault(t => Java.Lang.Class.FromType(t).Name == component.ClassName
+            return ActivityHost.AppTypes().FirstOrDefault(t => Java.Lang.Class.FromType(t).Name == component.ClassName
                 || t.GetCustomAttribute<ActivityAttribute>()?.Name == component.ClassName
                 || t.GetCustomAttribute<BroadcastReceiverAttribute>()?.Name == component.ClassName);
         }
@@ -175,7 +164,7 @@ namespace Android.Appwidget
         public IList<AppWidgetProviderInfo> GetInstalledProviders()
         {
             var list = new List<AppWidgetProviderInfo>();
-            foreach (var type in AppTypes().Where(t => typeof(AppWidgetProvider).IsAssignableFrom(t) && t.GetCustomAttribute<BroadcastReceiverAttribute>() != null))
+            foreach (var type in ActivityHost.AppTypes().Where(t => typeof(AppWidgetProvider).IsAssignableFrom(t) && t.GetCustomAttribute<BroadcastReceiverAttribute>() != null))
             {
                 var meta = type.GetCustomAttributes<MetaDataAttribute>().FirstOrDefault(m => m.Name == "android.appwidget.provider");
                 if (meta?.Resource == null)

@@ -42,8 +42,7 @@ namespace Firebase.Messaging
         /// </summary>
         public System.Threading.Tasks.Task Deliver(RemoteMessage message)
         {
-            var assembly = (Android.App.ActivityHost.LauncherActivityType ?? Android.App.Application.Context.GetType()).Assembly;
-            var type = assembly.GetTypes().FirstOrDefault(t => typeof(FirebaseMessagingService).IsAssignableFrom(t)
+            var type = Android.App.ActivityHost.AppTypes().FirstOrDefault(t => typeof(FirebaseMessagingService).IsAssignableFrom(t)
                 && t.GetCustomAttributes(typeof(Android.App.IntentFilterAttribute), false).Cast<Android.App.IntentFilterAttribute>()
                     .Any(f => f.Actions?.Contains("com.google.firebase.MESSAGING_EVENT") == true));
             if (type == null)
