@@ -149,7 +149,7 @@ namespace Android.Views
 
         private IOnClickListener clickListener;
 
-        public void SetOnClickListener(IOnClickListener l) => clickListener = l;
+        public void SetOnClickListener(IOnClickListener listener) { clickListener = listener; Clickable = listener != null; }
 
         public bool HasOnClickListeners => clickListener != null || Click != null;
 

@@ -405,15 +405,6 @@ namespace Android.Widget
         public event EventHandler<ItemClickEventArgs> ItemClick;
         public event EventHandler<ItemSelectedEventArgs> ItemSelected;
 
-        /// <summary>A tap on a row: the item click listener hears it.</summary>
-        public bool PerformItemClick(View view, int position, long id)
-        {
-            if (ItemClick == null)
-                return false;
-            ItemClick(this, new ItemClickEventArgs(this, view, position, id));
-            return true;
-        }
-
         public int SelectedItemPosition { get; private set; } = -1;
 
         public abstract IAdapter RawAdapter { get; }
@@ -426,6 +417,13 @@ namespace Android.Widget
                 return;
             SelectedItemPosition = position;
             ItemSelected?.Invoke(this, new ItemSelectedEventArgs(this, null, position, position));
+        }
+
+        /// <summary>A tap on a row, as the touch screen delivers it.</summary>
+        public bool PerformItemClick(View view, int position, long id)
+        {
+            ItemClick?.Invoke(this, new ItemClickEventArgs(this, view, position, id));
+            return ItemClick != null;
         }
 
         public class ItemClickEventArgs : EventArgs
