@@ -267,9 +267,6 @@ namespace Android.App
 
         public IDictionary<int, Notification> Posted { get; } = new Dictionary<int, Notification>();
 
-        /// <summary>What the phone shows when a notification is posted (a heads-up line on the stand-in screen).</summary>
-        public static Action<int, Notification> Shown { get; set; } = (id, n) => Console.WriteLine($"[notification] {n.ContentTitle}: {n.ContentText}");
-
         public void CreateNotificationChannel(NotificationChannel channel) { lock (channels) channels[channel.Id] = channel; }
 
         public void Notify(int id, Notification notification)
@@ -283,7 +280,8 @@ namespace Android.App
                 return;
             }
             lock (Posted) Posted[id] = notification;
-            Shown?.Invoke(id, notification);
+            // the phone's heads-up line
+            Console.WriteLine($"[notification] {notification.ContentTitle}: {notification.ContentText}");
         }
 
         public void Cancel(int id) { lock (Posted) Posted.Remove(id); }

@@ -34,21 +34,11 @@ namespace Android.Appwidget
                     if (extras != null && extras.ContainsKey(AppWidgetManager.ExtraAppwidgetId))
                         OnDeleted(context, new[] { extras.GetInt(AppWidgetManager.ExtraAppwidgetId) });
                     break;
-                case AppWidgetManager.ActionAppwidgetOptionsChanged:
-                    if (extras != null && extras.ContainsKey(AppWidgetManager.ExtraAppwidgetId) && extras.ContainsKey(AppWidgetManager.ExtraAppwidgetOptions))
-                        OnAppWidgetOptionsChanged(context, manager, extras.GetInt(AppWidgetManager.ExtraAppwidgetId), extras.GetBundle(AppWidgetManager.ExtraAppwidgetOptions));
-                    break;
                 case AppWidgetManager.ActionAppwidgetEnabled:
                     OnEnabled(context);
                     break;
                 case AppWidgetManager.ActionAppwidgetDisabled:
                     OnDisabled(context);
-                    break;
-                case AppWidgetManager.ActionAppwidgetRestored:
-                    var oldIds = extras?.GetIntArray(AppWidgetManager.ExtraAppwidgetOldIds);
-                    var newIds = extras?.GetIntArray(AppWidgetManager.ExtraAppwidgetIds);
-                    if (oldIds != null && newIds != null)
-                        OnRestored(context, oldIds, newIds);
                     break;
             }
         }
@@ -87,8 +77,6 @@ namespace Android.Appwidget
         public const string ActionAppwidgetDeleted = "android.appwidget.action.APPWIDGET_DELETED";
         public const string ActionAppwidgetEnabled = "android.appwidget.action.APPWIDGET_ENABLED";
         public const string ActionAppwidgetDisabled = "android.appwidget.action.APPWIDGET_DISABLED";
-        public const string ActionAppwidgetRestored = "android.appwidget.action.APPWIDGET_RESTORED";
-        public const string ExtraAppwidgetOldIds = "appWidgetOldIds";
         public const string ExtraAppwidgetId = "appWidgetId";
         public const string ExtraAppwidgetIds = "appWidgetIds";
         public const string ExtraAppwidgetOptions = "appWidgetOptions";

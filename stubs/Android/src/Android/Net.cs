@@ -73,7 +73,7 @@ namespace Android.Net
         /// <summary>Android's CONNECTIVITY_ACTION broadcast: told after each change of <see cref="Current"/>.</summary>
         internal static event Action LinkChanged;
 
-        internal static TimeSpan ReconnectDelay { get; set; } = TimeSpan.FromSeconds(1);
+        private static readonly TimeSpan ReconnectDelay = TimeSpan.FromSeconds(1);
 
         private static void ChangeLink(Link link)
         {

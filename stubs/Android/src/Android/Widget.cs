@@ -549,14 +549,8 @@ namespace Android.Widget
         public string Package { get; }
         public int LayoutId { get; }
 
-        /// <summary>What the views show after the actions: id to text, visibility and image.</summary>
+        /// <summary>What the views show after the actions: id to text.</summary>
         public IDictionary<int, string> Texts { get; } = new Dictionary<int, string>();
-        public IDictionary<int, ViewStates> Visibilities { get; } = new Dictionary<int, ViewStates>();
-        public IDictionary<int, int> Images { get; } = new Dictionary<int, int>();
-        public IDictionary<int, PendingIntent> ClickIntents { get; } = new Dictionary<int, PendingIntent>();
-        public IDictionary<int, Intent> FillInIntents { get; } = new Dictionary<int, Intent>();
-        public IDictionary<int, List<RemoteViews>> Children { get; } = new Dictionary<int, List<RemoteViews>>();
-        public IDictionary<int, Intent> RemoteAdapters { get; } = new Dictionary<int, Intent>();
         public IDictionary<int, int> EmptyViews { get; } = new Dictionary<int, int>();
 
         /// <summary>Adds another's actions after these (what a partial widget update does).</summary>
@@ -566,19 +560,8 @@ namespace Android.Widget
                 lock (actions)
                     actions.AddRange(other.actions);
             foreach (var p in other.Texts) Texts[p.Key] = p.Value;
-            foreach (var p in other.Visibilities) Visibilities[p.Key] = p.Value;
-            foreach (var p in other.Images) Images[p.Key] = p.Value;
-            foreach (var p in other.ClickIntents) ClickIntents[p.Key] = p.Value;
-            foreach (var p in other.FillInIntents) FillInIntents[p.Key] = p.Value;
             foreach (var p in other.RemoteAdapters) RemoteAdapters[p.Key] = p.Value;
             foreach (var p in other.EmptyViews) EmptyViews[p.Key] = p.Value;
-            lock (other.Children)
-                foreach (var p in other.Children)
-                {
-                    if (!Children.TryGetValue(p.Key, out var list))
-                        Children[p.Key] = list = new List<RemoteViews>();
-                    list.AddRange(p.Value);
-                }
         }
 
         private void Add(int viewId, Action<View> action)
@@ -595,8 +578,8 @@ namespace Android.Widget
         public void SetTextViewText(int viewId, string text) { Texts[viewId] = text; Add(viewId, v => ((TextView)v).Text = text); }
         public void SetTextViewText(int viewId, Java.Lang.ICharSequence text) => SetTextViewText(viewId, text?.ToString());
         public void SetTextColor(int viewId, Color color) => Add(viewId, v => ((TextView)v).SetTextColor(color));
-        public void SetViewVisibility(int viewId, ViewStates visibility) { Visibilities[viewId] = visibility; Add(viewId, v => v.Visibility = visibility); }
-        public void SetImageViewResource(int viewId, int srcId) { Images[viewId] = srcId; Add(viewId, v => ((ImageView)v).SetImageResource(srcId)); }
+        public void SetViewVisibility(int viewId, ViewStates visibility) => Add(viewId, v => v.Visibility = visibility);
+        public void SetImageViewResource(int viewId, int srcId) => Add(viewId, v => ((ImageView)v).SetImageResource(srcId));
         public void SetViewPadding(int viewId, int left, int top, int right, int bottom) => Add(viewId, v => v.SetPadding(left, top, right, bottom));
         public void SetDisplayedChild(int viewId, int childIndex) => Add(viewId, v => ((ViewFlipper)v).DisplayedChild = childIndex);
         public void ShowNext(int viewId) => Add(viewId, v => ((ViewFlipper)v).ShowNext());
@@ -604,9 +587,10 @@ namespace Android.Widget
         public void SetEmptyView(int viewId, int emptyViewId) => EmptyViews[viewId] = emptyViewId;
         /// <summary>The collection's rows come from the RemoteViewsService that the intent names (the host binds it).</summary>
         public void SetRemoteAdapter(int viewId, Intent intent) => RemoteAdapters[viewId] = intent;
+        public IDictionary<int, Intent> RemoteAdapters { get; } = new Dictionary<int, Intent>();
         public void SetPendingIntentTemplate(int viewId, PendingIntent pendingIntentTemplate) => Add(viewId, v => v.PendingIntentTemplate = pendingIntentTemplate);
-        public void SetOnClickPendingIntent(int viewId, PendingIntent pendingIntent) { ClickIntents[viewId] = pendingIntent; Add(viewId, v => v.SetOnClickListener(new SendOnClick(pendingIntent, null))); }
-        public void SetOnClickFillInIntent(int viewId, Intent fillInIntent) { FillInIntents[viewId] = fillInIntent; Add(viewId, v => v.SetOnClickListener(new SendOnClick(null, fillInIntent))); }
+        public void SetOnClickPendingIntent(int viewId, PendingIntent pendingIntent) => Add(viewId, v => v.SetOnClickListener(new SendOnClick(pendingIntent, null)));
+        public void SetOnClickFillInIntent(int viewId, Intent fillInIntent) => Add(viewId, v => v.SetOnClickListener(new SendOnClick(null, fillInIntent)));
 
         /// <summary>Sends the pending intent, or the template of the collection above the view filled in with the intent.</summary>
         private sealed class SendOnClick : Java.Lang.Object, View.IOnClickListener
@@ -646,23 +630,9 @@ namespace Android.Widget
             });
         }
 
-        public void AddView(int viewId, RemoteViews nestedView)
-        {
-            lock (Children)
-            {
-                if (!Children.TryGetValue(viewId, out var list))
-                    Children[viewId] = list = new List<RemoteViews>();
-                list.Add(nestedView);
-            }
-            Add(viewId, v => ((ViewGroup)v).AddView(nestedView.Apply(v.Context, (ViewGroup)v)));
-        }
+        public void AddView(int viewId, RemoteViews nestedView) => Add(viewId, v => ((ViewGroup)v).AddView(nestedView.Apply(v.Context, (ViewGroup)v)));
 
-        public void RemoveAllViews(int viewId)
-        {
-            lock (Children)
-                Children.Remove(viewId);
-            Add(viewId, v => ((ViewGroup)v).RemoveAllViews());
-        }
+        public void RemoveAllViews(int viewId) => Add(viewId, v => ((ViewGroup)v).RemoveAllViews());
 
         /// <summary>Inflates the layout and replays every action on it.</summary>
         public View Apply(Context context, ViewGroup parent)
