@@ -109,16 +109,12 @@ namespace Xamarin.GoogleAndroid.Libraries.Places.Api.Net
                 : entries.Value
                     .Where(x => Fold(x.FullText).StartsWith(query, StringComparison.Ordinal)
                         || Fold(x.FullText).Split(' ', ',', '-').Any(w => w.StartsWith(query, StringComparison.Ordinal)))
-                    .OrderBy(x => bounds != null && Inside(bounds, x.LatLng) ? 0 : 1)
+                    .OrderBy(x => bounds != null && bounds.Contains(x.LatLng) ? 0 : 1)
                     .Take(MaxPredictions)
                     .Select(x => new AutocompletePrediction { PlaceId = x.Id, FullText = x.FullText })
                     .ToList();
             return Android.Gms.Tasks.Task.FromResult(new FindAutocompletePredictionsResponse(found));
         }
-
-        private static bool Inside(LatLngBounds bounds, LatLng point)
-            => point.Latitude >= bounds.Southwest.Latitude && point.Latitude <= bounds.Northeast.Latitude
-            && point.Longitude >= bounds.Southwest.Longitude && point.Longitude <= bounds.Northeast.Longitude;
 
         /// <summary>Lower case without accents, so "novi sad" finds "Novi Sad" and "nis" finds "Niš".</summary>
         private static string Fold(string text)
