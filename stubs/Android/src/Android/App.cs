@@ -267,9 +267,6 @@ namespace Android.App
 
         public IDictionary<int, Notification> Posted { get; } = new Dictionary<int, Notification>();
 
-        /// <summary>What the phone shows when a notification is posted (a heads-up line on the stand-in screen).</summary>
-        public static Action<int, Notification> Shown { get; set; } = (id, n) => Console.WriteLine($"[notification] {n.ContentTitle}: {n.ContentText}");
-
         public void CreateNotificationChannel(NotificationChannel channel) { lock (channels) channels[channel.Id] = channel; }
 
         public void Notify(int id, Notification notification)
@@ -283,7 +280,8 @@ namespace Android.App
                 return;
             }
             lock (Posted) Posted[id] = notification;
-            Shown?.Invoke(id, notification);
+            // the phone's heads-up line
+            Console.WriteLine($"[notification] {notification.ContentTitle}: {notification.ContentText}");
         }
 
         public void Cancel(int id) { lock (Posted) Posted.Remove(id); }
@@ -401,12 +399,11 @@ namespace Android.App
         /// </summary>
         private static Type Resolve(Intent intent)
         {
-            var assembly = (LauncherActivityType ?? Application.Context?.GetType())?.Assembly;
-            if (intent == null || intent.Component != null || assembly == null)
+            if (intent == null || intent.Component != null)
                 return null;
             var scheme = intent.Data?.Scheme;
             var host = intent.Data?.Host;
-            return assembly.GetTypes()
+            return AppTypes()
                 .Where(t => typeof(Activity).IsAssignableFrom(t))
                 .FirstOrDefault(t => t.GetCustomAttributes<IntentFilterAttribute>().Any(f =>
                 {
@@ -415,6 +412,16 @@ namespace Android.App
                     var dataMatches = scheme == null ? schemes.Length == 0 : schemes.Contains(scheme) && (f.DataHost == null || f.DataHost == host);
                     return actionMatches && dataMatches;
                 }));
+        }
+
+        /// <summary>The app's types: those of the assembly that holds its launcher activity (or its application class).</summary>
+        internal static IEnumerable<Type> AppTypes()
+        {
+            var assembly = (LauncherActivityType ?? Application.Context?.GetType())?.Assembly;
+            if (assembly == null)
+                return Enumerable.Empty<Type>();
+            try { return assembly.GetTypes(); }
+            catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null); }
         }
 
         /// <summary>Creates (or, single-top, re-uses) the activity and runs its start.</summary>

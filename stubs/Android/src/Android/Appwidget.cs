@@ -34,21 +34,11 @@ namespace Android.Appwidget
                     if (extras != null && extras.ContainsKey(AppWidgetManager.ExtraAppwidgetId))
                         OnDeleted(context, new[] { extras.GetInt(AppWidgetManager.ExtraAppwidgetId) });
                     break;
-                case AppWidgetManager.ActionAppwidgetOptionsChanged:
-                    if (extras != null && extras.ContainsKey(AppWidgetManager.ExtraAppwidgetId) && extras.ContainsKey(AppWidgetManager.ExtraAppwidgetOptions))
-                        OnAppWidgetOptionsChanged(context, manager, extras.GetInt(AppWidgetManager.ExtraAppwidgetId), extras.GetBundle(AppWidgetManager.ExtraAppwidgetOptions));
-                    break;
                 case AppWidgetManager.ActionAppwidgetEnabled:
                     OnEnabled(context);
                     break;
                 case AppWidgetManager.ActionAppwidgetDisabled:
                     OnDisabled(context);
-                    break;
-                case AppWidgetManager.ActionAppwidgetRestored:
-                    var oldIds = extras?.GetIntArray(AppWidgetManager.ExtraAppwidgetOldIds);
-                    var newIds = extras?.GetIntArray(AppWidgetManager.ExtraAppwidgetIds);
-                    if (oldIds != null && newIds != null)
-                        OnRestored(context, oldIds, newIds);
                     break;
             }
         }
@@ -87,8 +77,6 @@ namespace Android.Appwidget
         public const string ActionAppwidgetDeleted = "android.appwidget.action.APPWIDGET_DELETED";
         public const string ActionAppwidgetEnabled = "android.appwidget.action.APPWIDGET_ENABLED";
         public const string ActionAppwidgetDisabled = "android.appwidget.action.APPWIDGET_DISABLED";
-        public const string ActionAppwidgetRestored = "android.appwidget.action.APPWIDGET_RESTORED";
-        public const string ExtraAppwidgetOldIds = "appWidgetOldIds";
         public const string ExtraAppwidgetId = "appWidgetId";
         public const string ExtraAppwidgetIds = "appWidgetIds";
         public const string ExtraAppwidgetOptions = "appWidgetOptions";
@@ -149,17 +137,6 @@ namespace Android.Appwidget
 
         // ---- the app's providers -----------------------------------------------------------
 
-        private static Assembly AppAssembly => (ActivityHost.LauncherActivityType ?? Application.Context?.GetType())?.Assembly;
-
-        private static IEnumerable<Type> AppTypes()
-        {
-            var assembly = AppAssembly;
-            if (assembly == null)
-                return Enumerable.Empty<Type>();
-            try { return assembly.GetTypes(); }
-            catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null); }
-        }
-
         /// <summary>The app's type for a component: the type itself, or the one whose Java name (or manifest name) it gives.</summary>
         internal static Type TypeOf(ComponentName component)
         {
@@ -167,7 +144,7 @@ namespace Android.Appwidget
                 return null;
             if (component.Type != null)
                 return component.Type;
-            return AppTypes().FirstOrDefault(t => Java.Lang.Class.FromType(t).Name == component.ClassName
+            return ActivityHost.AppTypes().FirstOrDefault(t => Java.Lang.Class.FromType(t).Name == component.ClassName
                 || t.GetCustomAttribute<ActivityAttribute>()?.Name == component.ClassName
                 || t.GetCustomAttribute<BroadcastReceiverAttribute>()?.Name == component.ClassName);
         }
@@ -175,7 +152,7 @@ namespace Android.Appwidget
         public IList<AppWidgetProviderInfo> GetInstalledProviders()
         {
             var list = new List<AppWidgetProviderInfo>();
-            foreach (var type in AppTypes().Where(t => typeof(AppWidgetProvider).IsAssignableFrom(t) && t.GetCustomAttribute<BroadcastReceiverAttribute>() != null))
+            foreach (var type in ActivityHost.AppTypes().Where(t => typeof(AppWidgetProvider).IsAssignableFrom(t) && t.GetCustomAttribute<BroadcastReceiverAttribute>() != null))
             {
                 var meta = type.GetCustomAttributes<MetaDataAttribute>().FirstOrDefault(m => m.Name == "android.appwidget.provider");
                 if (meta?.Resource == null)
