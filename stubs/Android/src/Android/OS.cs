@@ -69,6 +69,7 @@ namespace Android.OS
         public float GetFloat(string key) => Get(key, 0f);
         public int[] GetIntArray(string key) => Get<int[]>(key, null);
         public Bundle GetBundle(string key) => Get<Bundle>(key, null);
+        public void PutBundle(string key, Bundle value) => Put(key, value);
 
         public override string ToString() { lock (map) return "Bundle[{" + string.Join(", ", map.Select(p => p.Key + "=" + p.Value)) + "}]"; }
     }

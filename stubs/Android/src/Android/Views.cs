@@ -180,10 +180,20 @@ namespace Android.Views
         public void SetMinimumWidth(int minWidth) { }
 
         /// <summary>Places the view (the stand-in's layout pass).</summary>
+        private int laidOutWidth, laidOutHeight;
+
+        /// <summary>As Android's layout pass does, a new size is reported to <see cref="OnSizeChanged"/>.</summary>
         public void Layout(int l, int t, int r, int b)
         {
             var changed = l != Left || t != Top || r - l != Width || b - t != Height;
             Left = l; Top = t; Width = r - l; Height = b - t;
+            if (Width != laidOutWidth || Height != laidOutHeight)
+            {
+                int oldWidth = laidOutWidth, oldHeight = laidOutHeight;
+                laidOutWidth = Width;
+                laidOutHeight = Height;
+                OnSizeChanged(Width, Height, oldWidth, oldHeight);
+            }
             OnLayout(changed, l, t, r, b);
             if (changed)
                 LayoutChange?.Invoke(this, new LayoutChangeEventArgs(l, t, r, b));

@@ -402,7 +402,6 @@ namespace Android.Gms.Maps
     {
         private const string CameraKey = "MapView.camera";
         private readonly GoogleMap map;
-        private int laidOutWidth, laidOutHeight;
 
         public MapView(Context context) : this(context, new GoogleMapOptions()) { }
 
@@ -428,19 +427,6 @@ namespace Android.Gms.Maps
         public void OnResume() { }
         public void OnDestroy() { }
 
-        /// <summary>As Android's layout pass does, a new size is reported to <see cref="View.OnSizeChanged"/>.</summary>
-        protected override void OnLayout(bool changed, int left, int top, int right, int bottom)
-        {
-            base.OnLayout(changed, left, top, right, bottom);
-            if (right - left != laidOutWidth || bottom - top != laidOutHeight)
-            {
-                int oldWidth = laidOutWidth, oldHeight = laidOutHeight;
-                laidOutWidth = right - left;
-                laidOutHeight = bottom - top;
-                OnSizeChanged(laidOutWidth, laidOutHeight, oldWidth, oldHeight);
-            }
-        }
-
         // ---- the screen's side: what the map shows, and touches on it ----
 
         public CameraPosition Camera => map.CameraPosition;
@@ -454,15 +440,6 @@ namespace Android.Gms.Maps
 
         /// <summary>False when the marker cannot be dragged.</summary>
         public bool DragMarker(Marker marker, LatLng to) => map.DragMarker(marker, to);
-    }
-}
-
-namespace Android.OS
-{
-    public static class BundleMapExtensions
-    {
-        /// <summary>Bundle.putBundle: a map view's saved state nests its own bundle.</summary>
-        public static void PutBundle(this Bundle bundle, string key, Bundle value) => bundle.Put(key, value);
     }
 }
 
