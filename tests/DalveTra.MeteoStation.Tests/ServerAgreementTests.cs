@@ -183,9 +183,11 @@ public class ServerAgreementTests
         Assert.All(week, x => Assert.NotNull(x["Measures"]!["Wind"]));
         Assert.All(week, x => Assert.NotNull(x["Measures"]!["WindSpeed"]));
 
-        // the Month tab asks weekly values; the station has three weeks of readings
+        // the Month tab asks weekly values; the station has three weeks of readings. The oldest and the newest
+        // week may hold only night readings (a Sunday evening, a Monday before sunrise), the whole weeks between hold daylight
         var month = JArray.Parse(await http.GetStringAsync($"{Urls.Measure_GetForPeriodChart}?serialHex=0A1B2C01&sensors=Evapotranspiration&aggregationInterval=Week&now={now}&center={now}"));
         Assert.True(month.Count >= 3, month.ToString());
-        Assert.All(month, x => Assert.True(x["Measures"]!["Evapotranspiration"]![0]!.Value<decimal>("Value") > 0));
+        var whole = month.OrderBy(x => x.Value<DateTime>("Time")).Skip(1).SkipLast(1);
+        Assert.All(whole, x => Assert.True(x["Measures"]!["Evapotranspiration"]![0]!.Value<decimal>("Value") > 0));
     }
 }
