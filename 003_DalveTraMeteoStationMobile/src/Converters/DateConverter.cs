@@ -115,14 +115,14 @@ public class DateConverter : IValueConverter
     }
 
     /// <summary>
-    /// True when the timestamp is less than 24 hours old and no older than its own time of day, so
+    /// True when the timestamp is less than 24 hours old and no older than the current time of day, so
     /// it falls after local midnight.
     /// </summary>
     public static bool IsToday(DateTimeOffset timestamp)
     {
         var timeOfDay = DateTimeOffset.UtcNow.UtcDateTime - timestamp.UtcDateTime;
 
-        if (timeOfDay < TimeSpan.FromHours(24) && timeOfDay <= timestamp.DateTime.TimeOfDay)
+        if (timeOfDay < TimeSpan.FromHours(24) && timeOfDay <= DateTimeOffset.UtcNow.ToOffset(timestamp.Offset).TimeOfDay)
         {
             return true;
         }
