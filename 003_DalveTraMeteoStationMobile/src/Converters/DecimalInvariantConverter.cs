@@ -25,8 +25,10 @@ public class DecimalInvariantConverter : IValueConverter
 
     public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
     {
-        // Parsing uses the binding culture even though output uses the invariant culture.
-        if (decimal.TryParse(value?.ToString(), NumberStyles.Float, culture, out var decimalValue))
+        // Parsing uses the invariant culture, matching the output; a slider's number is written
+        // invariantly first, and text typed in the binding culture is still read.
+        if (decimal.TryParse(System.Convert.ToString(value, CultureInfo.InvariantCulture), NumberStyles.Float, CultureInfo.InvariantCulture, out var decimalValue)
+            || decimal.TryParse(value?.ToString(), NumberStyles.Float, culture, out decimalValue))
         {
             int decimals = DecimalConverter.ParseDecimals(parameter);
 
