@@ -55,6 +55,14 @@ namespace DalveTra.MeteoStation.Utility.Geometry
         {
             var eq1 = GetLineEquationParameters(line1StartX, line1StartY, line1EndX, line1EndY);
             var eq2 = GetLineEquationParameters(line2StartX, line2StartY, line2EndX, line2EndY);
+            if (line1StartX == line1EndX)
+            {
+                return line2StartX == line2EndX ? null : new double[] { line1StartX, eq2.First() * line1StartX + eq2.Last() };
+            }
+            if (line2StartX == line2EndX)
+            {
+                return new double[] { line2StartX, eq1.First() * line2StartX + eq1.Last() };
+            }
             var result = GetLinePointIntersection(eq1, eq2, equalityTolerance);
             return result;
         }
