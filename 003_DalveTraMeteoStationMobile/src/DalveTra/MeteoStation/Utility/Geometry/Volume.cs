@@ -20,11 +20,12 @@ namespace DalveTra.MeteoStation.Utility.Geometry
                     // Scales the top area to the fill level: the linear size grows in proportion
                     // to height. For example, bottom 1, top 4 and half fill give a top of
                     // 1*(1+1*0.5)^2 = 2.25.
-                    if (topArea != 0 && bottomArea != 0)
+                    if (topArea != 0 || bottomArea != 0)
                     {
                         var fillRatio = fillHeight / height;
-                        var diameterRate = Math.Sqrt((double)topArea.Value / (double)bottomArea.Value) - 1;
-                        topArea = bottomArea * (decimal)Math.Pow(1 + diameterRate * (double)fillRatio.Value, 2);
+                        var bottomSide = Math.Sqrt((double)bottomArea.Value);
+                        var topSide = Math.Sqrt((double)topArea.Value);
+                        topArea = (decimal)Math.Pow(bottomSide + (topSide - bottomSide) * (double)fillRatio.Value, 2);
                     }
 
                     height = fillHeight;
