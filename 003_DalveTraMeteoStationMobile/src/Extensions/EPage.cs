@@ -60,7 +60,7 @@ public static class EPage
             var action = await page.Prompt(AppResources.ContactUsPrompt, AppResources.Cancel, null, options);
 
             // Compared against the chosen button text; Cancel matches neither option.
-            if (action == phone)
+            if (action != null && action == phone)
             {
                 // Spaces are stripped so the tel: URI is valid.
                 phone = phone.Replace(" ", "");
@@ -68,7 +68,7 @@ public static class EPage
                 await Microsoft.Maui.ApplicationModel.Launcher.OpenAsync(new Uri($"tel:{phone}"));
             }
 
-            if (action == email)
+            if (action != null && action == email)
             {
                 //open email app
                 var subject = emailSubject != null ? Uri.EscapeUriString(emailSubject) : emailSubject;
