@@ -9,8 +9,8 @@ namespace DalveTra.MeteoStation.Mobile.Models.Alarm;
 
 /// <summary>
 /// View model for one alarm's settings, built from the server model and turned back into it by
-/// ToModel. Every notification raised here also sets HasChaged, including those raised while the
-/// constructor fills in the properties.
+/// ToModel. Every notification raised here also sets HasChaged; the constructor clears it once it
+/// has filled in the properties.
 /// </summary>
 public class Settings : INotifyPropertyChanged
 {
@@ -527,6 +527,8 @@ public class Settings : INotifyPropertyChanged
                 this.WeeklySchedule = ScheduleListModelHelper.CreateWeeklyDefault();
             }
         }
+
+        this.hasChaged = false;
     }
 
     /// <summary>
