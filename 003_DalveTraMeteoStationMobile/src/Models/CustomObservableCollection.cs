@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
+using System.ComponentModel;
 
 namespace DalveTra.MeteoStation.Mobile.Models
 {
@@ -17,13 +18,15 @@ namespace DalveTra.MeteoStation.Mobile.Models
         }
 
         /// <summary>
-        /// base.Add already raises its own CollectionChanged. This raises one more Add event for
-        /// the same item.
+        /// The item is added to the underlying list and a single Add event is raised for it.
         /// </summary>
         public new void Add(T item)
         {
-            base.Add(item);
-            base.OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, item));
+            CheckReentrancy();
+            Items.Add(item);
+            OnPropertyChanged(new PropertyChangedEventArgs("Count"));
+            OnPropertyChanged(new PropertyChangedEventArgs("Item[]"));
+            base.OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, item, Count - 1));
         }
 
         /// <summary>
@@ -33,13 +36,16 @@ namespace DalveTra.MeteoStation.Mobile.Models
         public void AddRange(ICollection<T> items)
         {
             int i = 0;
+            CheckReentrancy();
             foreach(var item in items)
             {
-                base.Add(item);
+                Items.Add(item);
                 i++;
             }
             if (i > 0)
             {
+                OnPropertyChanged(new PropertyChangedEventArgs("Count"));
+                OnPropertyChanged(new PropertyChangedEventArgs("Item[]"));
                 base.OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, (IList)items));
             }
         }
