@@ -21,6 +21,7 @@ namespace DalveTra.MeteoStation.Mobile.Models
 
             if (canRun)
             {
+                model.IsBusy = true;
                 Task.Run(async () =>
                 {
                     MainThread.BeginInvokeOnMainThread(() =>
@@ -30,7 +31,7 @@ namespace DalveTra.MeteoStation.Mobile.Models
                         model.Message = null;
                     });
 
-                    var task = command();
+                    var task = Task.Run(command);
 
                     try
                     {
