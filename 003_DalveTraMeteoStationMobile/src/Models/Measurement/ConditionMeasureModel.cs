@@ -23,6 +23,8 @@ namespace DalveTra.MeteoStation.Mobile.Models.Measurement
         /// </summary>
         bool isFirstRun = true;
 
+        readonly string animationName = nameof(UpdateForValue) + Guid.NewGuid().ToString("N");
+
         public ConditionMeasureModel()
         {
         }
@@ -79,7 +81,7 @@ namespace DalveTra.MeteoStation.Mobile.Models.Measurement
 
                     // Animations are keyed by this name on the main page. Committing again under
                     // the same key aborts any animation still running under it.
-                    animation.Commit(Application.Current.MainPage, nameof(UpdateForValue), length: length);
+                    animation.Commit(Application.Current.MainPage, animationName, length: length);
                 });
             });
         }
