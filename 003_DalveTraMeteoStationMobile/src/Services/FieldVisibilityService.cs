@@ -15,6 +15,7 @@ internal class FieldVisibilityService : BaseService
     private static SortedSet<int> hidden = null;
     private static object syncRoot = new();
     private static bool isInitialized = false;
+    private static readonly TaskCompletionSource<bool> loaded = new(TaskCreationOptions.RunContinuationsAsynchronously);
 
     /// <summary>
     /// Load set of hidden fields from cache
@@ -25,7 +26,7 @@ internal class FieldVisibilityService : BaseService
         // Do this once
         bool initialize = false;
         // The flag is set under the lock, so only the first caller loads. Callers that arrive
-        // during that load skip it and may find hidden still null.
+        // during that load skip it and wait for it to finish.
         lock (syncRoot)
         {
             if (!isInitialized)
@@ -48,7 +49,11 @@ internal class FieldVisibilityService : BaseService
                 // visible.
                 hidden = new SortedSet<int>();
             }
+
+            loaded.TrySetResult(true);
         }
+
+        await loaded.Task;
     }
 
     public FieldVisibilityService(string token) : base(token)
