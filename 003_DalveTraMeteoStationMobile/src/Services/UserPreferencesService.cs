@@ -114,9 +114,9 @@ namespace DalveTra.MeteoStation.Mobile.Services
 
         public static void InitBlocking()
         {
-            // Blocks the calling thread until preferences are loaded; ConfigureAwait(false) lets
-            // the continuation run off the captured context.
-            _ = GetInstanceAsync().ConfigureAwait(false).GetAwaiter().GetResult();
+            // Blocks the calling thread until preferences are loaded; loading runs on the thread
+            // pool so its continuations do not need the captured context.
+            _ = Task.Run(() => GetInstanceAsync()).GetAwaiter().GetResult();
         }
 
         public static async Task InitAsync()
