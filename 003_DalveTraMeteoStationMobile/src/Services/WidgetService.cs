@@ -501,16 +501,16 @@ public class WidgetService
                 AggregationMethod.EtoTotal :
                 AggregationMethod.EtoHour;
 
-            // Unlike the general branch, this and the prediction branch call LatestData without a
-            // null check.
-            return model.LatestData.GetSensorMeasureModel(measureType, method);
+            // Like the general branch, this and the prediction branch allow a device without
+            // latest data.
+            return model.LatestData?.GetSensorMeasureModel(measureType, method);
         }
         else if (measureType == MeasureType.PredictionCode
             || measureType == MeasureType.PredictionDayCode
             || measureType == MeasureType.PredictionNightCode)
         {
             var trait = MeasureModel.GetDefaultTrait(measureType);
-            return model.LatestData.GetSensorMeasureModel(measureType, trait);
+            return model.LatestData?.GetSensorMeasureModel(measureType, trait);
         }
         else
         {
