@@ -56,7 +56,8 @@ public partial class HistoryPage : CommonContentPage, IPendingActionPage
 
         // Only the page on top of the navigation stack registers. When another page is pushed over
         // this one, this page stays registered and keeps counting deltas while covered.
-        if (this.Navigation.NavigationStack.LastOrDefault() == this)
+        if (this.Navigation.NavigationStack.LastOrDefault() == this
+            && !WeakReferenceMessenger.Default.IsRegistered<PendingAlarmsDeltaCountMessage>(this))
         {
             WeakReferenceMessenger.Default.Register<HistoryPage, PendingAlarmsDeltaCountMessage>(this, static (sender, argument) =>
             {
@@ -191,6 +192,8 @@ public partial class HistoryPage : CommonContentPage, IPendingActionPage
 
             if (src is not null)
             {
+                MainThread.BeginInvokeOnMainThread(() =>
+                {
                 // Checked again because the fetch is asynchronous.
                 if (this.filter.Filter is null)
                 {
@@ -238,6 +241,7 @@ public partial class HistoryPage : CommonContentPage, IPendingActionPage
                     sub.AlarmLookUp = this.alarmCache;
                     sub.PrepareEventItems();
                 }
+                });
             }
         });
     }
