@@ -125,7 +125,19 @@ public partial class AutoCompleteView
         indicator.IsRunning = true;
         // On a stale result the early return leaves the indicator running until a newer query
         // finishes.
-        var results = (await source.Query(e.NewTextValue)).ToArray();
+        Array results;
+        try
+        {
+            results = (await source.Query(e.NewTextValue)).ToArray();
+        }
+        catch (Exception)
+        {
+            if (thisQueryTimestamp == lastQueryTimestamp)
+            {
+                indicator.IsRunning = false;
+            }
+            return;
+        }
         // too late
         if (thisQueryTimestamp != lastQueryTimestamp)
         {
