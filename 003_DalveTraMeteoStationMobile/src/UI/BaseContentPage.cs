@@ -62,11 +62,11 @@ namespace DalveTra.MeteoStation.Mobile.UI
                 {
                     isNavigatedTo = true;
 
-                    // Draining the whole queue keeps only the last action queued; earlier ones are
-                    // dropped and never run.
+                    // Draining the whole queue combines every queued action so they all run in
+                    // order.
                     while (queueNavigatedTo.TryDequeue(out Action action0))
                     {
-                        action = action0;
+                        action += action0;
                     }
                 }
             }
@@ -80,7 +80,7 @@ namespace DalveTra.MeteoStation.Mobile.UI
         }
         
         /// <summary>
-        /// Before the first navigation the action is queued and only the latest one will run; after
+        /// Before the first navigation the action is queued and all queued ones run in order; after
         /// it, the action runs at once on the caller's thread.
         /// </summary>
         protected void RunOnFirstNavigationTo(Action action)
