@@ -4,6 +4,8 @@ namespace DalveTra.MeteoStation.Mobile.UI;
 
 public partial class BaseContentViewLayout
 {
+    private int activityGeneration;
+
     public BaseContentViewLayout()
     {
         InitializeComponent();
@@ -36,6 +38,7 @@ public partial class BaseContentViewLayout
 
     private void BeginActivity()
     {
+        Interlocked.Increment(ref activityGeneration);
         activityIndicator.IsRunning = true;
         activityOverlay.IsVisible = true;
 
@@ -48,9 +51,12 @@ public partial class BaseContentViewLayout
     {
         // The short wait keeps the overlay from flickering when an activity ends right after it
         // starts.
+        var generation = Volatile.Read(ref activityGeneration);
         await Task.Delay(100);
         MainThread.BeginInvokeOnMainThread(() =>
         {
+            if (Volatile.Read(ref activityGeneration) != generation)
+                return;
             activityOverlay.FadeOut(false, 16, 250, false, Easing.CubicIn, null);
         });
 
@@ -58,6 +64,8 @@ public partial class BaseContentViewLayout
         await Task.Delay(500);
         MainThread.BeginInvokeOnMainThread(() =>
         {
+            if (Volatile.Read(ref activityGeneration) != generation)
+                return;
             activityOverlay.IsVisible = false;
             activityIndicator.IsRunning = false;
         });
