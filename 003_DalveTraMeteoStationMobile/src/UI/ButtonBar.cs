@@ -212,7 +212,7 @@ public class ButtonBar : ProportionalExpanderLayout
             {
                 (button as ISelectableTabButton).IsSelected = false;
             }
-            else if (button is View && (button as View).BackgroundColor.Alpha < 1)
+            else if (button is View && (button as View).BackgroundColor?.Alpha < 1)
             {
                 (button as View).FadeIn(true, 16, 100, false, null, 1.0);
             }
