@@ -89,7 +89,7 @@ public partial class DesignWizardPage : CommonContentPage
     }
     void SetBoundsModel(Web.Models.Field value)
     {
-        if (mapPage != null && value.Bounds != null)
+        if (mapPage != null && value?.Bounds != null)
         {
             mapPage.SetDesignPoints(value.Bounds);
         }
