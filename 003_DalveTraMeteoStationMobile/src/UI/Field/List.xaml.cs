@@ -116,13 +116,14 @@ namespace DalveTra.MeteoStation.Mobile.UI.Field {
 
                         // This runs off the main thread; a null result leaves the view as last
                         // populated.
-                        this.fields = model?.Data;
+                        ObservableCollection<Field>? data = model?.Data;
 
-                        if(this.fields != null) {
+                        if(data != null) {
                             MainThread.BeginInvokeOnMainThread(() => {
-                                // Reads the fields when the callback runs, which may be a newer
-                                // result than the one just awaited.
-                                this.list.Populate(this.fields);
+                                // Uses the result just awaited, so the collection matches the
+                                // rows shown.
+                                this.fields = data;
+                                this.list.Populate(data);
                             });
                         }
                     } catch(KeyNotFoundException) {
