@@ -154,6 +154,7 @@ public partial class MapPage : StepView
             }
 
             this.geolocationService.Dispose();
+            this.geolocationService = null;
         }
 
         base.CleanUpOnDisappearing();
@@ -616,7 +617,7 @@ public partial class MapPage : StepView
 
     /// <summary>
     /// The first press creates the service and marks through the pending mark flag once a location
-    /// arrives. Its own MarkCurrentLocation call adds nothing if no location is known yet.
+    /// arrives. Later presses call MarkCurrentLocation directly.
     /// </summary>
     private async void btnMarkHere_Clicked(object sender, EventArgs e)
     {
@@ -625,7 +626,7 @@ public partial class MapPage : StepView
             await RequestCurrentLocationUpdate(true);
         }
 
-        if (this.geolocationService != null)
+        else
         {
             await this.MarkCurrentLocation();
         }
