@@ -42,14 +42,20 @@ public partial class EditSingleWizardPage : CommonContentPage
             {
                 //Fill
                 StatusModel<DeviceAccessModel> ret = await service.Get(id);
-                // Data is null when the call fails or returns nothing, and the main-thread block
-                // below reads it without a check.
+                // Data is null when the call fails or returns nothing, so the main-thread block
+                // below checks it before reading.
                 model = ret?.Data;
 
                 // The fetch runs off the UI thread, so the page fields are only set through the
                 // main thread.
                 MainThread.BeginInvokeOnMainThread(() =>
                 {
+                    if (model == null)
+                    {
+                        recipientInputPage.StopActivity();
+                        return;
+                    }
+
                     recipientInputPage.Name = model.UserName;
                     recipientInputPage.Notes = model.Notes;
                     // Each right is one flag of GrantRight, so each checkbox is read from its own
@@ -68,7 +74,7 @@ public partial class EditSingleWizardPage : CommonContentPage
     {
         StepView stepPage = stepper.CurrentStep;
 
-        if (stepPage == recipientInputPage)
+        if (stepPage == recipientInputPage && model != null)
         {
             _ = recipientInputPage.StartActivity();
 
