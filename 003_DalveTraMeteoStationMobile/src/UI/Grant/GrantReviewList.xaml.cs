@@ -100,10 +100,28 @@ namespace DalveTra.MeteoStation.Mobile.UI.Grant
 
 		private async Task PopulateListView()
 		{
-			var grantService = new GrantService(TokenServiceHelper.SessionToken);
-			var model = await grantService.IndexDevices();
+			GrantIndexModel model = null;
+			try
+			{
+				var grantService = new GrantService(TokenServiceHelper.SessionToken);
+				model = await grantService.IndexDevices();
+			}
+			catch (Exception)
+			{
+				model = null;
+			}
 
-			MainThread.BeginInvokeOnMainThread(() => LoadItems(model));
+			MainThread.BeginInvokeOnMainThread(() =>
+			{
+				if (model is null)
+				{
+					StopActivity();
+				}
+				else
+				{
+					LoadItems(model);
+				}
+			});
 		}
 
 		protected void list_ItemTapped(object sender, ItemTappedEventArgs e)
