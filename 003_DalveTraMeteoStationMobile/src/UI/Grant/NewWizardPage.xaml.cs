@@ -123,9 +123,10 @@ public partial class NewWizardPage : CommonContentPage
             var notes = recipientInputPage.Notes;
             var rights = recipientInputPage.Rights;
             var deviceIDs = deviceListPage.SelectedItems.Select(x => x.Device.ID).ToArray();
-            // When the review step was skipped, this is whatever the review list already holds, so
-            // it should be empty after a reset.
-            var cancelGrantIDs = grantReviewListPage.SelectedGrantIDs.ToArray();
+            // When the review step was skipped, no grants are cancelled, whatever the review list
+            // still holds.
+            var needsReview = deviceListPage.NeedsReview;
+            var cancelGrantIDs = grantReviewListPage.SelectedGrantIDs.Where(_ => needsReview).ToArray();
 
             var model = new DeviceAccessCreateModel()
             {
