@@ -88,7 +88,9 @@ public partial class LanguagePage : CommonContentPage
                 await userPreferencesService.Save(setting);
 
                 // Actualiza todos los widgets
-                await DependencyService.Get<IWidgetManager>()?.UpdateAll();
+                var widgetManager = DependencyService.Get<IWidgetManager>();
+                if (widgetManager != null)
+                    await widgetManager.UpdateAll();
                 #endregion
 
                 await this.ReplaceWith<Account.RegisterWizardPage>();
