@@ -17,11 +17,11 @@ namespace DalveTra.MeteoStation.Mobile.UI.Map
         Markers = DeviceMarker | DesignPoint | TrackPoint | CurrentLocationMarker | ProbeMarker,
 
         /// <summary>
-        /// Region values add 256 to low bits they share with DeviceMarker and DesignPoint, so
-        /// DeviceRegion is 257 and Regions is 259.
+        /// Region values use bits above the marker bits, so
+        /// DeviceRegion is 256 and Regions is 768.
         /// </summary>
-        DeviceRegion = 256 + 1,
-        FieldRegion = 256 + 2,
+        DeviceRegion = 256,
+        FieldRegion = 512,
 
         Regions = DeviceRegion | FieldRegion,
     }
