@@ -342,7 +342,7 @@ public partial class MeteoMapPage : CommonContentPage
 
     /// <summary>
     /// If the first move throws, it is tried once more after one second. An exception on the second
-    /// try is not caught and ends the posted continuation.
+    /// try is caught and the move is given up.
     /// </summary>
     private async Task MoveCameraWithRetry(CameraView cameraView)
     {
@@ -353,7 +353,13 @@ public partial class MeteoMapPage : CommonContentPage
         catch
         {
             await Task.Delay(1000);
-            this.MoveCamera(cameraView);
+            try
+            {
+                this.MoveCamera(cameraView);
+            }
+            catch
+            {
+            }
         }
     }
     // END HACK
@@ -415,10 +421,10 @@ public partial class MeteoMapPage : CommonContentPage
                         }
                     });
 
-                    var taskResult = await task;
-                    var devices = taskResult?.Data;
                     try
                     {
+                        var taskResult = await task;
+                        var devices = taskResult?.Data;
                         if (devices != null)
                         {
                             // Stored even when the page is hidden, so the next redraw or mode
@@ -492,13 +498,16 @@ public partial class MeteoMapPage : CommonContentPage
                                     // With no data, an empty map with no event handlers is still
                                     // created, so the page is not blank.
                                     this.CreateMap(null, false);
-                                    if (!taskResult.IsCached)
+                                    if (taskResult != null && !taskResult.IsCached)
                                     {
                                         ScheduleRefresh();
                                     }
                                 });
                             }
                         }
+                        // Called for every streamed result, so any widget also gets cached and live
+                        // data in turn.
+                        WidgetService.SaveAndRefresh(taskResult);
                     }
                     catch (KeyNotFoundException)
                     {
@@ -506,13 +515,21 @@ public partial class MeteoMapPage : CommonContentPage
                         // devices mode instead of stopping the whole stream.
                         if (this.showsMeteobots)
                         {
-                            this.CreateMap(null, false);
+                            MainThread.BeginInvokeOnMainThread(() => this.CreateMap(null, false));
                         }
                     }
 
-                    // Called for every streamed result, so any widget also gets cached and live
-                    // data in turn.
-                    WidgetService.SaveAndRefresh(taskResult);
+                    MainThread.BeginInvokeOnMainThread(() =>
+                    {
+                        if (allowCache)
+                        {
+                            this.IsBusyForeground = false;
+                        }
+                        else
+                        {
+                            this.IsBusyBackground = false;
+                        }
+                    });
                 }
             }
 
@@ -550,7 +567,7 @@ public partial class MeteoMapPage : CommonContentPage
     #region Fields
 
     /// <summary>
-    /// Same streaming pattern as ReloadDevices, for fields. Here the await is inside the try, so a
+    /// Same streaming pattern as ReloadDevices, for fields. The await is inside the try, so a
     /// KeyNotFoundException from the task itself is also caught. Widgets are not updated for
     /// fields.
     /// </summary>
@@ -640,7 +657,7 @@ public partial class MeteoMapPage : CommonContentPage
                                 MainThread.BeginInvokeOnMainThread(() =>
                                 {
                                     this.CreateMap(null, false);
-                                    if (!taskResult.IsCached)
+                                    if (taskResult != null && !taskResult.IsCached)
                                     {
                                         ScheduleRefresh();
                                     }
@@ -652,9 +669,21 @@ public partial class MeteoMapPage : CommonContentPage
                     {
                         if (!this.showsMeteobots)
                         {
-                            this.CreateMap(null, false);
+                            MainThread.BeginInvokeOnMainThread(() => this.CreateMap(null, false));
                         }
                     }
+
+                    MainThread.BeginInvokeOnMainThread(() =>
+                    {
+                        if (allowCache)
+                        {
+                            this.IsBusyForeground = false;
+                        }
+                        else
+                        {
+                            this.IsBusyBackground = false;
+                        }
+                    });
                 }
             }
 
