@@ -589,7 +589,7 @@ namespace DalveTra.MeteoStation.Mobile.UI.Map
 			isInMutation = true;
 			PlatformView_MarkerDrag(sender, marker, true);
 
-			if (VirtualView.DesignPoints.Any())
+			if (VirtualView.DesignPoints.Any() && VirtualView.FindMarker(NativeMapView.GetMarkerID(marker)) == null)
 			{
 				var promoted = false;
 				var designPoint = GetDesignPoint(marker);
