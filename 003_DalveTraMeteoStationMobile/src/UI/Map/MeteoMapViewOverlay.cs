@@ -349,6 +349,7 @@ public class MeteoMapViewOverlay : SkiaView
         // on it.
         Point topLeft = position.Offset(-radius, -size);
         surface.Canvas.DrawImage(background, new SKPoint((float)topLeft.X, (float)topLeft.Y));
+        surface.Canvas.DrawImage(fgTemplates[snippet], new SKPoint((float)topLeft.X, (float)topLeft.Y));
     }
 
     /// <summary>
