@@ -274,7 +274,7 @@ public partial class DashboardPage : CommonContentPage
 
         // Cached data must not overwrite a count that is already known. Cached data may only seed
         // the count when it is still null.
-        if (!x.IsCached || !PendingAlarmsCount.HasValue)
+        if (x?.Data != null && (!x.IsCached || !PendingAlarmsCount.HasValue))
         {
             PendingAlarmsCount = x.Data.PendingAlarmsCount;
         }
