@@ -7,19 +7,19 @@ public class Header : ContentView
 {
 	#region Properties
 
-	public static readonly BindableProperty SuperTitleProperty = BindableProperty.Create(nameof(SuperTitle), typeof(string), typeof(Header), string.Empty, BindingMode.OneWayToSource);
+	public static readonly BindableProperty SuperTitleProperty = BindableProperty.Create(nameof(SuperTitle), typeof(string), typeof(Header), string.Empty, BindingMode.OneWay);
 	public string SuperTitle { get => (string)GetValue(SuperTitleProperty); set => SetValue(SuperTitleProperty, value); }
 
-	public static readonly BindableProperty DescriptionProperty = BindableProperty.Create(nameof(Description), typeof(string), typeof(Header), string.Empty, BindingMode.OneWayToSource);
+	public static readonly BindableProperty DescriptionProperty = BindableProperty.Create(nameof(Description), typeof(string), typeof(Header), string.Empty, BindingMode.OneWay);
 	public string Description { get => (string)GetValue(DescriptionProperty); set => SetValue(DescriptionProperty, value); }
 
-	public static readonly BindableProperty MarkProperty = BindableProperty.Create(nameof(Mark), typeof(string), typeof(Header), string.Empty, BindingMode.OneWayToSource);
+	public static readonly BindableProperty MarkProperty = BindableProperty.Create(nameof(Mark), typeof(string), typeof(Header), string.Empty, BindingMode.OneWay);
 	public string Mark { get => (string)GetValue(MarkProperty); set => SetValue(MarkProperty, value); }
 
 	public static readonly BindableProperty MarkTapCommandProperty = BindableProperty.Create(nameof(MarkTapCommand), typeof(Command), typeof(Header), null, BindingMode.OneWayToSource);
 	public Command MarkTapCommand { get => (Command)GetValue(MarkTapCommandProperty); set => SetValue(MarkTapCommandProperty, value); }
 
-	public static readonly BindableProperty NotesProperty = BindableProperty.Create(nameof(Notes), typeof(string), typeof(Header), string.Empty, BindingMode.OneWayToSource);
+	public static readonly BindableProperty NotesProperty = BindableProperty.Create(nameof(Notes), typeof(string), typeof(Header), string.Empty, BindingMode.OneWay);
 	public string Notes { get => (string)GetValue(NotesProperty); set => SetValue(NotesProperty, value); }
 
 	#endregion
@@ -53,7 +53,7 @@ public class Header : ContentView
 	/// </summary>
 	private async void MarkTapped()
 	{
-		if (!string.IsNullOrWhiteSpace(Notes)) await Parent.GetPage()?.Alert(string.Empty, Notes, AppResources.OK);
+		if (!string.IsNullOrWhiteSpace(Notes) && Parent?.GetPage() is { } page) await page.Alert(string.Empty, Notes, AppResources.OK);
 	}
 
 	#endregion
