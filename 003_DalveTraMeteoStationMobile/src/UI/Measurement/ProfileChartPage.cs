@@ -1,3 +1,4 @@
+using System.Globalization;
 using DalveTra.MeteoStation.Mobile.Events;
 using DalveTra.MeteoStation.Mobile.Models;
 using DalveTra.MeteoStation.Mobile.Models.Measurement;
@@ -98,7 +99,7 @@ public class ProfileChartPage : SensorDataChartPage
         // recent season.
         var dates = Enumerable.Range(0, 1 + latestYear - earliestYear).Select(x => latestYear - x).OrderBy(x => x).ToArray().Select(x => new DateTime(x, 9, 30)).ToArray();
 
-        var tabBarItems = dates.ToDictionary(x => x.ToString("yyyyMMddHHmmss"), x => x.Year.ToString());
+        var tabBarItems = dates.ToDictionary(x => x.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture), x => x.Year.ToString());
 
         return new ProfileChartPage(Profiles.Walter, "end", device, measure, tabBarItems, null)
         {
