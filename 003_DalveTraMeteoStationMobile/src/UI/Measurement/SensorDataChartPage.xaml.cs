@@ -468,6 +468,7 @@ public partial class SensorDataChartPage : SensorDataPage
             case AggregationInterval.Day:
             case AggregationInterval.Week:
             case AggregationInterval.Month:
+                lastAggregation = result;
                 chart.ChangeAggregation(result);
                 break;
         }
