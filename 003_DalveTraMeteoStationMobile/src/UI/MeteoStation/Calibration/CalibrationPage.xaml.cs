@@ -193,9 +193,9 @@ public partial class CalibrationPage : StepView
             .Where(x => x is VolumeEntryCell)
             .Select(x => (x as BindableObject).BindingContext as VolumeEntryCell.VolumeModel<SensorIdentifier>);
 
-        // Sentek stations get only read-only rows built without a port, so there is nothing to
-        // gather. Null also comes back when the page holds no cells.
-        if (Model?.SentekDepth.HasValue == true || (!valueCells.Any() && !volumeCells.Any()))
+        // Read-only rows, such as the Sentek ones, are built without a port, so there is nothing to
+        // gather when no editable row is shown. Null also comes back when the page holds no cells.
+        if (!valueCells.Any(x => !x.IsReadOnly) && !volumeCells.Any())
         {
             return null;
         }
