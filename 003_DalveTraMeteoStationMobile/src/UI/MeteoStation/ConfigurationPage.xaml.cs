@@ -69,7 +69,7 @@ public partial class ConfigurationPage : CommonContentPage
                         container.IsActivityRunning = false;
                     });
                 }
-                else if (result.RequestError.HasValue)
+                else
                 {
                     MainThread.BeginInvokeOnMainThread(async () =>
                     {
