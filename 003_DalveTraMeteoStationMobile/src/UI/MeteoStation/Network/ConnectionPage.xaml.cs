@@ -166,7 +166,7 @@ namespace DalveTra.MeteoStation.Mobile.UI.MeteoStation.Network
                     else if (pageStage == ConnectionSetupService.Stages.Free)
                     {
                         // User may finish the step by manually switching to Wi-Fi
-                        if (isPendingVerification) // "Verify" state showing  
+                        if (e.NetworkAccess == NetworkAccess.Internet && isPendingVerification) // "Verify" state showing  
                         {
                             VerifyCommand.Execute(DateTimeOffset.Now);
                         }
