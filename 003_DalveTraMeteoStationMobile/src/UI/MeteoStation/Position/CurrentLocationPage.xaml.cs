@@ -76,13 +76,16 @@ public partial class CurrentLocationPage : StepView
 	{
 		StartActivity();
 		PlaceModel place = e.SelectedItem as PlaceModel;
-		// When the lookup returns null, StopActivity is never reached here and the activity
-		// indicator stays on.
+		// When the lookup returns null, the activity indicator is stopped here directly.
 		Location location = await GetPlaceService().GetLocation(place.ID);
 		if (location is not null)
 		{
 			SetSelectedLocation(SelectedLocationModel.Source.Search, location, place.PrimaryText);
 			UpdateFromSelectedLocation();
+		}
+		else
+		{
+			StopActivity();
 		}
 	}
 
@@ -207,6 +210,10 @@ public partial class CurrentLocationPage : StepView
 				await Task.Delay(2000);
 				MainThread.BeginInvokeOnMainThread(ZoomToSelectedOrLastLocation);
 			});
+		}
+		else
+		{
+			StopActivity();
 		}
 		ETask.Run(delegate
 		{
