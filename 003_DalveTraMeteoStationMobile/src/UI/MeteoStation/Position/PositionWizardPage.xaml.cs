@@ -70,6 +70,14 @@ public partial class PositionWizardPage : CommonContentPage
         if (stepPage is CurrentLocationPage)
         {
             var selectedLocation = (stepPage as CurrentLocationPage).SelectedLocation;
+
+            if (selectedLocation == null)
+            {
+                e.Cancel = true;
+                stepPage.StopActivity();
+                return;
+            }
+
             model.Location = selectedLocation.Location;
 
             // With a non-empty name the picked place is reused as is; reverse geocoding runs only
