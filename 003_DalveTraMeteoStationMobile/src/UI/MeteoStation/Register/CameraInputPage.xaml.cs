@@ -99,6 +99,10 @@ public partial class CameraInputPage : StepView
 
                 await Task.Delay(initTimeout);
 
+                // The page may have disappeared during the delay, or another call may have built
+                // the scanner already.
+                if (!isInitialized || scannerView is not null) return;
+
                 scannerView = new CameraBarcodeReaderView
                 {
                     Options = new BarcodeReaderOptions
