@@ -25,6 +25,8 @@ public partial class TrackPathPage : CommonContentPage
     /// </summary>
     private DateTimeOffset? lastUpdate;
     private TrackingSummary? summary;
+    private readonly object refreshLock = new();
+    private bool refreshStopped;
 
     private enum TrackingProgress
     {
@@ -76,6 +78,14 @@ public partial class TrackPathPage : CommonContentPage
     {
         base.OnAppearing();
         StartObserving();
+        lock (refreshLock)
+        {
+            if (refreshStopped)
+            {
+                refreshStopped = false;
+                ETask.Run(RefreshAndReschedule);
+            }
+        }
     }
 
     protected override void OnDisappearing()
@@ -87,9 +97,16 @@ public partial class TrackPathPage : CommonContentPage
     private async Task RefreshAndReschedule()
     {
         await Refresh();
-        if (keepRefreshing)
+        lock (refreshLock)
         {
-            ScheduleRefresh(11);
+            if (keepRefreshing)
+            {
+                ScheduleRefresh(11);
+            }
+            else
+            {
+                refreshStopped = true;
+            }
         }
     }
 
@@ -113,6 +130,10 @@ public partial class TrackPathPage : CommonContentPage
         using (var service = new TrackingService(TokenServiceHelper.SessionToken))
         {
             newSummary = await service.GetDeviceStatus(deviceID, lastUpdate);
+        }
+        if (newSummary == null)
+        {
+            return;
         }
         if (summary == null)
         {
@@ -253,7 +274,7 @@ public partial class TrackPathPage : CommonContentPage
                 }
             case TrackingProgress.InProgress:
                 {
-                    message.AppendFormat(AppResources.TrackingDeviceIsMoving, startTime!.Value.ToString("g"), endTime!.Value.ToString("g"));
+                    message.AppendFormat(AppResources.TrackingDeviceIsMoving, startTime?.ToString("g"), endTime?.ToString("g"));
                     message.AppendLine();
                     message.Append(AppResources.TrackingExtendPrompt);
                     break;
