@@ -15,8 +15,8 @@ public partial class ModalListPage : CommonContentPage
 {
 	public IEnumerable ItemsSource
 	{
-		get => listView.ItemsSource;
-		set => listView.ItemsSource = value;
+		get => (IEnumerable)GetValue(ItemsSourceProperty);
+		set => SetValue(ItemsSourceProperty, value);
 	}
 	
 	public static readonly BindableProperty ItemsSourceProperty =
@@ -131,6 +131,7 @@ public partial class ModalListPage : CommonContentPage
 		}
 		listView.SelectionMode = selectionMode;
 		listView.SetBinding(ListView.ItemTemplateProperty, new Binding("ItemTemplate", source: this));
+		listView.SetBinding(ListView.ItemsSourceProperty, new Binding("ItemsSource", source: this));
 		grid.AddWithSpan(listView, 2, 0, 1, 2);
 	}
 	
