@@ -198,7 +198,7 @@ namespace DalveTra.MeteoStation.Mobile.UI
                     if (arc.Contains(start) && arc.Contains(end))
                     {
                         //box
-                        if (Math.Sign(end.TotalHours - start.TotalHours) != Math.Sign(arc.EndTime.TotalHours - arc.StartTime.TotalHours))
+                        if (((end - arc.StartTime).TotalHours + 24) % 24 <= ((start - arc.StartTime).TotalHours + 24) % 24)
                         {
                             box = true;
                         }
