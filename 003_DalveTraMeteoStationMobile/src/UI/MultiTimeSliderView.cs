@@ -142,6 +142,7 @@ namespace DalveTra.MeteoStation.Mobile.UI
         {
             this.markers = markers.Select(x => new TimeMarker(x.Key, x.Value)).ToList();
             UpdateTimeArcs();
+            ForgetLastMarker();
         }
 
 
