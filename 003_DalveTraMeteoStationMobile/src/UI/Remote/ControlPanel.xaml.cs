@@ -77,7 +77,7 @@ public partial class ControlPanel
         var panel = bindable as ControlPanel;
         if (oldValue != newValue)
         {
-            var newItems = newValue as IEnumerable<OutputModel>;
+            var newItems = newValue as IEnumerable<OutputModel> ?? Enumerable.Empty<OutputModel>();
             // Once buttons exist they are reused and rebound by Key rather than rebuilt, so the
             // Click handlers and running pulse animations survive refreshes. A key absent from the
             // new items leaves its button bound to the old model, and new keys get no button.
