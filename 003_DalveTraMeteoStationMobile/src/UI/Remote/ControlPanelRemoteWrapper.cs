@@ -132,13 +132,13 @@ public class ControlPanelRemoteWrapper : ControlPanel
                 // Cleared even when Set throws, so polling and later sends are not blocked for
                 // good.
                 isSendingCommand = false;
-            }
 
-            // Requests queued while the send was in progress were skipped by ProcessQueue, so a
-            // new delayed send is scheduled for them.
-            if (requestedStates.Any())
-            {
-                ScheduleCommand();
+                // Requests queued while the send was in progress were skipped by ProcessQueue, so a
+                // new delayed send is scheduled for them.
+                if (requestedStates.Any())
+                {
+                    ScheduleCommand();
+                }
             }
         });
     }
@@ -199,8 +199,13 @@ public class ControlPanelRemoteWrapper : ControlPanel
         if (settings is not null)
         {
             // Only the newest state by timestamp is shown; if States is empty, state is null and
-            // the next line throws.
+            // the view is left as it is.
             var state = settings.States.OrderByDescending(x => x.Timestamp).FirstOrDefault();
+
+            if (state is null)
+            {
+                return;
+            }
 
             var items = state.Current
                 .Select(x =>
