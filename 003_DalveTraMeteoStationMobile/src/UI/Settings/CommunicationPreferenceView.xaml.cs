@@ -10,18 +10,22 @@ public partial class CommunicationPreferenceView : Grid
         get { return (bool)GetValue(IsTechnicalSupportRequestedProperty); }
         set { SetValue(IsTechnicalSupportRequestedProperty, value); }
     }
-    public static BindableProperty IsTechnicalSupportRequestedProperty = BindableProperty.Create(nameof(IsTechnicalSupportRequested), typeof(bool), typeof(CommunicationPreferenceView), defaultBindingMode: BindingMode.OneWay);
+    public static BindableProperty IsTechnicalSupportRequestedProperty = BindableProperty.Create(nameof(IsTechnicalSupportRequested), typeof(bool), typeof(CommunicationPreferenceView), defaultBindingMode: BindingMode.TwoWay);
 
     public bool IsProductInformationRequested
     {
         get { return (bool)GetValue(IsProductInformationRequestedProperty); }
         set { SetValue(IsProductInformationRequestedProperty, value); }
     }
-    public static BindableProperty IsProductInformationRequestedProperty = BindableProperty.Create(nameof(IsProductInformationRequested), typeof(bool), typeof(CommunicationPreferenceView), defaultBindingMode: BindingMode.OneWay);
+    public static BindableProperty IsProductInformationRequestedProperty = BindableProperty.Create(nameof(IsProductInformationRequested), typeof(bool), typeof(CommunicationPreferenceView), defaultBindingMode: BindingMode.TwoWay);
 
     public CommunicationPreferenceView()
     {
-        BindingContext = this;
         InitializeComponent();
+        foreach (var child in Children)
+        {
+            if (child is BindableObject bindable)
+                bindable.BindingContext = this;
+        }
     }
 }
