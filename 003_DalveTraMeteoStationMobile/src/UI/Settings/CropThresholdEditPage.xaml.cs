@@ -131,14 +131,14 @@ namespace DalveTra.MeteoStation.Mobile.UI.Settings
                     // entry reverts to the current model value.
                     if(value < model.Min.Value)
                     {
-                        textEntry.Text = (string)this.decimalConverter.Convert(model.Max.Value, typeof(decimal), null, System.Globalization.CultureInfo.InvariantCulture);
+                        textEntry.Text = (string)this.decimalConverter.Convert(model.Max.Value, typeof(decimal), null, System.Globalization.CultureInfo.CurrentUICulture);
                     }
                 }
                 if(sender == this.txtMin)
                 {
                     if(value > model.Max.Value)
                     {
-                        textEntry.Text = (string)this.decimalConverter.Convert(model.Min.Value, typeof(decimal), null, System.Globalization.CultureInfo.InvariantCulture);
+                        textEntry.Text = (string)this.decimalConverter.Convert(model.Min.Value, typeof(decimal), null, System.Globalization.CultureInfo.CurrentUICulture);
                     }
                 }
             }
@@ -189,11 +189,11 @@ namespace DalveTra.MeteoStation.Mobile.UI.Settings
             // which rewrites the model value it came from.
             if(e.PropertyName == MultiSliderView.CriticalHighProperty.PropertyName)
             {
-                this.txtMax.Text = (string)this.decimalConverter.Convert(this.slider.CriticalHigh, typeof(decimal?), null, System.Globalization.CultureInfo.InvariantCulture);
+                this.txtMax.Text = (string)this.decimalConverter.Convert(this.slider.CriticalHigh, typeof(decimal?), null, System.Globalization.CultureInfo.CurrentUICulture);
             }
             if(e.PropertyName == MultiSliderView.CriticalLowProperty.PropertyName)
             {
-                this.txtMin.Text = (string)this.decimalConverter.Convert(this.slider.CriticalLow, typeof(decimal?), null, System.Globalization.CultureInfo.InvariantCulture);
+                this.txtMin.Text = (string)this.decimalConverter.Convert(this.slider.CriticalLow, typeof(decimal?), null, System.Globalization.CultureInfo.CurrentUICulture);
             }
         }
     }
