@@ -90,11 +90,11 @@ public partial class CropThresholdListPage : CommonContentPage
         // default data
         Web.Models.Settings.GrowingDegreeDay defaults = new()
         {
-            Crops = Web.Models.Settings.GrowingDegreeDay.Thresholds.ToDictionary(x => (int)x.Key, x => x.Value),
+            Crops = BuiltInThresholds(),
         };
 
         // thresholds
-        Dictionary<int, Web.Models.Settings.GrowingDegreeDay.Range> thresholds = Web.Models.Settings.GrowingDegreeDay.Thresholds.ToDictionary(x => (int)x.Key, x => x.Value);
+        Dictionary<int, Web.Models.Settings.GrowingDegreeDay.Range> thresholds = BuiltInThresholds();
 
         // Get info from the server
         using (Services.UserRoamingPreferencesService service = new(Services.TokenServiceHelper.SessionToken))
@@ -180,6 +180,18 @@ public partial class CropThresholdListPage : CommonContentPage
                 if (item.Value.Max != null) item.Value.Max = Converters.DecimalConverter.Round((decimal)item.Value.Max, 1);
             }
         }
+    }
+
+    private Dictionary<int, Web.Models.Settings.GrowingDegreeDay.Range> BuiltInThresholds()
+    {
+        // The built-in table is read as Celsius and copied into the page unit.
+        Web.Models.Enum.TemperatureUnit builtInUnit = DalveTra.MeteoStation.Web.Models.Enum.TemperatureUnit.Celsius;
+        Func<decimal, decimal> convert = DalveTra.MeteoStation.Web.Models.ConvertDataService.GetTemperatureConvertor(builtInUnit, unit);
+        return Web.Models.Settings.GrowingDegreeDay.Thresholds.ToDictionary(x => (int)x.Key, x => x.Value == null ? null : new Web.Models.Settings.GrowingDegreeDay.Range
+        {
+            Min = (x.Value.Min == null || unit == builtInUnit) ? x.Value.Min : (decimal?)Converters.DecimalConverter.Round(convert((decimal)x.Value.Min), 1),
+            Max = (x.Value.Max == null || unit == builtInUnit) ? x.Value.Max : (decimal?)Converters.DecimalConverter.Round(convert((decimal)x.Value.Max), 1),
+        });
     }
 
     private void UseUnitName(string unitName)
