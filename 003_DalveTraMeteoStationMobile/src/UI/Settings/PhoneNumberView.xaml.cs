@@ -12,6 +12,7 @@ namespace DalveTra.MeteoStation.Mobile.UI.Settings
     {
         private string initializeWithPrefix;
         private bool isInitialized;
+        private bool isUpdatingCountry;
 
         public static BindableProperty PhoneNumberProperty = BindableProperty.Create(nameof(PhoneNumber), typeof(string), typeof(PhoneNumberView), null, BindingMode.OneWay, null, null, null, null);
         public static BindableProperty PhoneNumberPrefixProperty = BindableProperty.Create(nameof(PhoneNumberPrefix), typeof(string), typeof(PhoneNumberView), null, BindingMode.OneWay, null, OnPhoneNumberPrefixChanged, OnPhoneNumberPrefixChanging, null);
@@ -129,7 +130,15 @@ namespace DalveTra.MeteoStation.Mobile.UI.Settings
 
         private void UpdateSelectedCountry(string code, string name, string regionCode)
         {
-            PhoneNumberPrefix = code;
+            isUpdatingCountry = true;
+            try
+            {
+                PhoneNumberPrefix = code;
+            }
+            finally
+            {
+                isUpdatingCountry = false;
+            }
             lblCountry.Text = name;
             RegionCode = regionCode;
         }
@@ -197,7 +206,7 @@ namespace DalveTra.MeteoStation.Mobile.UI.Settings
             var value = Convert.ToString(newValue) ?? string.Empty;
             if (oldValue != newValue)
             {
-                if (bindable is PhoneNumberView view)
+                if (bindable is PhoneNumberView view && !view.isUpdatingCountry)
                 {
                     if(view.isInitialized)
                     {
