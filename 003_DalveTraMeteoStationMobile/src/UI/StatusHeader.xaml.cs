@@ -18,6 +18,10 @@ public partial class StatusHeader : AbsoluteLayout
 
 	private bool isShown;
 
+	private int pendingTemporaryCount;
+	private string originalTitle;
+	private string originalSubTitle;
+
 	public string Title
 	{
 		get => (string)GetValue(TitleProperty);
@@ -74,8 +78,14 @@ public partial class StatusHeader : AbsoluteLayout
 
 	public void BlinkTemporary(string title, string subTitle = null)
 	{
-		var previousTitle = Title;
-		var previousSubTitle = SubTitle;
+		if (pendingTemporaryCount++ == 0)
+		{
+			originalTitle = Title;
+			originalSubTitle = SubTitle;
+		}
+
+		var previousTitle = originalTitle;
+		var previousSubTitle = originalSubTitle;
 
 		Title = title;
 		SubTitle = subTitle;
@@ -90,6 +100,8 @@ public partial class StatusHeader : AbsoluteLayout
 
 			MainThread.BeginInvokeOnMainThread(() =>
 			{
+				pendingTemporaryCount--;
+
 				// Only revert a field still holding this message, so a newer BlinkTemporary or
 				// binding update within the 7 s window isn't overwritten with stale text.
 				if (Title == title)
