@@ -132,8 +132,17 @@ public class StepByStepView : Grid
         if (child is StepView stepView)
         {
             UnsubscribeSteps(stepView);
+            bool wasLast = stepView == stepItems.LastOrDefault();
             // Removed steps are unsubscribed so their buttons no longer drive this container.
             stepItems.Remove(stepView);
+
+            // make sure the new last step cannot move forwards
+            var newLast = stepItems.LastOrDefault();
+            if (wasLast && newLast != null && !newLast.ManuallyManageButtons)
+            {
+                newLast.AllowNext = false;
+                newLast.AllowFinish = true;
+            }
         }
 
         base.OnChildRemoved(child, oldLogicalIndex);
@@ -258,6 +267,9 @@ public class StepByStepView : Grid
             var firstStep = stepItems[max];
             var secondStep = stepItems[min];
 
+            // remember the visible step, since re-inserted children start hidden
+            var current = CurrentStep;
+
             // remove children temporarily
             RemoveAt(max);
             RemoveAt(min);
@@ -269,6 +281,11 @@ public class StepByStepView : Grid
             // swap grid children back to original position
             Insert(min, first);
             Insert(max, second);
+
+            if (current != null)
+            {
+                current.IsVisible = true;
+            }
         }
     }
 
@@ -276,10 +293,14 @@ public class StepByStepView : Grid
     {
         if (!stepView.ManuallyManageButtons)
         {
-            // The first step never gets AllowBack set here.
+            // The first step has AllowBack cleared here.
             if (stepView != stepItems.First())
             {
                 stepView.AllowBack = true;
+            }
+            else
+            {
+                stepView.AllowBack = false;
             }
             stepView.AllowNext = true;
             stepView.AllowFinish = false;
