@@ -476,6 +476,8 @@ namespace DalveTra.MeteoStation.Mobile.UI
         #region Navigation methods
         void AddInternal(IView view, int column, int row)
         {
+            if (grid.Contains(view))
+                return;
             grid.Add(view, column, row);
         }
 
