@@ -19,11 +19,11 @@ public class FadeTriggerAction : TriggerAction<VisualElement>
 
 		if (Delay is not null)
 		{
-			// After the delay, Animate is called from a thread-pool thread.
+			// After the delay, Animate is dispatched to the element's UI thread.
 			Task.Run(async () =>
 			{
 				await Task.Delay(Delay.Value);
-				Animate(sender, duration);
+				sender.Dispatcher.Dispatch(() => Animate(sender, duration));
 			});
 		}
 		else
