@@ -212,9 +212,9 @@ namespace DalveTra.MeteoStation.Mobile.Droid
                 : sourceHost;
 
             // A system update broadcast carries the id array in its extras. A widget-built intent
-            // carries only its data URI, so this branch falls back to a one-element array from
+            // carries only its data URI, so an intent without the id array falls back to a one-element array from
             // GetAppWidgetId. That array may hold 0, which the caller's nonzero check rejects.
-            if (intent.Extras != null)
+            if (intent.Extras?.ContainsKey("appWidgetIds") == true)
             {
                 appWidgetIds = GetAppWidgetIds(intent);
             }
@@ -491,10 +491,9 @@ namespace DalveTra.MeteoStation.Mobile.Droid
             int itemCount = intent.GetIntExtra(argItemCount, 0);
 
             int visibleRowCount = CurrentItemBuilder.GetForecastRowCount(newOptions);
-            // Throws if no preference is saved for this widget, because the result is dereferenced
-            // without a null check.
+            // A missing preference for this widget counts as zero devices.
             int deviceIdCount = CurrentPreferenceManager
-                .LoadPreference(context, appWidgetId).Devices.Length;
+                .LoadPreference(context, appWidgetId)?.Devices?.Length ?? 0;
 
             // Recorded so that later option changes can size the pager without reloading
             // preferences.
