@@ -139,7 +139,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid.Platform
 
                     var justification = AppResources.PermissionPromptAllow;
                     var snackbar = Snackbar.Make(root, prompt, BaseTransientBottomBar.LengthIndefinite)
-                    .SetAction(justification, v => ActivityCompat.RequestPermissions(activity, new[] { nativePermission }, requestCode));
+                    .SetAction(justification, v => ActivityCompat.RequestPermissions(activity, permissionSetMap[permission], requestCode));
                     var snackbarLabel = (TextView)snackbar.View.FindViewById(Google.Android.Material.Resource.Id.snackbar_text);
                     // Prompts can run past the snackbar's default line limit, so up to five lines
                     // are allowed.
