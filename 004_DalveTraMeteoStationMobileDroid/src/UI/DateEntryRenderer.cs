@@ -42,6 +42,10 @@ namespace DalveTra.MeteoStation.Mobile.Droid.UI
         protected override void OnElementChanged(ElementChangedEventArgs<DateEntry> e)
         {
             base.OnElementChanged(e);
+            if (e.OldElement != null)
+            {
+                e.OldElement.PickerRequested -= Element_PickerRequested;
+            }
             if (e.NewElement != null)
             {
                 if (Control == null)
@@ -53,6 +57,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid.UI
                     entry.SetCursorVisible(false);
                     entry.ShowSoftInputOnFocus = false;
                     SetNativeControl(entry);
+                    _defaultTextColor = new Android.Graphics.Color(entry.CurrentTextColor);
 
                     // The text comes from the model before styling; the dialog is still null, so
                     // only the text is set.
@@ -82,8 +87,10 @@ namespace DalveTra.MeteoStation.Mobile.Droid.UI
                     Control.Click += Control_Click;
                     Control.FocusChange += Control_FocusChange;
                     Control.Touch += Control_Touch;
-                    view.PickerRequested += Element_PickerRequested;
                 }
+
+                e.NewElement.PickerRequested += Element_PickerRequested;
+                UpdateDateFromModel(false);
 
                 // These update the dialog limits only when a dialog exists; they are reapplied
                 // whenever a dialog is shown.
@@ -137,7 +144,8 @@ namespace DalveTra.MeteoStation.Mobile.Droid.UI
 
                     if (isClearButton)
                     {
-                        // Only the text is cleared here; Element.Date is left unchanged.
+                        // The model's date is cleared along with the text.
+                        Element.Date = null;
                         Element.Text = string.Empty;
                         Control.Text = Element.Text;
                         e.Handled = true;
