@@ -33,9 +33,12 @@ namespace DalveTra.MeteoStation.Mobile.Droid.UI
             var view = (TextView)base.GetView(position, convertView, parent);
 
             view.Typeface = Typeface ?? view.Typeface;
-            // When FontSize is null, the current size is reassigned; TextSize is read in pixels
-            // but set in sp, so this can change the size.
-            view.TextSize = FontSize ?? view.TextSize;
+            // When FontSize is null, the current size is left as it is; TextSize is read in pixels
+            // but set in sp, so reassigning it would change the size.
+            if (FontSize.HasValue)
+            {
+                view.TextSize = FontSize.Value;
+            }
 
             if (TextColor.HasValue)
             {
@@ -51,7 +54,10 @@ namespace DalveTra.MeteoStation.Mobile.Droid.UI
             var view = (TextView)base.GetDropDownView(position, convertView, parent);
 
             view.Typeface = Typeface ?? view.Typeface;
-            view.TextSize = FontSize ?? view.TextSize;
+            if (FontSize.HasValue)
+            {
+                view.TextSize = FontSize.Value;
+            }
 
             // A new ColorDrawable is made for every row, so a recycled row always gets the current
             // ListColor.
