@@ -42,9 +42,10 @@ namespace DalveTra.MeteoStation.Mobile.Droid.UI
                 items = value;
 
                 adapter.Clear();
-                // The cast throws unless the source is an ICollection; a null source leaves the
-                // adapter empty.
-                adapter.AddAll((System.Collections.ICollection)items);
+                // The source is copied into a list, so any enumerable can be bound; a null source
+                // leaves the adapter empty.
+                if (items != null)
+                    adapter.AddAll((System.Collections.ICollection)items.ToList());
             }
         }
 
