@@ -22,9 +22,9 @@ namespace DalveTra.MeteoStation.Mobile.Droid.UI
         {
             base.OnElementChanged(e);
 
-            // The native control is created once per renderer; later element swaps reuse it and
-            // only move the PropertyChanged subscription.
-            if (Control == null)
+            // A native control is created for each new element, so a reused renderer never shows
+            // or writes to the previous element's items and selection.
+            if (e.NewElement != null)
             {
                 list = new DropDownListControl(Context, e.NewElement);
                 SetNativeControl(list);
