@@ -61,13 +61,13 @@ namespace DalveTra.MeteoStation.Mobile.Droid.UI
                         // drawing.
                         Parent.RequestDisallowInterceptTouchEvent(true);
 
-                        // HasFlag tests bits on an action value, not a flag set; e.g. Down is 0,
-                        // so it tests true for every action.
-                        bool isInContact = e.ActionMasked.HasFlag(Android.Views.MotionEventActions.Down) || e.ActionMasked.HasFlag(Android.Views.MotionEventActions.PointerDown);
-                        bool isReleased = e.ActionMasked.HasFlag(Android.Views.MotionEventActions.Up) || e.ActionMasked.HasFlag(Android.Views.MotionEventActions.PointerUp);
+                        // Contact and release compare the action value for equality, since
+                        // actions are values rather than a flag set.
+                        bool isInContact = e.ActionMasked == Android.Views.MotionEventActions.Down || e.ActionMasked == Android.Views.MotionEventActions.PointerDown;
+                        bool isReleased = e.ActionMasked == Android.Views.MotionEventActions.Up || e.ActionMasked == Android.Views.MotionEventActions.PointerUp;
                         // Every forwarded event is reported as pressed, including Up and Cancel.
                         bool isPressed = true;
-                        bool isMoved = e.ActionMasked.HasFlag(Android.Views.MotionEventActions.Move);
+                        bool isMoved = e.ActionMasked == Android.Views.MotionEventActions.Move;
 
                         float x = 0;
                         float y = 0;
@@ -208,12 +208,14 @@ namespace DalveTra.MeteoStation.Mobile.Droid.UI
 		{
 			base.OnElementChanged(e);
 
-			// The native control is created only once; a later element swap keeps the first
-			// element's subscription.
-			if (Control == null)
+			// A native control is created for each new element; the one built for the previous
+			// element is disposed once replaced.
+			if (e.NewElement != null)
 			{
+				var oldControl = control;
 				control = new SkiaView(Context, Element);
 				SetNativeControl(control);
+				oldControl?.Dispose();
 			}
 		}
 
