@@ -32,7 +32,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid.UI
                 // Both paste and paste-as-plain-text are intercepted.
                 if (id == Android.Resource.Id.Paste || id == Android.Resource.Id.PasteAsPlainText)
                 {
-                    var clipboard = ClipboardManager.FromContext(Context);
+                    var clipboard = Android.Content.ClipboardManager.FromContext(Context);
                     if (clipboard.HasText)
                     {
                         var match = FilterPasteRegex.Match(clipboard.Text);
