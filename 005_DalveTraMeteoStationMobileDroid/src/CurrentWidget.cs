@@ -209,10 +209,9 @@ namespace DalveTra.MeteoStation.Mobile.Droid
                     : sourceHost;
             }
 
-            // With extras present the id array is read, and it can come back null if the array
-            // extra is absent. Only an intent with no extras at all falls back to the single id in
-            // the data URI, so callers must check for null and for 0.
-            if (intent.Extras != null)
+            // With the id array extra present the array is read. Any other intent falls back to
+            // the single id in the data URI, so callers must check for 0.
+            if (intent.Extras?.ContainsKey(AppWidgetManager.ExtraAppwidgetIds) == true)
             {
                 appWidgetIds = GetAppWidgetIds(intent);
             }
@@ -472,7 +471,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid
             var itemRowCount = CurrentItemBuilder.GetForecastRowCount(appWidgetOptions);
             // This count is the one saved in preferences, while itemCount comes from the data-set
             // broadcast. The two are compared below to choose between a full and a partial update.
-            var currentItemCount = CurrentPreferenceManager.LoadPreference(context, appWidgetId).Devices.Length;
+            var currentItemCount = CurrentPreferenceManager.LoadPreference(context, appWidgetId)?.Devices?.Length ?? 0;
 
             // The cached count is overwritten before the views are built, so later size changes
             // page over the item count that was last reported.
