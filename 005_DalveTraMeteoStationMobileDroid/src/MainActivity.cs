@@ -189,6 +189,9 @@ namespace DalveTra.MeteoStation.Mobile.Droid
         protected override void OnDestroy()
         {
             DisposePlatformField();
+            AndroidEnvironment.UnhandledExceptionRaiser -= AndroidEnvironment_UnhandledExceptionRaiser;
+            AppDomain.CurrentDomain.UnhandledException -= CurrentDomain_UnhandledException;
+            TaskScheduler.UnobservedTaskException -= TelemetryServiceHelper.TaskScheduler_UnobservedTaskException;
             base.OnDestroy();
         }
         protected override void OnSaveInstanceState(Bundle outState)
