@@ -102,7 +102,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid.Platform
             if (ContextCompat.CheckSelfPermission(activity, nativePermission) != Android.Content.PM.Permission.Granted)
             {
                 // The snackbar stays until the user taps Allow. Only then is the request made, and
-                // with the single mapped permission, not the whole set.
+                // with the whole permission set.
                 if (ActivityCompat.ShouldShowRequestPermissionRationale(activity, nativePermission))
                 {
                     // Prompt the user with additional rationale as to why the permission is required, and only after they click OK on that do we actually request the permission.
@@ -122,7 +122,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid.Platform
                                                                 .SetAction(textOk, (v) =>
                                                                 {
                                                                     ActivityCompat.RequestPermissions(activity,
-                                                                        new string[1] { nativePermission },
+                                                                        PermissionService.permissionSetMap[permission],
                                                                         requestCode);
                                                                 });
                                                         // Lets long translated prompts show in full, up to
