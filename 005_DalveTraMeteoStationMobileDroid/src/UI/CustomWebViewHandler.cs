@@ -9,7 +9,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid.UI;
 
 public class CustomWebViewHandler : WebViewHandler
 {
-    public CustomWebViewHandler() : base()
+    public CustomWebViewHandler() : base(PropertyMapper)
     {
     }
 
@@ -18,10 +18,10 @@ public class CustomWebViewHandler : WebViewHandler
     }
 
     /// <summary>
-    /// This mapper is built on ViewMapper, not the stock web view mapper, and only adds
+    /// This mapper is built on the stock web view mapper and only adds
     /// JavaScriptProxy.
     /// </summary>
-    public static new IPropertyMapper<CustomWebView, CustomWebViewHandler> PropertyMapper = new PropertyMapper<CustomWebView, CustomWebViewHandler>(ViewHandler.ViewMapper)
+    public static new IPropertyMapper<CustomWebView, CustomWebViewHandler> PropertyMapper = new PropertyMapper<CustomWebView, CustomWebViewHandler>(WebViewHandler.Mapper)
     {
         [nameof(CustomWebView.JavaScriptProxy)] = MapJavaScriptProxy,
     };
