@@ -33,7 +33,7 @@ public class DropDownArrayAdapter : ArrayAdapter
         // A null Typeface or FontSize keeps what the base layout gave; TextColor is applied only
         // when set.
         textView.Typeface = Typeface ?? textView.Typeface;
-        textView.TextSize = FontSize ?? textView.TextSize;
+        if (FontSize != null) textView.TextSize = FontSize.Value;
 
         if (TextColor != null)
         {
@@ -48,7 +48,7 @@ public class DropDownArrayAdapter : ArrayAdapter
         var textView = (TextView)base.GetDropDownView(position, convertView, parent);
 
         textView.Typeface = Typeface ?? textView.Typeface;
-        textView.TextSize = FontSize ?? textView.TextSize;
+        if (FontSize != null) textView.TextSize = FontSize.Value;
         // Only drop-down rows get ListColor as background; the closed view keeps its own. A new
         // drawable is made for each row.
         textView.Background = new ColorDrawable(ListColor);
