@@ -48,12 +48,11 @@ namespace DalveTra.MeteoStation.Mobile.Droid.UI
 
                     // we don't use the parent canvas view, so don't pass along the event
                     Parent.RequestDisallowInterceptTouchEvent(true);
-                    // ActionMasked is an enum value, not a flag set; Down is zero, so this HasFlag
-                    // test is true for every action.
-                    var isPressed = e.ActionMasked.HasFlag(MotionEventActions.Down) || e.ActionMasked.HasFlag(MotionEventActions.Pointer1Down);
-                    var isReleased = e.ActionMasked.HasFlag(MotionEventActions.Up) || e.ActionMasked.HasFlag(MotionEventActions.Pointer1Up);
+                    // ActionMasked is an enum value, not a flag set, so it is compared directly.
+                    var isPressed = e.ActionMasked == MotionEventActions.Down || e.ActionMasked == MotionEventActions.Pointer1Down;
+                    var isReleased = e.ActionMasked == MotionEventActions.Up || e.ActionMasked == MotionEventActions.Pointer1Up;
                     var isInContact = true;
-                    var isMoved = e.ActionMasked.HasFlag(MotionEventActions.Move);
+                    var isMoved = e.ActionMasked == MotionEventActions.Move;
                     var x = 0f;
                     var y = 0f;
                     x = e.GetX(index);
