@@ -54,7 +54,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid.UI
             return background;
         }
 
-        public static IPropertyMapper<TimeEntry, TimeEntryHandler> TimeEntryPropertyMapper = new PropertyMapper<TimeEntry, TimeEntryHandler>()
+        public static IPropertyMapper<TimeEntry, TimeEntryHandler> TimeEntryPropertyMapper = new PropertyMapper<TimeEntry, TimeEntryHandler>(Microsoft.Maui.Handlers.TimePickerHandler.Mapper)
         {
             [TimeEntry.BorderColorProperty.PropertyName] = MapBorderColor,
             [TimeEntry.BorderRadiusProperty.PropertyName] = MapBorderRadius,
@@ -77,7 +77,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid.UI
             handler.PlatformView?.ShowPicker?.Invoke();
         }
 
-        public TimeEntryHandler() : base(Microsoft.Maui.Handlers.TimePickerHandler.Mapper, TimeEntryCommandMapper)
+        public TimeEntryHandler() : base(TimeEntryPropertyMapper, TimeEntryCommandMapper)
         {
         }
 
