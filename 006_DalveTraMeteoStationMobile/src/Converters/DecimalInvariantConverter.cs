@@ -16,14 +16,15 @@ namespace DalveTra.MeteoStation.Mobile.Converters
                 number = Math.Round(number.Value, decimals);
             }
 
-            // Output always uses an invariant dot, while ConvertBack parses with the binding
-            // culture.
+            // Output always uses an invariant dot, and ConvertBack parses with the invariant
+            // culture as well; text typed in the binding culture is still read.
             return number?.ToString(CultureInfo.InvariantCulture);
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            if (decimal.TryParse(value?.ToString(), NumberStyles.Float, culture, out decimal number))
+            if (decimal.TryParse(System.Convert.ToString(value, CultureInfo.InvariantCulture), NumberStyles.Float, CultureInfo.InvariantCulture, out decimal number)
+                || decimal.TryParse(value?.ToString(), NumberStyles.Float, culture, out number))
             {
                 int decimals = DecimalConverter.ParseDecimals(parameter);
                 return Math.Round(number, decimals);
