@@ -63,12 +63,12 @@ namespace DalveTra.MeteoStation.Mobile.Extensions
 
                 // The chosen button text is matched against the inputs. Cancel or a dismissal
                 // matches neither, so nothing opens.
-                if (answer == phone)
+                if (answer != null && answer == phone)
                 {
                     Device.OpenUri(new System.Uri("tel:" + phone));
                 }
 
-                if (answer == email)
+                if (answer != null && answer == email)
                 {
                     // Empty subject and body still produce "subject=&body=" in the mailto link.
                     var subject = System.Uri.EscapeUriString(emailSubject ?? string.Empty);
