@@ -20,8 +20,8 @@ namespace DalveTra.MeteoStation.Mobile.Models
             {
                 { AreaUnit.m2, 1d },
                 { AreaUnit.ar, 100d },
-                { AreaUnit.ha, 1000d },
-                { AreaUnit.km2, 10000d },
+                { AreaUnit.ha, 10000d },
+                { AreaUnit.km2, 1000000d },
             });
 
         private const int MaxDigitsPrecision = 4;
@@ -115,7 +115,7 @@ namespace DalveTra.MeteoStation.Mobile.Models
 
             double coeff = convertable[unit];
             // Rounded to 3 decimals, midpoint away from zero. For example, 1234.5678 m² in ha is
-            // 1234.5678 / 1000 = 1.2345678, which becomes 1.235.
+            // 1234.5678 / 10000 = 0.12345678, which becomes 0.123.
             value = value / coeff;
             if (value != null)
                 value = Math.Round(value.Value, 3, MidpointRounding.AwayFromZero);
