@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
+using System.ComponentModel;
 
 namespace DalveTra.MeteoStation.Mobile.Models
 {
@@ -20,30 +21,34 @@ namespace DalveTra.MeteoStation.Mobile.Models
         }
 
         /// <summary>
-        /// Hides the base Add. The base call already raises its own Add notification, so listeners
-        /// get a second event for the same item.
+        /// Hides the base Add. The item is stored without notification, then a single Add
+        /// notification is raised for it.
         /// </summary>
         public void Add(T item)
         {
-            base.Add(item);
+            Items.Add(item);
+            OnPropertyChanged(new PropertyChangedEventArgs("Count"));
+            OnPropertyChanged(new PropertyChangedEventArgs("Item[]"));
             base.OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, item));
         }
 
         /// <summary>
-        /// Empty input raises no notification. The cast to IList throws if the items are not an
-        /// IList, but only after they have already been added.
+        /// Empty input raises no notification. The added items are copied into a list for the
+        /// notification.
         /// </summary>
         public void AddRange(ICollection<T> items)
         {
             var count = 0;
             foreach (var item in items)
             {
-                base.Add(item);
+                Items.Add(item);
                 count += 1;
             }
             if (count > 0)
             {
-                base.OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, (IList)items));
+                OnPropertyChanged(new PropertyChangedEventArgs("Count"));
+                OnPropertyChanged(new PropertyChangedEventArgs("Item[]"));
+                base.OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, new List<T>(items)));
             }
         }
 
