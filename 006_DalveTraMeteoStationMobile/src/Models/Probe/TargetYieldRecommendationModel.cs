@@ -504,7 +504,7 @@ namespace DalveTra.MeteoStation.Mobile.Models.Probe
             }
             else
             {
-                Message = task.Result.Message;
+                Message = task.IsCompletedSuccessfully ? task.Result.Message : (task.Exception?.GetBaseException() ?? new TaskCanceledException(task)).Message;
             }
         }
 
@@ -519,14 +519,14 @@ namespace DalveTra.MeteoStation.Mobile.Models.Probe
 
             if (IsReached)
             {
+                IsBusy = true;
                 Task.Run(async () =>
                 {
-                    // The command runs on a thread-pool thread. The busy and retry flags are only
-                    // changed on the main thread.
+                    // The command runs on a thread-pool thread. The busy flag is set by the caller
+                    // before the command starts; the retry flag is only changed on the main thread.
                     Device.BeginInvokeOnMainThread(() =>
                     {
                         CanRetry = false;
-                        IsBusy = true;
                     });
 
                     var task = command();
