@@ -437,11 +437,17 @@ namespace DalveTra.MeteoStation.Mobile.Services
                     }
                     catch (Exception ex)
                     {
-                        //We probably just tried to deserialize a string, we'll use the reader to handle this part
-                        using (var stream = await response.Content.ReadAsStreamAsync())
-                        using (var reader = new StreamReader(stream))
+                        //We probably just tried to deserialize a string, we'll use the text to handle this part
+                        // (the stream read above is already closed, so the buffered text is read instead)
+                        var json = await response.Content.ReadAsStringAsync();
+                        if (json is T text)
                         {
-                            var json = reader.ReadToEnd();
+                            result.Data = text;
+                        }
+                        else
+                        {
+                            result.Success = false;
+                            result.Message = ex.Message;
                         }
                     }
                 }
