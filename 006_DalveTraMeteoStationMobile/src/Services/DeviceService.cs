@@ -60,8 +60,8 @@ namespace DalveTra.MeteoStation.Mobile.Services
         public IEnumerable<Task<StatusModel<DevicesModel>>> GetDevicesWithUpdate(DeviceIndexQuery query)
         {
             cacheExpiration = System.TimeSpan.MaxValue;
-            // Both tasks start here. The filtered POST result is cached under the same URL as the
-            // unfiltered list, replacing it.
+            // Both tasks start here. A filtered POST result is not cached, so it does not replace
+            // the unfiltered list stored under the same URL.
             var all = new[]
             {
                 GetAsyncFromCache<DevicesModel>(Urls.Device_Index),
@@ -72,8 +72,8 @@ namespace DalveTra.MeteoStation.Mobile.Services
                 .Select((task, i) => task.ContinueWith(async (Task<StatusModel<DevicesModel>> t) =>
                 {
                     var result = await t;
-                    // Index 0 is the cache read; only the network result is stored back.
-                    if (i > 0) //The results that are not cached 
+                    // Index 0 is the cache read; only an unfiltered network result is stored back.
+                    if (i > 0 && query == null) //The results that are not cached 
                     {
                         await PersistResult(Urls.Device_Index, result);
                     }
