@@ -92,9 +92,9 @@ namespace DalveTra.MeteoStation.Mobile.Services
             var complete = await GetWithPolicyAsync<ProbeLocation>(Urls.NitroProbe_Index, null, noCache);
             var requests = await ReadCacheAsync<NitrogenRecommendationRequest>() ?? Enumerable.Empty<CacheModel<NitrogenRecommendationRequest>>();
             bool any = requests.Any();
-            // Throws if the policy read returns null Data. Pending requests are merged into this
-            // copy, never into the cached list.
-            var locations = new List<ProbeLocation>(complete.Data);
+            // A null Data from the policy read is treated as an empty list. Pending requests are
+            // merged into this copy, never into the cached list.
+            var locations = new List<ProbeLocation>(complete.Data ?? Enumerable.Empty<ProbeLocation>());
                 if (any)
                 MergeLocations(locations, requests);
             // Expired data, or a cached (not fresh) server list while local requests are still
@@ -107,7 +107,7 @@ namespace DalveTra.MeteoStation.Mobile.Services
         {
             // Returns null when nothing is cached under requestID.
             var match = await ReadCacheAsync<NitrogenRecommendationRequest>(requestID);
-            return match.FirstOrDefault();
+            return match?.FirstOrDefault();
         }
         static readonly Func<NitrogenRecommendationRequest, NitrogenRecommendation, bool>
             MatchByRequest = (q, r) => r.RequestID == q.ID,
@@ -117,7 +117,7 @@ namespace DalveTra.MeteoStation.Mobile.Services
             var cacheOrDefault = await ReadCacheOrDefaultAsync<ProbeLocation>(fieldID.ToString());
             // If nothing is cached for the field, the result is a model with null data and no
             // timestamp.
-            if (cacheOrDefault.Data.Any())
+            if (cacheOrDefault?.Data?.Any() == true)
             {
                 var probeLocation = cacheOrDefault.Data.First();
                 return new CacheModel<NitrogenRecommendation>(
@@ -263,10 +263,14 @@ namespace DalveTra.MeteoStation.Mobile.Services
             var requestsToMerge = requests.Where(x => x.Data.FieldID != null);
             foreach (var group in requestsToMerge.GroupBy(x => x.Data.FieldID.Value))
             {
-                // Throws if a pending request names a field ID that is not in the server list.
-                // Every request with a FieldID must therefore match a ProbeLocation already
-                // loaded.
-                var location = locations.First(x => x.Field?.ID == group.Key);
+                // If a pending request names a field ID that is not in the server list, a
+                // location is built from the first request of the group and added.
+                var location = locations.FirstOrDefault(x => x.Field?.ID == group.Key);
+                if (location == null)
+                {
+                    location = RequestToLocation(group.First());
+                    locations.Add(location);
+                }
                 foreach (var request in group)
                 {
                     var recommendation = RequestToRecommendation(request.Data, request.TimeStamp);
