@@ -29,7 +29,14 @@ namespace DalveTra.MeteoStation.Mobile.Services
 		public async Task<IEnumerable<NitrogenRecommendationRequest>> Pending()
 		{
 			// Reads only the local cache and never calls the service.
-			return await cache.GetObject<IEnumerable<NitrogenRecommendationRequest>>(pendingKey);
+			try
+			{
+				return await cache.GetObject<IEnumerable<NitrogenRecommendationRequest>>(pendingKey);
+			}
+			catch (KeyNotFoundException)
+			{
+				return new List<NitrogenRecommendationRequest>();
+			}
 		}
 	}
 }
