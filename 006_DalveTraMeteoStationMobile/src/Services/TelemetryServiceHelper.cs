@@ -11,6 +11,7 @@ namespace DalveTra.MeteoStation.Mobile.Services
     public static class TelemetryServiceHelper
     {
         private static TelemetryService service = null;
+        private static object serviceToken = null;
 
         /// <summary>
         /// Not read anywhere in this class.
@@ -43,6 +44,7 @@ namespace DalveTra.MeteoStation.Mobile.Services
                 service = null;
             }
 
+            serviceToken = TokenServiceHelper.SessionToken;
             service = new TelemetryService(TokenServiceHelper.SessionToken);
         }
 
@@ -59,7 +61,7 @@ namespace DalveTra.MeteoStation.Mobile.Services
 
             try
             {
-                if (null == service)
+                if (null == service || !Equals(serviceToken, TokenServiceHelper.SessionToken))
                 {
                     Initialize();
                 }
@@ -87,7 +89,7 @@ namespace DalveTra.MeteoStation.Mobile.Services
             {
                 try
                 {
-                    if (service == null)
+                    if (service == null || !Equals(serviceToken, TokenServiceHelper.SessionToken))
                     {
                         Initialize();
                     }
@@ -121,7 +123,7 @@ namespace DalveTra.MeteoStation.Mobile.Services
             {
                 try
                 {
-                    if (service == null)
+                    if (service == null || !Equals(serviceToken, TokenServiceHelper.SessionToken))
                     {
                         Initialize();
                     }
