@@ -179,6 +179,7 @@ namespace DalveTra.MeteoStation.Mobile.Services
                 case MeasureType.Leakage:              
                 case MeasureType.AmbientConditions:
                 case MeasureType.Moisture:
+                case MeasureType.SoilMoisture:
                 case MeasureType.WellDepth:
                 case MeasureType.WellDrawdown:                
                     return MeasureUnits.Instance.Units[measureType];
@@ -204,9 +205,6 @@ namespace DalveTra.MeteoStation.Mobile.Services
 
                 case MeasureType.WindDirectionValue:
                     return GetUnitOrDefault(MeasureUnits.Instance.WindDirectionUnits, measureUnitSettings.WindDirectionUnit, UserPreferences.DefaultWindDirectionUnit);
-
-                case MeasureType.SoilMoisture:
-                    return GetUnitOrDefault(MeasureUnits.Instance.TemperatureUnits, measureUnitSettings.TemperatureUnit, UserPreferences.DefaultTemperatureUnit);
 
                 default:
                     return "";
