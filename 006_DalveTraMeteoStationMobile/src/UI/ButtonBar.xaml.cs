@@ -120,14 +120,17 @@ namespace DalveTra.MeteoStation.Mobile.UI
 
             if (button is FormattedTabButton)
             {
+                (button as FormattedTabButton).Clicked -= Button_Clicked;
                 (button as FormattedTabButton).Clicked += Button_Clicked;
             }
             else if (button is TabButton)
             {
+                (button as TabButton).Clicked -= Button_Clicked;
                 (button as TabButton).Clicked += Button_Clicked;
             }
             else if (button is Button)
             {
+                (button as Button).Clicked -= Button_Clicked;
                 (button as Button).Clicked += Button_Clicked;
             }            
 
