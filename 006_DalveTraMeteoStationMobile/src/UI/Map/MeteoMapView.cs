@@ -366,6 +366,7 @@ namespace DalveTra.MeteoStation.Mobile.UI.Map
 
         public void Refresh(IProjection projection)
         {
+            lastProjection = projection;
             RefreshRequested?.Invoke(this, new ProjectionEventArgs(projection));
         }
 
