@@ -528,6 +528,7 @@ namespace DalveTra.MeteoStation.Mobile.UI.Map
                 
                 this.ClearProbes();
                 this.ShowProbes(probes);
+                this.lastProbeDate = null;
                 this.RefreshTabBar(probes, targetItem);
             }
 
