@@ -507,7 +507,7 @@ namespace DalveTra.MeteoStation.Mobile.UI.Measurement
                     {
                         using (var ms = new MeteoStationService(TokenServiceHelper.SessionToken))
                         {
-                            dashboardModel = (await ms.GetLatestMeasures(lastSummary.Data.Device.ID)).Data;
+                            dashboardModel = (await ms.GetLatestMeasures(lastSummary.Data.Device.ID)).Data ?? new DashboardModel();
                         }
                     }
 
@@ -550,7 +550,10 @@ namespace DalveTra.MeteoStation.Mobile.UI.Measurement
                                             attendedMessages.Add(item);
                                             target.Remove(item);
 
-                                            await attendanceService.Set(item.Key, true);
+                                            using (var tapAttendanceService = new MessageAttendanceService(TokenServiceHelper.SessionToken))
+                                            {
+                                                await tapAttendanceService.Set(item.Key, true);
+                                            }
                                             UpdateInfoCommand(target);
                                         });
                                 });
