@@ -56,7 +56,6 @@ namespace DalveTra.MeteoStation.Mobile.UI.Measurement
 		public Header()
 		{
 			MarkTapCommand = new Command(MarkTapped);
-			BindingContext = this;
 			// Xamarin.Forms creates a HeaderTemplate instance whenever this template is applied.
 			ControlTemplate = new ControlTemplate(typeof(HeaderTemplate));
 		}
@@ -64,6 +63,12 @@ namespace DalveTra.MeteoStation.Mobile.UI.Measurement
 		protected override void OnBindingContextChanged()
 		{
 			base.OnBindingContextChanged();
+		}
+
+		protected override void OnChildAdded(Element child)
+		{
+			base.OnChildAdded(child);
+			child.BindingContext = this;
 		}
 
 		private async void MarkTapped()
