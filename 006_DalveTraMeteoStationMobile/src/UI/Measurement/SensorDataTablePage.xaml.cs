@@ -14,6 +14,7 @@ namespace DalveTra.MeteoStation.Mobile.UI.Measurement
     public partial class SensorDataTablePage : SensorDataPage
     {
         DateTime? lastSelectedDate;
+        int loadVersion;
 
         public SensorDataTablePage(DeviceModel device, IMeasureModel measure) : base(device, measure)
         {
@@ -50,6 +51,7 @@ namespace DalveTra.MeteoStation.Mobile.UI.Measurement
                 return;
 
             lastSelectedDate = date;
+            var version = ++loadVersion;
 
             container.IsActivityRunning = true;
 
@@ -134,6 +136,9 @@ namespace DalveTra.MeteoStation.Mobile.UI.Measurement
 
                 Device.BeginInvokeOnMainThread(() =>
                 {
+                    if (version != loadVersion)
+                        return;
+
                     // Arrows switch off at the picker's limits, one year back and today, so
                     // stepping cannot leave that range.
                     btnArrowLeft.IsEnabled = txtDate.MinimumDate < date;
