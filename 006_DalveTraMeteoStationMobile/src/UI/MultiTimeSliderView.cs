@@ -135,6 +135,8 @@ namespace DalveTra.MeteoStation.Mobile.UI
             this.markers = markers.Select(x => new TimeMarker(x.Key, x.Value)).ToList();
 
             UpdateTimeArcs();
+            // The old selection is no longer in the list, so it is cleared.
+            ForgetLastMarker();
         }
 
         private static float ToRadians(float degrees)
