@@ -249,7 +249,10 @@ namespace DalveTra.MeteoStation.Mobile.UI.Probe.Collection
             if (Service.PositionReader != null)
             {
                 var location = await Service.PositionReader.ReadAsync();
-                Device.BeginInvokeOnMainThread(() => UpdateCurrentLocationMarker(location));
+                if (location != null)
+                {
+                    Device.BeginInvokeOnMainThread(() => UpdateCurrentLocationMarker(location));
+                }
             }
         }
         
