@@ -46,6 +46,7 @@ namespace DalveTra.MeteoStation.Mobile.UI.Probe.Collection
             if (service != null)
             {
                 stack.Children.Clear();
+                connectionItems.Clear();
 
                 stack.Children.Add(new Label
                 {
@@ -60,8 +61,7 @@ namespace DalveTra.MeteoStation.Mobile.UI.Probe.Collection
                 foreach (var reader in Readers)
                 {
                     var v = CreateConnectionItem(reader);
-                    // Entries are appended without clearing, so a second context keeps the old
-                    // pairs and First may match a stale item.
+                    // Entries are rebuilt for each context, so First matches the shown item.
                     connectionItems.Add(Tuple.Create(reader, v));
                     stack.Children.Add(v);
                 }
