@@ -10,7 +10,7 @@ namespace DalveTra.MeteoStation.Mobile.UI.Settings
 		/// The switch's TwoWay binding writes each toggle back into this property.
 		/// </summary>
 		public static BindableProperty IsTechnicalSupportRequestedProperty = BindableProperty.Create(
-		  nameof(IsTechnicalSupportRequested), typeof(bool), typeof(CommunicationPreferenceView), null, BindingMode.OneWay);
+		  nameof(IsTechnicalSupportRequested), typeof(bool), typeof(CommunicationPreferenceView), null, BindingMode.TwoWay);
 
 		public bool IsTechnicalSupportRequested
 		{
@@ -19,7 +19,7 @@ namespace DalveTra.MeteoStation.Mobile.UI.Settings
 		}
 
 		public static BindableProperty IsProductInformationRequestedProperty = BindableProperty.Create(
-		  nameof(IsProductInformationRequested), typeof(bool), typeof(CommunicationPreferenceView), null, BindingMode.OneWay);
+		  nameof(IsProductInformationRequested), typeof(bool), typeof(CommunicationPreferenceView), null, BindingMode.TwoWay);
 
 		public bool IsProductInformationRequested
 		{
