@@ -175,7 +175,15 @@ namespace DalveTra.MeteoStation.Mobile.UI.Settings
 
         private void UpdateSelectedCountry(string code, string name, string regionCode)
         {
-            this.PhoneNumberPrefix = code;
+            isSettingCountry = true;
+            try
+            {
+                this.PhoneNumberPrefix = code;
+            }
+            finally
+            {
+                isSettingCountry = false;
+            }
             this.lblCountry.Text = name;
             this.RegionCode = regionCode;
         }
@@ -193,7 +201,7 @@ namespace DalveTra.MeteoStation.Mobile.UI.Settings
             if (selectedItem != null)
             {
                 // Detail already has its "+", so the changing handler leaves it as it is, and the
-                // changed handler then looks the country up again from that prefix.
+                // changed handler keeps the chosen country instead of looking it up again.
                 this.UpdateSelectedCountry(selectedItem.Data.Detail, selectedItem.Data.Text, selectedItem.Data.Key);
                 await page.Close();
             }
@@ -271,6 +279,9 @@ namespace DalveTra.MeteoStation.Mobile.UI.Settings
             // the one applied.
             if (control.isInitialized)
             {
+                if (control.isSettingCountry)
+                    return;
+
                 Device.BeginInvokeOnMainThread(async () =>
                 {
                     await control.UpdateSelectedCountry(strValue);
@@ -284,6 +295,7 @@ namespace DalveTra.MeteoStation.Mobile.UI.Settings
 
         private string initializeWithPrefix = null;
         private bool isInitialized = false;
+        private bool isSettingCountry = false;
 
         public string GetFullPhoneNumber()
         {
