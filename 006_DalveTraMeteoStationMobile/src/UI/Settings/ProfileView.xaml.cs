@@ -38,8 +38,8 @@ namespace DalveTra.MeteoStation.Mobile.UI.Settings
 
             IsActivityRunning = true;
             // Set before the load starts so a later re-parenting never starts a second load. If
-            // the load returns null, the flag stays set, no retry happens and the activity
-            // indicator stays on.
+            // the load returns null, the flag is cleared and the activity indicator turned off,
+            // so a later re-parenting retries the load.
             isInitialized = true;
 
             ETask.Run (async () =>
@@ -55,6 +55,14 @@ namespace DalveTra.MeteoStation.Mobile.UI.Settings
                         // Until this runs, the controls show the XAML defaults: technical support
                         // on, product news off.
                         SetProfileDataUI (initialPreferences);
+                        IsActivityRunning = false;
+                    });
+                }
+                else
+                {
+                    Device.BeginInvokeOnMainThread (() =>
+                    {
+                        isInitialized = false;
                         IsActivityRunning = false;
                     });
                 }
