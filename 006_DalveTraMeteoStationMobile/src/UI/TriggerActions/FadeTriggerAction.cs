@@ -46,11 +46,11 @@ namespace DalveTra.MeteoStation.Mobile.UI.TriggerActions
                     });
             };
 
-            // The delayed path calls the animation from a thread-pool thread.
+            // The delayed path waits on a thread-pool thread and runs the animation on the main thread.
             if (Delay.HasValue)
                 Task.Run(async () => {
                     await Task.Delay(Delay.Value);
-                    Animate();
+                    MainThread.BeginInvokeOnMainThread(Animate);
                 });
             else
                 Animate();
