@@ -132,7 +132,7 @@ namespace DalveTra.MeteoStation.Mobile.Utility
                 { MeasureType.IlluminanceLevel, GetString("MeasureUnitLux") },
                 { MeasureType.SolarInsolation, GetString("MeasureUnitEnergyPerArea") },
                 { MeasureType.IonContent, GetString("MeasureUnitVolumetricIonContent") },
-                { MeasureType.ParticulatesConcentrationMassPM2p5, GetString("MeasureUnitLengthMicrometre") },
+                { MeasureType.ParticulatesConcentrationMassPM2p5, GetString("MeasureUnitParticulatesConcentrationMass") },
                 { MeasureType.ParticulatesConcentrationMassPM10, GetString("MeasureUnitParticulatesConcentrationMass") },
                 { MeasureType.DimensionlessConcentrationCarbonMonoxide, GetString("MeasureUnitDimensionlessConcentrationPartsPerMillion") }
             };
