@@ -36,7 +36,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid.UI
 
             // Drawables are rebuilt each time the element changes, from the new element's colours
             // and border.
-            if (Control != null)
+            if (Control != null && e.NewElement != null)
             {
                 Button button = e.NewElement;
 
