@@ -41,11 +41,17 @@ namespace DalveTra.MeteoStation.Mobile.Droid.UI
         {
             base.OnElementChanged(e);
 
+            if (e.OldElement != null)
+            {
+                e.OldElement.PickerRequested -= Element_PickerRequested;
+            }
+
             if (e.NewElement != null)
             {
                 if (Control == null)
                 {
                     var entry = new Xamarin.Forms.Platform.Android.FormsEditText(Context);
+                    _defaultTextColor = new Android.Graphics.Color(entry.CurrentTextColor);
                     // InputType 0, a hidden cursor and no soft keyboard stop typing, so the date
                     // can change only through the picker or the clear icon.
                     entry.InputType = 0;
@@ -74,8 +80,10 @@ namespace DalveTra.MeteoStation.Mobile.Droid.UI
                     Control.Click += Control_Click;
                     Control.FocusChange += Control_FocusChange;
                     Control.Touch += Control_Touch;
-                    dateentry.PickerRequested += Element_PickerRequested;
                 }
+
+                e.NewElement.PickerRequested += Element_PickerRequested;
+                UpdateDateFromModel(false);
 
                 // These calls run for every new element, not only when the control is created.
                 // While no dialog is open they do nothing.
@@ -127,7 +135,8 @@ namespace DalveTra.MeteoStation.Mobile.Droid.UI
 
                     if (minimumX <= posX && posX <= maximumX)
                     {
-                        // Clears the text only; the Date property is not changed here.
+                        // The model's date is cleared along with the text.
+                        Element.Date = null;
                         Element.Text = string.Empty;
                         Control.Text = Element.Text;
                         e.Handled = true;
@@ -426,8 +435,8 @@ namespace DalveTra.MeteoStation.Mobile.Droid.UI
                     Control.Touch -= Control_Touch;
                 }
 
-                // PickerRequested was subscribed only when the control was created, and is removed
-                // here for the same element.
+                // PickerRequested is subscribed for each new element, and is removed here for the
+                // current element.
                 Element.PickerRequested -= Element_PickerRequested;
             }
 
