@@ -32,10 +32,11 @@ namespace DalveTra.MeteoStation.Mobile.Droid.UI
                 {
                     items = value;
                     adapter.Clear();
-                    // The cast requires the source to implement ICollection, so a plain enumerable
-                    // throws here. Assigning the same instance again is skipped, so changes made
-                    // inside that collection are not picked up.
-                    adapter.AddAll((System.Collections.ICollection)items);
+                    // The source is copied into a list, so any enumerable can be bound. Assigning
+                    // the same instance again is skipped, so changes made inside that collection
+                    // are not picked up.
+                    if (items != null)
+                        adapter.AddAll((System.Collections.ICollection)items.ToList());
                 }
             }
         }
