@@ -219,14 +219,25 @@ namespace DalveTra.MeteoStation.Mobile.Droid.UI {
                 // Sync on-load to hook into map's events and render markers
                 Control.GetMapAsync(this);
             }
+            else if (e.NewElement != null) {
+                mapView.MapControl = e.NewElement;
+                e.NewElement.Markers.CollectionChanged += MeteoMapViewRenderer_Markers_CollectionChanged;
+                e.NewElement.Regions.CollectionChanged += MeteoMapViewRenderer_Regions_CollectionChanged;
+                e.NewElement.DesignPoints.CollectionChanged += MeteoMapViewRenderer_DesignPoints_CollectionChanged;
+                e.NewElement.TrackPoints.CollectionChanged += MeteoMapViewRenderer_TrackPoints_CollectionChanged;
+                e.NewElement.PropertyChanging += MeteoMapView_PropertyChanging;
+                e.NewElement.PropertyChanged += MeteoMapView_PropertyChanged;
+            }
 
             // If release previous native view (in Control)
             if (e.OldElement != null) {
                 // The map, the adapter and the cluster manager belong to the old control and are
                 // released before it is disposed.
-                ReleaseGoogleMap();
                 ReleaseElement(e.OldElement);
-                oldControl.Dispose();
+                if (oldControl != null && oldControl != Control) {
+                    ReleaseGoogleMap();
+                    oldControl.Dispose();
+                }
             }
         }
 
@@ -476,6 +487,10 @@ namespace DalveTra.MeteoStation.Mobile.Droid.UI {
                 p.Remove();
             });
             storedDesignPoints.Clear();
+            storedSecondaryDesignPoints.ForEach(p => {
+                p.Remove();
+            });
+            storedSecondaryDesignPoints.Clear();
 
             ResetDesignPath();
         }
@@ -595,7 +610,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid.UI {
             // This runs the regular drag update first, so a plain marker's model location is in
             // sync from the first event.
             OnMarkerDrag(marker);
-            if (Element.DesignPoints.Any()) {
+            if (Element.DesignPoints.Any() && IsDesignPoint(marker)) {
                 DesignPoint designPoint = GetDesignPoint(marker);
                 // No design point owns this marker, so it is a midpoint being dragged. It is
                 // promoted to a primary point at the drag start.
