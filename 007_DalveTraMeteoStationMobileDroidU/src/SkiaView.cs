@@ -53,12 +53,12 @@ namespace DalveTra.MeteoStation.Mobile.Droid.UI
 						// Stops scrolling parents from taking the gesture once it has started on
 						// this view.
 						Parent.RequestDisallowInterceptTouchEvent(true);
-						// ActionMasked values are plain numbers, not flags; Down is 0, so HasFlag
-						// for Down is true for every action.
-						bool isPressed = e.ActionMasked.HasFlag(MotionEventActions.Down) || e.ActionMasked.HasFlag(MotionEventActions.PointerDown);
-						bool isUp = e.ActionMasked.HasFlag(MotionEventActions.Up) || e.ActionMasked.HasFlag(MotionEventActions.PointerUp);
+						// ActionMasked values are plain numbers, not flags, so they are compared
+						// directly.
+						bool isPressed = e.ActionMasked == MotionEventActions.Down || e.ActionMasked == MotionEventActions.PointerDown;
+						bool isUp = e.ActionMasked == MotionEventActions.Up || e.ActionMasked == MotionEventActions.PointerUp;
 						bool isReleased = true;
-						bool isMoved = e.ActionMasked.HasFlag(MotionEventActions.Move);
+						bool isMoved = e.ActionMasked == MotionEventActions.Move;
 						float x = 0;
 						float y = 0;
 
@@ -186,7 +186,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid.UI
 		}
 	}
 	/// <summary>
-	/// Builds the native SkiaView once and hands it the Forms element.
+	/// Builds a native SkiaView for each Forms element and hands it that element.
 	/// </summary>
 	public class SkiaViewRenderer : Xamarin.Forms.Platform.Android.ViewRenderer<Mobile.UI.SkiaView, SkiaView>
 	{
@@ -207,8 +207,14 @@ namespace DalveTra.MeteoStation.Mobile.Droid.UI
 			if (e.OldElement != null)
 			{
 				// When the element is replaced, the native control built for the old element is
-				// disposed.
+				// disposed and a new one is built for the new element.
+				RemoveView(control);
 				control.Dispose();
+				if (e.NewElement != null)
+				{
+					control = new SkiaView(Context, e.NewElement);
+					SetNativeControl(control);
+				}
 			}
 		}
 	}
