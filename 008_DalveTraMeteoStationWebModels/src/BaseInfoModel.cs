@@ -66,7 +66,8 @@ namespace DalveTra.MeteoStation.Web.Models
                         {
                             // New items whose type already exists are appended to that list
                             // instead of getting a new key after measureType.
-                            Add(result, lists);
+                            Add(this.Measures, lists.Where(x => this.Measures.ContainsKey(x.MeasureType)));
+                            Add(result, lists.Where(x => !this.Measures.ContainsKey(x.MeasureType)));
 
                             done = true;
                         }
