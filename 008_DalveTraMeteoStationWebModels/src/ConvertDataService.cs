@@ -152,11 +152,11 @@ namespace DalveTra.MeteoStation.Web.Models
 
             if (temperature != null)
             {
-                temperature.ActiveSumSinceSeeding = GetConvertedTemperatureValue(temperature.ActiveSumSinceSeeding);
-                temperature.EffectiveSumSinceSeeding = GetConvertedTemperatureValue(temperature.EffectiveSumSinceSeeding);
+                temperature.ActiveSumSinceSeeding = GetConvertedTemperatureValue(temperature.ActiveSumSinceSeeding, isDelta: true);
+                temperature.EffectiveSumSinceSeeding = GetConvertedTemperatureValue(temperature.EffectiveSumSinceSeeding, isDelta: true);
                 if (temperature.SumSinceVegetation.HasValue)
                 {
-                    temperature.SumSinceVegetation = GetConvertedTemperatureValue(temperature.SumSinceVegetation.Value);
+                    temperature.SumSinceVegetation = GetConvertedTemperatureValue(temperature.SumSinceVegetation.Value, isDelta: true);
                 }
                 temperature.TemperatureThreshold = GetConvertedTemperatureValue(temperature.TemperatureThreshold);
 
@@ -165,7 +165,7 @@ namespace DalveTra.MeteoStation.Web.Models
                     temperature.Since = temperature.Since
                         .Select(x => new KeyValueModel<DateTime, decimal>(
                             x.Key,
-                            GetConvertedTemperatureValue(x.Value)))
+                            GetConvertedTemperatureValue(x.Value, isDelta: true)))
                         .ToArray();
                 }
 
@@ -175,7 +175,7 @@ namespace DalveTra.MeteoStation.Web.Models
                     temperature.GrowingDegreeDays = temperature.GrowingDegreeDays
                         .Select(x => new KeyValueModel<DateTime, decimal>(
                             x.Key,
-                            GetConvertedTemperatureValue(x.Value)))
+                            GetConvertedTemperatureValue(x.Value, isDelta: true)))
                         .ToArray();
                 }
             }
