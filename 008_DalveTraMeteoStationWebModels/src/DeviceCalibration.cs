@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using DalveTra.MeteoStation.Web.Models.Enum;
@@ -117,8 +118,8 @@ namespace DalveTra.MeteoStation.Web.Models
 
             /// <summary>
             /// Reads up to three leading digits, optionally followed by a dot or comma and up to
-            /// three decimals, e.g. "20cm" gives 20. Parsing uses the current culture, so the
-            /// accepted decimal separator depends on it.
+            /// three decimals, e.g. "20cm" gives 20. Either a dot or a comma is read as the decimal
+            /// point, whatever the current culture.
             /// </summary>
             public static decimal? FromTag(string tag)
             {
@@ -127,7 +128,7 @@ namespace DalveTra.MeteoStation.Web.Models
                     var match = DepthRegex.Match(tag);
                     if (match.Success)
                     {
-                        if (decimal.TryParse(match.Value, out decimal depth))
+                        if (decimal.TryParse(match.Value.Replace(',', '.'), NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out decimal depth))
                         {
                             return depth;
                         }
