@@ -41,7 +41,7 @@ namespace DalveTra.MeteoStation.Web.Models.Nitro
         /// Globally renown as x [N%]*y [kg/ha] = z [kg/ha] for pure Nitrogen, indicated by N value in the registers. 
         /// The idea is to equal non-compatible fertilizer values to this one benchmark.
         /// </summary>
-        public double NitrogenRate => this.Rate * this.Fertilizer.NitrogenPercent / 100d;
+        public double NitrogenRate => this.Rate * (this.Fertilizer?.NitrogenPercent ?? 0d) / 100d;
 
         /// <summary>
         /// Returns null when the input is null or empty. Otherwise it returns a single pure
