@@ -33,7 +33,8 @@ namespace DalveTra.MeteoStation.Mobile.Droid.Platform
                 .FirstOrDefault(x => (int)manager.GetCameraCharacteristics(x).Get(CameraCharacteristics.LensFacing) ==
                                      (int)LensFacing.Front);
 
-            // With no front camera, cameraId is null and this lookup fails.
+            // With no front camera, cameraId is null and the first listed camera is used instead.
+            cameraId = cameraId ?? manager.GetCameraIdList().FirstOrDefault();
             var cameraCharacteristics = manager.GetCameraCharacteristics(cameraId);
 
             var size = (Android.Util.Size)cameraCharacteristics.Get(CameraCharacteristics.SensorInfoPixelArraySize);
