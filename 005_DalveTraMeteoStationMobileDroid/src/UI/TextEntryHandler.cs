@@ -67,7 +67,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid.UI
             }
         }
 
-        public static IPropertyMapper<Mobile.UI.TextEntry, EntryHandler> TextEntryMapper = new PropertyMapper<Mobile.UI.TextEntry, EntryHandler>()
+        public static IPropertyMapper<Mobile.UI.TextEntry, EntryHandler> TextEntryMapper = new PropertyMapper<Mobile.UI.TextEntry, EntryHandler>(EntryHandler.Mapper)
         {
             [Mobile.UI.TextEntry.BorderColorProperty.PropertyName] = MapBorderColor,
             [Mobile.UI.TextEntry.BorderRadiusProperty.PropertyName] = MapBorderRadius,
@@ -77,7 +77,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid.UI
 
         public TextEntry PlatformEntry => PlatformView as TextEntry;
 
-        public TextEntryHandler() : base()
+        public TextEntryHandler() : base(TextEntryMapper)
         {
         }
 
