@@ -64,7 +64,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid.UI
             EnsureBackground(handler, virtualView)?.SetStroke(virtualView.BorderWidth, virtualView.BorderColor.ToPlatform());
         }
 
-        public TextEditorHandler() : base(Mapper)
+        public TextEditorHandler() : base(TextEditorMapper)
         {
         }
 
@@ -80,7 +80,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid.UI
         }
 
 
-        public static IPropertyMapper<Mobile.UI.TextEditor, EditorHandler> TextEditorMapper = new PropertyMapper<Mobile.UI.TextEditor, EditorHandler>()
+        public static IPropertyMapper<Mobile.UI.TextEditor, EditorHandler> TextEditorMapper = new PropertyMapper<Mobile.UI.TextEditor, EditorHandler>(EditorHandler.Mapper)
         {
             [Mobile.UI.TextEditor.BorderColorProperty.PropertyName] = MapBorderColor,
             [Mobile.UI.TextEditor.BorderRadiusProperty.PropertyName] = MapBorderRadius,
