@@ -26,7 +26,7 @@ public class DateEntryHandler : EntryHandler
 	private bool IsLollipopOrNewer => Build.VERSION.SdkInt >= BuildVersionCodes.Lollipop;
 
 	public new DateEntry? VirtualView => base.VirtualView as DateEntry;
-	public DateEntryHandler()
+	public DateEntryHandler() : base(DateEntryMapper)
 	{
 	}
 
@@ -38,7 +38,7 @@ public class DateEntryHandler : EntryHandler
 	/// Date, limits and AllowEmpty are mapped here; MapDate and the limit mappers do nothing until
 	/// a picker has been created.
 	/// </summary>
-	public static IPropertyMapper<DateEntry, EntryHandler> DateEntryMapper = new PropertyMapper<DateEntry, EntryHandler>()
+	public static IPropertyMapper<DateEntry, EntryHandler> DateEntryMapper = new PropertyMapper<DateEntry, EntryHandler>(EntryHandler.Mapper)
 	{
 		[DateEntry.AllowEmptyProperty.PropertyName] = MapAllowEmpty,
 		[DateEntry.MinimumDateProperty.PropertyName] = MapMinimumDate,
