@@ -41,6 +41,26 @@ public class WebModelsTests
     }
 
     [Fact]
+    public void TemperatureSumsInFahrenheitAreScaledWithoutTheOffset()
+    {
+        static KeyValueModel<DateTime, decimal>[] Sum(decimal value) => new[] { new KeyValueModel<DateTime, decimal>(new DateTime(2026, 4, 1), value) };
+        var temperature = new TemperatureSummary { TemperatureThreshold = 10m, EffectiveSumSinceSeeding = 100m, GrowingDegreeDays = Sum(100m), Since = Sum(1000m) };
+
+        new ConvertDataService(new MeasureUnitSettingsModel { TemperatureUnit = TemperatureUnit.Fahrenheit }).ConvertFieldStatistics(new AgroStatistics { Temperature = temperature });
+
+        Assert.Equal(50m, temperature.TemperatureThreshold); // a temperature gets the offset, sums only the 1.8 scale
+        Assert.Equal(new[] { 180m, 180m, 1800m }, new[] { temperature.EffectiveSumSinceSeeding, temperature.GrowingDegreeDays.Single().Value, temperature.Since.Single().Value });
+    }
+
+    [Fact]
+    public void SoilLayerDepthsReadADotOrACommaAsTheDecimalPoint()
+    {
+        var calibration = new DeviceCalibration { SoilWaterContentTags = new() { [0] = "10,5cm", [1] = "20.5cm" } };
+
+        Assert.Equal(new[] { 10.5m, 10m }, calibration.SoilAreas.OrderBy(x => x.Key).Select(x => x.Value.Height));
+    }
+
+    [Fact]
     public void AreaIsConvertedThroughSquareMetres()
     {
         Assert.Equal(200m, ConvertDataService.ConvertArea(2m, AreaUnit.Hectare, AreaUnit.Are));
