@@ -27,7 +27,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid.UI
             base.OnElementChanged(e);
 
             //button with padding -> set padding 0
-            if (Control != null)
+            if (Control != null && e.NewElement != null)
             {
                 var button = e.NewElement;
                 // Clears the native button's built-in padding so the content fills the whole area.
