@@ -26,7 +26,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid.UI
 		{
 			base.OnElementChanged(e);
 
-			if (Control != null)
+			if (Control != null && e.NewElement != null)
 			{
 				var button = e.NewElement as TabButton;
 				// Subscribes to the element so changes to IsSelected reach the native Selected
