@@ -35,7 +35,7 @@ namespace  DalveTra.MeteoStation.Mobile.Droid.UI
 		{
 			base.OnElementChanged(e);
 
-			if (Control != null)
+			if (Control != null && e.NewElement != null)
 			{
 				var entry = (DalveTra.MeteoStation.Mobile.UI.TextEditor)e.NewElement;
 
