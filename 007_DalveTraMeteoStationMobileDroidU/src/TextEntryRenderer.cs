@@ -97,7 +97,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid.UI
 		{
 			base.OnElementChanged(e);
 
-			if (Control != null)
+			if (Control != null && e.NewElement != null)
 			{
 				var entry = e.NewElement as Mobile.UI.TextEntry;
 
