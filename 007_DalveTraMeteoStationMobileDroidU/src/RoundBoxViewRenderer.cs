@@ -29,7 +29,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid.UI
         {
             base.OnElementChanged(e);
 
-            if (ViewGroup != null)
+            if (ViewGroup != null && e.NewElement != null)
             {
                 var boxview = e.NewElement;
 
