@@ -82,6 +82,38 @@ public class CacheAndServiceTests
         Assert.EndsWith(Mobile.Resources.AppResources.CommunicationErrorAPI, result.Message);
     }
 
+    [Fact]
+    public async Task AnswerThatIsNotJsonFailsInsteadOfThrowing()
+    {
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+        var answer = Task.Run(async () =>
+        {
+            using var client = await listener.AcceptTcpClientAsync();
+            var stream = client.GetStream();
+            await stream.ReadAsync(new byte[4096]);
+            var page = "<html>Down for maintenance</html>";
+            await stream.WriteAsync(System.Text.Encoding.ASCII.GetBytes($"HTTP/1.1 200 OK\r\nContent-Type: text/html\r\nContent-Length: {page.Length}\r\nConnection: close\r\n\r\n{page}"));
+        });
+
+        using var service = new ProbeService();
+        var result = await service.Get($"http://localhost:{port}/api/Device/Index");
+        await answer;
+        listener.Stop();
+
+        Assert.False(result.Success);
+        Assert.Null(result.Data);
+    }
+
+    [Fact]
+    public async Task RecommendationWithNothingCachedReadsAsNone()
+    {
+        var model = await new NitroCacheService("no-token").GetRecommendation(1, 1);
+
+        Assert.Null(model.Data);
+    }
+
     /// <summary>Calls BaseService's own GET path (no cache) for an address of the test's choosing.</summary>
     sealed class ProbeService : BaseService
     {

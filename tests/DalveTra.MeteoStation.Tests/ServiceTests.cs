@@ -1,5 +1,6 @@
 using DalveTra.MeteoStation.Mobile.Platform;
 using DalveTra.MeteoStation.Mobile.Services;
+using DalveTra.MeteoStation.Web.Models;
 
 namespace DalveTra.MeteoStation.Tests;
 
@@ -22,5 +23,18 @@ public class ServiceTests
         var devices = await new DeviceService(TokenServiceHelper.SessionToken).GetDevices();
 
         Assert.Equal(new[] { 101, 102, 201 }, devices.Items.Select(x => x.ID).OrderBy(x => x));
+    }
+
+    [Fact]
+    public async Task FilteredStationQueryLeavesTheWholeListCached()
+    {
+        await UserPreferencesService.GetInstanceAsync();
+        await IdentityServiceHelper.SaveTokenAsync("seed-installation-token");
+        Assert.True((await TokenServiceHelper.RefreshSessionToken()).Success);
+        var service = new DeviceService(TokenServiceHelper.SessionToken);
+
+        await Task.WhenAll(service.GetDevicesWithUpdate(new DeviceIndexQuery { ID = new[] { 101 } }));
+
+        Assert.Equal(new[] { 101, 102, 201 }, (await service.GetDevices()).Items.Select(x => x.ID).OrderBy(x => x));
     }
 }
