@@ -348,6 +348,7 @@ namespace DalveTra.MeteoStation.Mobile.UI.Map
 
 		public void Refresh(DalveTra.MeteoStation.Mobile.Models.IProjection projection)
 		{
+			lastProjection = projection;
 			RefreshRequested?.Invoke(this, new ProjectionEventArgs(projection));
 		}
 
