@@ -20,6 +20,7 @@ public partial class SensorDataTablePage : SensorDataPage
 {
 
     private DateTime? lastSelectedDate;
+    private int loadVersion;
 
     public SensorDataTablePage(DeviceModel? device, IMeasureModel measure) : base(device, measure, new ControlTemplate(typeof(SensorHeaderTemplate)))
     {
@@ -64,6 +65,7 @@ public partial class SensorDataTablePage : SensorDataPage
         }
 
         lastSelectedDate = date;
+        var version = ++loadVersion;
 
         container.IsActivityRunning = true;
 
@@ -94,6 +96,9 @@ public partial class SensorDataTablePage : SensorDataPage
 
             MainThread.BeginInvokeOnMainThread(() =>
             {
+                if (version != loadVersion)
+                    return;
+
                 this.btnArrowLeft.IsEnabled = this.txtDate.MinimumDate < date;
                 this.btnArrowRight.IsEnabled = this.txtDate.MaximumDate > date;
 
