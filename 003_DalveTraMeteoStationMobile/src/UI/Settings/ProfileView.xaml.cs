@@ -44,6 +44,12 @@ public partial class ProfileView : BaseContentView
                         SetProfileDataUI(initialPreferences);
                         IsActivityRunning = false;
                     });
+                else
+                    MainThread.BeginInvokeOnMainThread(() =>
+                    {
+                        isInitialized = false;
+                        IsActivityRunning = false;
+                    });
             });
         }
     }
