@@ -1,3 +1,7 @@
+using DalveTra.MeteoStation.Mobile.Models;
+using DalveTra.MeteoStation.Mobile.UI.Map;
+using Microsoft.Maui.Graphics;
+
 namespace DalveTra.MeteoStation.Tests;
 
 /// <summary>
@@ -16,5 +20,29 @@ public class MapTests
         Assert.Contains("marker \"North field\" at 45.2551,19.8452", screen);
         Assert.Contains("marker \"Orchard\" at 45.3012,19.9105", screen);
         Assert.True(screen.IndexOf("(cardTapSink)", map) > map, screen);
+    }
+
+    [Fact]
+    public void TurningOnFieldNamesRedrawsThemWhereTheMapLastWas()
+    {
+        var map = new MeteoMapView();
+        var projection = new ShownProjection();
+        map.Refresh(projection);
+        IProjection? redrawn = null;
+        map.RefreshRequested += (sender, e) => redrawn = e.Projection;
+
+        map.UseCustomTextOverlay = true;
+
+        Assert.Same(projection, redrawn);
+    }
+
+    class ShownProjection : IProjection
+    {
+        public bool Contains(LatLngPosition position) => true;
+        public bool Contains(double latitude, double longitude) => true;
+        public Point ToScreenLocation(LatLngPosition position) => Point.Zero;
+        public LatLngPosition FromScreenLocation(Point point) => null!;
+        public Point ToScreenLocationNative(LatLngPosition position) => Point.Zero;
+        public LatLngPosition FromScreenLocationNative(Point point) => null!;
     }
 }
