@@ -100,12 +100,12 @@ namespace DalveTra.MeteoStation.Mobile.Converters
 
         public static bool IsToday(DateTimeOffset timestamp)
         {
-            // Today means less than 24h old and no older than the timestamp's own time of day, so
-            // it fell after its local midnight.
+            // Today means less than 24h old and no older than the current time of day, so it
+            // fell after local midnight.
             var timeSpan = DateTimeOffset.UtcNow.UtcDateTime - timestamp.UtcDateTime;
             if (timeSpan < TimeSpan.FromHours(24))
             {
-                if (timeSpan <= timestamp.DateTime.TimeOfDay)
+                if (timeSpan <= DateTimeOffset.UtcNow.ToOffset(timestamp.Offset).TimeOfDay)
                 {
                     return true;
                 }
