@@ -24,21 +24,19 @@ namespace DalveTra.MeteoStation.Utility.Geometry
 
             if (fillHeight != null)
             {
-                // With a zero area the top area is left as is, so a partial fill then uses the
-                // full top area with the reduced height.
-                if (topArea != 0 && bottomArea != 0)
+                // A zero area (a cone or pyramid) is scaled too; only two zero areas are left as is.
+                if (topArea != 0 || bottomArea != 0)
                 {
                     decimal hFrac = fillHeight.Value / height.Value;
 
-                    // Side lengths scale with the square root of area, so r is the relative growth
-                    // of width from bottom to top; e.g. areas 4 and 1 give r = 1.
-                    double r = Math.Sqrt((double)topArea.Value / (double)bottomArea.Value) - 1;
+                    // Side lengths scale with the square root of area; e.g. areas 1 and 4 give
+                    // sides 1 and 2.
+                    double bottomSide = Math.Sqrt((double)bottomArea.Value);
+                    double topSide = Math.Sqrt((double)topArea.Value);
 
-                    // Area at the fill line grows with the square of width: with r = 1 and half
-                    // fill, (1 + 0.5)^2 = 2.25 times the bottom area.
-                    decimal rFrac = (decimal)Math.Pow(1 + r * (double)hFrac, 2);
-
-                    topArea = bottomArea * rFrac;
+                    // Area at the fill line grows with the square of width: with sides 1 and 2 and
+                    // half fill, (1 + 0.5)^2 = 2.25.
+                    topArea = (decimal)Math.Pow(bottomSide + (topSide - bottomSide) * (double)hFrac, 2);
                 }
 
                 height = fillHeight;
