@@ -5,6 +5,7 @@ using DalveTra.MeteoStation.Mobile.UI.Map;
 using DalveTra.MeteoStation.Mobile.Services;
 using DalveTra.MeteoStation.Web.Models.Enum;
 using DalveTra.MeteoStation.Web.Models.Settings;
+using DalveTra.MeteoStation.Utility.Geometry;
 
 namespace DalveTra.MeteoStation.Tests;
 
@@ -23,6 +24,7 @@ public class MobileRulesTests
         Assert.Null(converter.Convert(null, typeof(string), null, culture));
         Assert.Equal(1.2m, converter.ConvertBack("1,23", typeof(decimal), null, new CultureInfo("de-DE")));
         Assert.Null(converter.ConvertBack("abc", typeof(decimal), null, culture));
+        Assert.Equal(1.5m, new DecimalInvariantConverter().ConvertBack("1.5", typeof(decimal), null, new CultureInfo("de-DE")));
     }
 
     [Fact]
@@ -45,6 +47,8 @@ public class MobileRulesTests
         points.Revert();
         Assert.Equal(new[] { 1, 2 }, points);
         Assert.False(points.CanUndo);
+        // an outline whose vertical edge crosses another edge is refused
+        Assert.True(Planar.IsPolylineSelfIntersecting(new[] { 1d, -1 }, new[] { 1d, 1 }, new[] { 2d, 0 }, new[] { 0d, 0 }));
     }
 
     [Fact]

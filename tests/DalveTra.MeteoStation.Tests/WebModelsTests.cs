@@ -115,6 +115,8 @@ public class WebModelsTests
         Assert.Equal(47m, ConvertDataService.GetConvertedHydrostaticLevelValue(HydrostaticLevelUnit.VolumeMetreCubic, 2m, tank));
         Assert.Equal(16m, ConvertDataService.GetConvertedHydrostaticLevelValue(HydrostaticLevelUnit.VolumeMetreCubic, 1m, tank));
         Assert.Equal(2m, ConvertDataService.GetConvertedHydrostaticLevelValue(HydrostaticLevelUnit.VolumeMetreCubic, 2m));
+        // a cone (no bottom) half full: the fill line's area is 36 / 4 = 9, so 1/3 * 9 = 3
+        Assert.Equal(3m, ConvertDataService.GetConvertedHydrostaticLevelValue(HydrostaticLevelUnit.VolumeMetreCubic, 1m, new DeviceCalibration.HydrostaticLevelDescriptor { TopArea = 36m, BottomArea = 0m, Height = 2m }));
     }
 
     [Fact]
