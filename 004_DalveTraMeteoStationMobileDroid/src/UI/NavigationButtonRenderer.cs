@@ -19,7 +19,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid.UI
         {
             base.OnElementChanged(e);
 
-            if (Control != null)
+            if (Control != null && e.NewElement != null)
             {
                 var button = e.NewElement;
                 // Zero padding lets the gradient background fill the whole button area.
