@@ -30,7 +30,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid.UI
 		{
 			base.OnElementChanged(e);
 
-            if (Control != null)
+            if (Control != null && e.NewElement != null)
             {
                 var button = e.NewElement as TabButton;
                 // Subscribes per element, and only the current element is unsubscribed in Dispose.
