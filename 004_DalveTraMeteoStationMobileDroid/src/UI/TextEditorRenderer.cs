@@ -24,7 +24,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid.UI
 		{
 			base.OnElementChanged(e);
 
-            if (Control != null)
+            if (Control != null && e.NewElement != null)
             {
                 var EditorView = (TextEditor)e.NewElement;
 
