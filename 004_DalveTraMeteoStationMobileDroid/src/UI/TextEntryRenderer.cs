@@ -35,7 +35,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid.UI
         {
             base.OnElementChanged(e);
 
-            if (Control != null)
+            if (Control != null && e.NewElement != null)
             {
                 // The cast assumes this renderer is only registered for Mobile.UI.TextEntry; any
                 // other Entry type would throw here.
