@@ -21,7 +21,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid.UI
         {
             base.OnElementChanged(e);
 
-            if (ViewGroup != null)
+            if (ViewGroup != null && e.NewElement != null)
             {
                 var boxView = e.NewElement;
                 _normal = new GradientDrawable();
