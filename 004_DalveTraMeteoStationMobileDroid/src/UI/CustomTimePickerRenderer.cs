@@ -25,7 +25,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid.UI
         protected override void OnElementChanged(ElementChangedEventArgs<Xamarin.Forms.TimePicker> e)
         {
             base.OnElementChanged(e);
-            if (Control != null)
+            if (Control != null && e.NewElement != null)
             {
                 // This cast throws if the element is a plain TimePicker, so this renderer must be
                 // registered only for TimeEntry.
