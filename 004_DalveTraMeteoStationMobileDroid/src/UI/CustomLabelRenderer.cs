@@ -22,7 +22,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid.UI
             base.OnElementChanged(e);
             // The initial font is applied here because later changes only arrive through
             // property-change notifications.
-            UpdateFontFace(Element.FontFamily);
+            UpdateFontFace(Element?.FontFamily);
         }
 
         protected override void OnElementPropertyChanged(object sender, ComponentModel.PropertyChangedEventArgs e)
