@@ -31,7 +31,10 @@ namespace DalveTra.MeteoStation.Mobile.Droid.UI
             var textview = (TextView)base.GetView(position, convertView, parent);
             // A null property keeps whatever the inflated layout provided.
             textview.Typeface = Typeface ?? textview.Typeface;
-            textview.TextSize = FontSize ?? textview.TextSize;
+            if (FontSize.HasValue)
+            {
+                textview.TextSize = FontSize.Value;
+            }
             return textview;
         }
 
@@ -39,7 +42,10 @@ namespace DalveTra.MeteoStation.Mobile.Droid.UI
         {
             var textview = (TextView)base.GetDropDownView(position, convertView, parent);
             textview.Typeface = Typeface ?? textview.Typeface;
-            textview.TextSize = FontSize ?? textview.TextSize;
+            if (FontSize.HasValue)
+            {
+                textview.TextSize = FontSize.Value;
+            }
             // Only the drop-down rows get ListColor; the closed view keeps its own background.
             textview.Background = new ColorDrawable(ListColor);
 
