@@ -21,10 +21,11 @@ namespace DalveTra.MeteoStation.Mobile.Droid.UI
         {
             base.OnElementChanged(e);
 
-            if (Control == null)
+            if (e.NewElement != null)
             {
-                // The control is built once from the first element; it is styled without a size
-                // here and restyled when it gets one.
+                // A control is built for each new element, so a reused renderer never shows or
+                // writes to the previous element; it is styled without a size here and restyled
+                // when it gets one.
                 list = new DropDownListControl(Context, e.NewElement);
                 SetNativeControl(list);
                 list.ApplyStyle(e.NewElement);
