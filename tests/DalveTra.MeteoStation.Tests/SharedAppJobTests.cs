@@ -56,6 +56,15 @@ public class CropThresholdTests
         Assert.Contains("- Apples | 6 |", lists.First());
         Assert.Contains("- Apples | 8 |", lists.Last());
     }
+
+    [Fact]
+    public void BuiltInCropThresholdIsShownInTheChosenUnit()
+    {
+        // Rice has no threshold from the server, so the list shows the built-in 15 °C
+        var output = SignedIn.Run("menu", "Settings", "UNITS", "type 1 = °F", "Save", "menu", "Settings", "Growing degree day thresholds");
+
+        Assert.Contains("- Rice | 59 | 95", SignedIn.Screens(output, "CropThresholdListPage").Last());
+    }
 }
 
 public class SensorTableTests
