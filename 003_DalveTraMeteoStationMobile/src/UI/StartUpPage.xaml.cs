@@ -115,7 +115,9 @@ public partial class StartUpPage : BaseContentPage
             }
             else if (tokenResult.Data != null && tokenResult.Data.IsInstallationTokenInvalid == true)
             {
-                await DependencyService.Get<Platform.IWidgetManager>()?.UpdateAll();
+                var widgetManager = DependencyService.Get<Platform.IWidgetManager>();
+                if (widgetManager != null)
+                    await widgetManager.UpdateAll();
 
                 await Extensions.EPage.ReplaceWith<Account.RegisterWizardPage>(this);
             }
