@@ -56,6 +56,13 @@ namespace DalveTra.MeteoStation.Mobile.UI.Grant
         {
             var service = new GrantService(TokenServiceHelper.SessionToken);
             Model = await service.IndexDevices();
+            // A failed request gives no model: the list stays empty and the indicator stops.
+            if (Model == null)
+            {
+                collection = [];
+                MainThread.BeginInvokeOnMainThread(() => StopActivity());
+                return;
+            }
             // ToArray fixes the items once, so the tick state the lazy queries above read stays on
             // the same objects.
             collection = Model.Devices.Select(x => new SelectableListItem<GrantListItemModel>
