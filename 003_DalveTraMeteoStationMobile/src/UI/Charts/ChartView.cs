@@ -429,8 +429,8 @@ namespace DalveTra.MeteoStation.Mobile.UI.Charts
                 token = TokenServiceHelper.SessionToken;
                 // The timestamps use the 14-digit form year, month, day, hour on the 24-hour
                 // clock, minutes and seconds, with no separators.
-                now = o.Now.ToString("yyyyMMddHHmmss").Replace(":", "");
-                center = o.Center.ToString("yyyyMMddHHmmss").Replace(":", "");
+                now = o.Now.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture).Replace(":", "");
+                center = o.Center.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture).Replace(":", "");
                 pointsOnScreen = o.PointsOnScreen;
             }
             public override string ToString()
