@@ -6,8 +6,8 @@ namespace DalveTra.MeteoStation.Tests;
 
 /// <summary>
 /// Jobs of the shared app as a user runs them through the launcher, signed in as the seeded account:
-/// a wizard step's message, the crop thresholds of the settings, the sensor table's days (one class
-/// each, so that they run side by side).
+/// a wizard step's message, the crop thresholds of the settings, the sensor chart's header, the
+/// sensor table's days (one class each, so that they run side by side).
 /// </summary>
 static class SignedIn
 {
@@ -64,6 +64,19 @@ public class CropThresholdTests
         var output = SignedIn.Run("menu", "Settings", "UNITS", "type 1 = °F", "Save", "menu", "Settings", "Growing degree day thresholds");
 
         Assert.Contains("- Rice | 59 | 95", SignedIn.Screens(output, "CropThresholdListPage").Last());
+    }
+}
+
+public class SensorChartTests
+{
+    [Fact]
+    public void SensorChartHeaderShowsTheStationAndTheSensor()
+    {
+        var output = SignedIn.Run("btnList", "Orchard", "Air temperature", "show");
+
+        var chart = SignedIn.Screens(output, "SensorDataChartPage").Last();
+        Assert.Contains("Orchard", chart);
+        Assert.Contains("Air temperature", chart);
     }
 }
 
