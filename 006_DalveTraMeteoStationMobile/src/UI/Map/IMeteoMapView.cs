@@ -27,8 +27,8 @@ namespace DalveTra.MeteoStation.Mobile.UI.Map
     }
 
     /// <summary>
-    /// Markers is 31, which is 1|2|4|8|16, every marker bit. Region values are 256 plus low bits:
-    /// DeviceRegion 257 = 256|1, FieldRegion 258 = 256|2, Regions 259 = 256|1|2.
+    /// Markers is 31, which is 1|2|4|8|16, every marker bit. Region values use bits above the
+    /// marker bits: DeviceRegion 256, FieldRegion 512, Regions 768 = 256|512.
     /// </summary>
     [Flags]
     internal enum MapObjectMask
@@ -39,13 +39,9 @@ namespace DalveTra.MeteoStation.Mobile.UI.Map
         CurrentLocationMarker = 8,
         ProbeMarker = 16,
         Markers = 31,
-        /// <summary>
-        /// 257 shares bit 1 with DeviceMarker, so HasFlag(DeviceMarker) is also true for
-        /// DeviceRegion. Test bit 256 to tell regions from markers.
-        /// </summary>
-        DeviceRegion = 257,
-        FieldRegion = 258,
-        Regions = 259
+        DeviceRegion = 256,
+        FieldRegion = 512,
+        Regions = 768
     }
 
 }
