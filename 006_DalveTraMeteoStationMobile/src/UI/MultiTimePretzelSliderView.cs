@@ -213,9 +213,7 @@ namespace DalveTra.MeteoStation.Mobile.UI
                     // pieces below.
                     if (arc.Contains(start) && arc.Contains(end))
                     {
-                        var sign1 = Math.Sign((end.TotalHours - start.TotalHours));
-                        var sign2 = Math.Sign((arc.EndTime.TotalHours - arc.StartTime.TotalHours));
-                        if (sign1 != sign2)
+                        if (((end - arc.StartTime).TotalHours + 24) % 24 <= ((start - arc.StartTime).TotalHours + 24) % 24)
                         {
                             wrap = true;
                         }
