@@ -96,6 +96,8 @@ namespace DalveTra.MeteoStation.Mobile.UI
 		#region Features
 
 		bool isShown;
+		int pendingTemporaryCount;
+		string originalTitle, originalSubTitle;
 
 		private void Blink()
         {
@@ -125,8 +127,14 @@ namespace DalveTra.MeteoStation.Mobile.UI
 
 		public void BlinkTemporary(string title, string subTitle = null)
         {
-			var previousTitle = Title;
-			var previousSubTitle = SubTitle;
+			if(pendingTemporaryCount++ == 0)
+			{
+				originalTitle = Title;
+				originalSubTitle = SubTitle;
+			}
+
+			var previousTitle = originalTitle;
+			var previousSubTitle = originalSubTitle;
 
 			Title = title;
 			SubTitle = subTitle;
@@ -139,6 +147,8 @@ namespace DalveTra.MeteoStation.Mobile.UI
 
 				Device.BeginInvokeOnMainThread(() =>
 				{
+					pendingTemporaryCount--;
+
 					// Restore only values still equal to what this call set, so a message set
 					// meanwhile is kept. At 7000 ms the 5000 ms hide has already started, so the
 					// text changes back after the fade-out begins.
