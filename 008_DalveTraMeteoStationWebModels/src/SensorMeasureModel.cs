@@ -159,8 +159,8 @@ namespace DalveTra.MeteoStation.Web.Models
 
             switch (type)
             {
-                case (MeasureType)1:
-                case (MeasureType)2:
+                case MeasureType.BatteryVoltage:
+                case MeasureType.SolarPanelVoltage:
                 case MeasureType.WindDirection:
                 case MeasureType.LeafWetness:
                 case MeasureType.AirHumidity:
