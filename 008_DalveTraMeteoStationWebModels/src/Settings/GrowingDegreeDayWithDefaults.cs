@@ -29,7 +29,7 @@ namespace DalveTra.MeteoStation.Web.Models.Settings
                 if (this.Defaults.Crops.TryGetValue((int)cropType, out GrowingDegreeDay.Range range))
                     maximum = range?.Max;
 
-            return maximum ?? 35m;
+            return maximum ?? DefaultMaximum;
         }
 
         /// <summary>
@@ -44,7 +44,7 @@ namespace DalveTra.MeteoStation.Web.Models.Settings
                 if (this.Defaults.Crops.TryGetValue((int)cropType, out GrowingDegreeDay.Range range))
                     minimum = range?.Min;
 
-            return minimum ?? 5m;
+            return minimum ?? DefaultMinimum;
         }
 
         #endregion
