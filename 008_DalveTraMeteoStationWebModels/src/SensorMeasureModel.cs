@@ -219,7 +219,7 @@ namespace DalveTra.MeteoStation.Web.Models
 
             // No aggregation method. The value is ready to be presented
             if (method.GetValueOrDefault() != AggregationMethod.Ignore)
-                value = (decimal?)Math.Round(value.Value, precision, MidpointRounding.AwayFromZero);
+                value = Math.Round(value.Value, precision, MidpointRounding.AwayFromZero);
 
             return value;
         }
