@@ -32,7 +32,7 @@ namespace DalveTra.MeteoStation.Web.Models.Chart
         double unixDate = (startTime - beginningOfTime).TotalMilliseconds;
 
         // The bounds are truncated to int, and Random.Next throws if maxY is below minY.
-        yield return new DataPoint((decimal)unixDate, (decimal)rand.Next((int)minY, (int)maxY));
+        yield return new DataPoint((decimal)unixDate, rand.Next((int)minY, (int)maxY));
       }
     }
   }
