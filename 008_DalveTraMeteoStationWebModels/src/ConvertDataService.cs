@@ -188,11 +188,9 @@ namespace DalveTra.MeteoStation.Web.Models
         {
             foreach (Event evt in events)
             {
-                var measurements = ConvertMeasureInfoModel(evt.Measurements, calibration);
-
                 // Events are changed in place, and the same sequence is returned. A null sequence
                 // throws when it is enumerated.
-                evt.Measurements = measurements;
+                evt.Measurements = ConvertMeasureInfoModel(evt.Measurements, calibration);
             }
 
             return events;
