@@ -26,8 +26,7 @@ namespace DalveTra.MeteoStation.Web.Models.Chart
 
 			// Only the codes are kept, in the order the definitions are enumerated; an empty
 			// sequence gives an empty array.
-			var array = definitions.Select(x => x.Code).ToArray();
-			Codes = array;
+			Codes = definitions.Select(x => x.Code).ToArray();
 		}
 	}
 }
