@@ -393,8 +393,7 @@ namespace DalveTra.MeteoStation.Web.Models.Chart
             if (sensorPort != null)
                 Name += ":" + sensorPort;
 
-            var code = C3DataPoint.GetPropertyCode(measureTypeKey, aggregationMethod, sensorPort, sensorTrait);
-            Code = code;
+            Code = C3DataPoint.GetPropertyCode(measureTypeKey, aggregationMethod, sensorPort, sensorTrait);
 
             IsForecasted = isForecasted;
             BarWidth = barWidth;
