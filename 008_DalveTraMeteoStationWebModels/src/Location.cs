@@ -79,12 +79,10 @@ namespace DalveTra.MeteoStation.Web.Models
         /// </summary>
         public static IEnumerable<Location> MakeCrossLike(Location point)
         {
-            var points = Enumerable.Range(0, 9)
+            return Enumerable.Range(0, 9)
                 .Select(x => new[] { 5e-6M * ((x - 4) % 2), 1e-5M * ((x % 4 - 2) % 2)})
                 .Select(x => new Location(point.Latitude + x[0], point.Longitude + x[1]))
             ;
-
-            return points;
         }
 
 
@@ -95,10 +93,7 @@ namespace DalveTra.MeteoStation.Web.Models
         /// </summary>
         public static IEnumerable<Location> GetDistinctOrCrossLike(IEnumerable<Location> points)
         {
-            var locations = points.Distinct().ToArray();
-
-            return
-                locations;
+            return points.Distinct().ToArray();
         }
 
 
