@@ -138,8 +138,7 @@ namespace DalveTra.MeteoStation.Web.Models
         /// <returns>Null if null</returns>
         public static decimal? RoundValue(decimal? value, MeasureType type, AggregationMethod? method = null, int? unit = null)
         {
-            int precision;
-            return SensorMeasureModel.RoundValue(value: value, type: type, method: method, out precision, unit: unit);
+            return SensorMeasureModel.RoundValue(value: value, type: type, method: method, out _, unit: unit);
         }
 
         /// <summary>
