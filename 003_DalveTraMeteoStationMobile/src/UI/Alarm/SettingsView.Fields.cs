@@ -1,7 +1,7 @@
 namespace DalveTra.MeteoStation.Mobile.UI.Alarm;
 
 /// <summary>
-/// The named elements of the settings view, which InitializeComponent (SettingsView.2) creates in code.
+/// The named elements of the settings view, which InitializeComponent (SettingsView.Layout.cs) creates in code.
 /// </summary>
 public partial class SettingsView
 {
