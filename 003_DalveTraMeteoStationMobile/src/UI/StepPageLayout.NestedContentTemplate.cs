@@ -2,7 +2,7 @@
 #nullable disable
 namespace DalveTra.MeteoStation.Mobile.UI;
 public partial class StepPageLayout : global::Microsoft.Maui.Controls.Grid {
-private sealed partial class et{
+private sealed partial class NestedContentTemplate{
         internal object LoadDataTemplate(){
             global::Microsoft.Maui.Controls.ContentView contentView = new global::Microsoft.Maui.Controls.ContentView
             {
