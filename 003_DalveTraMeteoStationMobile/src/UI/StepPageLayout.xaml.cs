@@ -11,8 +11,7 @@ public partial class StepPageLayout : Grid
         InitializeComponent();
         Children.Add(CreateStepContent());
 
-        // The step's message over the foot of its content, as 006's layout has it (a tap on the
-        // message clears it).
+        // The step's message over the foot of its content (a tap on the message clears it).
         var message = new MessageBlock { Margin = new Thickness(20, 0, 20, 14), VerticalOptions = LayoutOptions.End };
         message.SetBinding(MessageBlock.TextProperty, new Binding("Message", BindingMode.TwoWay, source: RelativeBindingSource.TemplatedParent));
         message.SetBinding(MessageBlock.IsErrorProperty, new Binding("IsMessageError", source: RelativeBindingSource.TemplatedParent));
