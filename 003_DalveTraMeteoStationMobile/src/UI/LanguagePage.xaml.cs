@@ -72,7 +72,7 @@ public partial class LanguagePage : CommonContentPage
             LanguageUtils.SaveLanguageSettings(selected, this.SyncWithServer);
             LanguageUtils.SetLocale(selected, this.SyncWithServer);
 
-            //#306: de manera predeterminada al cambiar idioma usar la siguiente unidad acorde o el país.
+            //de manera predeterminada al cambiar idioma usar la siguiente unidad acorde o el país.
             lastSelectedLanguage = selected;
             lastSelectedLanguage.IsSelected = true;
 
