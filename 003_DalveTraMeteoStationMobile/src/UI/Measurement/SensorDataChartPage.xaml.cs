@@ -25,9 +25,9 @@ public partial class SensorDataChartPage : SensorDataPage
 
     public static readonly BindableProperty PopupOptionsProperty = BindableProperty.Create("PopupOptions", typeof(System.Collections.IEnumerable), typeof(SensorDataChartPage));
 
-    public static readonly BindableProperty ShowTabBarProperty = BindableProperty.Create("ShowTabBar", typeof(bool), typeof(SensorDataChartPage), (object)true);
+    public static readonly BindableProperty ShowTabBarProperty = BindableProperty.Create("ShowTabBar", typeof(bool), typeof(SensorDataChartPage), true);
 
-    public static readonly BindableProperty TabBarHeightProperty = BindableProperty.Create("TabBarHeight", typeof(GridLength), typeof(SensorDataChartPage), (object)new GridLength(48.0));
+    public static readonly BindableProperty TabBarHeightProperty = BindableProperty.Create("TabBarHeight", typeof(GridLength), typeof(SensorDataChartPage), new GridLength(48.0));
 
     private bool isInitialized;
 
