@@ -265,7 +265,7 @@ public partial class SensorDataChartPage : SensorDataPage
         SensorIdentifier[] secondarySensors = Array.Empty<SensorIdentifier>();
         // Wind uses vector data directly only when the user prefers that unit. Otherwise speed is
         // primary and direction is drawn as a secondary series.
-        if ((long)model.MeasureType == 256L || model.MeasureType == MeasureType.Wind)
+        if (model.MeasureType == MeasureType.WindSpeed || model.MeasureType == MeasureType.Wind)
         {
             WindDirectionUnit windDirectionUnit = UserPreferencesService.Instance.UserPreferences.MeasureUnitSettings.WindDirectionUnit;
             if (model.MeasureType == MeasureType.Wind && windDirectionUnit == WindDirectionUnit.Vectorq)
@@ -281,7 +281,7 @@ public partial class SensorDataChartPage : SensorDataPage
                 };
             }
         }
-        else if ((long)model.MeasureType == 128L || (long)model.MeasureType == 134217728L)
+        else if (model.MeasureType == MeasureType.Precipitation || model.MeasureType == MeasureType.PrecipitationProbability)
         {
             primarySensor = new SensorIdentifier(MeasureType.PrecipitationIntensity);
             secondarySensors = new SensorIdentifier[1]
@@ -293,7 +293,7 @@ public partial class SensorDataChartPage : SensorDataPage
         {
             Web.Models.Enum.AggregationMethod? aggregationMethod;
             Web.Models.Enum.AggregationMethod aggregationMethod2;
-            if ((long)model.MeasureType == 512L)
+            if (model.MeasureType == MeasureType.EarthHumidity)
             {
                 primarySensor = new SensorIdentifier(MeasureType.PrecipitationIntensity);
                 aggregationMethod = MeasureModel.AggregationMethod;
@@ -312,7 +312,7 @@ public partial class SensorDataChartPage : SensorDataPage
                     secondarySensors = Enumerable.Range(0, 3).Select((int i) => new SensorIdentifier(MeasureType.EarthTemperature, i)).ToArray();
                 }
             }
-            else if ((long)model.MeasureType == 131072L || (long)model.MeasureType == 65536L || (long)model.MeasureType == 67108864L || (long)model.MeasureType == 1024L)
+            else if (model.MeasureType == MeasureType.SoilSalinity || model.MeasureType == MeasureType.SoilWaterContent || model.MeasureType == MeasureType.WaterTemperature || model.MeasureType == MeasureType.EarthTemperature)
             {
                 aggregationMethod = MeasureModel.AggregationMethod;
                 aggregationMethod2 = Web.Models.Enum.AggregationMethod.None;
@@ -347,7 +347,7 @@ public partial class SensorDataChartPage : SensorDataPage
                     }
                 }
             }
-            else if ((long)model.MeasureType == 8388608L)
+            else if (model.MeasureType == MeasureType.WetBulb)
             {
                 primarySensor = new SensorIdentifier(MeasureType.OED);
                 secondarySensors = new SensorIdentifier[1]
