@@ -182,10 +182,9 @@ public partial class SensorDataChartPage : SensorDataPage
         if (!isInitialized)
         {
             Web.Models.Enum.AggregationMethod? aggregationMethod = MeasureModel.AggregationMethod;
-            Web.Models.Enum.AggregationMethod aggregationMethod2 = Web.Models.Enum.AggregationMethod.None;
             // This is true only when an aggregation method is set and equals None. A null method
             // counts as aggregated, so it falls through to the export check.
-            if ((aggregationMethod.GetValueOrDefault() == aggregationMethod2) & (aggregationMethod != null))
+            if ((aggregationMethod.GetValueOrDefault() == Web.Models.Enum.AggregationMethod.None) & (aggregationMethod != null))
             {
                 DataModeButtonText = "\uF0CE";
                 DataModeButtonCommand = SensorDataPage.DataMode.Table;
@@ -292,15 +291,13 @@ public partial class SensorDataChartPage : SensorDataPage
         else
         {
             Web.Models.Enum.AggregationMethod? aggregationMethod;
-            Web.Models.Enum.AggregationMethod aggregationMethod2;
             if (model.MeasureType == MeasureType.EarthHumidity)
             {
                 primarySensor = new SensorIdentifier(MeasureType.PrecipitationIntensity);
                 aggregationMethod = MeasureModel.AggregationMethod;
-                aggregationMethod2 = Web.Models.Enum.AggregationMethod.None;
                 // Same test as in OnAppearing: only an explicit None charts the single
                 // ground-temperature port of this sensor. Otherwise ports 0 to 2 are all charted.
-                if ((aggregationMethod.GetValueOrDefault() == aggregationMethod2) & (aggregationMethod != null))
+                if ((aggregationMethod.GetValueOrDefault() == Web.Models.Enum.AggregationMethod.None) & (aggregationMethod != null))
                 {
                     secondarySensors = new SensorIdentifier[1]
                     {
@@ -315,8 +312,7 @@ public partial class SensorDataChartPage : SensorDataPage
             else if (model.MeasureType == MeasureType.SoilSalinity || model.MeasureType == MeasureType.SoilWaterContent || model.MeasureType == MeasureType.WaterTemperature || model.MeasureType == MeasureType.EarthTemperature)
             {
                 aggregationMethod = MeasureModel.AggregationMethod;
-                aggregationMethod2 = Web.Models.Enum.AggregationMethod.None;
-                if ((aggregationMethod.GetValueOrDefault() == aggregationMethod2) & (aggregationMethod != null))
+                if ((aggregationMethod.GetValueOrDefault() == Web.Models.Enum.AggregationMethod.None) & (aggregationMethod != null))
                 {
                     primarySensor = new SensorIdentifier(model.MeasureType, model.SensorPort);
                 }
