@@ -321,8 +321,7 @@ public partial class SensorDataChartPage : SensorDataPage
                     // With no CombineWithSensors entry the primary sensor stays null. For
                     // volumetric content that selects the per-depth view instead of the sum or
                     // average view.
-                    SensorIdentifier? sensorIdentifier = model.CombineWithSensors?.FirstOrDefault();
-                    primarySensor = sensorIdentifier;
+                    primarySensor = model.CombineWithSensors?.FirstOrDefault();
                     if (model.MeasureType == MeasureType.SoilWaterContent)
                     {
                         if (primarySensor != null)
@@ -431,21 +430,19 @@ public partial class SensorDataChartPage : SensorDataPage
     {
         // One combined series. Meta carries the aggregation method name, here Sum, that the chart
         // uses for the volumetric series.
-        SensorIdentifier[] array = Enumerable.Repeat(new SensorIdentifier(MeasureType.SoilWaterContent)
+        return Enumerable.Repeat(new SensorIdentifier(MeasureType.SoilWaterContent)
         {
             Meta = Web.Models.Enum.AggregationMethod.Sum.ToString()
         }, 1).ToArray();
-        return array;
     }
 
     private static SensorIdentifier[] GetSoilWaterContentAverage()
     {
         // Same single combined series, with Meta set to Average.
-        SensorIdentifier[] array = Enumerable.Repeat(new SensorIdentifier(MeasureType.SoilWaterContent)
+        return Enumerable.Repeat(new SensorIdentifier(MeasureType.SoilWaterContent)
         {
             Meta = Web.Models.Enum.AggregationMethod.Average.ToString()
         }, 1).ToArray();
-        return array;
     }
 
     protected virtual void tabBar_Command(object sender, CommandEventArgs e)
