@@ -487,9 +487,9 @@ public partial class SensorDataChartPage : SensorDataPage
         // More than four tabs makes the bar scrollable. The holder container is created for one
         // scroll mode, so the bar is recreated only when that mode changes. Otherwise it is
         // cleared and refilled.
-        bool flag = items.Count() > 4;
+        bool isScrollable = items.Count() > 4;
         tabBar?.Children.Clear();
-        if (tabBar == null || flag != tabBar.IsScrollAllowed)
+        if (tabBar == null || isScrollable != tabBar.IsScrollAllowed)
         {
             if (tabBar == null)
             {
@@ -518,12 +518,12 @@ public partial class SensorDataChartPage : SensorDataPage
             // The visibility binds to ShowTabBar on this page, so hiding the tab bar does not need
             // a reference to the current bar instance.
             this.tabBar.SetBinding(VisualElement.IsVisibleProperty, new Binding("ShowTabBar", BindingMode.Default, null, null, null, this));
-            barContainer.Content = TabBarHolder.CreateContainer(this.tabBar, flag, this);
+            barContainer.Content = TabBarHolder.CreateContainer(this.tabBar, isScrollable, this);
         }
         // Example: scrolling on Android gives 20, scrolling on iOS gives 0, and a fixed bar on iOS
         // gives -20 horizontal padding.
         int num = 0;
-        if (flag)
+        if (isScrollable)
         {
             num += 20;
         }
