@@ -522,16 +522,16 @@ public partial class SensorDataChartPage : SensorDataPage
         }
         // Example: scrolling on Android gives 20, scrolling on iOS gives 0, and a fixed bar on iOS
         // gives -20 horizontal padding.
-        int num = 0;
+        int horizontalPadding = 0;
         if (isScrollable)
         {
-            num += 20;
+            horizontalPadding += 20;
         }
         if (DeviceInfo.Platform == DevicePlatform.iOS)
         {
-            num -= 20;
+            horizontalPadding -= 20;
         }
-        Thickness thickness = new Thickness(num, 0.0);
+        Thickness thickness = new Thickness(horizontalPadding, 0.0);
         // The font size comes from the "defaultFormattedTabButton" style setter. If that style
         // does not set it, the property default is used. The resource must exist, or the indexer
         // throws.
