@@ -535,14 +535,14 @@ public partial class SensorDataChartPage : SensorDataPage
         // The font size comes from the "defaultFormattedTabButton" style setter. If that style
         // does not set it, the property default is used. The resource must exist, or the indexer
         // throws.
-        double num2 = (double)((from x in ((Style)Application.Current.Resources["defaultFormattedTabButton"]).Setters
+        double fontSize = (double)((from x in ((Style)Application.Current.Resources["defaultFormattedTabButton"]).Setters
                                 where x.Property.PropertyName == FormattedTabButton.FormattedFontSizeProperty.PropertyName
                                 select x.Value).FirstOrDefault() ?? FormattedTabButton.FormattedFontSizeProperty.DefaultValue);
         foreach (KeyValuePair<string, string> item in items)
         {
             new FormattedString().Spans.Add(new Microsoft.Maui.Controls.Span
             {
-                FontSize = num2,
+                FontSize = fontSize,
                 Text = item.Value
             });
             FormattedTabButton formattedTabButton = new FormattedTabButton
