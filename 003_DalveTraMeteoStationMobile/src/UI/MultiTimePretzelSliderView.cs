@@ -263,13 +263,13 @@ namespace DalveTra.MeteoStation.Mobile.UI
 
                 // The left half (angle above 180) uses an origin shifted by halfEdge, toward the
                 // oval offsets of that side.
-                float lmao = angle <= 180 ? centerX : (9 <= x.Time.TotalHours && x.Time.TotalHours <= 15) ? cxbuttom : cxtope;
+                float originX = angle <= 180 ? centerX : (9 <= x.Time.TotalHours && x.Time.TotalHours <= 15) ? cxbuttom : cxtope;
                 float lud = centerY;
 
                 var startF = angle <= 180 ? (x.Time.TotalHours < 12) ? halfedgesum : rh2 : rh3;
                 startF -= quaterEdge / 2;
 
-                var startX = lmao + radsCos * startF;
+                var startX = originX + radsCos * startF;
                 var startY = lud + radsSin * startF;
                 var startP = new SKPoint((float)startX, (float)startY);
 
@@ -278,7 +278,7 @@ namespace DalveTra.MeteoStation.Mobile.UI
                 // landing on the evening handle at the same angle.
                 var stopFx = (smallerdim / 2) - scaledHalfHandleWidth - (x.Time.TotalHours < 12 ? this.ScaledHandleWidth : 0);
 
-                var stopX = lmao + radsCos * stopFx;
+                var stopX = originX + radsCos * stopFx;
                 var stopY = lud + radsSin * stopFx;
                 var stopP = new SKPoint((float)stopX, (float)stopY);
 
