@@ -264,13 +264,13 @@ namespace DalveTra.MeteoStation.Mobile.UI
                 // The left half (angle above 180) uses an origin shifted by halfEdge, toward the
                 // oval offsets of that side.
                 float originX = angle <= 180 ? centerX : (9 <= x.Time.TotalHours && x.Time.TotalHours <= 15) ? cxbuttom : cxtope;
-                float lud = centerY;
+                float originY = centerY;
 
                 var startF = angle <= 180 ? (x.Time.TotalHours < 12) ? halfedgesum : rh2 : rh3;
                 startF -= quaterEdge / 2;
 
                 var startX = originX + radsCos * startF;
-                var startY = lud + radsSin * startF;
+                var startY = originY + radsSin * startF;
                 var startP = new SKPoint((float)startX, (float)startY);
 
 
@@ -279,7 +279,7 @@ namespace DalveTra.MeteoStation.Mobile.UI
                 var stopFx = (smallerdim / 2) - scaledHalfHandleWidth - (x.Time.TotalHours < 12 ? this.ScaledHandleWidth : 0);
 
                 var stopX = originX + radsCos * stopFx;
-                var stopY = lud + radsSin * stopFx;
+                var stopY = originY + radsSin * stopFx;
                 var stopP = new SKPoint((float)stopX, (float)stopY);
 
                 var paint = x.Code > 1 ? paint34.Color : paint12.Color;
