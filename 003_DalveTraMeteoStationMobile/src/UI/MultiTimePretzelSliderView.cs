@@ -230,11 +230,11 @@ namespace DalveTra.MeteoStation.Mobile.UI
                         end = exCase.Value;
 
                         float startAngle = TimeMarker.GetAngle(start);
-                        float sweepAngle = TimeMarker.GetAngle(end);
+                        float endAngle = TimeMarker.GetAngle(end);
 
                         // Folding the angle to 180 or less makes the sweep always go the shorter
                         // way between the two angles.
-                        var oszu = Math.Abs(startAngle - sweepAngle);
+                        var oszu = Math.Abs(startAngle - endAngle);
                         if (oszu > 180)
                         {
                             oszu = 360 - oszu;
