@@ -234,14 +234,14 @@ namespace DalveTra.MeteoStation.Mobile.UI
 
                         // Folding the angle to 180 or less makes the sweep always go the shorter
                         // way between the two angles.
-                        var oszu = Math.Abs(startAngle - endAngle);
-                        if (oszu > 180)
+                        var sweepAngle = Math.Abs(startAngle - endAngle);
+                        if (sweepAngle > 180)
                         {
-                            oszu = 360 - oszu;
+                            sweepAngle = 360 - sweepAngle;
                         }
 
                         SKPath path = new SKPath();
-                        path.ArcTo(rect, startAngle, oszu, forceMoveTo: false);
+                        path.ArcTo(rect, startAngle, sweepAngle, forceMoveTo: false);
 
                         var paint = x.Key.Code > 1 ? paint34 : paint12;
                         canvas.DrawPath(path, paint);
