@@ -213,8 +213,8 @@ public partial class MainMenu : BaseContentPage
     public Command NewFieldCommand => new Command(async () =>
     {
         // The wizard opens at the last saved map camera position.
-        MeteoMapPageSettingsManager meteoMapSettingsSaqManager = new MeteoMapPageSettingsManager();
-        var cameraView = meteoMapSettingsSaqManager.GetLastSavedCamera();
+        MeteoMapPageSettingsManager meteoMapSettingsManager = new MeteoMapPageSettingsManager();
+        var cameraView = meteoMapSettingsManager.GetLastSavedCamera();
         var page = new DesignWizardPage()
         {
             CameraView = cameraView
