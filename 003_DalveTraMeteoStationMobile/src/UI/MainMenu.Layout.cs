@@ -133,6 +133,6 @@ public partial class MainMenu : BaseContentPage
 
 	private static object Translate(string key)
 	{
-		return ((IMarkupExtension)new TranslateExtension { Text = key }).ProvideValue(null);
+		return new TranslateExtension { Text = key }.ProvideValue(null);
 	}
 }
