@@ -268,7 +268,7 @@ public partial class SettingsView : ScrollView
         if (converter != null)
             extension.Converter = converter;
         extension.Text = text;
-        return ((IMarkupExtension)extension).ProvideValue(null);
+        return extension.ProvideValue(null);
     }
 
     private object FindStaticResource(string key)
