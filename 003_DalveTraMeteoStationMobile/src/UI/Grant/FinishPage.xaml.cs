@@ -26,7 +26,7 @@ namespace DalveTra.MeteoStation.Mobile.UI.Grant
             var labelText = new TranslateExtension() { Text = "DeviceAccessGrantFinishPrompt" };
             var label = new Label
             {
-                Text = (string)((IMarkupExtension)labelText).ProvideValue(null),
+                Text = (string)labelText.ProvideValue(null),
                 HorizontalTextAlignment = TextAlignment.Center,
                 VerticalOptions = LayoutOptions.Center,
                 HorizontalOptions = LayoutOptions.Center
