@@ -159,7 +159,7 @@ namespace DalveTra.MeteoStation.Mobile.UI.Map
 			switch (action)
 			{
 				case NotifyCollectionChangedAction.Add:
-					AddDesignPoints(e.NewItems, e.NewStartingIndex >= 0 ? e.NewStartingIndex : (int?)null);
+					AddDesignPoints(e.NewItems, e.NewStartingIndex >= 0 ? e.NewStartingIndex : null);
 					break;
 				case NotifyCollectionChangedAction.Remove:
 					RemoveDesignPoints(e.OldItems);
@@ -225,7 +225,7 @@ namespace DalveTra.MeteoStation.Mobile.UI.Map
 					var designPoint = item as DesignPoint;
 					AddDesignPoint(designPoint, startingIndex);
 
-					startingIndex = startingIndex == null ? null : (int?)(startingIndex.Value + 1);
+					startingIndex = startingIndex == null ? null : startingIndex.Value + 1;
 				}
 			}
 		}
