@@ -1237,7 +1237,7 @@ public partial class DashboardPage : CommonContentPage
         {
             var measureModel = new MeasureModel(decimal.Zero, item.MeasureType, item.MeasureUnit);
 
-            chart = new SensorDataChartPage(device, (IMeasureModel)measureModel, item.AggregationInterval, profile: item.ChartProfile);
+            chart = new SensorDataChartPage(device, measureModel, item.AggregationInterval, profile: item.ChartProfile);
         }
 
         chart.ForecastProvider = lastForecastProviderID;
