@@ -635,11 +635,11 @@ namespace DalveTra.MeteoStation.Mobile.UI
         }
         private void Log(TimeMarker e)
         {
-            Log((string)$"{e.Time} {e.Code} {e.Angle}");
+            Log($"{e.Time} {e.Code} {e.Angle}");
         }
         private void Log(TimeArc e)
         {
-            Log((string)$"{e.Start.Time}({e.Start.Code})~{e.End.Time}");
+            Log($"{e.Start.Time}({e.Start.Code})~{e.End.Time}");
         }
         private void Log(string message)
         {
