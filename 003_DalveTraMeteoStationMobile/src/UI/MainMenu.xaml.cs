@@ -169,7 +169,7 @@ public partial class MainMenu : BaseContentPage
         });
     }
 
-    private void UpdatePendingAlarmsExactCount(MainMenu app, PendingAlarmsExactCountMessage message)
+    private void UpdatePendingAlarmsExactCount(MainMenu recipient, PendingAlarmsExactCountMessage message)
     {
         var newCountAlarms = message.Count;
         // A negative exact count is clamped to 0 so neither the menu nor the badge ever shows a
@@ -184,7 +184,7 @@ public partial class MainMenu : BaseContentPage
         DependencyService.Get<IBadgeService>().SetNumber(this.PendingAlarmsCount.GetValueOrDefault());
     }
 
-    private void UpdatePendingAlarmsDeltaCount(MainMenu app, PendingAlarmsDeltaCountMessage message)
+    private void UpdatePendingAlarmsDeltaCount(MainMenu recipient, PendingAlarmsDeltaCountMessage message)
     {
         // A message with no Count is ignored, so the count and the badge stay as they were.
         if (message?.Count != null)
@@ -192,7 +192,7 @@ public partial class MainMenu : BaseContentPage
             // Negative deltas lower the count; a result below zero is clamped to 0 by
             // UpdatePendingAlarmsExactCount, so with 3 pending and a delta of -5 the count becomes
             // 0.
-            this.UpdatePendingAlarmsExactCount(app, new PendingAlarmsExactCountMessage(PendingAlarmsCount.GetValueOrDefault() + message.Count.Value));
+            this.UpdatePendingAlarmsExactCount(recipient, new PendingAlarmsExactCountMessage(PendingAlarmsCount.GetValueOrDefault() + message.Count.Value));
         }
     }
 
