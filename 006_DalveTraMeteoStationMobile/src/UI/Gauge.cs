@@ -359,14 +359,14 @@ namespace DalveTra.MeteoStation.Mobile.UI
                 }
             }
 
-            var angleLeftRad = ((double)StartAngle) * (Math.PI / 180);
+            var angleLeftRad = StartAngle * (Math.PI / 180);
             // Screen y grows downward, so sine is subtracted. The left and right points are the
             // arc ends on the outer edge.
             var leftX = center.X + offsetCenter * (float)Math.Cos((float)angleLeftRad);
             var lefty = center.Y - offsetCenter * (float)Math.Sin((float)angleLeftRad);
             var left = new SKPoint(leftX, lefty);
 
-            var angleRightRad = ((double)EndAngle) * (Math.PI / 180);
+            var angleRightRad = EndAngle * (Math.PI / 180);
             var rightX = center.X + offsetCenter * (float)Math.Cos((float)angleRightRad);
             var rightY = center.Y - offsetCenter * (float)Math.Sin((float)angleRightRad);
             var right = new SKPoint(rightX, rightY);
