@@ -84,7 +84,7 @@ namespace DalveTra.MeteoStation.Mobile.Services
 
                     // A single id read still yields a one-element sequence so both paths share the
                     // collection shape.
-                    result = new[] { (CacheModel<T>)await cache.GetObject<CacheModel<T>>(key) };
+                    result = new[] { await cache.GetObject<CacheModel<T>>(key) };
                 }
                 else
                 {
