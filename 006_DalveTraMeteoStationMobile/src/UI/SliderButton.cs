@@ -251,7 +251,7 @@ namespace DalveTra.MeteoStation.Mobile.UI
 				Color = BorderColorSK,
 				IsAntialias = true,
 			};
-			TextFont = new SKFont(DefaultTypeface, (float)fontSize * (float)Density);
+			TextFont = new SKFont(DefaultTypeface, fontSize * (float)Density);
 		}
 
 		#endregion
