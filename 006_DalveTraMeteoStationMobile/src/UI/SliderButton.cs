@@ -1065,8 +1065,7 @@ namespace DalveTra.MeteoStation.Mobile.UI
 			var bottom =
 				(float)(top + (handleRadius + (withPadding ? 0 : HandlePadding)) * 2 * Density);
 
-			var rect = new SKRect(left, top, right, bottom);
-			return rect;
+			return new SKRect(left, top, right, bottom);
 		}
 
 		private SKRect GetRectForPosition(double position, bool withPadding = true)
