@@ -16,8 +16,6 @@ namespace DalveTra.MeteoStation.Mobile.UI.Probe
             /// </summary>
             internal object LoadDataTemplate()
             {
-                RowDefinition rowDefinition;
-                ColumnDefinition columnDefinition;
                 Label labelDate;
                 Label labelHour;
                 Label labelTitle;
@@ -43,18 +41,18 @@ namespace DalveTra.MeteoStation.Mobile.UI.Probe
 
                     RowDefinitions =
                     {
-                        (rowDefinition = new RowDefinition {Height = (GridLength) new GridLengthTypeConverter().ConvertFromInvariantString("30")}),
-                        (rowDefinition = new RowDefinition {Height = (GridLength) new GridLengthTypeConverter().ConvertFromInvariantString("15")}),
-                        (rowDefinition = new RowDefinition {Height = (GridLength) new GridLengthTypeConverter().ConvertFromInvariantString("15")}),
-                        (rowDefinition = new RowDefinition {Height = (GridLength) new GridLengthTypeConverter().ConvertFromInvariantString("30")})
+                        new RowDefinition {Height = (GridLength) new GridLengthTypeConverter().ConvertFromInvariantString("30")},
+                        new RowDefinition {Height = (GridLength) new GridLengthTypeConverter().ConvertFromInvariantString("15")},
+                        new RowDefinition {Height = (GridLength) new GridLengthTypeConverter().ConvertFromInvariantString("15")},
+                        new RowDefinition {Height = (GridLength) new GridLengthTypeConverter().ConvertFromInvariantString("30")}
                     },
 
                     ColumnDefinitions =
                     {
-                        (columnDefinition = new ColumnDefinition {Width = (GridLength) new GridLengthTypeConverter().ConvertFromInvariantString("80")}),
-                        (columnDefinition = new ColumnDefinition {Width = (GridLength) new GridLengthTypeConverter().ConvertFromInvariantString("*")}),
-                        (columnDefinition = new ColumnDefinition {Width = (GridLength) new GridLengthTypeConverter().ConvertFromInvariantString("55")}),
-                        (columnDefinition = new ColumnDefinition {Width = (GridLength) new GridLengthTypeConverter().ConvertFromInvariantString("22")})
+                        new ColumnDefinition {Width = (GridLength) new GridLengthTypeConverter().ConvertFromInvariantString("80")},
+                        new ColumnDefinition {Width = (GridLength) new GridLengthTypeConverter().ConvertFromInvariantString("*")},
+                        new ColumnDefinition {Width = (GridLength) new GridLengthTypeConverter().ConvertFromInvariantString("55")},
+                        new ColumnDefinition {Width = (GridLength) new GridLengthTypeConverter().ConvertFromInvariantString("22")}
                     }
                 };
                 {
