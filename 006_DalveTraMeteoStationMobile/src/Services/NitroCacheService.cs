@@ -228,10 +228,10 @@ namespace DalveTra.MeteoStation.Mobile.Services
             // null, nothing is cached.
             if ((recommendation.FieldID ?? request.FieldID) is int fieldID)
             {
-                var cbod = await ReadCacheOrDefaultAsync<ProbeLocation>(fieldID.ToString());
+                var cachedLocations = await ReadCacheOrDefaultAsync<ProbeLocation>(fieldID.ToString());
                 // If this field is already cached, the recommendation is merged into it. Otherwise
                 // a new one-recommendation location is built from the request.
-                if (cbod?.Data is IEnumerable<ProbeLocation> data && data.Any())
+                if (cachedLocations?.Data is IEnumerable<ProbeLocation> data && data.Any())
                 {
                     var location = data.First();
                     MergeLocation(location, request, recommendation, match);
