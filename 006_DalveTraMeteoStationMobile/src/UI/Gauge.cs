@@ -363,8 +363,8 @@ namespace DalveTra.MeteoStation.Mobile.UI
             // Screen y grows downward, so sine is subtracted. The left and right points are the
             // arc ends on the outer edge.
             var leftX = center.X + offsetCenter * (float)Math.Cos((float)angleLeftRad);
-            var lefty = center.Y - offsetCenter * (float)Math.Sin((float)angleLeftRad);
-            var left = new SKPoint(leftX, lefty);
+            var leftY = center.Y - offsetCenter * (float)Math.Sin((float)angleLeftRad);
+            var left = new SKPoint(leftX, leftY);
 
             var angleRightRad = EndAngle * (Math.PI / 180);
             var rightX = center.X + offsetCenter * (float)Math.Cos((float)angleRightRad);
