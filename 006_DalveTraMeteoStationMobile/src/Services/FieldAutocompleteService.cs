@@ -16,9 +16,7 @@ namespace DalveTra.MeteoStation.Mobile.Services
         /// </summary>
         public async Task<IEnumerable<IDataObject>> Query(string query)
         {
-            var res1 = (await Mock()).Data;
-
-            return res1.Select(x => new DataObject { ID = string.Empty, Text = x });
+            return (await Mock()).Data.Select(x => new DataObject { ID = string.Empty, Text = x });
         }
 
         /// <summary>
@@ -26,9 +24,7 @@ namespace DalveTra.MeteoStation.Mobile.Services
         /// </summary>
         private async Task<StatusModel<ObservableCollection<string>>> Mock()
         {
-            var res = new StatusModel<ObservableCollection<string>> { Success = true, Data = new ObservableCollection<string> { "tuk", "tam" } };
-
-            return res;
+            return new StatusModel<ObservableCollection<string>> { Success = true, Data = new ObservableCollection<string> { "tuk", "tam" } };
         }
     }
 }
