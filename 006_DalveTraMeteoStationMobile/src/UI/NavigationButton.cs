@@ -20,8 +20,8 @@ namespace DalveTra.MeteoStation.Mobile.UI
 
         public NavigationButton()
         {
-            WidthRequest = 54;
-            HeightRequest = 54;
+            WidthRequest = DefaultWidth;
+            HeightRequest = DefaultHeight;
         }
     }
 }
