@@ -127,11 +127,11 @@ namespace DalveTra.MeteoStation.Mobile.Models.Probe
                         text = string.Format(Localization.Text.Nitro.YieldRangeBetweenTemplate, (int)LowerBoundary, (int)UpperBoundary);
                     }
                 }
-                else if (LowerBoundary is double lower0)
+                else if (LowerBoundary is double)
                 {
                     text = string.Format(Localization.Text.Nitro.YieldRangeAboveTemplate, (int)LowerBoundary);
                 }
-                else if (UpperBoundary is double upper1)
+                else if (UpperBoundary is double)
                 {
                     text = string.Format(Localization.Text.Nitro.YieldRangeUpToTemplate, (int)UpperBoundary);
                 }
