@@ -26,11 +26,11 @@ namespace DalveTra.MeteoStation.Mobile.UI.Probe
             this.cardTapSink.GestureRecognizers.Add(tapGestureRecognizer);
 
             // Card cross tap
-            var tapGestureRecognizer2 = new TapGestureRecognizer();
+            var tapGestureRecognizerCross = new TapGestureRecognizer();
             // crossTapSink comes after cardTapSink in the XAML, so it lies on top and takes taps
             // on the cross.
-            tapGestureRecognizer2.Tapped += this.CardCross_Tap;
-            this.crossTapSink.GestureRecognizers.Add(tapGestureRecognizer2);
+            tapGestureRecognizerCross.Tapped += this.CardCross_Tap;
+            this.crossTapSink.GestureRecognizers.Add(tapGestureRecognizerCross);
         }
 
         private async void CardCross_Tap(object sender, EventArgs e)
