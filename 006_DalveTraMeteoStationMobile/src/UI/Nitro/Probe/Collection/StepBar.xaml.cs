@@ -165,12 +165,12 @@ namespace DalveTra.MeteoStation.Mobile.UI.Nitro.Probe.Collection
                 var cursorWidth = GetGridLength(oldWidthCursor.Value + progress * diff);
                 view.ColumnDefinitions[1].Width = cursorWidth;
             }
-            var width0 = GetGridLength(transitionalWidth);
+            var completeWidth = GetGridLength(transitionalWidth);
             // This reads column 1 after it has been written above, so the cursor width must be set
             // first.
-            var width2 = GetGridLength(newTotal - transitionalWidth - view.ColumnDefinitions[1].Width.Value);
-            view.ColumnDefinitions[0].Width = width0;
-            view.ColumnDefinitions[2].Width = width2;
+            var emptyWidth = GetGridLength(newTotal - transitionalWidth - view.ColumnDefinitions[1].Width.Value);
+            view.ColumnDefinitions[0].Width = completeWidth;
+            view.ColumnDefinitions[2].Width = emptyWidth;
         }
 
         private static Animation GetColorAnimation(Action<Color> callback, Color start, Color end)
