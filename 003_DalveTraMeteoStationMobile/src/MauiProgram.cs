@@ -14,10 +14,10 @@ namespace DalveTra.MeteoStation.Mobile;
 public static class MauiProgram
 {
     /// <summary>
-    /// Despite its name, postBuild runs before the handlers are registered and before Build, so it
-    /// can still change the builder.
+    /// configureBuilder runs before the handlers are registered and before Build, so it can still
+    /// change the builder.
     /// </summary>
-    public static MauiApp CreateMauiApp(Action<MauiAppBuilder> postBuild = null)
+    public static MauiApp CreateMauiApp(Action<MauiAppBuilder> configureBuilder = null)
     {
         var builder = MauiApp.CreateBuilder();
         builder
@@ -31,9 +31,9 @@ public static class MauiProgram
             builder.UseMauiCommunityToolkitMediaElement();
         }
 
-        if (postBuild != null)
+        if (configureBuilder != null)
         {
-            postBuild(builder);
+            configureBuilder(builder);
         }
 
         builder.ConfigureMauiHandlers(ConfigureMauiHandlers);
