@@ -13,6 +13,6 @@ namespace DalveTra.MeteoStation.Mobile.Platform
         /// <summary>
         /// Returns directly, not a Task. The result carries the fix together with its time.
         /// </summary>
-        TimestampedItem<LatLngPosition> GetLastKnownLocationAsync();
+        TimestampedItem<LatLngPosition> GetLastKnownLocation();
     }
 }

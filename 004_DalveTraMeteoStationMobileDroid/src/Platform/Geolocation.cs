@@ -72,10 +72,10 @@ namespace DalveTra.MeteoStation.Mobile.Droid.Platform
         }
 
         /// <summary>
-        /// Despite its name this method is synchronous; it returns null when there is no manager or
+        /// This method is synchronous; it returns null when there is no manager or
         /// no provider has a fix.
         /// </summary>
-        public TimestampedItem<LatLngPosition> GetLastKnownLocationAsync()
+        public TimestampedItem<LatLngPosition> GetLastKnownLocation()
         {
             if (locationManager != null)
             {

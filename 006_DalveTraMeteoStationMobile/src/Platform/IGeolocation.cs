@@ -17,8 +17,8 @@ namespace DalveTra.MeteoStation.Mobile.Platform
         event EventHandler PermissionDenied;
 
         /// <summary>
-        /// Despite the Async name, this returns synchronously with a timestamped position.
+        /// This returns synchronously with a timestamped position.
         /// </summary>
-        TimestampedItem<LatLngPosition> GetLastKnownLocationAsync();
+        TimestampedItem<LatLngPosition> GetLastKnownLocation();
     }
 }

@@ -547,7 +547,7 @@ public partial class MapPage : StepView
     {
         if (this.map is not null)
         {
-            var location = geolocationService.GetLastKnownLocationAsync();
+            var location = geolocationService.GetLastKnownLocation();
 
             if (location?.Data is not null)
             {
@@ -636,7 +636,7 @@ public partial class MapPage : StepView
     {
         if (this.map?.CameraView is not null)
         {
-            var location = this.geolocationService.GetLastKnownLocationAsync()?.Data;
+            var location = this.geolocationService.GetLastKnownLocation()?.Data;
             if (location is not null)
             {
                 var locationItem = new Location(location.Latitude, location.Longitude);

@@ -72,7 +72,7 @@ namespace DalveTra.MeteoStation.Nitro.Services.Nitro
 		/// </summary>
 		public Task<TimestampedItem<PositionRecord>> ReadAsync()
 		{
-			var last = geolocation.GetLastKnownLocationAsync();
+			var last = geolocation.GetLastKnownLocation();
 			if (last?.Data == null)
 			{
 				return Task.FromResult<TimestampedItem<PositionRecord>>(null);
