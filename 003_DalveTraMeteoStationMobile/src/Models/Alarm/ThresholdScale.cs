@@ -264,10 +264,10 @@ public class ThresholdScale : INotifyPropertyChanged
 
         bool oldValueSet = items[index].HasValue;
         bool newValueSet = value.HasValue;
-        // valueWasSet means the value was cleared; valueWasSetted means it was set where there was
-        // none.
-        bool valueWasSet = oldValueSet && !newValueSet;
-        bool valueWasSetted = !oldValueSet && newValueSet;
+        // valueWasCleared means the value was cleared; valueWasNewlySet means it was set where there
+        // was none.
+        bool valueWasCleared = oldValueSet && !newValueSet;
+        bool valueWasNewlySet = !oldValueSet && newValueSet;
 
         // 3 for six items, so indexes 1 and 2 are the low side and 3 and 4 the high side.
         var middle = items.Length / 2;
@@ -281,8 +281,8 @@ public class ThresholdScale : INotifyPropertyChanged
         for (int i = index - 1; i > 0; i--)
         {
             bool isSameSide = (i >= middle) == (index >= middle);
-            bool updateValue = items[i] > value || (valueWasSet && isSameSide && i < middle && items[i].HasValue) ||
-                               (valueWasSetted && isSameSide && i >= middle && !items[i].HasValue);
+            bool updateValue = items[i] > value || (valueWasCleared && isSameSide && i < middle && items[i].HasValue) ||
+                               (valueWasNewlySet && isSameSide && i >= middle && !items[i].HasValue);
             if (!updateValue) continue;
             items[i] = value;
             UpdateThreshold(i, value);
@@ -292,8 +292,8 @@ public class ThresholdScale : INotifyPropertyChanged
         for (int i = index + 1; i < items.Length - 1; i++)
         {
             bool isSameSide = (i >= middle) == (index >= middle);
-            bool updateValue = items[i] < value || (valueWasSet && isSameSide && i >= middle && items[i].HasValue) ||
-                               (valueWasSetted && isSameSide && i < middle && !items[i].HasValue);
+            bool updateValue = items[i] < value || (valueWasCleared && isSameSide && i >= middle && items[i].HasValue) ||
+                               (valueWasNewlySet && isSameSide && i < middle && !items[i].HasValue);
             if (!updateValue) continue;
             items[i] = value;
             UpdateThreshold(i, value);
