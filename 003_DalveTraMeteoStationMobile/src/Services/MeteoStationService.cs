@@ -61,8 +61,8 @@ internal class MeteoStationService : BaseService
     {
         if (date != null)
         {
-            var encodedStart = WebUtility.UrlEncode(date.Value.ToString("yyyyMMddHHmmss", AppResources.Culture));
-            return $"&{key}={encodedStart}";
+            var encodedDate = WebUtility.UrlEncode(date.Value.ToString("yyyyMMddHHmmss", AppResources.Culture));
+            return $"&{key}={encodedDate}";
         }
 
         return string.Empty;
