@@ -292,14 +292,14 @@ namespace DalveTra.MeteoStation.Mobile.Models.Measurement
 
                         if (dictionary is not null)
                         {
-                            var add = dictionary.Where(x => x.Value.HasValue);
+                            var knownDepths = dictionary.Where(x => x.Value.HasValue);
 
-                            soilArea = add.
+                            soilArea = knownDepths.
                                 Select(x => x.Value).
                                 OrderBy(x => x!.Value).
                                 LastOrDefault();
 
-                            var count = add.Count();
+                            var count = knownDepths.Count();
                             if (soilArea.HasValue &&
                                 count > 0)
                             {
