@@ -221,7 +221,7 @@ namespace DalveTra.MeteoStation.Mobile.Models.Measurement
 
                     decimal? soilArea = null;
 
-                    if (AggregationMethod == 0)
+                    if (AggregationMethod == Web.Models.Enum.AggregationMethod.None)
                     {
                         switch (MeasureType)
                         {
