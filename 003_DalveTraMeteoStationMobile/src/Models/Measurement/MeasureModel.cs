@@ -349,7 +349,7 @@ namespace DalveTra.MeteoStation.Mobile.Models.Measurement
             string? GetDescription()
             {
                 int? sensorPort = this.MeasureType != MeasureType.AlarmState ?
-                    this.SensorPort : (int?) null;
+                    this.SensorPort : null;
 
                 string[] descriptions = (new string[] {
                     this.MeasureTypeText,
@@ -630,7 +630,7 @@ namespace DalveTra.MeteoStation.Mobile.Models.Measurement
             var trait = GetDefaultTrait(measurementType);
 
             return otherKey?.Equals(
-                GetImageKey(measurementType, (decimal?)default, trait),
+                GetImageKey(measurementType, default, trait),
                 StringComparison.CurrentCultureIgnoreCase) == true;
         }
 
