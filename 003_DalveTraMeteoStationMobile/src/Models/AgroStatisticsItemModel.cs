@@ -328,7 +328,7 @@ namespace DalveTra.MeteoStation.Mobile.Models
                 }
             }
             // This group has no date range header.
-            groups.Add(new AgroStatisticsGroupModel("Walter", (DateRangeModel?)null, walter));
+            groups.Add(new AgroStatisticsGroupModel("Walter", null, walter));
 
             // -> Forecast
 
@@ -342,7 +342,7 @@ namespace DalveTra.MeteoStation.Mobile.Models
                 forecast.Add(GetPrecipitationExpected(model, precipitationUnit));
             }
             // The forecast group has an empty title and no date range.
-            groups.Add(new AgroStatisticsGroupModel(string.Empty, (DateRangeModel?)null, forecast));
+            groups.Add(new AgroStatisticsGroupModel(string.Empty, null, forecast));
 
             return groups;
         }
