@@ -194,7 +194,7 @@ public static class EListView
         //handle nested items
         else if (item is IEnumerable enumerable)
         {
-            foreach (var x in (enumerable as IEnumerable))
+            foreach (var x in enumerable)
             {
                 AssignContextHelp(x, tapCommand, helpCommand);
             }
