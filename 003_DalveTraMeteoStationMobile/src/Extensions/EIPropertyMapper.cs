@@ -14,7 +14,7 @@ public static class EIPropertyMapper
     {
         foreach (var key in appendedMapper.GetKeys())
         {
-            var mapping = ((IPropertyMapper)appendedMapper).GetProperty(key);
+            var mapping = appendedMapper.GetProperty(key);
             propertyMapper.AppendToMapping(key, mapping);
         }
     }
