@@ -186,7 +186,7 @@ namespace DalveTra.MeteoStation.Web.Models
                 return calibratedVarieties.Contains(variety.ToString());
             }
 
-            return (int)variety != 0;
+            return variety != CropVariety.Unspecified;
         }
 
         /// <summary>
