@@ -63,8 +63,7 @@ namespace DalveTra.MeteoStation.Utility.Geometry
             {
                 return new double[] { line2StartX, eq1.First() * line2StartX + eq1.Last() };
             }
-            var result = GetLinePointIntersection(eq1, eq2, equalityTolerance);
-            return result;
+            return GetLinePointIntersection(eq1, eq2, equalityTolerance);
         }
 
         private static double[]? GetLinePointIntersection(double[] eq1, double[] eq2, double equalityTolerance = 0.000001)
