@@ -39,8 +39,7 @@ namespace DalveTra.MeteoStation.Utility.Geometry
                 var third = (decimal)Math.Sqrt((double)second.Value);
                 var forth = first + third;
 
-                var result = temp * forth;
-                return result;
+                return temp * forth;
             }
 
             return null;
