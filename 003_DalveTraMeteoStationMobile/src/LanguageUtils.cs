@@ -113,8 +113,7 @@ namespace DalveTra.MeteoStation.Mobile
             var culture = System.Convert.ToString(localStorage.Load(KEY_LOCALE));
             // Exact, case-sensitive match. Returns null when the stored value matches no listed
             // culture, and otherwise returns a copy rather than the static entry.
-            var lang = LanguagesArray.FirstOrDefault(x => x.Culture == culture);
-            return lang;
+            return LanguagesArray.FirstOrDefault(x => x.Culture == culture);
         }
 
         public static void SetLocale(Language lang, bool sendUpdateNotification = false)
