@@ -16,8 +16,7 @@ namespace DalveTra.MeteoStation.Mobile.Converters
             {
                 // The time is put on a fixed date only so it can be formatted with the culture's
                 // short time pattern. A span of a day or more rolls over, so 25:30 shows as 01:30.
-                var formattedTime = new DateTimeOffset(new DateTime(1, 1, 1).Add(nullableTimespanValue.Value), TimeSpan.Zero).ToString(culture.DateTimeFormat.ShortTimePattern);
-                return formattedTime;
+                return new DateTimeOffset(new DateTime(1, 1, 1).Add(nullableTimespanValue.Value), TimeSpan.Zero).ToString(culture.DateTimeFormat.ShortTimePattern);
             }
             // Null passes through unchanged.
             return value;
