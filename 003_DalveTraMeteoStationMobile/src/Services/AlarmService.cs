@@ -152,16 +152,14 @@ class AlarmService : BaseService
 
         // The full response is returned rather than its Data, so callers can read the status of
         // the acknowledgement itself.
-        var response = await PostAsync<Settings>(Urls.Alarm_Attend, triggerID);
-        return response;
+        return await PostAsync<Settings>(Urls.Alarm_Attend, triggerID);
     }
 
     public async Task<StatusModel> AttendAll()
     {
         InvalidateIndexCache(DeviceID);
 
-        var response = await PostAsync<IEnumerable<DeviceAlarm>>(Urls.Alarm_AttendAll, DeviceID);
-        return response;
+        return await PostAsync<IEnumerable<DeviceAlarm>>(Urls.Alarm_AttendAll, DeviceID);
     }
 
     public void InvalidateAlarmCache(int id)
