@@ -149,12 +149,11 @@ namespace DalveTra.MeteoStation.Mobile.Services
             var commonSettings = GetDefaultCommonSettingsModel();
             var measureUnitSettings = GetDefaultMeasureUnitSettingsModel();
 
-            UserPreferences result = new UserPreferences
+            return new UserPreferences
             {
                 MeasureUnitSettings = measureUnitSettings,
                 CommonSettings = commonSettings
             };
-            return result;
         }
 
         private static MeasureUnitSettingsModel GetDefaultMeasureUnitSettingsModel()
@@ -186,13 +185,11 @@ namespace DalveTra.MeteoStation.Mobile.Services
             // year.
             var endOfLastGrowingSeasonDate = seedingDate.AddMonths(-1).AddDays(-1);
 
-            var result = new CommonSettingsModel
+            return new CommonSettingsModel
             {
                 EndOfLastGrowingSeasonDate = new DateTimeOffset(endOfLastGrowingSeasonDate),
                 SeedingDate = new DateTimeOffset(seedingDate)
             };
-
-            return result;
         }
 
         public string GetMeasureUnit(MeasureType measureType)
@@ -211,8 +208,7 @@ namespace DalveTra.MeteoStation.Mobile.Services
                 case MeasureType.DewPoint:
                 case MeasureType.WetBulb:
                     // All temperature types share the single TemperatureUnit setting.
-                    TemperatureUnit TMTUnit = measureUnitSettings.TemperatureUnit;
-                    return GetUnitOrDefault(MeasureUnits.Instance.TemperatureUnits, TMTUnit, UserPreferences.DefaultTemperatureUnit);
+                    return GetUnitOrDefault(MeasureUnits.Instance.TemperatureUnits, measureUnitSettings.TemperatureUnit, UserPreferences.DefaultTemperatureUnit);
                 case MeasureType.AirHumidity:
                 case MeasureType.RelativeHumidityMin:
                 case MeasureType.RelativeHumidityMax:
@@ -243,8 +239,7 @@ namespace DalveTra.MeteoStation.Mobile.Services
                     return MeasureUnits.Instance.Units[measureType];
                 case MeasureType.TemperatureMixed:
                 case MeasureType.SoilTemperatureMixed:
-                    TemperatureUnit TMUnit = measureUnitSettings.TemperatureUnit;
-                    return GetUnitOrDefault(MeasureUnits.Instance.TemperatureUnits, TMUnit, UserPreferences.DefaultTemperatureUnit);
+                    return GetUnitOrDefault(MeasureUnits.Instance.TemperatureUnits, measureUnitSettings.TemperatureUnit, UserPreferences.DefaultTemperatureUnit);
                 case MeasureType.WaterContent:
                     return MeasureUnits.Instance.Units[measureType];
                 case MeasureType.LeafWetness:
