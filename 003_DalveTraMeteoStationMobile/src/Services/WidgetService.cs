@@ -637,7 +637,7 @@ public class WidgetService
             .Select(x => MeasureModel.FromSensorMeasureModel(x, convertor.MeasureUnitSettings))
             .ToArray();
 
-        var model = new ForecastTextModel
+        return new ForecastTextModel
         {
             Time = item.Time,
             Image = item.Image,
@@ -662,8 +662,6 @@ public class WidgetService
                 MeasureType.WindSpeed,
                 convertor.MeasureUnitSettings)
         };
-
-        return model;
     }
 
     //==== NESTED TYPES ========================================================
