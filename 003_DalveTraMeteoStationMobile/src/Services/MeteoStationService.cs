@@ -94,9 +94,7 @@ internal class MeteoStationService : BaseService
             measuresUrl += $"&forecastProvider={forecastProvider}";
         }
 
-        var serviceResult = await GetAsync<AgroStatistics>(measuresUrl, true);
-
-        return serviceResult;
+        return await GetAsync<AgroStatistics>(measuresUrl, true);
     }
 
     public async Task<StatusModel<IList<KeyValuePair<DateTimeOffset, MeasureModel>>>> GetMeasuresForTable(
@@ -156,8 +154,6 @@ internal class MeteoStationService : BaseService
             measuresUrl += $"&trait={sensor.Meta}";
         }
 
-        var serviceResult = await GetAsync<List<MeasureInfoModel>>(measuresUrl, true);
-
-        return serviceResult;
+        return await GetAsync<List<MeasureInfoModel>>(measuresUrl, true);
     }
 }
