@@ -19,7 +19,7 @@ namespace DalveTra.MeteoStation.Web.Models
         {
             var cropType = CropVarietyDefinition.GetCropType(variety);
             var isCalibrated = IsCalibrated(variety);
-            var definition = new CropVarietyDefinition
+            return new CropVarietyDefinition
             {
                 LocalizedName = GetLocalizedName(variety),
                 InternationalName = GetLocalizedName(variety, CultureInfo.InvariantCulture),
@@ -29,13 +29,11 @@ namespace DalveTra.MeteoStation.Web.Models
                 Variety = variety,
                 IsCalibrated = isCalibrated,
             };
-
-            return definition;
         }
 
         public static CropVarietyDefinition GetDefinition(CropType type, CropVariety variety, bool isCalibrated)
         {
-            var definition = new CropVarietyDefinition
+            return new CropVarietyDefinition
             {
                 LocalizedName = GetLocalizedName(variety),
                 InternationalName = GetLocalizedName(variety, CultureInfo.InvariantCulture),
@@ -45,8 +43,6 @@ namespace DalveTra.MeteoStation.Web.Models
                 Variety = variety,
                 IsCalibrated = isCalibrated,
             };
-
-            return definition;
         }
 
         /// <summary>
@@ -86,7 +82,7 @@ namespace DalveTra.MeteoStation.Web.Models
             var type = CropType.None;
             var variety = CropVariety.Custom;
             var isCalibrated = false;
-            var definition = new CropVarietyDefinition
+            return new CropVarietyDefinition
             {
                 LocalizedName = GetLocalizedName(variety),
                 InternationalName = GetLocalizedName(variety, CultureInfo.InvariantCulture),
@@ -97,8 +93,6 @@ namespace DalveTra.MeteoStation.Web.Models
                 IsCalibrated = isCalibrated,
                 IsNew = true,
             };
-
-            return definition;
         }
 
         public static CropVarietyDefinition Parse(string varietyName)
