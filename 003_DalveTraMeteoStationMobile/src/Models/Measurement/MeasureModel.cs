@@ -162,9 +162,7 @@ namespace DalveTra.MeteoStation.Mobile.Models.Measurement
                                 numberOfSegments * 2);
 
                         var direction = ConvertDataService.CardinalWindDirections[index];
-                        var key = $"WindDirection{direction}";
-
-                        return key;
+                        return $"WindDirection{direction}";
                     }
                 }
 
