@@ -76,10 +76,10 @@ namespace DalveTra.MeteoStation.Utility.Geometry
             }
 
             // Solves m1*x + b1 = m2*x + b2 for x; for example y=x and y=-x+2 give x=1, y=1.
-            var k = (eq2.Last() - eq1.Last()) / (eq1.First() - eq2.First());
-            var b = eq1.First() * k + eq1.Last();
+            var x = (eq2.Last() - eq1.Last()) / (eq1.First() - eq2.First());
+            var y = eq1.First() * x + eq1.Last();
 
-            return new double[] { k, b };
+            return new double[] { x, y };
         }
 
         public static bool IsValueBetween(double value, double boudnaryA, double boundaryB)
