@@ -413,36 +413,36 @@ public class WidgetService
         {
             List<ForecastModel> forecasts = new();
 
-            foreach (var key in x.Forecast?.Items!)
+            foreach (var forecastItem in x.Forecast?.Items!)
             {
                 var forecast = new ForecastModel();
 
-                forecast.Time = key.TimeSpanTitle;
+                forecast.Time = forecastItem.TimeSpanTitle;
                 forecast.Image = MeasureModel.GetImageKey(MeasureType.PredictionCode,
-                    key.GetSensorMeasureModel(MeasureType.PredictionCode)?.Value);
+                    forecastItem.GetSensorMeasureModel(MeasureType.PredictionCode)?.Value);
 
                 // AirTemperature
-                var airTemperatureMax = key.GetSensorMeasureModel(MeasureType.AirTemperature, AggregationMethod.Max);
+                var airTemperatureMax = forecastItem.GetSensorMeasureModel(MeasureType.AirTemperature, AggregationMethod.Max);
                 if (airTemperatureMax != null)
                 {
                     var measure = MeasureModel.FromSensorMeasureModel(airTemperatureMax, settings);
                     forecast.AirTemperatureMax = measure?.Value;
                 }
-                var airTemperatureMin = key.GetSensorMeasureModel(MeasureType.AirTemperature, AggregationMethod.Min);
+                var airTemperatureMin = forecastItem.GetSensorMeasureModel(MeasureType.AirTemperature, AggregationMethod.Min);
                 if (airTemperatureMin != null)
                 {
                     var measure = MeasureModel.FromSensorMeasureModel(airTemperatureMin, settings);
                     forecast.AirTemperatureMin = measure?.Value;
                 }
                 // Precipitation
-                var precipitation = key.GetSensorMeasureModel(MeasureType.Precipitation);
+                var precipitation = forecastItem.GetSensorMeasureModel(MeasureType.Precipitation);
                 if (precipitation != null)
                 {
                     var measure = MeasureModel.FromSensorMeasureModel(precipitation, settings);
                     forecast.Precipitation = measure?.Value;
                 }
                 // WindSpeed
-                var windSpeed = key.GetSensorMeasureModel(MeasureType.WindSpeed);
+                var windSpeed = forecastItem.GetSensorMeasureModel(MeasureType.WindSpeed);
                 if (windSpeed != null)
                 {
                     var measure = MeasureModel.FromSensorMeasureModel(windSpeed, settings);
