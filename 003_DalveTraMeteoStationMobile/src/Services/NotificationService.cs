@@ -30,10 +30,9 @@ internal class NotificationService : BaseService
             if (lastRefresh != null && DateTime.UtcNow >= lastRefresh)
             {
                 TimeSpan? sinceLastRefresh = (DateTime.UtcNow - lastRefresh);
-                var expiryLimit = refreshExpiry;
                 // Stale only when more than 18 hours have passed since the last successful
                 // refresh.
-                return sinceLastRefresh > expiryLimit;
+                return sinceLastRefresh > refreshExpiry;
             }
 
             return true;
@@ -46,8 +45,7 @@ internal class NotificationService : BaseService
         try
         {
             // Read failures leave the list empty, so every notice from the server is returned.
-            var old = await cache.GetObject<List<int>>(NotificationUtils.NOTIFICATIONS_KEY);
-            oldNotifications = old;
+            oldNotifications = await cache.GetObject<List<int>>(NotificationUtils.NOTIFICATIONS_KEY);
         }
         catch (Exception ex)
         {
