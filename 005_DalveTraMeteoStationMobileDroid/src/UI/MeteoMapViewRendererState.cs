@@ -29,8 +29,8 @@ internal static class MeteoMapViewRendererState
         if (element != null)
         {
             // Keys differ per page type, so each page restores its own map camera state.
-            var xx = element.GetPage()?.GetType()?.Name;
-            return $"{mapSaveStateKey}_{xx}";
+            var pageName = element.GetPage()?.GetType()?.Name;
+            return $"{mapSaveStateKey}_{pageName}";
         }
         return mapSaveStateKey;
     }
