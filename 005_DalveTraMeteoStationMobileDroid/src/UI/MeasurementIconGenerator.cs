@@ -69,10 +69,10 @@ namespace DalveTra.MeteoStation.Mobile.Droid.UI
         /// </summary>
         public static MeasurementIconGenerator[] Create(Context context)
         {
-            var items1 = CreateMeasureTypes(context);
-            var items2 = CreateWarning(context);
-            return items1
-                .Concat(items2)
+            var measureTypeGenerators = CreateMeasureTypes(context);
+            var warningGenerators = CreateWarning(context);
+            return measureTypeGenerators
+                .Concat(warningGenerators)
                 .ToArray();
         }
 
