@@ -258,17 +258,17 @@ namespace DalveTra.MeteoStation.Mobile.Droid
                     var sensor = item.Sensors?.Where(x => x != null)
                         .FirstOrDefault(x => MeasureModel.MatchesImageKey(measurementType, x.Image));
 
-                    RemoteViews views2 = new RemoteViews(context.PackageName, layout);
+                    RemoteViews sensorViews = new RemoteViews(context.PackageName, layout);
                     if (sensor == null)
                     {
-                        views2.SetImageViewResource(Resource.Id.lsensorImage, 0);
+                        sensorViews.SetImageViewResource(Resource.Id.lsensorImage, 0);
                     }
                     else
                     {
                         // GetIdentifier returns 0 for an unknown name, and resource 0 clears the
                         // image instead of failing.
                         int imagerid = context.Resources.GetIdentifier(sensor.Image.ToLower(), "drawable", context.PackageName);
-                        views2.SetImageViewResource(Resource.Id.lsensorImage, imagerid);
+                        sensorViews.SetImageViewResource(Resource.Id.lsensorImage, imagerid);
                         if (string.IsNullOrWhiteSpace(sensor.Symbol))
                         {
                             // With no symbol and no value, the value label is set to empty so no
@@ -278,7 +278,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid
                             {
                                 value = new MeasureModel(sensor.Value.Value, measurementType, sensor.Unit, null, null, null, null).ValueText;
                             }
-                            views2.SetTextViewText(Resource.Id.lsensorValue, value);
+                            sensorViews.SetTextViewText(Resource.Id.lsensorValue, value);
                         }
                         else
                         {
@@ -287,16 +287,16 @@ namespace DalveTra.MeteoStation.Mobile.Droid
                             // name. Otherwise the symbol text takes the value's place.
                             if (imagerid != 0)
                             {
-                                views2.SetImageViewResource(Resource.Id.lsensorSymbol, imagerid);
+                                sensorViews.SetImageViewResource(Resource.Id.lsensorSymbol, imagerid);
                             }
                             else
                             {
-                                views2.SetTextViewText(Resource.Id.lsensorValue, sensor.Symbol);
+                                sensorViews.SetTextViewText(Resource.Id.lsensorValue, sensor.Symbol);
                             }
                         }
-                        views2.SetTextViewText(Resource.Id.lsensorUnit, sensor.Unit);
+                        sensorViews.SetTextViewText(Resource.Id.lsensorUnit, sensor.Unit);
                     }
-                    views.AddView(sensorViewIds[index], views2);
+                    views.AddView(sensorViewIds[index], sensorViews);
                     index++;
                 }
             }
