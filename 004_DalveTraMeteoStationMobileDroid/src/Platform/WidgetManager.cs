@@ -70,9 +70,9 @@ namespace DalveTra.MeteoStation.Mobile.Droid.Platform
                 measurement.Forecasts = WidgetService.GetForecastPreviewModel();
             }
 
-            var preview2 = CurrentItemBuilder.CreateAndPopulateRemoteViews(context, setting, measurement, 0, 1, 1f, false);
-            preview2 = CurrentItemBuilder.SetForecastRows(context, preview2, 1);
-            CurrentItemBuilder.ApplyStyle(context, preview2, setting?.Style);
+            var previewViews = CurrentItemBuilder.CreateAndPopulateRemoteViews(context, setting, measurement, 0, 1, 1f, false);
+            previewViews = CurrentItemBuilder.SetForecastRows(context, previewViews, 1);
+            CurrentItemBuilder.ApplyStyle(context, previewViews, setting?.Style);
 
             // Wallpaper matching applies only when the saved style has a wallpaper.
             if (setting?.Style?.Wallpaper == null)
@@ -80,7 +80,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid.Platform
                 matchingWallpaperId = null;
             }
 
-            RequestAddInternal(deviceModel.ID, preview2, matchingWallpaperId);
+            RequestAddInternal(deviceModel.ID, previewViews, matchingWallpaperId);
         }
 
         private void RequestAddInternal(int id, RemoteViews preview, int? matchingWallpaperId = null)
