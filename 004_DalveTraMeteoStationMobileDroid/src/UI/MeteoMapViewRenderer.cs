@@ -533,7 +533,7 @@ Android.Views.ViewGroup, INativeMapView,
 		/// </summary>
 		public bool OnMarkerClick(Marker marker)
 		{
-			IMapMarker ffmapMarker = Element.FindMarker(marker.Id);
+			IMapMarker internalMapMarker = Element.FindMarker(marker.Id);
 			MarkerClick?.Invoke(this, marker);
 
 			if (!IsDesignPoint(marker))
@@ -548,8 +548,8 @@ Android.Views.ViewGroup, INativeMapView,
 							// new selection still applies.
 							if (!(Element?.UseCustomMarkerOverlay == true))
 							{
-								IMapMarker ffmarker = Element.FindMarker(lastMarker.Id);
-								bmpDescriptorMedium = GenerateMarkerIcon(ffmarker, false);
+								IMapMarker lastInternalMapMarker = Element.FindMarker(lastMarker.Id);
+								bmpDescriptorMedium = GenerateMarkerIcon(lastInternalMapMarker, false);
 							}
 							lastMarker.SetIcon(bmpDescriptorMedium);
 						}
@@ -561,7 +561,7 @@ Android.Views.ViewGroup, INativeMapView,
 
 					if (!(Element?.UseCustomMarkerOverlay == true))
 					{
-						bmpDescriptorPin = GenerateMarkerIcon(ffmapMarker, true);
+						bmpDescriptorPin = GenerateMarkerIcon(internalMapMarker, true);
 					}
 
 					marker.SetIcon(bmpDescriptorPin);
