@@ -24,19 +24,19 @@ namespace DalveTra.MeteoStation.Mobile.Droid.Platform
 
         public bool Save(string key, string value)
         {
-            var editor = SaveInterval(key, value);
+            var editor = SaveInternal(key, value);
             // Commit writes synchronously and returns whether the write succeeded.
             return editor.Commit();
         }
 
         public void SaveAsync(string key, string value)
         {
-            var editor = SaveInterval(key, value);
+            var editor = SaveInternal(key, value);
             // Apply updates memory now and writes to disk in the background, with no result.
             editor.Apply();
         }
 
-        private ISharedPreferencesEditor SaveInterval(string key, string value)
+        private ISharedPreferencesEditor SaveInternal(string key, string value)
         {
             var editor = preferences.Edit();
             editor.PutString(key, value);

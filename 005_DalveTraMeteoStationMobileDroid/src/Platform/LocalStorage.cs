@@ -50,13 +50,13 @@ namespace DalveTra.MeteoStation.Mobile.Droid.Platform
         {
             // Commit writes synchronously and returns whether the write succeeded; SaveAsync uses
             // Apply, which returns at once and reports no result.
-            return SaveInterval(key, value).Commit();
+            return SaveInternal(key, value).Commit();
         }
         public void SaveAsync(String key, String value)
         {
-            SaveInterval(key, value).Apply();
+            SaveInternal(key, value).Apply();
         }
-        private ISharedPreferencesEditor SaveInterval(String key, String value)
+        private ISharedPreferencesEditor SaveInternal(String key, String value)
         {
             ISharedPreferencesEditor editor = preferences.Edit();
             editor.PutString(key, value);
