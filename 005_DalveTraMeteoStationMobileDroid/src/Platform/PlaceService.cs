@@ -57,24 +57,24 @@ namespace DalveTra.MeteoStation.Mobile.Droid.Platform
         /// </summary>
         public async Task<PlaceModel> GetPlace(Location location)
         {
-            IList<Address> addList = await geocoder.GetFromLocationAsync(
+            IList<Address> addresses = await geocoder.GetFromLocationAsync(
                 Convert.ToDouble(location.Latitude),
                 Convert.ToDouble(location.Longitude),
                 5);
 
 
-            Address addPreferred = addList.FirstOrDefault(p => !string.IsNullOrEmpty(p.Locality) && !string.IsNullOrEmpty(p.SubAdminArea));
-            addPreferred = addPreferred ?? addList.FirstOrDefault(p => !string.IsNullOrEmpty(p.Locality));
-            addPreferred = addPreferred ?? addList.FirstOrDefault();
+            Address preferredAddress = addresses.FirstOrDefault(p => !string.IsNullOrEmpty(p.Locality) && !string.IsNullOrEmpty(p.SubAdminArea));
+            preferredAddress = preferredAddress ?? addresses.FirstOrDefault(p => !string.IsNullOrEmpty(p.Locality));
+            preferredAddress = preferredAddress ?? addresses.FirstOrDefault();
 
-            if (addPreferred != null)
+            if (preferredAddress != null)
             {
                 PlaceModel place = new PlaceModel();
-                place.Text = addPreferred.Locality;
+                place.Text = preferredAddress.Locality;
 
-                place.FullText = addPreferred.Locality;
-                place.PrimaryText = addPreferred.Locality;
-                place.SecondaryText = addPreferred.Locality;
+                place.FullText = preferredAddress.Locality;
+                place.PrimaryText = preferredAddress.Locality;
+                place.SecondaryText = preferredAddress.Locality;
                 return place;
             }
 
