@@ -14,7 +14,7 @@ for line in open(os.path.join(here, 'resource-names.txt')):
         k, n = line.split('.', 1)
         kinds.setdefault(k, set()).add(n)
 TV, IV, FL, LL = 'TextView', 'ImageView', 'FrameLayout', 'LinearLayout'
-L = {
+layouts = {
  'splash': [(TV, 'loadingMessage'), (TV, 'errorMessage'), (IV, 'meteobot_animation')],
  'activity_splash': [(TV, 'txtLoadingMessage'), (TV, 'txtErrorMessage'), (IV, 'imgLoadingAnimation')],
  # the item (what a tap on the row opens) holds the header, the sensors, the forecasts and the pager; the background lies under it
@@ -46,26 +46,26 @@ L = {
  'widget_current_configure_sensors_listitem': [(IV, 'appwidget_listitem_image'), (TV, 'appwidget_listitem_text'), ('Switch', 'appwidget_listitem_switch')],
 }
 for s in ['m', 'l', 'xl']:
-    L['sensor_layout_' + s] = L['sensor_layout_s']
-    L['forecast_row_' + s] = L['forecast_row_s']
+    layouts['sensor_layout_' + s] = layouts['sensor_layout_s']
+    layouts['forecast_row_' + s] = layouts['forecast_row_s']
 for n in range(7, 13):
-    L['flipper_%02d' % n] = L['widget_current_flipper'] + [('AdapterViewFlipper', 'widget_collection_%02d' % n)]
+    layouts['flipper_%02d' % n] = layouts['widget_current_flipper'] + [('AdapterViewFlipper', 'widget_collection_%02d' % n)]
 # the collection layout that CurrentCollectionBuilder builds (its first collection view)
-L['widget_current_flipper'] = L['flipper_07']
+layouts['widget_current_flipper'] = layouts['flipper_07']
 # single-view layouts: the root is the view
 single = {'widget_current_configure_groupitem': (TV, 'appwidget_group_header')}
 for m in ['map_marker_medium', 'map_device_small', 'map_marker_large', 'map_device_large', 'map_marker_pin', 'map_symbol_selected']:
     single[m] = ('androidx.appcompat.widget.AppCompatTextView', None)
-missing = kinds['Layout'] - set(L) - set(single)
+missing = kinds['Layout'] - set(layouts) - set(single)
 assert not missing, missing
-A = 'http://schemas.android.com/apk/res/android'
+android_ns = 'http://schemas.android.com/apk/res/android'
 os.makedirs(os.path.join(here, 'layout'), exist_ok=True)
-for name in sorted(set(L) | set(single)):
+for name in sorted(set(layouts) | set(single)):
     head = '<?xml version="1.0" encoding="utf-8"?>\n<!-- %s: just the views the code looks up -->\n' % name
     if name in single:
         tag, i = single[name]
         idattr = '\n    android:id="@+id/%s"' % i if i else ''
-        xml = head + '<%s xmlns:android="%s"%s\n    android:layout_width="wrap_content"\n    android:layout_height="wrap_content" />\n' % (tag, A, idattr)
+        xml = head + '<%s xmlns:android="%s"%s\n    android:layout_width="wrap_content"\n    android:layout_height="wrap_content" />\n' % (tag, android_ns, idattr)
     else:
         def element(entry, indent):
             tag, i = entry[0], entry[1]
@@ -83,8 +83,8 @@ for name in sorted(set(L) | set(single)):
                 return open_ + ' />'
             inner = '\n'.join(element(c, indent + 4) for c in entry[2])
             return '%s>\n%s\n%s</%s>' % (open_, inner, pad, tag)
-        lines = [element(e, 4) for e in L[name]]
-        xml = head + '<LinearLayout xmlns:android="%s"\n    android:layout_width="match_parent"\n    android:layout_height="match_parent"\n    android:orientation="vertical">\n%s\n</LinearLayout>\n' % (A, '\n'.join(lines))
+        lines = [element(e, 4) for e in layouts[name]]
+        xml = head + '<LinearLayout xmlns:android="%s"\n    android:layout_width="match_parent"\n    android:layout_height="match_parent"\n    android:orientation="vertical">\n%s\n</LinearLayout>\n' % (android_ns, '\n'.join(lines))
     open(os.path.join(here, 'layout', name + '.xml'), 'w').write(xml)
 
 def png():
@@ -103,14 +103,14 @@ sensor_icons = ['precipitation', 'windspeed', 'airtemperature', 'radianttemperat
     'particulatemattersize', 'batteryvoltage', 'solarpanelvoltage', 'lightness', 'precipitationintensity',
     'precipitationprobability', 'weathercondition', 'unspecified']
 forecast_icons = ['predictioncode'] + ['w%02d' % code for code in range(1, 13)]
-draw = sorted(kinds['Drawable'] | {'meteobot_animation_1'} | set(sensor_icons) | set(forecast_icons))
+drawables = sorted(kinds['Drawable'] | {'meteobot_animation_1'} | set(sensor_icons) | set(forecast_icons))
 os.makedirs(os.path.join(here, 'drawable'), exist_ok=True)
-for d in draw:
+for d in drawables:
     open(os.path.join(here, 'drawable', d + '.png'), 'wb').write(png())
 open(os.path.join(here, 'drawable', 'meteobot_animation.xml'), 'w').write(
     '<?xml version="1.0" encoding="utf-8"?>\n<!-- the splash animation (a placeholder frame) -->\n'
     '<animation-list xmlns:android="%s" android:oneshot="false">\n'
-    '    <item android:drawable="@drawable/meteobot_animation_1" android:duration="100" />\n</animation-list>\n' % A)
+    '    <item android:drawable="@drawable/meteobot_animation_1" android:duration="100" />\n</animation-list>\n' % android_ns)
 os.makedirs(os.path.join(here, 'mipmap'), exist_ok=True)
 open(os.path.join(here, 'mipmap', 'icon_app.png'), 'wb').write(png())
 os.makedirs(os.path.join(here, 'values'), exist_ok=True)
@@ -125,15 +125,15 @@ open(os.path.join(here, 'xml', 'widget_current_info.xml'), 'w').write(
     '<?xml version="1.0" encoding="utf-8"?>\n<appwidget-provider xmlns:android="%s"\n    android:minWidth="250dp"\n'
     '    android:minHeight="110dp"\n    android:updatePeriodMillis="1800000"\n    android:initialLayout="@layout/widget_current_empty"\n'
     '    android:configure="biz.dalvetra.meteobot.CurrentConfigurator"\n    android:resizeMode="horizontal|vertical"\n'
-    '    android:widgetCategory="home_screen" />\n' % A)
+    '    android:widgetCategory="home_screen" />\n' % android_ns)
 
 def ids_of(entries):
     for e in entries:
         yield e[1]
         if len(e) > 2:
             yield from ids_of(e[2])
-ids = set(i for v in L.values() for i in ids_of(v)) | set(i for _, i in single.values() if i) | kinds['Id'] | {'snackbar_text'}
-types = [('Color', {'colorBright'}), ('Drawable', set(draw) | {'meteobot_animation'}), ('Id', ids), ('Layout', set(L) | set(single)),
+ids = set(i for v in layouts.values() for i in ids_of(v)) | set(i for _, i in single.values() if i) | kinds['Id'] | {'snackbar_text'}
+types = [('Color', {'colorBright'}), ('Drawable', set(drawables) | {'meteobot_animation'}), ('Id', ids), ('Layout', set(layouts) | set(single)),
          ('Mipmap', {'icon_app'}), ('String', {'app_name'}), ('Style', {'MeteobotTheme', 'Theme_Splash', 'WidgetTheme'}),
          ('Xml', {'widget_current_info'})]
 out = ['// Resource designer of part 005 (the ids of its Resources folder), written by Resources/generate-designer.py;',
