@@ -445,7 +445,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid
                     var wallpaperId = intent.GetIntExtra(argWallpaperId, -1);
                     if (wallpaperId >= 0)
                     {
-                        setting.Style.Wallpaper = (int)wallpaperId;
+                        setting.Style.Wallpaper = wallpaperId;
                     }
                 }
                 // The setting is saved before the rebuild, so BuildAndUpdateComplete can read the
