@@ -183,7 +183,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid
             // This template carries no action; each collection item fills in its own intent. The
             // template therefore has to be mutable, because fill-in data cannot be merged into an
             // immutable pending intent.
-            var templateIntent = CurrentWidget.CreateIntent(context, appWidgetId, (string)null);
+            var templateIntent = CurrentWidget.CreateIntent(context, appWidgetId, null);
             const PendingIntentFlags flags = MutableIntentFlags;
             var templatePendingIntent = PendingIntent.GetBroadcast(context, appWidgetId, templateIntent, flags);
             views.SetPendingIntentTemplate(collectionViewId, templatePendingIntent);
