@@ -59,7 +59,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid.UI
             // With no TextSize the size from the inflated layout is kept.
             if (style.TextSize.HasValue)
             { 
-                textView.SetTextSize(ComplexUnitType.Sp, (float)style.TextSize.Value);
+                textView.SetTextSize(ComplexUnitType.Sp, style.TextSize.Value);
             }
 
             if (style.TextShadow)
