@@ -145,7 +145,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid
         void CreateNotificationChannels()
         {
             // Notification channels exist only from API 26.
-            if ((int)Android.OS.Build.VERSION.SdkInt < 26)
+            if (Android.OS.Build.VERSION.SdkInt < BuildVersionCodes.O)
                 return;
             var audioAttributes = new AudioAttributes.Builder()
                                 .SetContentType(AudioContentType.Sonification)

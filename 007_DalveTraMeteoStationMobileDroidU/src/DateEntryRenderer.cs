@@ -25,7 +25,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid.UI
         Android.Graphics.Color _defaultTextColor;
         GradientDrawable _normal;
         bool IsLollipopOrNewer =>
-            (int)Android.OS.Build.VERSION.SdkInt >= 21;
+            Android.OS.Build.VERSION.SdkInt >= Android.OS.BuildVersionCodes.Lollipop;
 
         public DateEntryRenderer(Android.Content.Context context) : base(context)
         {

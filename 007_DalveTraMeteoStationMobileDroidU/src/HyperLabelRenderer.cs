@@ -28,7 +28,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid.UI
             Android.Text.ISpanned urlText;
             // API 24 and above requires a mode flag; legacy mode matches the older single-argument
             // overload.
-            if ((int)Android.OS.Build.VERSION.SdkInt >= 24)
+            if (Android.OS.Build.VERSION.SdkInt >= Android.OS.BuildVersionCodes.N)
             {
                 urlText = Android.Text.Html.FromHtml(hyperlink, Android.Text.FromHtmlOptions.ModeLegacy);
             }

@@ -49,7 +49,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid.UI
                 Control.SetTextIsSelectable(true);
                 Control.CustomSelectionActionModeCallback = new SelectionCallback();
 
-                if ((int)Build.VERSION.SdkInt >= 23)
+                if (Build.VERSION.SdkInt >= BuildVersionCodes.M)
                 {
                     // The insertion menu (paste on a tapped caret) exists only from API 23;
                     // returning false from OnCreateActionMode stops it from showing.

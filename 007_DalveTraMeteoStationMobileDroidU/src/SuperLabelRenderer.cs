@@ -26,7 +26,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid.UI
 			ISpanned sp;
 
 			//if device is Android 7 (version code 24) or above
-			if ((int)Android.OS.Build.VERSION.SdkInt >= 24)
+			if (Android.OS.Build.VERSION.SdkInt >= Android.OS.BuildVersionCodes.N)
 			{
 				// API 24 and later require the mode argument; legacy mode matches the older
 				// overload's behaviour.

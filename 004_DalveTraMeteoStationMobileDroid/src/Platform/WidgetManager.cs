@@ -36,7 +36,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid.Platform
         public bool IsPinSupported()
         {
             var appWidgetManager = AppWidgetManager.GetInstance(Application.Context);
-            return (int)Android.OS.Build.VERSION.SdkInt >= 26 && appWidgetManager.IsRequestPinAppWidgetSupported;
+            return Android.OS.Build.VERSION.SdkInt >= BuildVersionCodes.O && appWidgetManager.IsRequestPinAppWidgetSupported;
         }
 
         public void RequestAdd(int id, int? matchingWallpaperId = null)

@@ -36,7 +36,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid.UI
             ISpanned spanned;
             // API 24 added the FromHtml overload with mode flags; older versions only have the
             // single-argument form.
-            if ((int) Build.VERSION.SdkInt >= 24) spanned = Html.FromHtml(htmlString, FromHtmlOptions.ModeLegacy);
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.N) spanned = Html.FromHtml(htmlString, FromHtmlOptions.ModeLegacy);
             else spanned                                  = Html.FromHtml(htmlString);
 
             Control.SetText(spanned, TextView.BufferType.Normal);

@@ -66,7 +66,7 @@ namespace FCMClient
             builder.SetColor(color);
             builder.SetSmallIcon(DalveTra.MeteoStation.Mobile.Droid.Resource.Drawable.icon);
             var flags = PendingIntentFlags.OneShot;
-            if ((int)Android.OS.Build.VERSION.SdkInt >= 23)
+            if (Android.OS.Build.VERSION.SdkInt >= Android.OS.BuildVersionCodes.M)
                 flags |= PendingIntentFlags.Immutable;
 
             PendingIntent pendingIntent = PendingIntent.GetActivity(appContext, 0, contentIntent, flags);

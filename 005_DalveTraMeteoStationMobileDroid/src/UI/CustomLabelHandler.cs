@@ -25,7 +25,7 @@ public class CustomLabelHandler : LabelHandler
         var labelHyphenation = base.CreatePlatformView();
         // BreakStrategy and HyphenationFrequency exist only from API 23, so older devices keep the
         // default line breaking.
-        if ((int)Build.VERSION.SdkInt >= 23)
+        if (Build.VERSION.SdkInt >= BuildVersionCodes.M)
         {
             // Simple breaking plus normal hyphenation splits long words at hyphenation points
             // instead of reflowing whole paragraphs.

@@ -42,7 +42,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid.UI
 
             platformView.CustomSelectionActionModeCallback = new SelectionCallback();
             // The insertion action mode callback only exists from API 23.
-            if ((int)Build.VERSION.SdkInt >= 23)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.M)
             {
                 platformView.CustomInsertionActionModeCallback = new InsertionCallback();
             }
