@@ -234,10 +234,10 @@ namespace DalveTra.MeteoStation.Mobile.Droid
             {
                 // Request code 1 means location and 2 means the camera, as PermissionService asks
                 // for them.
-                case 1:
+                case PermissionService.LocationPermissionRequestCode:
                     NotifyPermission(DalveTra.MeteoStation.Mobile.Platform.Permissions.Location, granted);
                     break;
-                case 2:
+                case PermissionService.CameraPermissionRequestCode:
                     NotifyPermission(DalveTra.MeteoStation.Mobile.Platform.Permissions.Camera, granted);
                     break;
             }
