@@ -250,7 +250,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid
 
         private Fragment GetDevicesFragment()
         {
-            var fragment = new SelectableListFragment<DeviceModel>(0)
+            var fragment = new SelectableListFragment<DeviceModel>(CurrentStepPagerAdapter.DeviceSelectionIndex)
             {
                 Model = Model,
                 AllowFilter = true,
@@ -285,14 +285,14 @@ namespace DalveTra.MeteoStation.Mobile.Droid
             // This needs GetSensorsFragment to have run already, or sensorAdapter is still null.
             sensorAdapter.Populate(list);
             sensorAdapter.NotifyDataSetChanged();
-            Model.NotifySelectionChanged(1);
+            Model.NotifySelectionChanged(CurrentStepPagerAdapter.SensorSelectionIndex);
             pager.MoveNext();
         }
 
         FilterableListAdapter<MeasureModel> sensorAdapter = null;
         private Fragment GetSensorsFragment()
         {
-            var fragment = new SelectableListFragment<MeasureModel>(1)
+            var fragment = new SelectableListFragment<MeasureModel>(CurrentStepPagerAdapter.SensorSelectionIndex)
             {
                 Model = Model,
                 AllowBack = true,
@@ -375,7 +375,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid
 
         private Fragment GetStyleFragment()
         {
-            var fragment = new StyleFragment(index: 2)
+            var fragment = new StyleFragment(index: CurrentStepPagerAdapter.StyleIndex)
             {
                 Model = Model,
             };
@@ -468,7 +468,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid
         public override void OnAttachedToWindow()
         {
             base.OnAttachedToWindow();
-            CallToActionIfFirstTime(0);
+            CallToActionIfFirstTime(CurrentStepPagerAdapter.DeviceSelectionIndex);
         }
 
         private void Pager_PageSelected(object sender, ViewPager.PageSelectedEventArgs e)
