@@ -570,7 +570,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid
                     spinnerScaling.Adapter = adapterScaling;
                     
                     // A missing setting defaults to optimized scaling, position 1.
-                    spinnerScaling.SetSelection(Model.Setting?.Style?.OptimizeScale ?? true ? 1 : 0);
+                    spinnerScaling.SetSelection(Model.Setting?.Style?.OptimizeScale ?? true ? scaleOptimizePosition : scaleSystemPosition);
 
                     spinnerScaling.ItemSelected += SpinnerScaling_ItemSelected;
                 }
