@@ -391,7 +391,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid
         internal static void SetTransparency(Context context, RemoteViews views, CurrentStyle? style)
         {
             // Without a style, 20 percent transparency is used.
-            SetTransparency(context, views, style?.Transparency ?? 20);
+            SetTransparency(context, views, style?.Transparency ?? CurrentStyle.DefaultTransparency);
         }
 
         internal static void SetTransparency(Context context, RemoteViews remoteViews, int transparencyPercent)
