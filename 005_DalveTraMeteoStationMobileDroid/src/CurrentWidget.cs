@@ -232,7 +232,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid
                 return appWidgetId;
             }
             // default is invalid app widget id
-            return intent.GetIntExtra(AppWidgetManager.ExtraAppwidgetId, 0);
+            return intent.GetIntExtra(AppWidgetManager.ExtraAppwidgetId, AppWidgetManager.InvalidAppwidgetId);
         }
 
         internal static int[] GetAppWidgetIds(Intent intent)
@@ -349,7 +349,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid
                 // Only ids other than 0 count: 0 is the invalid widget id that GetAppWidgetId
                 // falls back to, so a broadcast carrying nothing but zeros is logged and not
                 // dispatched as an update.
-                if (appWidgetIds != null && appWidgetIds.Any(id => id != 0))
+                if (appWidgetIds != null && appWidgetIds.Any(id => id != AppWidgetManager.InvalidAppwidgetId))
                 {
                     TriggerUpdate(source, context, appWidgetIds);
                     return;
@@ -359,7 +359,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid
                     Log.Wtf(nameof(CurrentWidget), $"Did not parse appWidgetIds in {nameof(OnReceive)} {intent.Action}");
                 }
             }
-            else if (validatingHandlers.Contains(intent.Action) && appWidgetId == 0)
+            else if (validatingHandlers.Contains(intent.Action) && appWidgetId == AppWidgetManager.InvalidAppwidgetId)
             {
                 //sanity check for invalid / not updateable widgets
                 TraceOnReceive(intent, appWidgetId); //include widgetid
