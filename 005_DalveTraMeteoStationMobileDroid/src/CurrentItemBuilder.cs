@@ -457,8 +457,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid
             // Rows follow the aspect ratio. At 310×400 the result is round(400/310·4) − 1 =
             // round(5.16) − 1 = 4. A square gives 3. A wide, short widget can give 0 or less,
             // which SetForecastRows treats as "no rows".
-            var max = (int)Math.Round((height / width) * 4, 0, MidpointRounding.AwayFromZero) - 1;
-            return max;
+            return (int)Math.Round((height / width) * 4, 0, MidpointRounding.AwayFromZero) - 1;
         }
 
         internal static RemoteViews UpdateItemForSize(Context context, RemoteViews remoteViews, int appWidgetId, Bundle options, float scale)
