@@ -20,12 +20,11 @@ namespace DalveTra.MeteoStation.Mobile.Droid.UI
 
         public static DesignIconGenerator[] Create(Context context)
         {
-            var array = new DesignIconGenerator[]
+            return new DesignIconGenerator[]
             {
                 new DesignIconGenerator(context, true),
                 new DesignIconGenerator(context, false),
             };
-            return array;
         }
     }
 }

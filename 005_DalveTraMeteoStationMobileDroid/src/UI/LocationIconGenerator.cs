@@ -35,7 +35,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid.UI
         /// </summary>
         public static LocationIconGenerator[] Create(Context context)
         {
-            var array = new LocationIconGenerator[]
+            return new LocationIconGenerator[]
             {
                 new LocationIconGenerator(context, true),
                 new LocationIconGenerator(context, false),
@@ -44,7 +44,6 @@ namespace DalveTra.MeteoStation.Mobile.Droid.UI
                 new LocationIconGenerator(context, true, MarkerStyle.SymbolStandaloneStyle),
                 new LocationIconGenerator(context, false, MarkerStyle.SymbolStandaloneStyle),
             };
-            return array;
         }
     }
 }
