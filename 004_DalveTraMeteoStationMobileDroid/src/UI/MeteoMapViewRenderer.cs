@@ -412,8 +412,7 @@ Android.Views.ViewGroup, INativeMapView,
 					options.Add(point.Position);
 				}
 
-				var polygon = map.AddPolygon(options);
-				storedDesignPolygon = polygon;
+				storedDesignPolygon = map.AddPolygon(options);
 			}
 		}
 
