@@ -394,8 +394,6 @@ namespace DalveTra.MeteoStation.Mobile.Droid
         {
             progressBar.Visibility = ViewStates.Visible;
 
-            var context = this;
-
             // The saved setting is built fresh from the model. Devices are capped at
             // selectedDeviceCountMax (7), and the style is the one the style page edited in place.
             CurrentSetting setting = new CurrentSetting
@@ -411,11 +409,11 @@ namespace DalveTra.MeteoStation.Mobile.Droid
 
             CurrentPreferenceManager.SavePreference(this, appWidgetId, setting, true);
 
-            var manager = AppWidgetManager.GetInstance(context);
+            var manager = AppWidgetManager.GetInstance(this);
 
             // Saving must come before the update trigger, so the widget redraws with the new
             // preference.
-            await CurrentWidget.TriggerUpdate("user", context, new int[] { appWidgetId });
+            await CurrentWidget.TriggerUpdate("user", this, new int[] { appWidgetId });
 
             if (launchAppOnExit)
             {
@@ -489,16 +487,15 @@ namespace DalveTra.MeteoStation.Mobile.Droid
 
         private void CallToAction(int pageIndex)
         {
-            var context = this;
             // The delay runs off the UI thread, and the notification is sent back to the UI thread
             // because listeners update views. 500 ms lets the page settle before the call to
             // action.
             Task.Run(async () =>
             {
                 await Task.Delay(500);
-                context.RunOnUiThread(() =>
+                RunOnUiThread(() =>
                 {
-                    context.Model.NotifyCallToAction(pageIndex);
+                    Model.NotifyCallToAction(pageIndex);
                 });
             });
         }
