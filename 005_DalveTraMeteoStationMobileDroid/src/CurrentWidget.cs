@@ -471,7 +471,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid
             var itemRowCount = CurrentItemBuilder.GetForecastRowCount(appWidgetOptions);
             // This count is the one saved in preferences, while itemCount comes from the data-set
             // broadcast. The two are compared below to choose between a full and a partial update.
-            var currentItemCount = CurrentPreferenceManager.LoadPreference(context, appWidgetId)?.Devices?.Length ?? 0;
+            var currentItemCount = CurrentPreferenceManager.LoadPreference(context, appWidgetId).Devices.Length;
 
             // The cached count is overwritten before the views are built, so later size changes
             // page over the item count that was last reported.
