@@ -49,9 +49,9 @@ public partial class BaseContentViewLayout
 
     private async Task EndActivity()
     {
+        var generation = Volatile.Read(ref activityGeneration);
         // The short wait keeps the overlay from flickering when an activity ends right after it
         // starts.
-        var generation = Volatile.Read(ref activityGeneration);
         await Task.Delay(100);
         MainThread.BeginInvokeOnMainThread(() =>
         {

@@ -625,7 +625,6 @@ public partial class MapPage : StepView
         {
             await RequestCurrentLocationUpdate(true);
         }
-
         else
         {
             await this.MarkCurrentLocation();
