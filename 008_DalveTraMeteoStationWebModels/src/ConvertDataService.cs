@@ -205,13 +205,13 @@ namespace DalveTra.MeteoStation.Web.Models
             {
                 // Keys come from the source measures, and each one is converted with the shared
                 // calibration.
-                var d = new Dictionary<MeasureType, List<SensorMeasureModel>>();
+                var measures = new Dictionary<MeasureType, List<SensorMeasureModel>>();
                 foreach (var item in model.Measures)
                 {
                     // Measure types with an empty list are left out of the new dictionary.
                     if (item.Value.Any())
                     {
-                        d.Add(item.Key, ConvertSensorMeasureModel(item.Key, item.Value, calibration));
+                        measures.Add(item.Key, ConvertSensorMeasureModel(item.Key, item.Value, calibration));
                     }
                 }
 
@@ -220,7 +220,7 @@ namespace DalveTra.MeteoStation.Web.Models
                 return new MeasureInfoModel
                 {
                     Calibration = model.Calibration,
-                    Measures = d,
+                    Measures = measures,
                     Time = model.Time
                 };
             }
