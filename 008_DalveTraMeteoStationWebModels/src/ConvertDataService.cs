@@ -285,15 +285,15 @@ namespace DalveTra.MeteoStation.Web.Models
         /// <summary>
         /// Convert forecast model
         /// </summary>
-        public IEnumerable<SensorMeasureModel> ConvertWidgetForecast(ForecastModel m)
+        public IEnumerable<SensorMeasureModel> ConvertWidgetForecast(ForecastModel forecast)
         {
-            if (m != null)
+            if (forecast != null)
             {
                 SensorMeasureModel[] items = new SensorMeasureModel[] {
-                CreateSensorMeasureModel(m.AirTemperatureMax, MeasureType.AirTemperature, AggregationMethod.Max),
-                CreateSensorMeasureModel(m.AirTemperatureMin, MeasureType.AirTemperature, AggregationMethod.Min),
-                CreateSensorMeasureModel(m.Precipitation, MeasureType.Precipitation),
-                CreateSensorMeasureModel(m.WindSpeed, MeasureType.WindSpeed) };
+                CreateSensorMeasureModel(forecast.AirTemperatureMax, MeasureType.AirTemperature, AggregationMethod.Max),
+                CreateSensorMeasureModel(forecast.AirTemperatureMin, MeasureType.AirTemperature, AggregationMethod.Min),
+                CreateSensorMeasureModel(forecast.Precipitation, MeasureType.Precipitation),
+                CreateSensorMeasureModel(forecast.WindSpeed, MeasureType.WindSpeed) };
 
                 // Null values are dropped, and an empty result is returned when none are set.
                 if (items.Any(x => x != null))
