@@ -148,9 +148,9 @@ namespace DalveTra.MeteoStation.Web.Models
 
 			// Clamped to ±π, so latitudes near the poles, where the log grows without bound, stay
 			// finite.
-			var inLatitude = Math.Max(Math.Min(Math.Log((1 + sinLatitude) / (1 - sinLatitude)) / 2, Math.PI), -Math.PI);
+			var mercatorLatitude = Math.Max(Math.Min(Math.Log((1 + sinLatitude) / (1 - sinLatitude)) / 2, Math.PI), -Math.PI);
 
-			return inLatitude / 2;
+			return mercatorLatitude / 2;
 		}
 
 		/// <summary>
