@@ -67,10 +67,7 @@ namespace DalveTra.MeteoStation.Web.Models
 			// Always returns a new instance, built from the points or from the default.
 			var bounds = FromPoints(points) ?? Default();
 
-			var fallbackSWLocation = bounds.SouthWest;
-			var fallbackNELocation = bounds.NorthEast;
-
-			return new LocationBounds(fallbackSWLocation, fallbackNELocation);
+			return new LocationBounds(bounds.SouthWest, bounds.NorthEast);
 		}
 
 		public static LocationBounds FromPoints(IEnumerable<Location> points)
