@@ -69,13 +69,13 @@ namespace DalveTra.MeteoStation.Web.Models
 
             // straight computation using logarithms
             // we take a fraction of tile over globe, output is the coefficient between 0 and 1, the logarithm is from -Inf to 0
-            double latZoomLong = (double)latDelta / Math.PI;
-            double lonZoomLong = (double)lonDelta / 360;
+            double latFraction = (double)latDelta / Math.PI;
+            double lonFraction = (double)lonDelta / 360;
 
-            double latZoom = GetZoom(globeHeight, latZoomLong);
+            double latZoom = GetZoom(globeHeight, latFraction);
             // NaN from a degenerate span falls back to the closest zoom.
             latZoom = Double.IsNaN(latZoom) ? zoomMax : latZoom;
-            double lonZoom = GetZoom(globeWidth, lonZoomLong);
+            double lonZoom = GetZoom(globeWidth, lonFraction);
             lonZoom = Double.IsNaN(lonZoom) ? zoomMax : lonZoom;
             // The smaller zoom is taken so the whole span fits in both directions.
             double zoom = Math.Min(latZoom, lonZoom);
