@@ -12,31 +12,31 @@ namespace Com.Google.Maps.Android.Heatmaps
         [Register ("mColorMapSize")]
         public int MColorMapSize {
             get {
-                const string lstr = "mColorMapSize.I";
-                return _members.InstanceFields.GetInt32Value (lstr, this);
+                const string __id = "mColorMapSize.I";
+                return _members.InstanceFields.GetInt32Value (__id, this);
             }
             set {
-                const string lstr = "mColorMapSize.I";
-                _members.InstanceFields.SetValue (lstr, this, value);
+                const string __id = "mColorMapSize.I";
+                _members.InstanceFields.SetValue (__id, this, value);
             }
         }
 
         [Register ("mColors")]
         public global::System.Collections.Generic.IList<int> MColors {
             get {
-                const string lstr = "mColors.[I";
-                var __v = _members.InstanceFields.GetObjectValue (lstr, this);
+                const string __id = "mColors.[I";
+                var __v = _members.InstanceFields.GetObjectValue (__id, this);
                 // The field read yields a local reference whose ownership passes to the returned
                 // list, so it is not deleted here.
                 return JavaArray<int>.FromJniHandle (__v.Handle, JniHandleOwnership.TransferLocalRef);
             }
             set {
-                const string lstr = "mColors.[I";
+                const string __id = "mColors.[I";
                 // The new array is a local reference; Java keeps its own reference once the field
                 // is set, so the local one is always deleted, even if the set fails.
                 IntPtr native_val = JavaArray<int>.ToLocalJniHandle (value);
                 try {
-                    _members.InstanceFields.SetValue (lstr, this, new JniObjectReference (native_val));
+                    _members.InstanceFields.SetValue (__id, this, new JniObjectReference (native_val));
                 } finally {
                     JNIEnv.DeleteLocalRef (native_val);
                 }
@@ -47,17 +47,17 @@ namespace Com.Google.Maps.Android.Heatmaps
         public global::System.Collections.Generic.IList<float> MStartPoints {
             get {
                 // The signature [F means a Java float array.
-                const string lstr = "mStartPoints.[F";
-                var __v = _members.InstanceFields.GetObjectValue (lstr, this);
+                const string __id = "mStartPoints.[F";
+                var __v = _members.InstanceFields.GetObjectValue (__id, this);
                 return JavaArray<float>.FromJniHandle (__v.Handle, JniHandleOwnership.TransferLocalRef);
             }
             set {
-                const string lstr = "mStartPoints.[F";
+                const string __id = "mStartPoints.[F";
                 // The new array is a local reference; Java keeps its own reference once the field
                 // is set, so the local one is always deleted, even if the set fails.
                 IntPtr native_val = JavaArray<float>.ToLocalJniHandle (value);
                 try {
-                    _members.InstanceFields.SetValue (lstr, this, new JniObjectReference (native_val));
+                    _members.InstanceFields.SetValue (__id, this, new JniObjectReference (native_val));
                 } finally {
                     JNIEnv.DeleteLocalRef (native_val);
                 }
