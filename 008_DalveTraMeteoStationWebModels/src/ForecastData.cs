@@ -46,7 +46,7 @@ namespace DalveTra.MeteoStation.Web.Models
 		/// </summary>
 		public static string GetImageCode(int? code) {
 			if (code.HasValue)
-				return $"w{System.Convert.ToInt32(code):0#}";
+				return $"w{code.Value:0#}";
 			else
 				return null;
 		}
