@@ -120,9 +120,9 @@ public class DateConverter : IValueConverter
     /// </summary>
     public static bool IsToday(DateTimeOffset timestamp)
     {
-        var timeOfDay = DateTimeOffset.UtcNow.UtcDateTime - timestamp.UtcDateTime;
+        var elapsed = DateTimeOffset.UtcNow.UtcDateTime - timestamp.UtcDateTime;
 
-        if (timeOfDay < TimeSpan.FromHours(24) && timeOfDay <= DateTimeOffset.UtcNow.ToOffset(timestamp.Offset).TimeOfDay)
+        if (elapsed < TimeSpan.FromHours(24) && elapsed <= DateTimeOffset.UtcNow.ToOffset(timestamp.Offset).TimeOfDay)
         {
             return true;
         }
