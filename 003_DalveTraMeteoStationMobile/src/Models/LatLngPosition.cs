@@ -25,8 +25,8 @@ public class LatLngPosition
 
     public LatLngPosition(double latitude, double longitude)
     {
-        Latitude = (double)latitude;
-        Longitude = (double)longitude;
+        Latitude = latitude;
+        Longitude = longitude;
     }
 
     /// <summary>
