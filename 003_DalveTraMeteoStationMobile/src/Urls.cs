@@ -201,7 +201,7 @@ namespace DalveTra.MeteoStation.Mobile
         internal static readonly string NitroCatalog_Location = $"{NitroCatalogController}Location";
         internal static readonly string NitroCatalog_Variety = $"{NitroCatalogController}Variety";
 
-        // NitroProbeController (part 006's names)
+        // NitroProbeController
         internal static readonly string NitroProbeController = $"{ServiceBase}Nitro/Probe/";
         internal static readonly string NitroProbe_Index = $"{NitroProbeController}Index";
         internal static readonly string NitroProbe_Get = $"{NitroProbeController}Get";
