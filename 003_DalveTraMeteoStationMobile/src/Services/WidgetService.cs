@@ -205,7 +205,7 @@ public class WidgetService
 
                     // Maps each device ID to the union of measurement types of every widget that
                     // shows it. Widgets with no types are dropped from the union, so a device used
-                    // only by such widgets gets an empty aggregate rather than null.
+                    // only by such widgets gets null and the default set is shown.
                     var deviceWidgetSensorSet = widgetSettings
                         .SelectMany(x => x.Devices.Select(z => new KeyValuePair<int, uint?>(z, x.MeasurementTypes)))
                         .GroupBy(x => x.Key)
