@@ -23,9 +23,7 @@ internal class MeteoStationService : BaseService
 
     public async Task<StatusModel<DashboardModel>> GetLatestMeasures(int deviceID)
     {
-        var url = Urls.Device_Get;
-
-        var deviceResult = await GetAsync<DeviceModel>(url, deviceID);
+        var deviceResult = await GetAsync<DeviceModel>(Urls.Device_Get, deviceID);
         // The dashboard is built before the success check, so a failed result still carries
         // whatever data came back.
         var data = DashboardModel.FromDevice(deviceResult.Data);
