@@ -57,17 +57,17 @@ namespace DalveTra.MeteoStation.Mobile.Models.Alarm
         {
             // The timeOfDayConverter application resource must exist and be an IValueConverter, or
             // this throws.
-            var obj = (Application.Current.Resources["timeOfDayConverter"] as IValueConverter)
+            var timeText = (Application.Current.Resources["timeOfDayConverter"] as IValueConverter)
                 .Convert(key, typeof(string), null, System.Globalization.CultureInfo.CurrentCulture);
             
             if (code == AlertLevel.Normal)
             {
-                return string.Format(Common.TimeAllowAfterTemplate, obj);
+                return string.Format(Common.TimeAllowAfterTemplate, timeText);
             }
 
             if (code == AlertLevel.Warning)
             {
-                return string.Format(Common.TimeDenyAfterTemplate, obj);
+                return string.Format(Common.TimeDenyAfterTemplate, timeText);
             }
 
             // Levels other than Low and Medium have no text.
