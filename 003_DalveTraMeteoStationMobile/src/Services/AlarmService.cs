@@ -219,14 +219,14 @@ class AlarmService : BaseService
         string _precipitationUnit = UserPreferencesService.Instance.GetMeasureUnit(MeasureType.Precipitation);
         // Both thresholds are 10, shown as "10" followed by the user's temperature unit in the
         // localized description.
-        var d1 = new decimal(10);
-        var d2 = new decimal(10);
+        var airTemperatureThreshold = new decimal(10);
+        var earthTemperatureThreshold = new decimal(10);
         return new GroupItemModel[]
         {
             new GroupItemModel
             {
                 ValueText = 23.ToString(),
-                Description = string.Format(Localization.Text.Common.AirTemperatureDailyAverageAbove, d1.ToString() + _temperatureUnit),
+                Description = string.Format(Localization.Text.Common.AirTemperatureDailyAverageAbove, airTemperatureThreshold.ToString() + _temperatureUnit),
                 Image = "AirTemperatureDailyAverage",
                 Timestamp = DateTime.Now.AddDays(-1),
                 MeasureUnit = _temperatureUnit,
@@ -237,7 +237,7 @@ class AlarmService : BaseService
             new GroupItemModel
             {
                 ValueText = 11.ToString(),
-                Description = string.Format(Localization.Text.Common.EarthTemperatureDailyAverageAbove, d2.ToString() + _temperatureUnit),
+                Description = string.Format(Localization.Text.Common.EarthTemperatureDailyAverageAbove, earthTemperatureThreshold.ToString() + _temperatureUnit),
                 Image = "AirTemperatureDailyAverage",
                 Timestamp = DateTime.Now.AddDays(-1),
                 MeasureUnit = _temperatureUnit,
