@@ -33,13 +33,13 @@ namespace DalveTra.MeteoStation.Utility.Geometry
 
                 // Frustum volume h/3*(A1 + A2 + sqrt(A1*A2)); bottom 1, top 4, height 3 gives
                 // 1*(5+2) = 7.
-                var temp = height / 3;
-                var first = topArea + bottomArea;
-                var second = topArea * bottomArea;
-                var third = (decimal)Math.Sqrt((double)second.Value);
-                var forth = first + third;
+                var heightThird = height / 3;
+                var areaSum = topArea + bottomArea;
+                var areaProduct = topArea * bottomArea;
+                var meanArea = (decimal)Math.Sqrt((double)areaProduct.Value);
+                var areaTerm = areaSum + meanArea;
 
-                return temp * forth;
+                return heightThird * areaTerm;
             }
 
             return null;
