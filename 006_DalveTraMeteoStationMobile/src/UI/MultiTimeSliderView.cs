@@ -780,18 +780,18 @@ namespace DalveTra.MeteoStation.Mobile.UI
                 float a = m.Angle;
                 float rad = m.Rad;
 
-                double cos2 = Math.Cos(rad);
-                double sin2 = Math.Sin(rad);
+                double cos = Math.Cos(rad);
+                double sin = Math.Sin(rad);
                 float innerCenterX = vsScaled.CenterX;
                 float innerCenterY = vsScaled.CenterY;
                 float innerRadius = vsScaled.InnerRadius;
-                double xInner = innerCenterX + cos2 * (innerRadius);
-                double yInner = innerCenterY + sin2 * (innerRadius);
+                double xInner = innerCenterX + cos * (innerRadius);
+                double yInner = innerCenterY + sin * (innerRadius);
                 var farPoint = new SKPoint((float)xInner, (float)yInner);
 
                 float outerRadius = vsScaled.OuterRadius + vsScaled.HandleOffset + vsScaled.HandleRadius;
-                double xOuter = innerCenterX + cos2 * outerRadius;
-                double yOuter = innerCenterY + sin2 * outerRadius;
+                double xOuter = innerCenterX + cos * outerRadius;
+                double yOuter = innerCenterY + sin * outerRadius;
                 var handlePoint = new SKPoint((float)xOuter, (float)yOuter);
 
                 var color = m.Code > 1 ? redPaint.Color : greenPaint.Color;
@@ -820,21 +820,21 @@ namespace DalveTra.MeteoStation.Mobile.UI
                 float a = mark.Angle;
                 float rad = mark.Rad;
 
-                double cos2 = Math.Cos(rad);
-                double sin2 = Math.Sin(rad);
+                double cos = Math.Cos(rad);
+                double sin = Math.Sin(rad);
                 float centerX = vsScaled.CenterX;
                 float centerY = vsScaled.CenterY;
                 int d = 1;
                 float handleDistance = vsScaled.OuterRadius + vsScaled.HandleOffset + (vsScaled.HandleRadius * d);
-                double xOuter = centerX + cos2 * handleDistance;
-                double yOuter = centerY + sin2 * handleDistance;
+                double xOuter = centerX + cos * handleDistance;
+                double yOuter = centerY + sin * handleDistance;
                 var handlePoint = new SKPoint((float)xOuter, (float)yOuter);
 
                 DrawValueText(canvas, handlePoint, m.Key, vsScaled.TextSize * d);
 
                 float outerRadius = vsScaled.OuterRadius;
-                double xOuter2 = centerX + cos2 * outerRadius;
-                double yOuter2 = centerY + sin2 * outerRadius;
+                double xOuter2 = centerX + cos * outerRadius;
+                double yOuter2 = centerY + sin * outerRadius;
                 var handlePoint2 = new SKPoint((float)xOuter2, (float)yOuter2);
 
                 canvas.DrawCircle(handlePoint2, (StrokeWidth * 3), new SKPaint { Color = StrokeColor, IsAntialias = true });
