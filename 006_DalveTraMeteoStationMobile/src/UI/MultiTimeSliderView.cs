@@ -833,11 +833,11 @@ namespace DalveTra.MeteoStation.Mobile.UI
                 DrawValueText(canvas, handlePoint, m.Key, vsScaled.TextSize * d);
 
                 float outerRadius = vsScaled.OuterRadius;
-                double xOuter2 = centerX + cos * outerRadius;
-                double yOuter2 = centerY + sin * outerRadius;
-                var handlePoint2 = new SKPoint((float)xOuter2, (float)yOuter2);
+                double xDot = centerX + cos * outerRadius;
+                double yDot = centerY + sin * outerRadius;
+                var dotPoint = new SKPoint((float)xDot, (float)yDot);
 
-                canvas.DrawCircle(handlePoint2, (StrokeWidth * 3), new SKPaint { Color = StrokeColor, IsAntialias = true });
+                canvas.DrawCircle(dotPoint, (StrokeWidth * 3), new SKPaint { Color = StrokeColor, IsAntialias = true });
             }
         }
 
