@@ -18,12 +18,12 @@ namespace DalveTra.MeteoStation.Mobile.UI
             using (Stream stream =assets.GetContentStream("Fonts/OpenSans-Regular") )
             {
                 SKStreamAsset asset;
-                using (var stream2 = new MemoryStream())
+                using (var memoryStream = new MemoryStream())
                 {
                     // Copied into memory because the asset stream is disposed when this method
                     // returns, while the typeface still reads its data.
-                    stream.CopyTo(stream2);
-                    asset = new SKMemoryStream(stream2.ToArray());
+                    stream.CopyTo(memoryStream);
+                    asset = new SKMemoryStream(memoryStream.ToArray());
                 }
                 // SkiaSharp returns null here if the bytes are not a usable font.
                 SKTypeface result = SKTypeface.FromStream(asset);
@@ -37,10 +37,10 @@ namespace DalveTra.MeteoStation.Mobile.UI
             using (Stream stream =assets.GetContentStream("Fonts/OpenSans-SemiBold") )
             {
                 SKStreamAsset asset;
-                using (var stream2 = new MemoryStream())
+                using (var memoryStream = new MemoryStream())
                 {
-                    stream.CopyTo(stream2);
-                    asset = new SKMemoryStream(stream2.ToArray());
+                    stream.CopyTo(memoryStream);
+                    asset = new SKMemoryStream(memoryStream.ToArray());
                 }
                 SKTypeface result = SKTypeface.FromStream(asset);
                 return result;
