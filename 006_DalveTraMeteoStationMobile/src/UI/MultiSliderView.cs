@@ -59,7 +59,7 @@ namespace DalveTra.MeteoStation.Mobile.UI
         delegate void DrawHandleDelegate(SKSurface surface);
         Dictionary<int, DrawHandleDelegate> handleDrawingActions = null;
         const int NONE = -1;
-        private int markerId = -1;
+        private int markerId = NONE;
 
         public decimal TotalHeight => HandleWidth * 2 +
                                       BandFromHandleDistance * 2 +
