@@ -95,7 +95,7 @@ namespace DalveTra.MeteoStation.Mobile.Models.NitroTester
             {
                 /// <summary>
                 /// Layout: bytes 0–1 hold spad, byte 2 the number, byte 3 the battery and byte 4
-                /// the temperature. TryParse uses the same offsets as literals.
+                /// the temperature. TryParse reads the bytes at these offsets.
                 /// </summary>
                 internal const int DataLength = 5;
 
@@ -120,10 +120,10 @@ namespace DalveTra.MeteoStation.Mobile.Models.NitroTester
                 {
                     @record = new Raw()
                     {
-                        Spad = buffer.Slice(0, 2).ToArray(),
-                        Number = buffer[2],
-                        Battery = buffer[3],
-                        Temperature = buffer[4]
+                        Spad = buffer.Slice(Constants.SpadIndex, 2).ToArray(),
+                        Number = buffer[Constants.NumberIndex],
+                        Battery = buffer[Constants.BatteryIndex],
+                        Temperature = buffer[Constants.TemperatureIndex]
                     };
 
                     return true;
