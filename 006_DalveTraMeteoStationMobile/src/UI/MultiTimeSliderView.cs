@@ -141,14 +141,12 @@ namespace DalveTra.MeteoStation.Mobile.UI
 
         private static float ToRadians(float degrees)
         {
-            float rad = degrees * (float)Math.PI / 180;
-            return rad;
+            return degrees * (float)Math.PI / 180;
         }
 
         private static float ToDegrees(float radians)
         {
-            float deg = radians * 180 / (float)Math.PI;
-            return deg;
+            return radians * 180 / (float)Math.PI;
         }
 
         public void Randomize()
