@@ -26,8 +26,7 @@ namespace DalveTra.MeteoStation.Mobile.UI
                     asset = new SKMemoryStream(memoryStream.ToArray());
                 }
                 // SkiaSharp returns null here if the bytes are not a usable font.
-                SKTypeface result = SKTypeface.FromStream(asset);
-                return result;
+                return SKTypeface.FromStream(asset);
             }
         }
 
@@ -42,8 +41,7 @@ namespace DalveTra.MeteoStation.Mobile.UI
                     stream.CopyTo(memoryStream);
                     asset = new SKMemoryStream(memoryStream.ToArray());
                 }
-                SKTypeface result = SKTypeface.FromStream(asset);
-                return result;
+                return SKTypeface.FromStream(asset);
             }
         }
 
