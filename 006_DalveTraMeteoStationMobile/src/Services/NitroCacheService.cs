@@ -150,13 +150,13 @@ namespace DalveTra.MeteoStation.Mobile.Services
                 {
                     // Sorted by variety name, then field name, then area. A field with a null
                     // variety sorts first.
-                    var probes = maybeProbes.Data.Select(x => x.Field).OrderBy(x => x.CropVariety?.LocalizedName).ThenBy(x => x.Name).ThenBy(x => x.Area).ToArray();
-                    foreach (var field in probes.Where(x => x.SeedingDate != null))
+                    var fields = maybeProbes.Data.Select(x => x.Field).OrderBy(x => x.CropVariety?.LocalizedName).ThenBy(x => x.Name).ThenBy(x => x.Area).ToArray();
+                    foreach (var field in fields.Where(x => x.SeedingDate != null))
                     {
                         field.SeedingDate = field.SeedingDate.Value.ToLocalTime();
                     }
                     return new StatusModel<IEnumerable<FieldAssociationGroup>>(
-                        Enumerable.Repeat(new FieldAssociationGroup(FieldAssociationGroup.Key.All, probes), 1),
+                        Enumerable.Repeat(new FieldAssociationGroup(FieldAssociationGroup.Key.All, fields), 1),
                         true
                         );
                 }
