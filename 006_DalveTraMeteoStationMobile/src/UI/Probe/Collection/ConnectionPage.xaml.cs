@@ -60,10 +60,10 @@ namespace DalveTra.MeteoStation.Mobile.UI.Probe.Collection
 
                 foreach (var reader in Readers)
                 {
-                    var v = CreateConnectionItem(reader);
+                    var item = CreateConnectionItem(reader);
                     // Entries are rebuilt for each context, so First matches the shown item.
-                    connectionItems.Add(Tuple.Create(reader, v));
-                    stack.Children.Add(v);
+                    connectionItems.Add(Tuple.Create(reader, item));
+                    stack.Children.Add(item);
                 }
             }
         }
