@@ -100,7 +100,14 @@ public partial class List : CommonContentPage
             {
                 using (var service = new DeviceService(TokenServiceHelper.SessionToken))
                 {
-                    this.deviceModelList = await service.GetDevices();
+                    var devices = await service.GetDevices();
+                    // A failed request gives no list: the rows shown stay and the indicator stops.
+                    if (devices == null)
+                    {
+                        MainThread.BeginInvokeOnMainThread(() => container.IsActivityRunning = false);
+                        return;
+                    }
+                    this.deviceModelList = devices;
 
                     if (IsVisible)
                     {
