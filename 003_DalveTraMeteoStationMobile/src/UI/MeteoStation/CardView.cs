@@ -13,13 +13,13 @@ public partial class CardView
     {
         InitializeComponent();
 
-        TapGestureRecognizer c1 = new TapGestureRecognizer();
-        c1.Tapped += Card_Tap;
-        cardTapSink.GestureRecognizers.Add(c1);
+        TapGestureRecognizer cardTapGesture = new TapGestureRecognizer();
+        cardTapGesture.Tapped += Card_Tap;
+        cardTapSink.GestureRecognizers.Add(cardTapGesture);
 
-        TapGestureRecognizer c2 = new TapGestureRecognizer();
-        c2.Tapped += CardCross_Tap;
-        crossTapSink.GestureRecognizers.Add(c2);
+        TapGestureRecognizer crossTapGesture = new TapGestureRecognizer();
+        crossTapGesture.Tapped += CardCross_Tap;
+        crossTapSink.GestureRecognizers.Add(crossTapGesture);
     }
 
     async void CardCross_Tap(object sender, EventArgs e)
