@@ -66,11 +66,11 @@ public partial class DashboardPage : CommonContentPage
     }
     private static void OnPendingAlarmsCountPropertyChanged(BindableObject bindable, object oldValue, object newValue)
     {
-        if (bindable is DashboardPage obj)
+        if (bindable is DashboardPage page)
         {
             // The badge is empty for null, zero or negative counts. Otherwise it shows the number
             // as text.
-            obj.PendingAlarmsBadge = newValue is int x && x > 0 ? newValue.ToString() : string.Empty;
+            page.PendingAlarmsBadge = newValue is int x && x > 0 ? newValue.ToString() : string.Empty;
         }
     }
 
