@@ -38,7 +38,7 @@ public partial class CameraInputPage : StepView
     /// Signalled by the finish callback of the current expand or collapse animation. It is created
     /// with a count of 0 and a maximum of 1, so each WaitAsync waits for exactly one animation.
     /// </summary>
-    private SemaphoreSlim s;
+    private SemaphoreSlim animationFinished;
 
     private bool isSwitching = false;
     private Animation animationHide;
@@ -124,7 +124,7 @@ public partial class CameraInputPage : StepView
 
                 // Blocks tap-to-switch while the first expand runs.
                 isSwitching = true;
-                s = new SemaphoreSlim(0, 1);
+                animationFinished = new SemaphoreSlim(0, 1);
 
                 await Task.Delay(transformTimeout);
                 await AnimateExpand();
@@ -309,7 +309,7 @@ public partial class CameraInputPage : StepView
         isSwitching = true;
         // Detection is paused while the camera changes so half-switched frames are not scanned.
         scannerView.IsDetecting = false;
-        s = new SemaphoreSlim(0, 1);
+        animationFinished = new SemaphoreSlim(0, 1);
 
         await AnimateCollapse();
 
@@ -333,12 +333,12 @@ public partial class CameraInputPage : StepView
         // The finish callback releases the semaphore that the following line awaits.
         animationShow.Commit(cameraContainer, "animationShow", 16, (uint)transformDuration.TotalMilliseconds, null, (d, b) =>
         {
-            s.Release();
+            animationFinished.Release();
             return;
         });
         // The result of the timed wait is ignored, so the method continues after the animation
         // ends or after 250 ms.
-        await s.WaitAsync(transformTimeout);
+        await animationFinished.WaitAsync(transformTimeout);
         animationShow = null;
     }
 
@@ -347,10 +347,10 @@ public partial class CameraInputPage : StepView
         animationHide = new Animation(TransformCameraContainer, 1, 0);
         animationHide.Commit(cameraContainer, "animationHide", 16, (uint)transformDuration.TotalMilliseconds, null, (d, b) =>
         {
-            s.Release();
+            animationFinished.Release();
             return;
         });
-        await s.WaitAsync(transformTimeout);
+        await animationFinished.WaitAsync(transformTimeout);
         animationHide = null;
     }
 
