@@ -293,9 +293,9 @@ public partial class CameraInputPage : StepView
 
     #region MultiCamera
 
-    private void TransformCameraContainer(double v)
+    private void TransformCameraContainer(double scaleY)
     {
-        cameraContainer.ScaleY = v;
+        cameraContainer.ScaleY = scaleY;
     }
 
 
