@@ -356,7 +356,7 @@ public partial class CameraInputPage : StepView
 
     CameraLocation GetNextCamera(CameraLocation cameraLocation)
     {
-        var allCameras = ((CameraLocation[])Enum.GetValues(typeof(CameraLocation))).Cast<CameraLocation>().ToArray(); 
+        var allCameras = ((CameraLocation[])Enum.GetValues(typeof(CameraLocation))).ToArray(); 
         // Counts the values before the current one, which gives its position in the enum order. If
         // the value is missing, this equals the array length.
         var currentIndex = allCameras.TakeWhile(x => x != cameraLocation).Count();
