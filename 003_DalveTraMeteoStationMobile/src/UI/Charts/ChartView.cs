@@ -403,35 +403,35 @@ namespace DalveTra.MeteoStation.Mobile.UI.Charts
                 // gives an empty string.
                 return string.Join(sensorDelimiter, sensors.Select(x => x.ToString()));
             }
-            public SetupOptions(Options o)
+            public SetupOptions(Options options)
             {
                 // The value is the string "true", not a JSON boolean.
                 useBearerToken = "true";
                 baseUrl = Urls.Measure_GetForPeriodChart;
-                serialHex = o.SerialHex;
-                fieldID = o.FieldID;
-                fieldStateID = o.FieldStateID;
-                profile = o.Profile;
-                aggregationInterval = o.Interval.ToString();
+                serialHex = options.SerialHex;
+                fieldID = options.FieldID;
+                fieldStateID = options.FieldStateID;
+                profile = options.Profile;
+                aggregationInterval = options.Interval.ToString();
                 // The primary sensor comes first, and the secondary sensors follow after a
                 // delimiter.
-                sensors = o.PrimarySensor?.ToString();
-                if (o.SecondarySensors.Any())
+                sensors = options.PrimarySensor?.ToString();
+                if (options.SecondarySensors.Any())
                 {
                     sensors += sensorDelimiter;
-                    sensors += GetSensorList(o.SecondarySensors);
+                    sensors += GetSensorList(options.SecondarySensors);
                 }
-                forecastProvider = o.ForecastProvider;
-                isDateRangeFixed = o.IsDateRangeFixed;
-                separate = o.ShouldSeparate;
+                forecastProvider = options.ForecastProvider;
+                isDateRangeFixed = options.IsDateRangeFixed;
+                separate = options.ShouldSeparate;
                 clientVersion = DependencyService.Get<IDeviceInfoService>().ApplicationVersionCode.ToString();
                 culture = GetCurrentCulture();
                 token = TokenServiceHelper.SessionToken;
                 // The timestamps use the 14-digit form year, month, day, hour on the 24-hour
                 // clock, minutes and seconds, with no separators.
-                now = o.Now.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture).Replace(":", "");
-                center = o.Center.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture).Replace(":", "");
-                pointsOnScreen = o.PointsOnScreen;
+                now = options.Now.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture).Replace(":", "");
+                center = options.Center.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture).Replace(":", "");
+                pointsOnScreen = options.PointsOnScreen;
             }
             public override string ToString()
             {
