@@ -270,11 +270,11 @@ namespace DalveTra.MeteoStation.Mobile.Droid
 
             protected override void PublishResults(Java.Lang.ICharSequence constraint, FilterResults results)
             {
-                using (var results2 = results.Values)
+                using (var values = results.Values)
                 {
                     // Only the filtered view and the header indices are rebuilt here; items keeps
                     // the full set, so later searches still see every item.
-                    adapter.PopulateFiltered(results2.ToArray<Java.Lang.Object>().Select(Extensions.EJavaObject.FromJavaObject<IGrouping<string, SelectableListItem<T>>>).ToList());
+                    adapter.PopulateFiltered(values.ToArray<Java.Lang.Object>().Select(Extensions.EJavaObject.FromJavaObject<IGrouping<string, SelectableListItem<T>>>).ToList());
                 }
 
                 adapter.NotifyDataSetChanged();
