@@ -172,12 +172,12 @@ namespace DalveTra.MeteoStation.Mobile.Droid
 
             if (convertView == null)
             {
-                convertView = viewType == 1 ?
+                convertView = viewType == TypeHeader ?
                     fragment.LayoutInflater.Inflate(headerLayoutIdResource, parent, false) :
                     fragment.LayoutInflater.Inflate(itemLayoutIdResource, parent, false);
             }
 
-            if (viewType == 1)
+            if (viewType == TypeHeader)
             {
                 // A header's position is turned into its group index by finding it in the header
                 // index list, which then selects the group title.
