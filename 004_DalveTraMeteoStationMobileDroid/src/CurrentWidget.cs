@@ -381,14 +381,14 @@ namespace DalveTra.MeteoStation.Mobile.Droid
 
             if (intent.Extras != null)
             {
-                var array = intent.Extras.KeySet()
+                var keys = intent.Extras.KeySet()
                     ?.ToArray() ?? System.Array.Empty<string>();
 
-                if (array?.Any() == true)
+                if (keys?.Any() == true)
                 {
                     extrasText += $" // extras: ";
 
-                    extrasText += string.Join("; ", array
+                    extrasText += string.Join("; ", keys
                         .OrderBy(x => x).Select(x => $"{x}={intent.Extras.Get(x)}")
                             .ToArray());
                 }
