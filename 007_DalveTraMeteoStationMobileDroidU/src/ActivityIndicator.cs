@@ -31,8 +31,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid.UI
             }
             catch
             {
-                var temp = OnSaveInstanceState();
-                base.OnRestoreInstanceState(temp);
+                base.OnRestoreInstanceState(OnSaveInstanceState());
             }
 
         }
