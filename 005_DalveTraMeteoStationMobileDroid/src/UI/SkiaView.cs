@@ -61,9 +61,9 @@ namespace DalveTra.MeteoStation.Mobile.Droid.UI
                     // scale the touch from native points to skia points if required
                     if (!ignorePixelScaling)
                     {
-                        var s = Resources.DisplayMetrics.Density;
-                        x /= s;
-                        y /= s;
+                        var density = Resources.DisplayMetrics.Density;
+                        x /= density;
+                        y /= density;
                     }
 
                     var pointerArgs = new PointerEventArgs(x, y, isPressed, isInContact, isReleased)
@@ -142,9 +142,9 @@ namespace DalveTra.MeteoStation.Mobile.Droid.UI
             if (ignorePixelScaling)
             {
                 // scale sizes from native pixels to SkiaSharp size points
-                var d = this.Resources.DisplayMetrics.Density;
-                info.Width = (int)(w / d);
-                info.Height = (int)(h / d);
+                var density = this.Resources.DisplayMetrics.Density;
+                info.Width = (int)(w / density);
+                info.Height = (int)(h / density);
             }
             else
             {
