@@ -32,12 +32,12 @@ namespace DalveTra.MeteoStation.Mobile.Droid.UI
                 var clipboard = Android.Text.ClipboardManager.FromContext(Context);
                 if (clipboard.HasText)
                 {
-                    var m = FilterPasteRegex.Match(clipboard.Text);
-                    if (m.Success)
+                    var match = FilterPasteRegex.Match(clipboard.Text);
+                    if (match.Success)
                     {
                         // Only the first match is kept, and it replaces the whole text rather than
                         // inserting at the cursor; no match leaves the text unchanged.
-                        Text = m.Value;
+                        Text = match.Value;
                     }
                 }
                 filterPaste = true;
