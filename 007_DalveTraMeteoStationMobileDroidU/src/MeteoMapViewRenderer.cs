@@ -714,8 +714,8 @@ namespace DalveTra.MeteoStation.Mobile.Droid.UI {
         /// Reports the tapped item's model marker. Returning false leaves the library's default
         /// handling in place.
         /// </summary>
-        public bool OnClusterItemClick(Java.Lang.Object p0) {
-            var clusterItem = p0 as ClusterItem;
+        public bool OnClusterItemClick(Java.Lang.Object item) {
+            var clusterItem = item as ClusterItem;
             if (clusterItem != null) {
                 var internalMapMarker = Element.FindMarker(clusterItem.Id);
                 Element.OnClusterItemTap(internalMapMarker);
@@ -728,8 +728,8 @@ namespace DalveTra.MeteoStation.Mobile.Droid.UI {
             return false;
         }
 
-        public bool OnClusterClick(ICluster p0) {
-            var staticCluster = p0 as StaticCluster;
+        public bool OnClusterClick(ICluster cluster) {
+            var staticCluster = cluster as StaticCluster;
             // Assumes the cluster is a StaticCluster, and maps every item back to its model marker
             // through the Id stored in TemporaryID.
             var mapMarkers = staticCluster.Items.Cast<ClusterItem>().Select(x => Element.FindMarker(x.Id)).ToArray();
