@@ -35,7 +35,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid.UI {
         private const int designPointRadius = 100;
         private static readonly int strokeColor = (int) DalveTra.MeteoStation.Mobile.UI.Map.OverlayStyle.PolygonStrokeColor;
         private static readonly int fillColor = (int)DalveTra.MeteoStation.Mobile.UI.Map.OverlayStyle.PolygonFillColor;
-        private readonly int strokeWidth = (int)DalveTra.MeteoStation.Mobile.UI.Map.OverlayStyle.Border;
+        private readonly int strokeWidth = DalveTra.MeteoStation.Mobile.UI.Map.OverlayStyle.Border;
 
         private float lastZoom;
 
