@@ -44,7 +44,7 @@ Android.Views.ViewGroup, INativeMapView,
 		static readonly int pathStrokeColor = (int)OverlayStyle.PathStrokeColor;
 		static readonly int polygonStrokeColor = (int)OverlayStyle.PolygonStrokeColor;
 		static readonly int fillColor = (int)OverlayStyle.PolygonFillColor;
-		readonly int strokeWidth = (int)OverlayStyle.Border;
+		readonly int strokeWidth = OverlayStyle.Border;
 
 		float lastZoom = 0;
 		MeteoMapViewControl mapView;
