@@ -45,7 +45,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid.UI
                 // The source is copied into a list, so any enumerable can be bound; a null source
                 // leaves the adapter empty.
                 if (items != null)
-                    adapter.AddAll((System.Collections.ICollection)items.ToList());
+                    adapter.AddAll(items.ToList());
             }
         }
 
