@@ -36,7 +36,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid.UI
                     // the same instance again is skipped, so changes made inside that collection
                     // are not picked up.
                     if (items != null)
-                        adapter.AddAll((System.Collections.ICollection)items.ToList());
+                        adapter.AddAll(items.ToList());
                 }
             }
         }
