@@ -238,7 +238,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid
             // NOTE: Mimics the `intent.extra.appWidgetId` value,
             //       as seen in the Java implementations.
 
-            return intent.GetIntExtra("appWidgetId", 0);
+            return intent.GetIntExtra("appWidgetId", Android.Appwidget.AppWidgetManager.InvalidAppwidgetId);
         }
 
         // Throws if the extras lack "appWidgetIds". Callers reach this only when Extras is
@@ -345,7 +345,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid
 
                 var source = ResolveUpdateSource(intent, out int[]? appWidgetIds);
 
-                if (appWidgetIds != null && appWidgetIds.Any(x => x != 0))
+                if (appWidgetIds != null && appWidgetIds.Any(x => x != Android.Appwidget.AppWidgetManager.InvalidAppwidgetId))
                 {
                     TriggerUpdate(source, context, appWidgetIds);
                     return;
@@ -355,7 +355,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid
                 // base handler still runs afterwards.
                 Android.Util.Log.Wtf(nameof(CurrentWidget), "Did not parse appWidgetIds in OnReceive " + intent.Action);
             }
-            else if (!validatingHandlers.Contains(intent.Action) || appWidgetId != 0)
+            else if (!validatingHandlers.Contains(intent.Action) || appWidgetId != Android.Appwidget.AppWidgetManager.InvalidAppwidgetId)
             {
                 if (onReceiveHandlers.TryGetValue(intent.Action, out var onReceiveHandler))
                     onReceiveHandler(context, intent);
