@@ -327,18 +327,18 @@ namespace DalveTra.MeteoStation.Mobile.Droid
                     }
                 }
 
-                var switch_ = convertView.FindViewById<Switch>(SwitchViewId);
+                var switchView = convertView.FindViewById<Switch>(SwitchViewId);
                 // The listener is detached before Checked is set so that binding a recycled row
                 // does not raise a change event for the previous item.
-                switch_.SetOnCheckedChangeListener(null);
+                switchView.SetOnCheckedChangeListener(null);
 
-                (switch_.Checked) = item.IsSelected;
+                (switchView.Checked) = item.IsSelected;
 
-                switch_.SetOnCheckedChangeListener(this.fragment);
+                switchView.SetOnCheckedChangeListener(this.fragment);
 
                 // The tag holds the item index within the flattened filtered items, not the list
                 // position, so the fragment's listener works in that index space.
-                switch_.Tag = position;
+                switchView.Tag = position;
             }
 
             return convertView;
