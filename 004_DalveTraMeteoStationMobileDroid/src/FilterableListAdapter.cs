@@ -220,7 +220,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid
                 switchView.SetOnCheckedChangeListener(fragment);
                 // The tag holds the index into the flattened filtered items, not the list row, so
                 // the fragment's handler has to resolve it against FilteredItems.
-                switchView.Tag = (Java.Lang.Object)position;
+                switchView.Tag = position;
             }
 
             return convertView;
