@@ -33,7 +33,8 @@ public partial class BaseContentViewLayout
     {
         // Ending runs off the calling thread so its delays don't block; every UI change inside is
         // marshalled back to the main thread.
-        ETask.Run(() => EndActivity());
+        var generation = Volatile.Read(ref activityGeneration);
+        ETask.Run(() => EndActivity(generation));
     }
 
     private void BeginActivity()
@@ -47,9 +48,8 @@ public partial class BaseContentViewLayout
         activityOverlay.FadeIn(false, 16, 100, false, Easing.CubicIn, (Parent as BaseContentView)?.OverlayOpacity ?? 1.0);
     }
 
-    private async Task EndActivity()
+    private async Task EndActivity(int generation)
     {
-        var generation = Volatile.Read(ref activityGeneration);
         // The short wait keeps the overlay from flickering when an activity ends right after it
         // starts.
         await Task.Delay(100);
