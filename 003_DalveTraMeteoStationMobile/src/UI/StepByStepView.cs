@@ -181,6 +181,7 @@ public class StepByStepView : Grid
         if (stepView == stepItems.Last())
         {
             stepView.AllowFinish = true;
+            stepView.AllowNext = false;
 
             if (stepItems.Count > 1)
             {
