@@ -64,9 +64,9 @@ namespace DalveTra.MeteoStation.Mobile.UI
 
                     // Draining the whole queue combines every queued action so they all run in
                     // order.
-                    while (queueNavigatedTo.TryDequeue(out Action action0))
+                    while (queueNavigatedTo.TryDequeue(out Action queuedAction))
                     {
-                        action += action0;
+                        action += queuedAction;
                     }
                 }
             }
