@@ -162,9 +162,9 @@ namespace DalveTra.MeteoStation.Mobile.UI
         {
             MainThread.BeginInvokeOnMainThread(async () =>
             {
-                if (CurrentMainPage is MainPage menu)
+                if (CurrentMainPage is MainPage mainPage)
                 {
-                    await menu.NavigateToPendingActionPage();
+                    await mainPage.NavigateToPendingActionPage();
                 }
             });
         }
