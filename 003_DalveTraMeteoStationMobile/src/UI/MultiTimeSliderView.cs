@@ -166,14 +166,14 @@ namespace DalveTra.MeteoStation.Mobile.UI
 
             for (var i = 0; i < intervalCount * 2; i++)
             {
-                int i1;
+                int hour;
                 do
                 {
-                    i1 = rnd.Next(0, 23);
+                    hour = rnd.Next(0, 23);
                 }
-                while (intervals.Contains(i1));
+                while (intervals.Contains(hour));
 
-                intervals.Add(i1);
+                intervals.Add(hour);
             }
 
             // An even number of distinct hours is generated, with codes alternating 1 and 3, so
