@@ -570,8 +570,8 @@ namespace DalveTra.MeteoStation.Mobile.UI
             else
             {
                 var i = markers.IndexOf(editedMarker);
-                var i2 = (i + 1) % markers.Count;
-                marker = markers[i2];
+                var iNext = (i + 1) % markers.Count;
+                marker = markers[iNext];
             }
             SelectMarker(marker);
         }
@@ -589,8 +589,8 @@ namespace DalveTra.MeteoStation.Mobile.UI
             else
             {
                 var i = markers.IndexOf(editedMarker);
-                var i2 = (i == 0 ? markers.Count : i) - 1;
-                marker = markers[i2];
+                var iPrev = (i == 0 ? markers.Count : i) - 1;
+                marker = markers[iPrev];
             }
             SelectMarker(marker);
         }
