@@ -707,23 +707,23 @@ namespace DalveTra.MeteoStation.Mobile.UI
 
             foreach (var arc in TimeArcs)
             {
-                var x = arc.Start.Time;
-                var y = arc.End.Time;
+                var startTime = arc.Start.Time;
+                var endTime = arc.End.Time;
 
-                var a1 = TimeMarker.GetAngle(x);
-                var a2 = TimeMarker.GetAngle(y);
+                var startAngle = TimeMarker.GetAngle(startTime);
+                var endAngle = TimeMarker.GetAngle(endTime);
 
                 // The sweep runs clockwise from start to end and wraps past 360. Example: 22:00 to
                 // 06:00 gives 60 to 180, a sweep of 120 (8 hours); 06:00 to 22:00 gives 360 - 120
                 // = 240 (16 hours). Equal times draw nothing.
-                var da = Math.Abs(a1 - a2);
-                if (a1 > a2)
+                var sweepAngle = Math.Abs(startAngle - endAngle);
+                if (startAngle > endAngle)
                 {
-                    da = 360 - da;
+                    sweepAngle = 360 - sweepAngle;
                 }
 
                 var path = new SKPath();
-                path.ArcTo(vsScaled.Oval, a1, da, false);
+                path.ArcTo(vsScaled.Oval, startAngle, sweepAngle, false);
                 // Codes above 1 draw red and others green, matching TimeMarker.Color for codes 1
                 // and 3.
                 var s = arc.Code > 1 ? stroke1 : stroke2;
