@@ -658,7 +658,7 @@ namespace DalveTra.MeteoStation.Mobile.UI
 
         private void DrawSegments(SKCanvas canvas)
         {
-            var stroke1 = new SKPaint()
+            var redStroke = new SKPaint()
             {
                 Color = new SKColor(238, 49, 47),
                 IsStroke = true,
@@ -666,7 +666,7 @@ namespace DalveTra.MeteoStation.Mobile.UI
                 IsAntialias = true,
 
             };
-            var stroke2 = new SKPaint()
+            var greenStroke = new SKPaint()
             {
                 Color = new SKColor(69, 172, 72),
                 IsStroke = true,
@@ -726,7 +726,7 @@ namespace DalveTra.MeteoStation.Mobile.UI
                 path.ArcTo(vsScaled.Oval, startAngle, sweepAngle, false);
                 // Codes above 1 draw red and others green, matching TimeMarker.Color for codes 1
                 // and 3.
-                var s = arc.Code > 1 ? stroke1 : stroke2;
+                var s = arc.Code > 1 ? redStroke : greenStroke;
                 canvas
                     .DrawPath(path, s);
             }
@@ -756,7 +756,7 @@ namespace DalveTra.MeteoStation.Mobile.UI
 
                 var p2 = new SKPoint((float)p2x, (float)p2y);
 
-                var bc = m.Code > 1 ? stroke1.Color : stroke2.Color;
+                var bc = m.Code > 1 ? redStroke.Color : greenStroke.Color;
                 // Handle centres are stored divided by density so HitTest can compare them with
                 // pointer positions.
                 m.Coordinates = new SKPoint(p2.X / vsScaled.Density, p2.Y / vsScaled.Density);
