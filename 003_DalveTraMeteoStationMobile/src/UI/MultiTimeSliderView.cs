@@ -756,11 +756,11 @@ namespace DalveTra.MeteoStation.Mobile.UI
 
                 var p2 = new SKPoint((float)p2x, (float)p2y);
 
-                var bc = m.Code > 1 ? redStroke.Color : greenStroke.Color;
+                var fillColor = m.Code > 1 ? redStroke.Color : greenStroke.Color;
                 // Handle centres are stored divided by density so HitTest can compare them with
                 // pointer positions.
                 m.Coordinates = new SKPoint(p2.X / vsScaled.Density, p2.Y / vsScaled.Density);
-                DrawStrokedCirlceHandle(canvas, p1, p2, vsScaled.HandleDiameter, bc, m == editedMarker, false);
+                DrawStrokedCirlceHandle(canvas, p1, p2, vsScaled.HandleDiameter, fillColor, m == editedMarker, false);
                 DrawValueText(canvas, p2, m.Time.ToString(timeFormat), isBold: m == editedMarker);
             }
         }
