@@ -899,7 +899,7 @@ namespace DalveTra.MeteoStation.Mobile.UI
 
             textPaint.MeasureText(text, out var bounds);
             // Text is centred on the point using its measured bounds.
-            canvas.DrawText(text, (float)(point.X - bounds.Width / 2 - Density), (float)(point.Y + bounds.Height / 2 - Density), textPaint);
+            canvas.DrawText(text, point.X - bounds.Width / 2 - Density, point.Y + bounds.Height / 2 - Density, textPaint);
         }
 
         private class TimeArc
