@@ -258,8 +258,8 @@ namespace DalveTra.MeteoStation.Mobile.UI
                 var angle = x.Angle;
                 var rads = x.Rad;
 
-                var radsCos = Math.Cos((double)rads);
-                var radsSin = Math.Sin((double)rads);
+                var radsCos = Math.Cos(rads);
+                var radsSin = Math.Sin(rads);
 
                 // The left half (angle above 180) uses an origin shifted by halfEdge, toward the
                 // oval offsets of that side.
@@ -306,7 +306,7 @@ namespace DalveTra.MeteoStation.Mobile.UI
             {
                 Color = color,
                 IsStroke = true,
-                StrokeWidth = (float)this.ScaledStrokeWidth,
+                StrokeWidth = this.ScaledStrokeWidth,
                 IsAntialias = true
             });
 
@@ -321,7 +321,7 @@ namespace DalveTra.MeteoStation.Mobile.UI
             {
                 Color = color,
                 IsStroke = true,
-                StrokeWidth = (float)this.ScaledStrokeWidth,
+                StrokeWidth = this.ScaledStrokeWidth,
                 IsAntialias = true
             });
         }
@@ -340,7 +340,7 @@ namespace DalveTra.MeteoStation.Mobile.UI
             SKRect textBounds; textBounds = new SKRect();
             textPaint.MeasureText(text, ref textBounds);
             // Centres the text on the handle point using its measured bounds, nudged by Density.
-            canvas.DrawText(text, (float)(point.X - textBounds.Width / 2 - Density), (float)(point.Y + textBounds.Height / 2 - Density), textPaint);
+            canvas.DrawText(text, point.X - textBounds.Width / 2 - Density, point.Y + textBounds.Height / 2 - Density, textPaint);
         }
 
 
