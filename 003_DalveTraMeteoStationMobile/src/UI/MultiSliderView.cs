@@ -652,7 +652,7 @@ internal class MultiSliderView : SkiaView
 
         paint.MeasureText(text, ref bounds);
 
-        surface.Canvas.DrawText(text, (float)(point.X - bounds.Width / 2 - (float)Density), (float)(point.Y + bounds.Height / 2 - (float)Density), paint);
+        surface.Canvas.DrawText(text, point.X - bounds.Width / 2 - (float)Density, point.Y + bounds.Height / 2 - (float)Density, paint);
     }
 
     private void DrawMeasureUnitText(SKSurface surface)
@@ -673,7 +673,7 @@ internal class MultiSliderView : SkiaView
         // up to stay centred on the band.
         var offset = AllowWarningEdit ? 0 : (float)-(ScaledHandleWidth + ScaledBandFromHandleDistance);
 
-        surface.Canvas.DrawText(MeasureUnit, (float)(((float)ScaledWidth - bounds.Width) / 2 - (float)Density), (float)(((float)ScaledHeight + bounds.Height + offset) / 2 - (float)Density), paint);
+        surface.Canvas.DrawText(MeasureUnit, ((float)ScaledWidth - bounds.Width) / 2 - (float)Density, ((float)ScaledHeight + bounds.Height + offset) / 2 - (float)Density, paint);
     }
 
     private void DrawScaleBoundariesText(SKSurface surface)
@@ -711,7 +711,7 @@ internal class MultiSliderView : SkiaView
 
         var bottomOffset = AllowWarningEdit ? 0 : (float)-(ScaledHandleWidth + ScaledBandFromHandleDistance);
 
-        surface.Canvas.DrawText(text, (float)(offset - bounds.Width / 2 - (float)Density), (float)(((float)ScaledHeight + bounds.Height + bottomOffset) / 2 - (float)Density), paint);
+        surface.Canvas.DrawText(text, offset - bounds.Width / 2 - (float)Density, ((float)ScaledHeight + bounds.Height + bottomOffset) / 2 - (float)Density, paint);
     }
 
     private void DrawStrokedCirlceHandle(SKSurface surface, SKPoint point, decimal width, SKColor fillColor, bool isPressed, bool isOutOfRange)
