@@ -35,9 +35,9 @@ namespace DalveTra.MeteoStation.Mobile.UI
             var range = (Maximum - Minimum) * 2;
 
             if (newValue < defaultTemperature)
-                SetHue((float)(accentColor.GetHue() + (float)((defaultTemperature - newValue) / range)));
+                SetHue(accentColor.GetHue() + (float)((defaultTemperature - newValue) / range));
             else
-                SetHue((float)(accentColor.GetHue() - (float)((newValue - defaultTemperature) / range)));
+                SetHue(accentColor.GetHue() - (float)((newValue - defaultTemperature) / range));
         }
 
         private void SetHue(float hue)
