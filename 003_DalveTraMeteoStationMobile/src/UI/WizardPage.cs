@@ -87,13 +87,11 @@ public class WizardPage : TabbedPage
 			{
 				if (isLastStepForward)
 				{
-					var last = Children.FirstOrDefault();
-					Children.Remove(last);
+					Children.Remove(Children.FirstOrDefault());
 				}
 				else
 				{
-					var last = Children.LastOrDefault();
-					Children.Remove(last);
+					Children.Remove(Children.LastOrDefault());
 				}
 			}
 		};
