@@ -95,9 +95,7 @@ public partial class StartUpPage : BaseContentPage
  
     private async Task Login()
     {
-        var tokenTask = TokenServiceHelper.RefreshSessionTokenSingleton();
-
-        var tokenResult = await tokenTask;
+        var tokenResult = await TokenServiceHelper.RefreshSessionTokenSingleton();
 
         MainThread.BeginInvokeOnMainThread(async () =>
         {
