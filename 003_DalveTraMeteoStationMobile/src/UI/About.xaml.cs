@@ -65,8 +65,7 @@ namespace DalveTra.MeteoStation.Mobile.UI
         {
             get
             {
-                var newVersion = typeof(About).GetTypeInfo().Assembly.FullName.Split(',')[1].Split('=')[1];
-                return newVersion;
+                return typeof(About).GetTypeInfo().Assembly.FullName.Split(',')[1].Split('=')[1];
             }
         }
     }
