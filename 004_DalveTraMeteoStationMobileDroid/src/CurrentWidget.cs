@@ -241,8 +241,8 @@ namespace DalveTra.MeteoStation.Mobile.Droid
             return intent.GetIntExtra("appWidgetId", Android.Appwidget.AppWidgetManager.InvalidAppwidgetId);
         }
 
-        // Throws if the extras lack "appWidgetIds". Callers reach this only when Extras is
-        // non-null.
+        // Throws if the extras lack "appWidgetIds". Callers reach this only when Extras holds
+        // that key.
         internal static int[] GetAppWidgetIds(Intent intent)
             => intent.Extras!.GetIntArray("appWidgetIds")!;
 
