@@ -44,7 +44,6 @@ namespace DalveTra.MeteoStation.Mobile.UI.MeteoStation.Network
 
         private void SetupWizardPage_PreviousPageRequested(object sender, CancelEventArgs e)
         {
-            _ = stepper.CurrentStep;
             stepper.TransitionBackwards();
         }
 
