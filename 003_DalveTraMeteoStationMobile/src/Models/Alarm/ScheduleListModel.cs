@@ -28,8 +28,7 @@ namespace DalveTra.MeteoStation.Mobile.Models.Alarm
 
         public ScheduleListModel(IEnumerable<ScheduleListItemModel<TKey>> items)
         {
-            var array = items.ToArray();
-            Items = array;
+            Items = items.ToArray();
         }
 
         /// <summary>
