@@ -82,12 +82,10 @@ namespace DalveTra.MeteoStation.Mobile.Models.Measurement
                             var directionsCount = eightDirections ? 8 : 16;
                             var sector = (decimal)360 / directionsCount;
 
-                            const string eightCardinalWindDirections = "NESWNESW";
-
                             var unit = (byte)(Math.Round(this.Value.Value / sector, 0, MidpointRounding.AwayFromZero) % directionsCount);
 
                             if (eightDirections)
-                                return eightCardinalWindDirections[unit].ToString();
+                                unit *= 2;
 
                             var cardinalWindDirection = ConvertDataService.CardinalWindDirections[unit];
 
