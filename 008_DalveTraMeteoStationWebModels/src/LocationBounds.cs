@@ -174,10 +174,9 @@ namespace DalveTra.MeteoStation.Web.Models
 		{
 			if(deltaLatitude != null || deltaLongitude != null)
 			{
-				// These are references, so the shifts below also move this instance's corners;
-				// Center is recalculated only on the returned bounds.
-				var southwest = SouthWest;
-				var northeast = NorthEast;
+				// Copies, so this instance's corners and Center stay as they are.
+				var southwest = new Location(SouthWest);
+				var northeast = new Location(NorthEast);
 
 				if(deltaLatitude != null)
 				{
