@@ -96,9 +96,8 @@ namespace DalveTra.MeteoStation.Web.Models.Nitro
 
             field.Name = Name;
             field.Area = (decimal?)Area;
-            // Casting throws InvalidOperationException when ID is null, so ID must be set before
-            // converting.
-            field.ID = (int)ID;
+            // A new field without an ID keeps the target's ID (0 in a new Field, not stored yet).
+            field.ID = ID ?? field.ID;
 
             return field;
         }
