@@ -136,4 +136,23 @@ public class WebModelsTests
         Assert.Equal((45m, 19m, 46m, 20m), (own.SouthWest.Latitude, own.SouthWest.Longitude, own.NorthEast.Latitude, own.NorthEast.Longitude));
         Assert.Equal((40m, 10m, 45m, 19m), (all.SouthWest.Latitude, all.SouthWest.Longitude, all.NorthEast.Latitude, all.NorthEast.Longitude));
     }
+
+    [Fact]
+    public void PanningMovesTheNewBoundsAndLeavesTheOriginal()
+    {
+        var bounds = new LocationBounds(new Web.Models.Location(30m, -10m), new Web.Models.Location(60m, 60m));
+
+        var panned = bounds.Pan(1m, 2m);
+
+        Assert.Equal((30m, -10m, 60m, 60m), (bounds.SouthWest.Latitude, bounds.SouthWest.Longitude, bounds.NorthEast.Latitude, bounds.NorthEast.Longitude));
+        Assert.Equal((46m, 27m), (panned.Center.Latitude, panned.Center.Longitude));
+    }
+
+    [Fact]
+    public void ANewFertilizedFieldBecomesAFieldWithNoId()
+    {
+        var field = new Web.Models.Nitro.FertilizedField { Name = "North", Area = 2.5 }.ToField();
+
+        Assert.Equal((0, "North", 2.5m), (field.ID, field.Name, field.Area));
+    }
 }
