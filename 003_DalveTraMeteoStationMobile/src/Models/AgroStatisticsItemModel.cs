@@ -309,7 +309,7 @@ namespace DalveTra.MeteoStation.Mobile.Models
             var walter = new List<AgroStatisticsItemModel> { GetDroughtnessSeasonal(model) };
             if (model?.SolarSummary != null)
             {
-                var items = GetSolarSummary(model);
+                var items = GetSolarSummary(model).ToList();
                 foreach (var item in items)
                 {
                     item.ShowChevron = true;
@@ -367,7 +367,7 @@ namespace DalveTra.MeteoStation.Mobile.Models
             items.Add(GetPrecipitationExpected(model, precipitationUnit));
             if (model?.SolarSummary != null)
             {
-                var solarSummary = GetSolarSummary(model);
+                var solarSummary = GetSolarSummary(model).ToList();
                 foreach (var item in solarSummary)
                 {
                     item.ShowChevron = true;
@@ -453,7 +453,7 @@ namespace DalveTra.MeteoStation.Mobile.Models
                 MeasureUnit = temperatureUnit,
                 MeasureType = MeasureType.AirTemperature,
                 HasHelp = true,
-                HelpDescription = string.Format(Text.Help.AirTemperatureSum, MeasureModel.GetValueText(model.Temperature.TemperatureThreshold) + temperatureUnit)
+                HelpDescription = string.Format(Text.Help.AirTemperatureSum, MeasureModel.GetValueText(model?.Temperature?.TemperatureThreshold ?? 0) + temperatureUnit)
             };
         }
         static IEnumerable<AgroStatisticsItemModel> GetTemperatureSince(AgroStatistics model, string? temperatureUnit)
