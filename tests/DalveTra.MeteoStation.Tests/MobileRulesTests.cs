@@ -1,8 +1,10 @@
 using System.Globalization;
 using CommonText = DalveTra.MeteoStation.Localization.Text.Common;
 using DalveTra.MeteoStation.Mobile.Converters;
+using DalveTra.MeteoStation.Mobile.Models;
 using DalveTra.MeteoStation.Mobile.UI.Map;
 using DalveTra.MeteoStation.Mobile.Services;
+using DalveTra.MeteoStation.Web.Models;
 using DalveTra.MeteoStation.Web.Models.Enum;
 using DalveTra.MeteoStation.Web.Models.Settings;
 using DalveTra.MeteoStation.Utility.Geometry;
@@ -92,5 +94,21 @@ public class MeasureDisplayTests
 
         Assert.Equal("°F", UserPreferencesService.GetMeasureUnit(MeasureType.EarthTemperature, fahrenheit));
         Assert.Equal("°C", UserPreferencesService.GetMeasureUnit(MeasureType.AirTemperature, unset));
+    }
+
+    [Fact]
+    public async Task StatisticsShowTheSunshineRowWithAChevronAndAFieldWithoutTemperature()
+    {
+        await UserPreferencesService.GetInstanceAsync();
+        var sunny = new AgroStatistics
+        {
+            SolarSummary = new SolarSummary { SunshineDuration = new[] { new KeyValueModel<DateTime, decimal>(DateTime.Today, 8m) } },
+            Temperature = new TemperatureSummary { TemperatureThreshold = 10m }
+        };
+
+        Assert.True(AgroStatisticsItemModel.CreateGroup(sunny).SelectMany(x => x).Single(x => x.MeasureType == MeasureType.SunshineDuration).ShowChevron);
+        Assert.True(AgroStatisticsItemModel.CreateForField(sunny).OfType<AgroStatisticsItemModel>().Single(x => x.MeasureType == MeasureType.SunshineDuration).ShowChevron);
+        // a station without temperature readings: its field statistics still build
+        Assert.Contains(AgroStatisticsItemModel.CreateForField(new AgroStatistics()).OfType<AgroStatisticsItemModel>(), x => x.MeasureType == MeasureType.AirTemperature);
     }
 }
