@@ -422,7 +422,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid
             RemoteViews remoteViews = new CurrentCollectionBuilder()
                 .MovePage(direction)
                 .Build(context);
-            UpdateAppWidget("OnReceivePage", appWidgetManager, appWidgetId, remoteViews);
+            appWidgetManager.PartiallyUpdateAppWidget(appWidgetId, remoteViews);
         }
 
         private static void OnReceivePin(Context context, Intent intent)
