@@ -435,8 +435,7 @@ namespace DalveTra.MeteoStation.Mobile.Droid
 
             var remoteViews = builder.Build(context);
 
-            UpdateAppWidget("OnReceivePage",
-                appWidgetManager, appWidgetId, remoteViews);
+            appWidgetManager.PartiallyUpdateAppWidget(appWidgetId, remoteViews);
         }
 
         private static void OnReceivePin(Context context, Intent intent)
